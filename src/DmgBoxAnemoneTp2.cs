@@ -1,0 +1,135 @@
+using UnityEngine;
+
+/// <summary>
+/// Same rotated box as the repeating zone, but it hits once per enable and pushes the player up.
+/// </summary>
+public class DmgBoxAnemoneTp2 : MonoBehaviour, IdamageBox
+{
+    private Vector2[] pointsEdge;
+    public Vector2 pointEdgeTp1;
+    public Vector2 pointEdgeTp2;
+    public Vector2 pointEdgeTp3;
+    public Vector2 pointEdgeTp4;
+
+    Vector2[] ConvertedPoints = new Vector2[4];
+
+    Vector2[] localVector = new Vector2[3];
+
+    private float curDamage;
+    private float curKnockBack;
+
+    public float damage { get => curDamage; set => curDamage = value; }
+    public float knockBack { get => curKnockBack; set => curKnockBack = value; }
+
+    private bool isHitOnce;
+
+    public void Start()
+    {
+        pointsEdge = new Vector2[] { pointEdgeTp1, pointEdgeTp2, pointEdgeTp3, pointEdgeTp4 };
+
+    }
+    private void OnEnable()
+    {
+        // Re-arms the single hit each time the object is enabled, so pooled reuse can hit again.
+        isHitOnce = false;
+    }
+
+    public void Update()
+    {
+        Vector2 basisTp1 = transform.right;
+        Vector2 basisTp2 = transform.up;
+        pointsEdge[0] = pointEdgeTp1;
+        pointsEdge[1] = pointEdgeTp2;
+        pointsEdge[2] = pointEdgeTp3;
+        pointsEdge[3] = pointEdgeTp4;
+
+        for (int i = 0; i < pointsEdge.Length; i++)
+        {
+            Vector2 convertedPoint = DmgAreaCombineHandler.ReturnLinearTransform(basisTp1, basisTp2, pointsEdge[i]);
+            ConvertedPoints[i] = convertedPoint + (Vector2)transform.position;
+        }
+        for (int i = 0; i < localVector.Length; i++)
+        {
+            localVector[i] = ConvertedPoints[i + 1] - ConvertedPoints[0];
+        }
+
+        // The flag is checked first so the box test is skipped after the hit.
+        if (!isHitOnce && IsPlayerInBox())
+        {
+            isHitOnce = true;
+            UnionFactorRead.player.GetComponent<HitSensor>().Hit(curDamage, 0, true);
+            // Here knockBack is the push strength, unlike the repeating box where it is an
+            // interval.
+            UnionFactorRead.player.GetComponent<HitSensor>().KnockBack(Vector2.up, curKnockBack);
+        }
+    }
+
+    private void OnDrawGizmos()
+    {
+        Vector2[] pointsEdge = new Vector2[] { pointEdgeTp1, pointEdgeTp2, pointEdgeTp3, pointEdgeTp4 };
+        Gizmos.color = Color.red;
+
+        Vector2 aboutTransform1_1 = pointsEdge[0] + (Vector2)transform.position;
+        Vector2 aboutTransform1_2 = pointsEdge[1] + (Vector2)transform.position;
+        Vector2 aboutTransform1_3 = pointsEdge[2] + (Vector2)transform.position;
+        Vector2 aboutTransform1_4 = pointsEdge[3] + (Vector2)transform.position;
+        Gizmos.DrawRay(aboutTransform1_1, (Vector2)transform.position - aboutTransform1_1);
+        Gizmos.DrawRay(aboutTransform1_2, (Vector2)transform.position - aboutTransform1_2);
+        Gizmos.DrawRay(aboutTransform1_3, (Vector2)transform.position - aboutTransform1_3);
+        Gizmos.DrawRay(aboutTransform1_4, (Vector2)transform.position - aboutTransform1_4);
+
+        Vector2 basisTp1 = transform.right;
+        Vector2 basisTp2 = transform.up;
+
+        Vector2 vectorPoint1 = DmgAreaCombineHandler.ReturnLinearTransform(basisTp1, basisTp2, pointsEdge[0]);
+        Vector2 vectorPoint2 = DmgAreaCombineHandler.ReturnLinearTransform(basisTp1, basisTp2, pointsEdge[1]);
+        Vector2 vectorPoint3 = DmgAreaCombineHandler.ReturnLinearTransform(basisTp1, basisTp2, pointsEdge[2]);
+        Vector2 vectorPoint4 = DmgAreaCombineHandler.ReturnLinearTransform(basisTp1, basisTp2, pointsEdge[3]);
+
+        Vector2 aboutBase1Tranform1 = vectorPoint1 + (Vector2)transform.position;
+        Vector2 aboutBase1Tranform2 = vectorPoint2 + (Vector2)transform.position;
+        Vector2 aboutBase1Tranform3 = vectorPoint3 + (Vector2)transform.position;
+        Vector2 aboutBase1Tranform4 = vectorPoint4 + (Vector2)transform.position;
+        Gizmos.color = Color.blue;
+        Gizmos.DrawRay(aboutBase1Tranform1, (Vector2)transform.position - aboutBase1Tranform1);
+        Gizmos.DrawRay(aboutBase1Tranform2, (Vector2)transform.position - aboutBase1Tranform2);
+        Gizmos.DrawRay(aboutBase1Tranform3, (Vector2)transform.position - aboutBase1Tranform3);
+        Gizmos.DrawRay(aboutBase1Tranform4, (Vector2)transform.position - aboutBase1Tranform4);
+    }
+
+    /// <summary>
+    /// Same projection test as the repeating box: edges run from corner 0 and need 0 to 1 coverage.
+    /// </summary>
+    private bool IsPlayerInBox()
+    {
+        Vector2 PlayerPosViewMouse = UnionFactorRead.getPlayerPosition - ConvertedPoints[0];
+
+        for (int i = 0; i < localVector.Length; i++) //같은 방향 검사
+        {
+            if (Mathf.Sign(DmgAreaCombineHandler.CalculateInnerProduct(PlayerPosViewMouse, localVector[i])) == -1) return false;
+        }
+
+        for (int i = 0; i < localVector.Length; i++) //길이 내 검사
+        {
+            // A degenerate box with two equal corners makes the divisor zero.
+            float V_hat = DmgAreaCombineHandler.CalculateInnerProduct(PlayerPosViewMouse, localVector[i])
+                / DmgAreaCombineHandler.CalculateInnerProduct(localVector[i], localVector[i]);
+            if (V_hat < 0 || V_hat > 1) return false;
+        }
+
+        return true;
+    }
+
+    public static Vector2 ReturnLinearTransform(Vector2 _basisTp1, Vector2 _basisTp2, Vector2 _point)
+    {
+        float x_tranform = _basisTp1.x * _point.x + _basisTp2.x * _point.y;
+        float y_tranform = _basisTp1.y * _point.x + _basisTp2.y * _point.y;
+
+        return new Vector2(x_tranform, y_tranform);
+    }
+
+    public void OnDestroy()
+    {
+        pointsEdge = null;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No members; it adds nothing as a component.
+/// </summary>
+public class MonsterWaveSetting : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Frame variant of the start carousel; all its behaviour comes from the base class.
+/// </summary>
+public class SelectStartFrameUI : SelectStartOjectUI
+{
+
+}
