@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Spine;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using DG.Tweening;

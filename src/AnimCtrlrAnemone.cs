@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using System.Collections.Generic;
+using Velsanix.Yellow.Others;
 
 
 /// <summary>

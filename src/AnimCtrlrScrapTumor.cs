@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Velsanix.Yellow.Others;
 
 /// <summary>
 /// Animator glue for the Scrap Tumor boss, driven from the monster's update delegate rather than

@@ -75,9 +75,9 @@ public class AudioController : MonoBehaviour
         audioReference = null;
     }
 
-    public void PlayAudio(bool isPlayOneShot)
+    public void PlayAudio(bool isForced = false)
     {
-        if (isPlayOneShot)
+        if (isForced)
         {
             AudioManager.Instance.PlayOneShot(GetRandomClip(), audioType, audioChannel, volume, RandomPitch());
             return;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using DG.Tweening;
 using System.Collections;
-using Link;
 
 public class AudioManager : SingletonBehaviour<AudioManager> {
     [Header("AssetReference")]

@@ -71,7 +71,7 @@ public class AudioSourceController : MonoBehaviour
     /// <summary>
     /// The source is configured first, because the manager plays from this source's settings.
     /// </summary>
-    public void PlayAudio(bool isPlayOneShot)
+    public void PlayAudio(bool isPlayOneShot = false)
     {
         audioSource.outputAudioMixerGroup = AudioManager.Instance.GetMixerGroup(audioType);
         audioSource.clip = GetRandomClip();

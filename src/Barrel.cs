@@ -46,7 +46,7 @@ public class Barrel: MonoBehaviour
     {
         float timer = 0f;
         CustomWaitUntil waitUntil = new CustomWaitUntil();
-        waitUntil.AssighCondition(() => IsFired);
+        CustomWaitUntil.AssighCondition(waitUntil, () => IsFired);
 
         while (true)
         {

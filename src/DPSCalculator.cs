@@ -42,10 +42,10 @@ public class DPSCalculator : MonoBehaviour, IHitSensor
     private IEnumerator Calculate()
     {
         CustomWaitUntil customWaitUntil = new();
-        customWaitUntil.AssighCondition(() => isActiveDPS == true);
+        CustomWaitUntil.AssighCondition(customWaitUntil, () => isActiveDPS == true);
 
         CustomWaitForSeconds customWaitForSeconds = new();
-        customWaitForSeconds.AssighDelayTime(1);
+        CustomWaitForSeconds.AssighDelayTime(customWaitForSeconds, 1);
 
         while (true)
         {

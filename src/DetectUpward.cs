@@ -99,7 +99,7 @@ public class DetectUpward : MonoBehaviour
                 playerAni.SetFloat("velo", 0f);
                 playerAni.SetBool("JumpOn", false);
 
-                if (upward.upwardType == UpwardType.Height || upward.upwardType == UpwardType.Position)
+                if (upward.upwardType == UpwardType.Physics || upward.upwardType == UpwardType.Position)
                 {
                     upward.upwardCount = upward.MaxUpwardCount;
                 }

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Velsanix.Yellow.Others;
 
 
 #nullable enable
@@ -249,19 +250,19 @@ public class EnumToDictionary
     {
         switch (_enum)
         {
-            case MonsterTrackGroup.None:
+            case MonsterTrackGroup.nullAdd:
                 _TrackType = new NullTrack(_ref);
                 break;
-            case MonsterTrackGroup.AutoJump:
+            case MonsterTrackGroup.autoJump:
                 _TrackType = new AutoJump(_ref);
                 break;
-            case MonsterTrackGroup.Astar:
+            case MonsterTrackGroup.aStar:
                 _TrackType = new AStar(_ref);
                 break;
-            case MonsterTrackGroup.PathSearchOnFoot:
+            case MonsterTrackGroup.pathSearchOnFoot:
                 _TrackType = new PathSearchOnFoot(_ref);
                 break;
-            case MonsterTrackGroup.PathSearchOnAir:
+            case MonsterTrackGroup.pathSearchOnAir:
                 _TrackType = new PathSearchOnAir(_ref);
                 break;
         }

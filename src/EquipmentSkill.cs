@@ -285,7 +285,7 @@ public class EquipmentSkill : MonoBehaviour
     #region skill_7 ==================================================================================== 대분해
     IEnumerator Skill_Index_Seven()
     {
-        Armor armor = SingletonBehaviour<EquipmentManager>.Instance.Ability.Armor;
+        ArmorAbility armor = SingletonBehaviour<EquipmentManager>.Instance.Ability.Armor;
 
         // Raises barrier by 0.25 and lowers barrier decrease by 0.25; undone with the opposite
         // values.

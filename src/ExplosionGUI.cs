@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Shows an explosion-area marker at the aim point, clamped to the bullet range and the screen,

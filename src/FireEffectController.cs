@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Drives a one-shot effect per shot and a continuous effect that stays on while the weapon keeps

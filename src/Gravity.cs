@@ -45,10 +45,10 @@ public class Gravity : MonoBehaviour
             // set stays in place.
             if(!checkLayer.isDown)
             {
-                // Fly or Warp upward and any dash other than DashSimple both zero gravity, so the
+                // Fly or Warp upward and any dash other than Physics both zero gravity, so the
                 // motion is not pulled down mid-move.
                 if(upward.isTryUpward && (upward.upwardType == UpwardType.Fly || upward.upwardType == UpwardType.Warp) || 
-                    dash.isDash && dash.dashType != DashType.DashSimple)
+                    dash.isDash && dash.dashType != DashType.Physics)
                 {
                     rig.gravityScale = 0;
                 }

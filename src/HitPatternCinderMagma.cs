@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using mBezierForUnity;
 
 /// <summary>
 /// Magma strike: charge animation, then the muzzle point is sampled while the loop plays.

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using _10_Translate;
 using UnityEngine;
 
 /// <summary>

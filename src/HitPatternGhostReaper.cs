@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using StatusController;
 
 // 영혼탐지기 몹
 class HitPatternGhostReaper : MobAttackCollect, IMobAttackCollect

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using mBezierForUnity;
 
 /// <summary>
 /// Boil burst: four upward-arcing shots each frame, each with a random speed and its own sound.

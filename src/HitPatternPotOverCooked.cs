@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using mBezierForUnity;
 
 /// <summary>
 /// Four-way spray: one shot to the right, left, down and up each frame, with every direction

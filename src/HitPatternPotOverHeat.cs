@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using mBezierForUnity;
 
 /// <summary>
 /// Rotating spray: every frame the routine runs, it fires one shot along an angle that keeps

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using _10_Translate;
+using static UnionFactorRead;
 using UnityEngine;
 
 /// <summary>

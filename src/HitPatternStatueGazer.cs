@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using StatusController;
 
 // 응시자 몹 Gazer의 패턴
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using StatusController;
 // 파괴된 상, 공간
 
 class HitPatternStatueSpaceTp2 : MobAttackCollect, IMobAttackCollect

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using StatusController;
 // 파괴된 상, 시간
 
 class HitPatternStatueTimeTp2 : MobAttackCollect, IMobAttackCollect

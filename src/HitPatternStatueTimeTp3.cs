@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using StatusController;
 // 파괴된 상, 시간
 
 class HitPatternStatueTimeTp3 : MobAttackCollect, IMobAttackCollect

@@ -1,5 +1,5 @@
 using System.Collections;
-using _10_Translate;
+using static UnionFactorRead;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections;
-using _10_Translate;
 using UnityEngine;
 
 /// <summary>

@@ -34,7 +34,7 @@ internal class HitBoss1stBlaspDropTp2 : MobAttackCollect, IMobAttackCollect
     /// Each loop picks a variant, plays it until the animation reports the loop is over, then
     /// clears p_mainRoutineCode so the main routine can choose the next attack.
     /// </summary>
-    public override IEnumerator AttackRun()
+    public IEnumerator AttackRun()
     {
         while (true)
         {
@@ -231,7 +231,7 @@ internal class HitBoss1stBlaspHoleShot : MobAttackCollect, IMobAttackCollect
         refInforms.funcsRunOnDestroy += RunDuringDestroy;
     }
 
-    public override IEnumerator AttackRun()
+    public IEnumerator AttackRun()
     {
         while (true)
         {
@@ -432,7 +432,7 @@ internal class HitBoss1stBlaspHrzLaser : MobAttackCollect, IMobAttackCollect
         refInforms.funcsRunOnDestroy += RunDuringDestroy;
     }
 
-    public override IEnumerator AttackRun()
+    public IEnumerator AttackRun()
     {
         while (true)
         {
@@ -538,7 +538,7 @@ internal class HitBoss1stBlaspVtcLaser : MobAttackCollect, IMobAttackCollect
         refInforms.funcsRunOnDestroy += RunDuringDestroy;
     }
 
-    public override IEnumerator AttackRun()
+    public IEnumerator AttackRun()
     {
         while (true)
         {
@@ -618,7 +618,7 @@ internal class HitBoss1stBlaspCamSteal : MobAttackCollect, IMobAttackCollect
         refInforms.funcsRunOnDestroy += RunDuringDestroy;
     }
 
-    public override IEnumerator AttackRun()
+    public IEnumerator AttackRun()
     {
         while (true)
         {
@@ -709,7 +709,7 @@ internal class HitBoss2stBlaspShock : MobAttackCollect, IMobAttackCollect
         refInforms.funcsRunOnDestroy += RunDuringDestroy;
     }
 
-    public override IEnumerator AttackRun()
+    public IEnumerator AttackRun()
     {
         while (true)
         {
@@ -823,7 +823,7 @@ internal class HitBoss2stBlaspBurst : MobAttackCollect, IMobAttackCollect
         refInforms.funcsRunOnDestroy += RunDuringDestroy;
     }
 
-    public override IEnumerator AttackRun()
+    public IEnumerator AttackRun()
     {
         while (true)
         {
@@ -941,7 +941,7 @@ internal class HitBoss2stBlaspShake : MobAttackCollect, IMobAttackCollect
         refInforms.funcsRunOnDestroy += RunDuringDestroy;
     }
 
-    public override IEnumerator AttackRun()
+    public IEnumerator AttackRun()
     {
         while (true)
         {

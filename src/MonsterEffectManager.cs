@@ -10,6 +10,13 @@ using System.Collections.Generic;
 /// </summary>
 public class MonsterEffectManager : MonoBehaviour
 {
+    /// <summary>
+    /// Effect codes used by name; each value is the key that this manager registers for it.
+    /// </summary>
+    public enum MonsterSpecificEffect
+    {
+        Spe_DroneRustCleaner_Atck = 1103301
+    }
 
     // 핸들 매니저 신호에 맞춰 초기화 합니다.
     private void Awake()

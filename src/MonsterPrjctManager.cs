@@ -6,6 +6,18 @@ using System;
 public class MonsterPrjctManager : MonoBehaviour
 {
     /// <summary>
+    /// Projectile codes used by name; each value is the key that this manager registers for it.
+    /// </summary>
+    public enum MonsterSpecificPrjc
+    {
+        Spe_DroneFirefight_Atck = 1103201,
+        Spe_DroneRustCleaner_Atck = 1103301,
+        Spe_Robot_A_ServoBurn = 1105101,
+        Spe_Robot_G_ServoBurn_ShockWave = 1105201,
+        Spe_Robot_G_ServoBurn_Shield = 1105202
+    }
+
+    /// <summary>
     /// Keys are attack IDs and values are the static queue fields declared below. The dictionary
     /// holds the same queue instances, so clearing a field also empties the matching entry.
     /// </summary>

@@ -70,7 +70,7 @@ public class MotionStatueArm : MobMoveCollect, IMobMoveCollect
         {
             //防止方向背叛
             {
-                float curTargetViewX = refInforms.v_curViewX;
+                int curTargetViewX = (int)refInforms.v_curViewX;
                 // When the facing changes, horizontal motion stops for that frame and the view is
                 // swapped; a facing of 0 is ignored.
                 if( refInforms.p_dirView != curTargetViewX && curTargetViewX != 0)

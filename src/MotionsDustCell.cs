@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using static UnionFactorRead;
-using static MotionsDetermineStateInforms;
 
 /// <summary>
 /// Small flyer: circles sideways around the target while drifting toward it, flipping its circling

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnionFactorRead;
+using static UnionFactorRead;
 
 /// <summary>
 /// Shared base for movement routines. It holds the speed factors and the delegates that are cleared
@@ -355,7 +355,7 @@ public class MotionsScrapPlain : MobMoveCollect, IMobMoveCollect
                                 // chosen node is 2 or 3 edges away. A null link on the way falls
                                 // back to General.
                                 var direct0 = Random.Range(0, 2);
-                                var randomMoveNode = curNode.rightAngleEdge[direct0], curRtNode = randomMoveNode;
+                                PathBlock randomMoveNode = curNode.rightAngleEdge[direct0], curRtNode = randomMoveNode;
                                 var resultCount0 = Random.Range(1, 3);
                                 while (resultCount0 > 0 && curRtNode != null)
                                 {

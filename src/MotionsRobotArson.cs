@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using UnionFactorRead;
+using static UnionFactorRead;
 
 /// <summary>
 /// Movement for this enemy type. Besides chasing it has a Track state that pushes forward in the

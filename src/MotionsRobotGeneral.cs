@@ -1,8 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnionFactorRead;
-using Monster;
+using static UnionFactorRead;
 
 /// <summary>
 /// Movement strategy for the general robot: keeps its distance while tracking, wanders on a path

@@ -1,8 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnionFactorRead;
-using Monster;
+using static UnionFactorRead;
 
 /// <summary>
 /// Movement strategy for the giant robot: no jumps or drops, only walking, stopping, turning and

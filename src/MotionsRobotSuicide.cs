@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnionFactorRead;
+using static UnionFactorRead;
 
 /// <summary>
 /// Movement strategy for the suicide robot: walks toward its target, turns with an animation, jumps

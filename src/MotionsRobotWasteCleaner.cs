@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using UnionFactorRead;
+using static UnionFactorRead;
 using System;
 
 /// <summary>

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using static UnionFactorRead;
-using static MotionsDetermineStateInforms;
-using static EMCollectionTypeSupport;
 
 /// <summary>
 /// Heavy walker movement: chases the target on the ground, plays a turnaround when facing must

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnionFactorRead;
+using static UnionFactorRead;
 using DG.Tweening;
 
 /// <summary>

@@ -672,7 +672,7 @@ public class Player : MonoBehaviour, IHitSensor
     /// 캐릭터의 최대 속도 제한
     /// </summary>
     /// <param name="_isSit">앉은 상태면 true</param>
-    public Vector2 SetVelocityLimit(bool _isVerticalZero, bool _isSit = false)
+    public Vector2 SetVelocityLimit(bool _isVerticalZero = true, bool _isSit = false)
     {
         if (!_isSit)
         {

@@ -9,8 +9,8 @@ public class PlayerDeathEffect : MonoBehaviour
         // 2 : Boss
         // 3 : Untouchable
         MonsterController target;
-        // Only monsters of the Normal species are removed; other species are left alone.
-        if (other.TryGetComponent(out target) && target.refCollector.getMobStat.species == MobSpecies.Normal)
+        // Only monsters of the Ordinary species are removed; other species are left alone.
+        if (other.TryGetComponent(out target) && target.refCollector.getMobStat.species == MobSpecies.Ordinary)
         {
             MobLevelStatCollect.RemoveMob(target.gameObject);
         }

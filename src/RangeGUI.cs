@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Range marker at the aim point, clamped to bullet range and screen, scaled by spread and faded

@@ -228,12 +228,12 @@ public class ShieldBody : MonoBehaviour, IHitSensor
             }
         }
 
-        // External shields pass part of each hit to the player: with divideDamage 0.3, a hit of 10
+        // Mounted shields pass part of each hit to the player: with divideDamage 0.3, a hit of 10
         // sends 7 to the player and the shield keeps 3.
-        if (shield.shieldType == ShieldType.External && shield.divideDamage > 0.001f)
+        if (shield.shieldType == ShieldType.Mount && shield.divideDamage > 0.001f)
         {
             float dividedDamage = _damage * (1f - shield.divideDamage);
-            player.HitDetection(dividedDamage, _isSound: true);
+            player.HitDetection(dividedDamage, isSound: true);
             _damage -= dividedDamage;
         }
 

@@ -50,9 +50,12 @@ public abstract class SingletonBehaviour<T> : MonoBehaviour where T : MonoBehavi
 
     public virtual void OnDestroy()
     {
+        // Only the live instance raises the quit flag and clears the shared reference; a duplicate
+        // destroyed by MakeSingleton leaves both alone.
+        if (this != instance)
+            return;
+
         isApplicationQuit = true;
-        // Any singleton of this type being destroyed, including a duplicate, raises the quit flag
-        // and clears the shared reference.
         instance = default(T);
     }
 }

@@ -1,4 +1,4 @@
 /// <summary>
-/// NullState is 0, the default. Serialized by index, so append new states only.
+/// NULL is 0, the default. Serialized by index, so append new states only.
 /// </summary>
-public enum SituationStateSelected { NullState, CheckMobDead, CheckInAir, CheckAheadSameMob, CheckAHeadWall, CheckReturn, BePutCountDown, AlwaysSightInPlayer, OFFFirstCyecle, ReactionPlayerInArea, CheckCustomState, CheckDetectionForDis}
+public enum SituationStateSelected { NULL, General, AirBorne, ObsticleAhead, BuildElmt, LazerFloorBlock, DustBox, HiddenAtCollecter, FirstCycleSleep, LimitedArea, CustomState, DistanceDetect}

@@ -28,4 +28,4 @@ public struct MonsterIdentity
 
 public enum MonsterTrackGroup { nullAdd, autoJump, aStar, pathSearchOnFoot, pathSearchOnAir};
 
-public enum MonsterSemiMovementEnum { motionless, uniformVelocityMovement, accelerationMovement};
+public enum MonsterSemiMovementEnum { NULL, UniformVelocity, AccelerationMovement};

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
 
 /// <summary>
 /// 어떤 상승 기기를 장착했는지에 따라 클래스 상속을 통해서 확장

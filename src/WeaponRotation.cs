@@ -159,7 +159,7 @@ public class WeaponRotation : MonoBehaviour
     IEnumerator GunLerp()
     {
         var waitUntil = new CustomWaitUntil();
-        waitUntil.AssighCondition(() => changePos && SingletonBehaviour<EquipmentManager>.Instance.WeaponDevice.AttackActivation);
+        CustomWaitUntil.AssighCondition(waitUntil, () => changePos && SingletonBehaviour<EquipmentManager>.Instance.WeaponDevice.AttackActivation);
 
         while (true)
         {

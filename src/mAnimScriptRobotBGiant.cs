@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnionFactorRead;
+using static UnionFactorRead;
 
 /// <summary>
 /// Animator bridge for the giant robot: hands its turn, attack, shock and death animation callbacks

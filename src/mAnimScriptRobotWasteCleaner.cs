@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnionFactorRead;
+using static UnionFactorRead;
 
 /// <summary>
 /// Animator bridge for the waste cleaner robot: it chooses idle or move from horizontal speed and

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnionFactorRead;
+using static UnionFactorRead;
 
 /// <summary>
 /// Animator bridge for the scrap prick: picks idle, walk or in-air from the rigidbody and ground

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Velsanix.Yellow.SkillEffector;
 
 namespace Velsanix.Yellow.Others
 {

@@ -1,0 +1,14 @@
+// Stand-in for the delegates of DG.Tweening and DG.Tweening.Core (tweening package).
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+
+    public delegate void TweenCallback<in T>(T value);
+}
+
+namespace DG.Tweening.Core
+{
+    public delegate T DOGetter<out T>();
+
+    public delegate void DOSetter<in T>(T pNewValue);
+}

@@ -1,0 +1,44 @@
+// Stand-in for UnityEngine.Time (Unity engine): a plain working replacement. Time only moves with
+// StandIn.Host's frames (1/60 s each); inside FixedUpdate deltaTime is the fixed step.
+using System;
+using StandIn;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        private static float scale = 1f;
+        internal static float delta = Host.FrameTime;
+        internal static float unscaledDelta = Host.FrameTime;
+        internal static bool inFixedStep;
+
+        public static float deltaTime => inFixedStep ? fixedDeltaTime : delta;
+
+        public static float unscaledDeltaTime => unscaledDelta;
+
+        public static float fixedDeltaTime { get; set; } = Host.FrameTime;
+
+        public static float timeScale
+        {
+            get { return scale; }
+            set { scale = value < 0f ? 0f : value; }
+        }
+
+        public static float time => inFixedStep ? (float)World.fixedTime : (float)World.time;
+
+        public static float unscaledTime => (float)World.unscaledTime;
+
+        public static float realtimeSinceStartup => (float)World.unscaledTime;
+
+        public static int frameCount => Host.Frame;
+
+        internal static void ResetDefaults()
+        {
+            scale = 1f;
+            delta = Host.FrameTime;
+            unscaledDelta = Host.FrameTime;
+            inFixedStep = false;
+            fixedDeltaTime = Host.FrameTime;
+        }
+    }
+}
