@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// The game's scenes and prefabs, built in code with the least each job needs (no scene or prefab
 /// files exist), and the project's tags and layers. The start and the tests both boot through here.
 /// </summary>
-public static class Layouts
+public static partial class Layouts
 {
     /// <summary>The project's layers, by layer number (Unity's built-in ones first).</summary>
     public static readonly string[] Layers =
@@ -42,6 +42,8 @@ public static class Layouts
     {
         Catalog.Clear();
         Catalog.RegisterScene(MainKey(0), LogoScene);
+        Catalog.RegisterScene(MainKey(2), GameplayScene);
+        Catalog.RegisterScene(MainKey(3), LobbyScene);
     }
 
     private static AssetReference[] Keys(Func<int, string> _key, int _count)

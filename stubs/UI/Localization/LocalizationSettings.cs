@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using UnityEngine.Localization.Tables;
+using UnityEngine.ResourceManagement.AsyncOperations;
 
 namespace UnityEngine.Localization.Settings
 {
@@ -103,9 +104,9 @@ namespace UnityEngine.Localization.Settings
         }
 
         // The tables are read at once, so the operation is already done.
-        public static object InitializationOperation
+        public static AsyncOperationHandle InitializationOperation
         {
-            get { Load(); return null; }
+            get { Load(); return AsyncOperationHandle.Done(); }
         }
 
         private static void Unload()

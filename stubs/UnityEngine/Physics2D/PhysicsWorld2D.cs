@@ -123,14 +123,11 @@ namespace UnityEngine
         private static void MoveBody(Rigidbody2D body, List<Entry2D> entries, float dt)
         {
             Vector2 v = body.velocity;
-            if (!body.isKinematic)
+            v.y += Gravity * body.gravityScale * dt;
+            v += body.pendingAcceleration * dt;
+            if (body.drag > 0f)
             {
-                v.y += Gravity * body.gravityScale * dt;
-                v += body.pendingAcceleration * dt;
-                if (body.drag > 0f)
-                {
-                    v *= 1f / (1f + body.drag * dt);
-                }
+                v *= 1f / (1f + body.drag * dt);
             }
             body.pendingAcceleration = Vector2.zero;
             if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0)
@@ -163,11 +160,8 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                bool blocked = false;
-                if (!body.isKinematic)
-                {
-                    d = Sweep(body, own, entries, axis, d, out blocked);
-                }
+                bool blocked;
+                d = Sweep(body, own, entries, axis, d, out blocked);
                 Vector3 p = body.transform.position;
                 if (axis == 0)
                 {
@@ -223,22 +217,25 @@ namespace UnityEngine
                     Shape2D sb = b.shape;
                     float side;
                     float gap;
+                    float half;
                     if (axis == 0)
                     {
                         side = Math.Min(sa.MaxY, sb.MaxY) - Math.Max(sa.MinY, sb.MinY);
                         gap = d > 0f ? sb.MinX - sa.MaxX : sa.MinX - sb.MaxX;
+                        half = sb.hx;
                     }
                     else
                     {
                         side = Math.Min(sa.MaxX, sb.MaxX) - Math.Max(sa.MinX, sb.MinX);
                         gap = d > 0f ? sb.MinY - sa.MaxY : sa.MinY - sb.MaxY;
+                        half = sb.hy;
                     }
-                    // Only colliders beside the body along the way; one already overlapped lets it out.
-                    if (side <= Eps || gap < -Eps)
+                    // Only colliders ahead of the body; one it sits in up to its middle pushes it back
+                    // to the near face, one it is deeper in lets it out.
+                    if (side <= Eps || gap < -half)
                     {
                         continue;
                     }
-                    gap = Math.Max(gap, 0f);
                     if (gap < allowed)
                     {
                         allowed = gap;
@@ -275,11 +272,6 @@ namespace UnityEngine
         private static bool StandsOn(Entry2D e, Entry2D platform)
         {
             return e.shape.MinY >= platform.shape.MaxY - Skin && (e.body == null || e.body.velocity.y <= Eps);
-        }
-
-        private static bool IsDynamic(Rigidbody2D body)
-        {
-            return body != null && !body.isKinematic;
         }
 
         private static bool Touching(Shape2D a, Shape2D b)
@@ -323,10 +315,6 @@ namespace UnityEngine
                     }
                     if (!trigger)
                     {
-                        if (!IsDynamic(a.body) && !IsDynamic(b.body))
-                        {
-                            continue;
-                        }
                         if (!EffectorAllows(a, b) || !EffectorAllows(b, a))
                         {
                             continue;

@@ -10,7 +10,6 @@ namespace UnityEngine
         public float gravityScale = 1f;
         public float mass = 1f;
         public float drag;
-        public bool isKinematic;
         public bool simulated = true;
         public RigidbodyConstraints2D constraints;
         public RigidbodyInterpolation2D interpolation;
