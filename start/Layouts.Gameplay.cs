@@ -6,6 +6,7 @@ public static partial class Layouts
     private static void GameplayScene()
     {
         GameplayUi();
+        MonsterManagers();
     }
 
     /// <summary>Main scene 3: the lobby.</summary>

@@ -44,6 +44,7 @@ public static partial class Layouts
         Catalog.RegisterScene(MainKey(0), LogoScene);
         Catalog.RegisterScene(MainKey(2), GameplayScene);
         Catalog.RegisterScene(MainKey(3), LobbyScene);
+        RegisterStageScenes();
     }
 
     private static AssetReference[] Keys(Func<int, string> _key, int _count)
