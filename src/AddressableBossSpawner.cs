@@ -122,8 +122,9 @@ public class AddressableBossSpawner : MonoBehaviour
 				else
 				{
 					// A reward whose condition fails is dropped and the roll retried over the
-					// rest, without renormalizing; if nothing is hit, nothing spawns.
+					// renormalized rest.
 					_list.RemoveAt(i);
+					SetMultiplyPercentage(_list);
 					SpawnAssetList(_list);
 					return;
 				}

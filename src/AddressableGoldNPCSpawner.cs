@@ -315,7 +315,8 @@ public class AddressableGoldNPCSpawner : MonoBehaviour, IInteractable
 
         for (int i = 0; i < goldSpawnAssetArray.Count; i++)
         {
-            if(_isDuplicate && shopSlotState[i] && !CheckCondition(goldSpawnAssetArray[i]))
+            // The unique-item check is one-shot and was already used when the slot was rolled.
+            if(_isDuplicate && shopSlotState[i] && goldSpawnAssetArray[i].condition != SpawnAssetCondition.UniqueItem && !CheckCondition(goldSpawnAssetArray[i]))
                 shopSlotState[i] = false;
 
             _assetIndexArray[i] = goldSpawnAssetArray[i].assetIndex;

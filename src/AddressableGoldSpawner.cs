@@ -114,13 +114,13 @@ public class AddressableGoldSpawner : MonoBehaviour, IInteractable
 
 	public bool IsPossibleSpawn()
 	{
-		return isBuy;
+		return !isBuy;
 	}
 
 	public bool Respawn()
 	{
 		// A bought pickup blocks respawn; Respawn only replaces an unbought one.
-		if (IsPossibleSpawn()) return false;
+		if (!IsPossibleSpawn()) return false;
 
 		Addressables.ReleaseInstance(spawnObject);
 		spawnerCol2D.enabled = true;
@@ -158,8 +158,8 @@ public class AddressableGoldSpawner : MonoBehaviour, IInteractable
 			_firstPercent += goldSpawnAssets[i].percentage;
 		}
 
-		// The fallback spawn never calls SetGold, so the previous price stays.
 		Instantiate(goldSpawnAssets[goldSpawnAssets.Count - 1].asset);
+		SetGold(goldSpawnAssets[goldSpawnAssets.Count - 1].gold);
 	}
 
 	private void SetGold(int _gold)

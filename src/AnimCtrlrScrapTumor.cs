@@ -298,9 +298,9 @@ public class AnimCtrlrScrapTumor : MonoBehaviour
         for (int i = 0; i < tempForMob.transform.childCount; i++)
         {
             var _mobctrlr = tempForMob.transform.GetChild(i).GetComponent<MonsterController>();
-            if (tempForMob.transform.GetChild(i).gameObject.activeSelf && _mobctrlr.mobIdentity.selectForBreed == 6) _curspawnCnt++; 
-            // The limit is reached at 7 active minions with breed 6. Every child needs a
-            // MonsterController, otherwise _mobctrlr is null.
+            if (tempForMob.transform.GetChild(i).gameObject.activeSelf && _mobctrlr.mobIdentity.selectForBreed == 4) _curspawnCnt++; 
+            // The limit is reached at 7 active minions with breed 4, which Tp2 recalls. Every child
+            // needs a MonsterController, otherwise _mobctrlr is null.
             if (_curspawnCnt > 6) return true;           
         }
         return false;
@@ -311,8 +311,7 @@ public class AnimCtrlrScrapTumor : MonoBehaviour
         {
             var _mobctrlr = tempForMob.transform.GetChild(i).GetComponent<MonsterController>();
             if (tempForMob.transform.GetChild(i).gameObject.activeSelf && _mobctrlr.mobIdentity.selectForBreed == 6) _curspawnCnt++; 
-            // This counts the same breed 6 as the Cell Dust check but stops at 3, so Tp3 recalls
-            // are blocked much sooner.
+            // This counts breed 6, the breed Tp3 recalls, and stops at 3.
             if (_curspawnCnt > 2) return true;           
         }
         return false;

@@ -42,7 +42,7 @@ public class AnimCtrlrScrapWalls : MonoBehaviour
 
             // Each child must carry a MonsterController; its death start lowers the wall boss HP.
             childObj.transform.GetComponent<MonsterController>().refCollector.funcsRunWhenDeathStart 
-                += HurtWallBoss;
+                += () => HurtWallBoss(childHP);
 
             mobController.refCollector.getMobStat.curHp += childHP;
         }
@@ -58,10 +58,9 @@ public class AnimCtrlrScrapWalls : MonoBehaviour
 
     }
 
-    private void HurtWallBoss()
+    private void HurtWallBoss(float _childHP)
     {
-        // Subtracts a flat 100 per child death whatever that child's HP was, so the total only
-        // reaches zero when the children add up to 100 each.
-        mobController.refCollector.getMobStat.curHp -= 100;
+        // Subtracts the dead child's starting HP, so the total reaches zero with the last child.
+        mobController.refCollector.getMobStat.curHp -= _childHP;
     }
 }

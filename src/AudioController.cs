@@ -125,9 +125,9 @@ public class AudioController : MonoBehaviour
 
         StopAudio();
 
-        // A second random clip supplies the length, so with several references the offset can come
-        // from a different clip than the one played.
-        audioSource = AudioManager.Instance.PlaySpecificTime(GetRandomClip(), audioType, audioChannel, loop, volume, RandomPitch(), GetRandomClip().length * _percentage, GetHashCode());
+        // The clip is picked once, so the offset comes from the clip that plays.
+        AudioClip randomClip = GetRandomClip();
+        audioSource = AudioManager.Instance.PlaySpecificTime(randomClip, audioType, audioChannel, loop, volume, RandomPitch(), randomClip.length * _percentage, GetHashCode());
     }
 
     public void StopAudio()

@@ -42,6 +42,7 @@ public class Bullet : MonoBehaviour
 
     [Header("Bullet")]
     BulletGroup bulletGroup;
+    float baseBulletDamage; // the group's damage before range falloff
     [HideInInspector] public int damagedCount;
 
     [Header("AboutTarget")]
@@ -1111,9 +1112,8 @@ public class Bullet : MonoBehaviour
     }
 
     /// <summary>
-    /// Lowers bulletGroup.bulletDamage in place according to how far the hit point is from
-    /// startPosition. The change is written into the shared group, so each later call starts from
-    /// the already reduced damage.
+    /// Lowers bulletGroup.bulletDamage according to how far the hit point is from startPosition.
+    /// Each call starts from the damage the group came with, so falloff does not compound.
     /// </summary>
     public void ReducedDamagePerRange(Vector3 position)
     {
@@ -1123,7 +1123,7 @@ public class Bullet : MonoBehaviour
         // Damage removed per unit of distance inside the falloff band. Example: damage 100,
         // reductionRate 0.5, scaled range 20, start 0.25, end 0.75 gives 50 / (20 * 0.5) = 5 per
         // unit over a 10-unit band. Equal start and end reductions make the divisor zero.
-        float reductionHp = (bulletGroup.bulletDamage * bulletGroup.reductionRate) / (GetBulletRange(bulletGroup.bulletRange) * (bulletGroup.endPointReduction - bulletGroup.startPointReduction));
+        float reductionHp = (baseBulletDamage * bulletGroup.reductionRate) / (GetBulletRange(bulletGroup.bulletRange) * (bulletGroup.endPointReduction - bulletGroup.startPointReduction));
 
 
         // Below start_Range nothing is removed. Inside the band the loss grows linearly. Past
@@ -1131,17 +1131,18 @@ public class Bullet : MonoBehaviour
         // 5 * (8 - 5) = 15, and one at 30 loses 5 * 10 = 50.
         if (distance >= start_Range && distance < end_Range)
         {
-            bulletGroup.bulletDamage = bulletGroup.bulletDamage - (reductionHp * (distance - start_Range));
+            bulletGroup.bulletDamage = baseBulletDamage - (reductionHp * (distance - start_Range));
         }
         else if (distance >= end_Range)
         {
-            bulletGroup.bulletDamage = bulletGroup.bulletDamage - (reductionHp * (end_Range - start_Range));
+            bulletGroup.bulletDamage = baseBulletDamage - (reductionHp * (end_Range - start_Range));
         }
     }
     
     public void SetBulletGroup(BulletGroup _bulletGroup)
     {
         bulletGroup = _bulletGroup;
+        baseBulletDamage = _bulletGroup.bulletDamage;
     }
 
     /// <summary>
@@ -1152,6 +1153,7 @@ public class Bullet : MonoBehaviour
     public void SetLaunchBullet(BulletGroup _bulletGroup, Vector3 _rotation, int _bulletCode, bool isPos = true)
     {
         bulletGroup = _bulletGroup;
+        baseBulletDamage = _bulletGroup.bulletDamage;
 
         bulletCode = _bulletCode;
 

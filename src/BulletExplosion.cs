@@ -95,7 +95,7 @@ public class BulletExplosion : MonoBehaviour
 
                 // 플레이어에게 입히는 데미지 판정.
                 // 단, hitSensor 의 objectType에 대한 조건이 특정 오브젝트 타입 만을 충족시켜야 함
-                if ((isPlayerHit && hitSensor.objectType == ObjectType.Player) || hitSensor.objectType == ObjectType.Shield)
+                if (isPlayerHit && (hitSensor.objectType == ObjectType.Player || hitSensor.objectType == ObjectType.Shield))
                 {
                     // Player and Shield hits pass zero penetrating power and skip all enemy hit,
                     // damage and kill events.
@@ -198,10 +198,10 @@ public class BulletExplosion : MonoBehaviour
         if (currentDamage <= 0)
             return 0f;
 
-        // Falloff is based on raw explosionDamage, not the amplified value. Example: damage 100,
+        // Falloff is based on the amplified damage, the value it is taken from. Example: damage 100,
         // reduceRate 0.5, radius 4, span 0.5 gives 25 per unit, so at most 50 is removed. Equal
         // start and end fractions divide by zero.
-        float reductionPerScalar = (bulletGroup.explosionDamage * bulletGroup.reduceRate) / (explosionRange * (bulletGroup.endReduction - bulletGroup.startReduction));
+        float reductionPerScalar = (currentDamage * bulletGroup.reduceRate) / (explosionRange * (bulletGroup.endReduction - bulletGroup.startReduction));
 
         if (distance >= startPoint && distance < endPoint)
             currentDamage -= reductionPerScalar * (distance - startPoint);

@@ -99,8 +99,8 @@ public struct BulletGroup
     }
 
     /// <summary>
-    /// The getter adds the equipment bonus but the setter stores the raw value, so writing back
-    /// what was read bakes the bonus in and it is counted twice on the next read.
+    /// The getter adds the equipment bonus and the setter takes it off again, so writing back
+    /// what was read keeps the raw value.
     /// </summary>
     public float ThroughEnemyCount
     {
@@ -110,7 +110,7 @@ public struct BulletGroup
         }
         set
         {
-            throughEnemyCount = value;
+            throughEnemyCount = value - EquipmentManager.Instance.Ability.Weapon.throughEnemyCount;
         }
     }
 

@@ -88,9 +88,10 @@ public class ChangeStartItemUI : MonoBehaviour
 
         if (_setActive == true)
         {
-            // Reopening always starts from slot 0, so the lock state is set from
+            // Reopening always starts from slot 0, so its sprite and lock state are set from
             // acquisitionStatus[0] without running the swap animation.
             currentSlotNum = 0;
+            itemSlot.sprite = itemImage.image[0];
 
             if (acquisitionStatus[0] == true)
             {

@@ -209,6 +209,7 @@ public class CollectionUIPage : MonoBehaviour
             
             case 3:
                 // 등장인물
+                TurnOffAllCharacterImagePanel();
                 imagePanel_Character[_subTitleIndex].SetActive(true);
                 break;
             

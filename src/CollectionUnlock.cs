@@ -79,7 +79,7 @@ public class CollectionUnlock : MonoBehaviour {
         // transform.parent.
         for (int i = 0; i < imagePanel_Equipment.GetChild(0).GetChild(0).GetChild(0).childCount; i++) {
             equipment_Frame[i] = imagePanel_Equipment.GetChild(0).GetChild(0).GetChild(0).GetChild(i).GetChild(0).gameObject;
-            equipment_Frame[i].transform.parent.GetComponent<CollectionSlot>().slotType = CollectionSlot.SlotType.Weapon;
+            equipment_Frame[i].transform.parent.GetComponent<CollectionSlot>().slotType = CollectionSlot.SlotType.Frame;
             equipment_Frame[i].transform.parent.GetComponent<CollectionSlot>().index = i;
         }
         for (int i = 0; i < imagePanel_Equipment.GetChild(1).GetChild(0).GetChild(0).childCount; i++) {
@@ -586,16 +586,16 @@ public class CollectionUnlock : MonoBehaviour {
             }
         }
         for (int i = 0; i < equipment_Shield.Length; i++) {
-            // The unlock query uses the plain array index, while the Shield name key and the
-            // confirm query in Bright_Shield use index + 1.
-            if (manager.GetUnlockCollectionXML(Collection.Shield, i)) {
+            // The unlock query uses index + 1, like the Shield name key and the confirm query in
+            // Bright_Shield.
+            if (manager.GetUnlockCollectionXML(Collection.Shield, i + 1)) {
                 UnLock_Shield(i);
             }
         }
         for (int i = 0; i < equipment_Dash.Length; i++) {
-            // Dash follows the same pattern: the plain index is used for the unlock query, and
-            // index + 1 for the name key and the Bright_Dash query.
-            if (manager.GetUnlockCollectionXML(Collection.Dash, i)) {
+            // Dash follows the same pattern: index + 1 for the unlock query, the name key and the
+            // Bright_Dash query.
+            if (manager.GetUnlockCollectionXML(Collection.Dash, i + 1)) {
                 UnLock_Dash(i);
             }
         }

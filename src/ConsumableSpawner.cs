@@ -138,7 +138,8 @@ public class ConsumableSpawner: MonoBehaviour
         for (int i = 0; i < _list[index].count; ++i)
         {
             GameObject obj = SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(_key, 0, spawnPosition, null);
-            AddForceRandomDirection(obj, 3f, i * plusAngle);
+            // A single drop goes to the fan's centre.
+            AddForceRandomDirection(obj, 3f, _list[index].count >= 2 ? i * plusAngle : RandomAngle);
         }
     }
 

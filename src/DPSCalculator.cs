@@ -78,7 +78,7 @@ public class DPSCalculator : MonoBehaviour, IHitSensor
     }
 
     /// <summary>
-    /// Starting the meter also clears the totals. Stopping keeps the last values visible.
+    /// Starting the meter also clears the totals and the idle countdown. Stopping hides it.
     /// </summary>
     public void IsEnabledDPS(bool _value)
     {
@@ -87,16 +87,17 @@ public class DPSCalculator : MonoBehaviour, IHitSensor
         audioController.StopAudio();
         // Either way the sensor counts reset and the cue sound restarts.
         audioController.Play();
+        dpsUi.OnOff(_value);
 
         if (_value == true)
         {
-            dpsUi.OnOff(true);
             dpsUi.Clear();
 
             totalDamage = 0;
             totalTimer = 0;
             hitCount = 0;
             damagePerSecond = 0;
+            closeTimer = 0;
         }
 
         isActiveDPS = _value;

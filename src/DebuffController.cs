@@ -301,8 +301,8 @@ public class DebuffController : MonoBehaviour
                     if (slowDownList.Count > 0)
                     {
                         // Removal keeps order already, but resorting after any expiry ensures
-                        // index 0 stays the largest.
-                        slowDownList.Sort((DuplicateDebuff n1, DuplicateDebuff n2) => { return n2.value.CompareTo(n1.value); });
+                        // index 0 stays the strongest.
+                        slowDownList.Sort((DuplicateDebuff n1, DuplicateDebuff n2) => { return n1.value.CompareTo(n2.value); });
                         isSort = false;
                     }
                     else
@@ -343,8 +343,8 @@ public class DebuffController : MonoBehaviour
             timer = _timer
         };
         slowDownList.Add(temp);
-        // Sorted descending so the coroutine reads the strongest slow at index 0.
-        slowDownList.Sort((DuplicateDebuff n1, DuplicateDebuff n2) => { return n2.value.CompareTo(n1.value); });
+        // Slows are negative, so sorted ascending the coroutine reads the strongest slow at index 0.
+        slowDownList.Sort((DuplicateDebuff n1, DuplicateDebuff n2) => { return n1.value.CompareTo(n2.value); });
         activateSlowDown = true;
     }
 

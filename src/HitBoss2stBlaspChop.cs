@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Single-clip chop attack: one heavy hit box with damage 100 and knockback 13, set once when the
+/// Chop attack with one of two clips: one heavy hit box with damage 100 and knockback 13, set once when the
 /// pattern is built.
 /// </summary>
 internal class HitBoss2stBlaspChop : MobAttackCollect, IMobAttackCollect
@@ -87,9 +87,8 @@ internal class HitBoss2stBlaspChop : MobAttackCollect, IMobAttackCollect
 
     private void SelectAttackType()
     {
-        attackAnimNumber = 9;
-        // The second assignment overrides the first, so clip 10 is always the one played.
-        attackAnimNumber = 10;
+        // Clip 9 or 10; the upper bound is excluded.
+        attackAnimNumber = UnityEngine.Random.Range(9, 11);
     }
 
     /// <summary>

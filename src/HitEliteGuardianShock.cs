@@ -46,7 +46,6 @@ internal class HitEliteGuardianShock : MobAttackCollect, IMobAttackCollect
             // units, no animation plays and the cooldown gets 2 extra seconds.
             if(refInforms.getNormXToTarget > 2.5f)              //거리가 너무 멀면 쿨타임 2초 지급후 재선정
             {
-                // isSuccess sets the cooldown back to 0 and would overwrite this bonus.
                 curCooltime += 2;
             }else
             {
@@ -62,14 +61,15 @@ internal class HitEliteGuardianShock : MobAttackCollect, IMobAttackCollect
     public bool isSuccess()
     {
         refInforms.p_moveState = MobMoveStateGroup.General;  //이동 상태 복원
-        curCooltime = 0;
+        // A far attempt (+2 in AttackRun) keeps its 2 seconds.
+        curCooltime = curCooltime >= MAX_COOLTIME + 2 ? 2 : 0;
         return true;
     }
 
     public bool CheckCondition()
     {
-        // Requires tracking, ground contact and a player less than 4.5 units away along x.
-        if(curCooltime >= MAX_COOLTIME && refInforms.p_enableTrack && IsStandOnGround() && refInforms.getNormXToTarget < 4.5f){return true;}
+        // Requires tracking, ground contact, no turn and a player less than 4.5 units away along x.
+        if(curCooltime >= MAX_COOLTIME && refInforms.p_enableTrack && IsStandOnGround() && !funcIsActiveTurn() && refInforms.getNormXToTarget < 4.5f){return true;}
         else{return false;}
     }
     public bool isReady()

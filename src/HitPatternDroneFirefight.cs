@@ -77,8 +77,7 @@ using UnityEngine;
                 return false;
             }
 
-            // CheckCondition does not look at the cooldown; only isReady does.
-            if (refInforms.getNormToPlayer >= 8)
+            if (refInforms.getNormToPlayer >= 8 || MAX_COOLTIME >= curDelayTime)
             {
                 return false;
             }

@@ -41,9 +41,7 @@ using UnityEngine;
             
             CustomWaitUntil.AssighCondition(waitForAttackOver, () => funcIsLoopOverAtckAnim("ClipBGiantRobotCharge"));
             
-            // The idle wait uses the attack-clip check with the idle clip name;
-            // funcIsLoopingIdleAnim is never used here.
-            CustomWaitUntil.AssighCondition(waitForLoopIdle, () => funcIsLoopOverAtckAnim("ClipBGiantRobotIdle"));
+            CustomWaitUntil.AssighCondition(waitForLoopIdle, () => funcIsLoopingIdleAnim("ClipBGiantRobotIdle"));
             
             refInforms.funcsRunOnDestroy += RunDuringDestroy;
         }

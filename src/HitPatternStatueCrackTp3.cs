@@ -33,7 +33,7 @@ class HitPatternStatueCrackTp3 : MobAttackCollect, IMobAttackCollect
         {
             // The ray goes down from the mob's position and is limited to the ground layer. A hit
             // means the mob is standing on ground, so the boxes are kept at or above its height.
-            if (Physics2D.Raycast(refInforms.getCurPosition, Vector2.down, refInforms.getColliderWirth + 0.1f, 1 << UnionFactorRead.getLayerNumberInforms.forGround).transform != null)
+            if (Physics2D.Raycast(refInforms.getCurPosition, Vector2.down, refInforms.getColliderHeight + 0.1f, 1 << UnionFactorRead.getLayerNumberInforms.forGround).transform != null)
             {
                 PlaceDmgBox(0);
             }

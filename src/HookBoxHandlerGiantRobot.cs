@@ -45,9 +45,8 @@ public class HookBoxHandlerGiantRobot : MonoBehaviour, IMobExternalPrjc
         }
         curDuration += Time.deltaTime;
 
-        // Lerp clamps t to 0..1, so the radius goes from 8 to 0.1 over the first second, whatever
-        // the duration.
-        float Range = Mathf.Lerp(8, 0.1f, curDuration);
+        // The radius goes from 8 to 0.1 over the duration.
+        float Range = Mathf.Lerp(8, 0.1f, curDuration / strBullet.duration);
         circleCollider.radius = Range;
 
         if(hooking == true)

@@ -26,6 +26,11 @@ public class Immunity : MonoBehaviour {
 
     private void Start() {
         StartCoroutine(ImmunityCoroutine());
+        player.damagedAction += Damaged;
+    }
+
+    private void OnDestroy() {
+        if (player != null) player.damagedAction -= Damaged;
     }
 
     /// <summary>
@@ -52,12 +57,13 @@ public class Immunity : MonoBehaviour {
                 yield return null;
                 isHitImmunity = true;
 
-                // Knockback is turned off during immunity and always turned back on after it.
-                knockBack.isKnockBack = false;  // 무적상태일때는 넉백을 받지 않도록 수정
+                // Knockback is turned off during immunity and restored after it.
+                bool knockBackActivation = knockBack.knockBackActivation;
+                knockBack.knockBackActivation = false;  // 무적상태일때는 넉백을 받지 않도록 수정
                 yield return immunityTime;
 
                 isHitImmunity = false;
-                knockBack.isKnockBack = true;
+                knockBack.knockBackActivation = knockBackActivation;
             }
 
             // This flag is cleared even when applyImmunity is false, so a hit without immunity is

@@ -128,11 +128,10 @@ public class InputManager : SingletonBehaviour<InputManager>
     /// <summary> 사용자가 새로 바꾼 키로 연동 </summary>
     public void SetClone()
     {
-        // Builds a keyboard path from Upward's display string, so IgnorePlatform and Decompose
-        // follow Upward and Interaction. Call this again after any rebind, or the copies keep the
-        // old key.
-        input.Player.IgnorePlatform.ApplyBindingOverride($"<Keyboard>/{input.Player.Upward.GetBindingDisplayString(InputBinding.DisplayStringOptions.DontIncludeInteractions)}");
-        input.Player.Decompose.ApplyBindingOverride("<Keyboard>/" + input.Player.Interaction.GetBindingDisplayString(InputBinding.DisplayStringOptions.DontIncludeInteractions));
+        // Copies the binding paths of Upward and Interaction, so IgnorePlatform and Decompose
+        // follow them. Call this again after any rebind, or the copies keep the old key.
+        input.Player.IgnorePlatform.ApplyBindingOverride(input.Player.Upward.bindings[0].effectivePath);
+        input.Player.Decompose.ApplyBindingOverride(input.Player.Interaction.bindings[0].effectivePath);
     }
 
     /// <summary>

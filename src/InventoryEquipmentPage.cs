@@ -232,15 +232,13 @@ public class InventoryEquipmentPage : MonoBehaviour
             s_ItemImages[1].SetActive(true);
         }
 
-        // Dash and shield show an icon only for IDs above 0, while weapon and jump accept 0 as
-        // well.
-        if (dashID         >   0)
+        if (dashID         >=  0)
         {
             s_ItemImages[2].GetComponent<Image>().sprite = dashImage.image[dashID];
             s_ItemImages[2].SetActive(true);
         }
 
-        if (shieldID       >   0)
+        if (shieldID       >=  0)
         {
             s_ItemImages[3].GetComponent<Image>().sprite = shieldImage.image[shieldID];
             s_ItemImages[3].SetActive(true);
@@ -322,7 +320,7 @@ public class InventoryEquipmentPage : MonoBehaviour
                 break;
 
             case 2:
-                if (dashID > 0)
+                if (dashID >= 0)
                 {
                     b_ItemImage.GetComponent<Image>().sprite = dashImage.image[dashID];
                     b_ItemImage.SetActive(true);
@@ -331,7 +329,7 @@ public class InventoryEquipmentPage : MonoBehaviour
                 break;
 
             case 3:
-                if (shieldID > 0)
+                if (shieldID >= 0)
                 {
                     b_ItemImage.GetComponent<Image>().sprite = shieldImage.image[shieldID];
                     b_ItemImage.SetActive(true);

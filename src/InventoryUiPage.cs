@@ -60,10 +60,6 @@ public class InventoryUiPage : MonoBehaviour
         if (SingletonBehaviour<UIManager>.Instance.OptionIsActive is true)
             return;
 
-        // Game input is switched before the RunningOtherUI check, so a refused open still leaves
-        // game input disabled.
-        SingletonBehaviour<InputManager>.Instance.EnableInputKey(!_setActive);
-
         if (_setActive is true)
         {
             if (SingletonBehaviour<UIManager>.Instance.RunningOtherUI is true)
@@ -86,6 +82,8 @@ public class InventoryUiPage : MonoBehaviour
             itemTextGO.SetActive(false);
         }
 
+        // Game input is switched after the RunningOtherUI check, so a refused open leaves it alone.
+        SingletonBehaviour<InputManager>.Instance.EnableInputKey(!_setActive);
         transform.GetChild(0).gameObject.SetActive(_setActive);
     }
 
@@ -106,11 +104,9 @@ public class InventoryUiPage : MonoBehaviour
 
     public void Btn_Arrow_InventoryMove(bool _isLeft)
     {
-        // False routes to the left key and true to the right, the opposite of what the parameter
-        // name suggests.
-        if (_isLeft is false)
+        if (_isLeft is true)
             InventoryMove(leftMoveKey);
-        else if (_isLeft is true)
+        else if (_isLeft is false)
             InventoryMove(rightMoveKey);
     }
 

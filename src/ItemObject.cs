@@ -39,7 +39,7 @@ public class ItemObject
             items[i].updateAction?.Invoke();
 
             // 패시브일 경우, 시간 계산을 하지 않음.
-            if (items[i].activate.HasFlag(Activate.Passive)) break;
+            if (items[i].activate.HasFlag(Activate.Passive)) continue;
 
             // 개인 타이머를 돌림. 
             // Limit
@@ -89,7 +89,7 @@ public class ItemObject
             items[i].updateAction?.Invoke();
 
             // 패시브일 경우, 시간 계산을 하지 않음.
-            if (items[i].activate.HasFlag(Activate.Passive)) break;
+            if (items[i].activate.HasFlag(Activate.Passive)) continue;
 
             // 개인 타이머를 돌림. 
             // Limit

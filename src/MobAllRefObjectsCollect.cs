@@ -158,7 +158,7 @@ public class MobAllRefObjectsCollect
     public int setMobLayer {
         set {
             if (isMobHpZero == true) mobObject.layer = UnionFactorRead.getLayerNumberInforms.onlyColAllForGrnd;
-            mobObject.layer = value;
+            else mobObject.layer = value;
         }
     }
     /// <summary>

@@ -164,7 +164,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
 
                 targets.Add(hit.hitObject);
                 hit.Hit(GetBulletDamage(other.transform.position), bullet.penetratingPower, true);
-                hit.KnockBack(other.transform.position, bullet.knockBackPower);
+                hit.KnockBack(transform.right, bullet.knockBackPower);
                 hitCount++;
 
                 // Reaching limitHitCount ends the flight at this target with the wall effect;
@@ -217,7 +217,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
 
                 targets.Add(hit.hitObject);
                 hit.Hit(GetBulletDamage(other.transform.position), bullet.penetratingPower, true);
-                hit.KnockBack(other.transform.position, bullet.knockBackPower);
+                hit.KnockBack(transform.right, bullet.knockBackPower);
                 hitCount++;
 
                 if (hitCount >= bullet.limitHitCount)
@@ -232,7 +232,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
                 }
                 else
                 {
-                    if (!string.IsNullOrEmpty(bullet.wallHitEffectPoolingKey))
+                    if (!string.IsNullOrEmpty(bullet.throughHitEffectPoolingKey))
                     {
                         GameObject hitEffect = SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(bullet.throughHitEffectPoolingKey, new Vector2(transform.position.x + UnityEngine.Random.Range(-0.1f, 0.1f), transform.position.y + UnityEngine.Random.Range(-0.12f, 0.12f)));
                     }
@@ -284,7 +284,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
             {
                 targets.Add(hit.hitObject);
                 hit.Hit(GetBulletDamage(rayHit2DCenter[i].point), bullet.penetratingPower, true);
-                hit.KnockBack(rayHit2DCenter[i].point, bullet.knockBackPower);
+                hit.KnockBack(transform.right, bullet.knockBackPower);
                 hitCount++;
 
                 if (hitCount >= bullet.limitHitCount)
@@ -302,7 +302,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
                 }
                 else
                 {
-                    if (!string.IsNullOrEmpty(bullet.wallHitEffectPoolingKey))
+                    if (!string.IsNullOrEmpty(bullet.throughHitEffectPoolingKey))
                     {
                         GameObject hitEffect = SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(bullet.throughHitEffectPoolingKey, rayHit2DCenter[i].point + new Vector2(UnityEngine.Random.Range(-0.1f, 0.1f), UnityEngine.Random.Range(-0.12f, 0.12f)));
                     }
@@ -367,7 +367,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
 
                 targets.Add(hit.hitObject);
                 hit.Hit(GetBulletDamage(rayHit2DCenter[i].point), bullet.penetratingPower, true);
-                hit.KnockBack(rayHit2DCenter[i].point, bullet.knockBackPower);
+                hit.KnockBack(transform.right, bullet.knockBackPower);
                 hitCount++;
 
                 if (hitCount >= bullet.limitHitCount)
@@ -400,7 +400,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
 
                 targets.Add(hit1.hitObject);
                 hit1.Hit(GetBulletDamage(rayHit2DLeft[i].point), bullet.penetratingPower, true);
-                hit1.KnockBack(rayHit2DLeft[i].point, bullet.knockBackPower);
+                hit1.KnockBack(transform.right, bullet.knockBackPower);
                 hitCount++;
 
                 if (hitCount >= bullet.limitHitCount)
@@ -428,7 +428,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
             {
                 targets.Add(hit2.hitObject);
                 hit2.Hit(GetBulletDamage(rayHit2DRight[i].point), bullet.penetratingPower, true);
-                hit2.KnockBack(rayHit2DRight[i].point, bullet.knockBackPower);
+                hit2.KnockBack(transform.right, bullet.knockBackPower);
                 hitCount++;
 
                 if (hitCount >= bullet.limitHitCount)
@@ -509,7 +509,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
             {
                 targets.Add(hit.hitObject);
                 hit.Hit(GetBulletDamage(rayHit2DCenter[i].point), bullet.penetratingPower, true);
-                hit.KnockBack(rayHit2DCenter[i].point, bullet.knockBackPower);
+                hit.KnockBack(transform.right, bullet.knockBackPower);
                 hitCount++;
 
                 if (hitCount >= bullet.limitHitCount)
@@ -530,7 +530,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
                 }
                 else
                 {
-                    if (!string.IsNullOrEmpty(bullet.wallHitEffectPoolingKey))
+                    if (!string.IsNullOrEmpty(bullet.throughHitEffectPoolingKey))
                     {
                         GameObject hitEffect = SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(bullet.throughHitEffectPoolingKey, rayHit2DCenter[i].point);
                     }
@@ -611,7 +611,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
 
             transform.position = endPoint;
 
-            if (!string.IsNullOrEmpty(bullet.wallHitEffectPoolingKey))
+            if (!string.IsNullOrEmpty(bullet.hitEffectPoolingKey))
             {
                 GameObject hitEffect = SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(bullet.hitEffectPoolingKey, endPoint);
             }
@@ -634,7 +634,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
             {
                 rig.velocity = Vector2.zero;
 
-                if (!string.IsNullOrEmpty(bullet.wallHitEffectPoolingKey))
+                if (!string.IsNullOrEmpty(bullet.hitEffectPoolingKey))
                 {
                     GameObject hitEffect = SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(bullet.hitEffectPoolingKey, transform.position);
                 }

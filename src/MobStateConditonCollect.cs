@@ -226,6 +226,7 @@ public class MobStateConditonCollect
     {
         curKnockBackCount = 0;
         Vector2 mobPosition = refInforms.getCurPosition;
+        startKnockBackPoint = mobPosition;
         valueForBlock = 1;
         // Push per step is 1 plus a tenth of the hit power minus the mob's resistance. For
         // example, a power of 10 and a resistance of 1.5 give 1 + 1 - 1.5 = 0.5 units per step.
@@ -282,9 +283,11 @@ public class MobStateConditonCollect
     }
     int FuncKnockBackStep3()
     {
+        refInforms.funcPlayHurtAnim.Invoke(false);
+        // Waits for the idle clip (true by default); a dead mob does not wait.
+        if (!refInforms.isMobHpZero && !refInforms.funcRunAfterKnockBack.Invoke()) return 0;
         refInforms.getMobMove.moveAvailable = true;
         refInforms.funcsRunAfterKnockBack.Invoke();
-        refInforms.funcPlayHurtAnim.Invoke(false);
         permitKnockBack = false;
         // This removes the routine from the manager list that was added in AddKnockBackState, so
         // one hit adds it and this step ends it.

@@ -188,7 +188,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
 
                 targets.Add(hit.hitObject);
                 hit.Hit(GetBulletDamage(other.transform.position), bullet.penetratingPower);
-                hit.KnockBack(other.transform.position, bullet.knockBackPower);
+                hit.KnockBack(transform.right, bullet.knockBackPower);
                 hitCount++;
 
                 // The last allowed hit ends the bullet and uses the wall effect, not the
@@ -244,7 +244,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
 
                 targets.Add(hit.hitObject);
                 hit.Hit(GetBulletDamage(other.transform.position), bullet.penetratingPower);
-                hit.KnockBack(other.transform.position, bullet.knockBackPower);
+                hit.KnockBack(transform.right, bullet.knockBackPower);
                 hitCount++;
 
                 if (hitCount >= bullet.limitHitCount)
@@ -260,9 +260,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
 
                 else
                 {
-                    // The spawn runs when wallHitEffectPoolingKey is set, even though it uses
-                    // throughHitEffectPoolingKey.
-                    if (!string.IsNullOrEmpty(bullet.wallHitEffectPoolingKey))
+                    if (!string.IsNullOrEmpty(bullet.throughHitEffectPoolingKey))
                         SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(bullet.throughHitEffectPoolingKey, new Vector2(transform.position.x + UnityEngine.Random.Range(-0.1f, 0.1f), transform.position.y + UnityEngine.Random.Range(-0.12f, 0.12f)));
                 }
             }
@@ -310,7 +308,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
             {
                 targets.Add(hit.hitObject);
                 hit.Hit(GetBulletDamage(rayHit2DCenter[i].point), bullet.penetratingPower);
-                hit.KnockBack(rayHit2DCenter[i].point, bullet.knockBackPower);
+                hit.KnockBack(transform.right, bullet.knockBackPower);
                 this.hitCount++;
 
                 if (this.hitCount >= bullet.limitHitCount)
@@ -329,7 +327,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
 
                 else
                 {
-                    if (!string.IsNullOrEmpty(bullet.wallHitEffectPoolingKey))
+                    if (!string.IsNullOrEmpty(bullet.throughHitEffectPoolingKey))
                         SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(bullet.throughHitEffectPoolingKey, rayHit2DCenter[i].point + new Vector2(UnityEngine.Random.Range(-0.1f, 0.1f), UnityEngine.Random.Range(-0.12f, 0.12f)));
                 }
             }
@@ -385,7 +383,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
 
                 targets.Add(hit.hitObject);
                 hit.Hit(GetBulletDamage(rayHit2DCenter[i].point), bullet.penetratingPower);
-                hit.KnockBack(rayHit2DCenter[i].point, bullet.knockBackPower);
+                hit.KnockBack(transform.right, bullet.knockBackPower);
                 this.hitCount++;
 
                 if (this.hitCount >= bullet.limitHitCount)
@@ -420,7 +418,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
 
                 targets.Add(hit1.hitObject);
                 hit1.Hit(GetBulletDamage(rayHit2DLeft[i].point), bullet.penetratingPower);
-                hit1.KnockBack(rayHit2DLeft[i].point, bullet.knockBackPower);
+                hit1.KnockBack(transform.right, bullet.knockBackPower);
                 this.hitCount++;
 
                 if (this.hitCount >= bullet.limitHitCount)
@@ -453,7 +451,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
             {
                 targets.Add(hit2.hitObject);
                 hit2.Hit(GetBulletDamage(rayHit2DRight[i].point), bullet.penetratingPower);
-                hit2.KnockBack(rayHit2DRight[i].point, bullet.knockBackPower);
+                hit2.KnockBack(transform.right, bullet.knockBackPower);
                 this.hitCount++;
 
                 if (this.hitCount >= bullet.limitHitCount)
@@ -527,7 +525,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
             {
                 targets.Add(hit.hitObject);
                 hit.Hit(GetBulletDamage(rayHit2DCenter[i].point), bullet.penetratingPower);
-                hit.KnockBack(rayHit2DCenter[i].point, bullet.knockBackPower);
+                hit.KnockBack(transform.right, bullet.knockBackPower);
                 this.hitCount++;
 
                 if (this.hitCount >= bullet.limitHitCount)
@@ -545,7 +543,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
 
                 else
                 {
-                    if (!string.IsNullOrEmpty(bullet.wallHitEffectPoolingKey))
+                    if (!string.IsNullOrEmpty(bullet.throughHitEffectPoolingKey))
                         SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(bullet.throughHitEffectPoolingKey, rayHit2DCenter[i].point);
                 }
             }
@@ -628,7 +626,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
             }
 
             transform.position = defaultPosition;
-            if (!string.IsNullOrEmpty(bullet.wallHitEffectPoolingKey))
+            if (!string.IsNullOrEmpty(bullet.hitEffectPoolingKey))
                 SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(bullet.hitEffectPoolingKey, defaultPosition);
 
             DisableBullet();
@@ -649,7 +647,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
         {
             rig.velocity = Vector2.zero;
 
-            if (!string.IsNullOrEmpty(bullet.wallHitEffectPoolingKey))
+            if (!string.IsNullOrEmpty(bullet.hitEffectPoolingKey))
                 SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(bullet.hitEffectPoolingKey, transform.position);
             DisableBullet();
         }

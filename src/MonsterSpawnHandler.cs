@@ -138,15 +138,12 @@ public class MonsterSpawnHandler : MonoBehaviour
             {
                 int tempNum = _codes[i] - '0';
 
-                // Once the digits read so far add up past 100 the current number is cut short; the
-                // digit sum is checked, not the parsed percent.
+                // Once the percents read so far add up past 100, parsing stops.
                 if (_codes[i] == '/' || isToltalRatioOver > 100)
                 {
                     pivot++;
                     break;
                 }
-
-                isToltalRatioOver = isToltalRatioOver + tempNum;
 
                 ratioStack.Push(tempNum);
 
@@ -161,6 +158,8 @@ public class MonsterSpawnHandler : MonoBehaviour
 
                 result = result + tempNum;
             }
+
+            isToltalRatioOver = isToltalRatioOver + (int)result;
 
             // A zero share or a reached cap stops parsing, and every later breed gets no entry.
             if (result == 0 || countMob >= maxMonsterCount)
@@ -254,16 +253,10 @@ public class MonsterSpawnHandler : MonoBehaviour
     {
         for(int i = 0; i < transform.childCount; i++)
         {
-            // Decides from the first child with a MonsterController only; children without one are
-            // skipped.
+            // Every child with a MonsterController must pass; children without one are skipped.
             if(transform.GetChild(i).TryGetComponent(out MonsterController _controller))
             {
-                if (_controller.mobIdentity.selectForBreed == 21 || _controller.mobIdentity.selectForBreed == 45)
-                {
-                    return true;
-                }
-
-                else
+                if (_controller.mobIdentity.selectForBreed != 21 && _controller.mobIdentity.selectForBreed != 45)
                 {
                     return false;
                 }

@@ -61,8 +61,7 @@ public class MonsterStiffManager : MonoBehaviour
             // Pool is full: the oldest entry leaves the queue and slot 0 is reused, so the
             // eleventh call overwrites index 0.
             enableStiffQueue.Dequeue();
-            // Pivot restarts at 0 and is not advanced here, so the next call takes the first
-            // branch and raises it to 1, reusing index 0 again.
+            // Pivot restarts at 0 and is advanced after use, so the next call takes index 1.
             curPivot = 0;
             allStiffList[curPivot].SetActive(true);
             allStiffList[curPivot].transform.position = _mob.transform.position;
@@ -72,6 +71,7 @@ public class MonsterStiffManager : MonoBehaviour
             allStiffList[curPivot].GetComponent<SpriteRenderer>().color = _spriteR.color;
             allStiffList[curPivot].GetComponent<SpriteRenderer>().sortingOrder = _spriteR.sortingOrder;
             enableStiffQueue.Enqueue(allStiffList[curPivot]);
+            curPivot++;
         }
     }
     public void CreationStiff()

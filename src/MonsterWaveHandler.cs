@@ -40,9 +40,9 @@ public class MonsterWaveHandler : MonoBehaviour
 
     private float result;
 
-    private int fixedSpawnIndexPivot;
+    private int fixedSpawnIndexPivot = -1;
 
-    private int randomedSpawnIndexPivot;
+    private int randomedSpawnIndexPivot = -1;
 
     private float curFixedTime;
     private float curRandomedTime;
@@ -79,8 +79,8 @@ public class MonsterWaveHandler : MonoBehaviour
         //--- 자식 갯수가 0이면 문 나타나게함.
         int objectCount = this.transform.childCount;
 
-        // The pivots are set only after a wave's wait, so the check waits for the last wave of
-        // both kinds to be spawned; an empty wave array never matches.
+        // The pivots start at -1 and are set only after a wave's wait, so the check waits for the
+        // last wave of both kinds to be spawned; an empty wave array counts as done.
         if (!isEnd && fixedSpawnIndexPivot == fixedWaveInform.Length -1 && randomedSpawnIndexPivot == randomedWaveInforms.Length -1 && objectCount == 0)
         {
             isEnd = true;
@@ -196,8 +196,6 @@ public class MonsterWaveHandler : MonoBehaviour
                     break;
                 }
 
-                isToltalRatioOver = isToltalRatioOver + tempNum;
-
                 ratioStack.Push(tempNum);
 
                 pivot++;
@@ -211,6 +209,8 @@ public class MonsterWaveHandler : MonoBehaviour
 
                 result = result + tempNum;
             }
+
+            isToltalRatioOver = isToltalRatioOver + (int)result;
 
             if (result == 0 || countMob >= _inform.maxMonsterCount)
             {

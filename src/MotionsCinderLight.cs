@@ -98,7 +98,7 @@ public class MotionsCinderLight : MobMoveCollect, IMobMoveCollect
 
                                 randomDirDelayTime += Time.deltaTime;
                             }
-                            else if (refInforms.connectedPathFindScript != null)
+                            else if (!refInforms.p_enableTrack && refInforms.connectedPathFindScript != null)
                             {
                                 refInforms.p_moveState = MobMoveStateGroup.Random;
                                 randomDirDelayTime = 0;

@@ -162,11 +162,11 @@ public class MotionsDroneRustCleaner : MobMoveCollect, IMobMoveCollect
 
         // Vertical-first variant of the pattern above; a blocked ray sends control back to pattern
         // 0.
-        if (verticalDis > horizonLenth)
+        if (verticalDis > verticalLenth)
         {
             resultVector = new Vector2(0, Mathf.Sign(refInforms.getDirTarget.y) * resultLimitY);
         }
-        else if (horizonDis > verticalLenth) {
+        else if (horizonDis > horizonLenth) {
             resultVector = new Vector2(Mathf.Sign(refInforms.getDirTarget.x) * resultLimitX, 0);
         }
 

@@ -160,7 +160,7 @@ public class Option
 
             EquipmentManager.Instance.Ability.Upward.startUpward += AddAffectPerCount;
 
-            cancelSubscribe += () => EquipmentManager.Instance.UpwardDevice.startUpward -= AddAffectPerCount;
+            cancelSubscribe += () => EquipmentManager.Instance.Ability.Upward.startUpward -= AddAffectPerCount;
 
         }
 
@@ -997,17 +997,17 @@ public class Option
 
             case EquipAffect.AttackPowerByBulletCount:
 
-                addAffect = () => EquipmentManager.Instance.Ability.Weapon.SetAttackSpeed(_float[0], _isBase);
+                addAffect = () => EquipmentManager.Instance.Ability.Weapon.SetAmplifyDamage(_float[0], _isBase);
 
-                addAffectFloat = (_value) => EquipmentManager.Instance.Ability.Weapon.SetAttackSpeed(_float[0], _isBase);
+                addAffectFloat = (_value) => EquipmentManager.Instance.Ability.Weapon.SetAmplifyDamage(_float[0], _isBase);
 
-                addAffectObj = (_hitSensor) => EquipmentManager.Instance.Ability.Weapon.SetAttackSpeed(_float[0], _isBase);
+                addAffectObj = (_hitSensor) => EquipmentManager.Instance.Ability.Weapon.SetAmplifyDamage(_float[0], _isBase);
 
-                addAffectObjFloat = (_hitSensor, _value) => EquipmentManager.Instance.Ability.Weapon.SetAttackSpeed(_float[0], _isBase);
+                addAffectObjFloat = (_hitSensor, _value) => EquipmentManager.Instance.Ability.Weapon.SetAmplifyDamage(_float[0], _isBase);
 
                 // Removal applies the negated delta. An add of 0.2 is undone by -0.2 on the same
                 // stat.
-                removeAffect = () => EquipmentManager.Instance.Ability.Weapon.SetAttackSpeed(_float[0] * -1, _isBase);
+                removeAffect = () => EquipmentManager.Instance.Ability.Weapon.SetAmplifyDamage(_float[0] * -1, _isBase);
 
                 break;
 

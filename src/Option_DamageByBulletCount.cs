@@ -56,7 +56,8 @@ public class Option_DamageByBulletCount : MonoBehaviour
             // Removes the old bonus with the old divide before recomputing it, then reapplies the
             // same count with the new divide. Reordering would leave a stray amount in
             // amplifyDamage.
-            SetAffect(-1 * affectCount);
+            int count = affectCount;
+            SetAffect(-1 * count);
 
             // Example: 11 bullets gives limit 10, divide 0.1 times ratio, line step 0.03. A
             // one-bullet magazine makes limit 0 and divide infinite.
@@ -64,7 +65,7 @@ public class Option_DamageByBulletCount : MonoBehaviour
             lineDivide = divide * 0.3f;
             divide *= ratio;
             
-            SetAffect(affectCount);
+            SetAffect(count);
             yield return null;
         }
     }

@@ -137,17 +137,17 @@ public class PathSearchOnAir : TrackTypeCollect, ITrackTypeCollect
     }
 
     /// <summary>
-    /// Counts frames: once 0.2 s has accumulated it resets and returns false for that call.
+    /// Counts time: it returns false until 0.2 s has accumulated, then resets and searches.
     /// </summary>
     public bool isReady()
     {
         curCoolTime += Time.deltaTime;
         //Time Condition on Run function.
-        if (curCoolTime >= maxCoolTime)
+        if (curCoolTime < maxCoolTime)
         {
-            curCoolTime = 0;
             return false;
         }
+        curCoolTime = 0;
         
 
         if (refInforms.connectedPathFindScript == null)

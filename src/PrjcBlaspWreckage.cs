@@ -118,6 +118,7 @@ public class PrjcBlaspWreckage : MonoBehaviour, IMobExternalPrjc
     {
         isHitOnce = false;
         isCollistionGround = false;
+        MonsterPrjctManager.dicAllExternalPrj[strBullet.code].Enqueue(base.gameObject);
         // Deactivates first and spawns the landing effect after; transform position still reads
         // after SetActive(false).
         base.gameObject.SetActive(false);

@@ -52,6 +52,7 @@ public class ProjectileHandlerPot : MonoBehaviour , IdamageBox
     void Update()
     {
         UpdatingRotation();
+        UpdatingTimeForLife();
     }
     private void FixedUpdate()
     {
@@ -93,6 +94,7 @@ public class ProjectileHandlerPot : MonoBehaviour , IdamageBox
         curLifeTime += Time.deltaTime;
         if (curLifeTime >= lifeLimitTime)
         {
+            curLifeTime = 0f;
             bulletRigid.velocity = Vector2.zero;
             runFuncWhenObjectDisable(gameObject);
         }

@@ -73,18 +73,15 @@ public class ProjectileHndlrStatueArm : MonoBehaviour ,IMobExternalPrjc
 
         
 
-        // The range and duration checks run only inside these branches; range is checked only when
-        // the cast hits something, and duration only when it hits nothing.
+        // Range is checked whatever the cast hits; duration only when it hits nothing.
+        if (pow1 + pow2 > 600f)
+        {
+            BulletDisable();
+            return ;
+        }
+
         if (hit.transform != null)
         {
-
-            if (pow1 + pow2 > 600f)
-            {
-                BulletDisable();
-                return ;
-            }
-
-
 
             // Ground ends the arm only when punchPower is 0; with any other value it passes
             // through ground.

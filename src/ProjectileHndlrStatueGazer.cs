@@ -68,13 +68,13 @@ public class ProjectileHndlrStatueGazer : MonoBehaviour,IdamageBox
         if (Mathf.Sign(curVecTotarget.x) < 0)
             angle = Mathf.Lerp(anglePart2, anglePart1, funcGetValuePrgr());
         else
-            angle = Mathf.Lerp(anglePart1, anglePart2, curTime);
+            angle = Mathf.Lerp(anglePart1, anglePart2, funcGetValuePrgr());
         
 
         this.transform.rotation = Quaternion.Euler(0, 0, angle);
 
-        // Exact float equality holds only when Lerp is clamped at an end, meaning progress or time
-        // has reached 0 or 1.
+        // Exact float equality holds only when Lerp is clamped at an end, meaning progress has
+        // reached 0 or 1.
         if (angle ==anglePart2 || angle == anglePart1)
         {
             this.gameObject.SetActive(false);

@@ -107,13 +107,13 @@ public class Reload : MonoBehaviour
                 animator.SetBool("reloadOn", true);
             }
 
-            // Adds one round per reloadTimeInFrame seconds; the final assignment caps any
-            // overshoot.
+            // Adds reloadBulletCount rounds per reloadTimeInFrame seconds; the final assignment caps
+            // any overshoot.
             while (weapon.bulletCount < weapon.MaxBulletCount)
             {
                 yield return new WaitForSeconds(weapon.reloadTimeInFrame);
 
-                ReloadBullet(1, weapon.reloadTimeInFrame);
+                ReloadBullet(weapon.reloadBulletCount, weapon.reloadTimeInFrame);
             }
 
             weapon.bulletCount = weapon.MaxBulletCount;

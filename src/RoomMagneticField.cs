@@ -83,9 +83,6 @@ public class RoomMagneticField : MonoBehaviour
         if (currentCount < LimitCount)
         {
             ++currentCount;
-            // Clearing the flag means the count rises at most once per absence; only re-entering
-            // sets it again.
-            isIncreaseCount = false;
             m_IncreaseTimer = 0.0f;
 
             // ÀÌÆåÆ® È°¼ºÈ­

@@ -199,8 +199,7 @@ public class Shield : MonoBehaviour
 
         deactiveShieldhealth = _shield.deactiveShieldhealth;
         healthRatio = _shield.healthRatio;
-        // Starts at zero, so the source's ratio is not carried over; only later changes add to it.
-        shieldRatio = 0;
+        shieldRatio = _shield.shieldRatio;
         divideDamage = _shield.divideDamage;
         shieldDirect = _shield.shieldDirect;
         shieldDistance = _shield.shieldDistance;

@@ -76,7 +76,7 @@ public class ShieldBullet : MonoBehaviour
 
     private float GetBulletDamage()
     {
-        float actualDamage = damage * player.damage;
+        float actualDamage = damage * player.Damage;
         // A negative player multiplier yields zero damage, never healing.
         actualDamage = actualDamage >= 0 ? actualDamage : 0;
         return actualDamage;

@@ -209,7 +209,7 @@ public class ShopUI : MonoBehaviour
         // bright array needs at least two entries.
         _TexImg.sprite = brightSprite_Item[_onOff];
         _TexInner.sprite = caseSprite_Item[_onOff];
-        _NameImg.sprite = caseSprite_Title[_onOff];
+        _NameImg.sprite = brightSprite_Title[_onOff];
         _NameInner.sprite = caseSprite_Title[_onOff];
         _InfoImg.sprite = caseSprite_Info[_onOff];
 

@@ -46,9 +46,9 @@ public class SpecificItemBullet : MonoBehaviour
 
                 if (hitSensor.objectType == ObjectType.RobotMonster || hitSensor.objectType == ObjectType.DisasterMonster)
                 {
-                    // Kill callbacks only fire for monster types, whose collider is expected to
-                    // carry a MonsterController.
-                    if (other.GetComponent<MonsterController>().refCollector.isMobHpZero)
+                    // Kill callbacks only fire for monster types, whose sensor's hitObject carries
+                    // a MonsterController.
+                    if (hitSensor.hitObject.GetComponent<MonsterController>().refCollector.isMobHpZero)
                     {
                         SingletonBehaviour<EquipmentManager>.Instance.Ability.Weapon.enemyKilled?.Invoke(hitSensor, result);
                         SingletonBehaviour<EquipmentManager>.Instance.Ability.Weapon.weaponEnemyKilled?.Invoke(hitSensor, result);

@@ -3,10 +3,7 @@
 /// </summary>
 public class StatCinderMagma:MobLevelStatCollect, IMobLevelStat
 {
-    /// <summary>
-    /// The value 71 is the same mob code that StatCinderLight uses.
-    /// </summary>
-    public const int natureMobCode = 71;
+    public const int natureMobCode = 72;
     public const float natureHP = 100;
     public const float natureArmor = 0;
     public const float natureResistance = 0;

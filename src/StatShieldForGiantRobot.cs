@@ -22,9 +22,7 @@ public class StatShieldForGiantRobot:MobLevelStatCollect,IMobLevelStat
         curArmor = natureArmor;
         curResistance = natureResistance;
        
-        // The constructor sets this to true, while MobHPInitialzation sets isInfluencedByKnockBack
-        // to false.
-        isInfluencedByKnockBack = true;
+        isInfluencedByKnockBack = false;
         footType = mobFootType;
         curKnockBackResistance = natureKnockBackResistance;
         curMultiPiecingSize = natureMultiPiecingSize;

@@ -493,8 +493,8 @@ public class TestController : MonoBehaviour
             
             // 부모에서부터 경로 설정해서 storeQue에 저장
             TraceParentEdge(resultSearch, storeQue);
-            // Resets flags for the nodes on the traced route before the next frame's search.
-            ClearAccessedPathEdge(storeQue);
+            // Resets flags for every node before the next frame's search.
+            ClearAccessedPathEdge(new Queue<PathEdge>(listPathEdge));
             storeQue.Clear();
         }
     }

@@ -79,13 +79,13 @@ class HitBossFPResearcherDrop : MobAttackCollect, IMobAttackCollect
         if (UnionFactorRead.player.transform.position.x > refInforms.getCurPosition.x)
         { 
             // 플레이어 < 보스
-            runDropType1();
+            runDropType2();
             return true;
         }
         else
         {
             // 플레이어 > 보스
-            runDropType2();
+            runDropType1();
             return true;
         }
         

@@ -151,9 +151,9 @@ public class VolumeEffectController : MonoBehaviour
     // 현재 볼륨 셋팅 효과로 복구시키는 시퀀스
     private void EndSequence()
     {
-        // While a start sequence runs, restoring is skipped and is not queued. Only a later
-        // EndVolumeEffect triggers it.
-        if (isActiveStartSequence) return;
+        // A running start sequence is killed, as StartSequence does, so the restore still runs.
+        if (isActiveStartSequence)
+            startSequence.Kill();
 
         if (isActiveEndSequence)
             endSequence.Kill();

@@ -149,8 +149,7 @@ public class mAnimScriptScrapTransmog : MonoBehaviour
 		{
 			if(MobAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.99f)
 			{
-				// This clears the death flag, not the convert flag, once the convert clip ends.
-				MobAnimator.SetBool(PARAMETER_BOOLTYPE_05, false);
+				MobAnimator.SetBool(PARAMETER_BOOLTYPE_01, false);
 
 				return true;
 			}
