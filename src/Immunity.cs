@@ -56,6 +56,7 @@ public class Immunity : MonoBehaviour {
                 // Immunity begins one frame after the hit registers.
                 yield return null;
                 isHitImmunity = true;
+                player.IsInvincibility = true;
 
                 // Knockback is turned off during immunity and restored after it.
                 bool knockBackActivation = knockBack.knockBackActivation;
@@ -63,6 +64,7 @@ public class Immunity : MonoBehaviour {
                 yield return immunityTime;
 
                 isHitImmunity = false;
+                player.IsInvincibility = false;
                 knockBack.knockBackActivation = knockBackActivation;
             }
 

@@ -180,7 +180,7 @@ public class TypeOfDash : MonoBehaviour
             dashEffects[0].SetActive(true);
 
             GameObject wave = SingletonBehaviour<ObjectPoolManager>.Instance.GetObject("DashWave", transform.position, player.transform.parent);
-            wave.transform.localScale = new Vector3(wave.transform.localScale.x, wave.transform.localScale.y * player.GetDirection() * -1, wave.transform.localScale.z);
+            wave.transform.localScale = new Vector3(wave.transform.localScale.x, Mathf.Abs(wave.transform.localScale.y) * player.GetDirection() * -1, wave.transform.localScale.z);
 
             dash.startDash?.Invoke();
             SingletonBehaviour<EquipmentManager>.Instance.Ability.Dash.startDash?.Invoke();

@@ -1,15 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Cinemachine;
 using UnityEngine;
+using UnityEngine.AddressableAssets;
 
 public static partial class Layouts
 {
-    /// <summary>Registers the stage scenes ("Stage0".."Stage5") with the catalog.</summary>
+    /// <summary>Where the player starts a stage: in the spawn room, left of its right-hand exit.</summary>
+    public static readonly Vector2 StageStart = new Vector2(0f, 0.5f);
+
+    /// <summary>Registers the stage scenes ("Stage0".."Stage5") with the catalog, with their rooms and monsters.</summary>
     private static void RegisterStageScenes()
     {
+        FreshMonsterStatics();
+        MonsterCollisions();
+        RegisterRooms();
+        MonsterKinds();
+        for (int i = 0; i < StageSceneCount; i++)
+        {
+            int index = i;
+            Catalog.RegisterScene(StageKey(index), () => StageScene(index));
+        }
     }
 
-    /// <summary>The gameplay scene's monster managers (MonsterManager, its effect, projectile, stiff
-    /// and creature managers) with their prefab tables.</summary>
-    public static void MonsterManagers()
+    /// <summary>
+    /// A stage: the StageController that places the player and hooks the camera, the screen's post-process
+    /// Volume, and the map (the spawn room and the MapGenerator that builds the rest and ends the fade).
+    /// </summary>
+    private static void StageScene(int _index)
     {
+        GameObject camera = Object("StageCamera");
+        CinemachineVirtualCamera virtualCamera = camera.AddComponent<CinemachineVirtualCamera>();
+        CinemachineFollowZoom zoom = camera.AddComponent<CinemachineFollowZoom>();
+        camera.SetActive(true);
+
+        GameObject stage = Object("Stage");
+        stage.AddComponent<StageController>()
+            .Set("isMovePosition", true)
+            .Set("startPosition", StageStart)
+            .Set("cinemachine", virtualCamera)
+            .Set("cinemachineFollow", zoom);
+        stage.SetActive(true);
+
+        ScreenVolume();
+        StageMap(_index);
+    }
+
+    /// <summary>The spawn room and the MapGenerator of stage _index (its boss door leads to boss _index).</summary>
+    public static MapGenerator StageMap(int _index)
+    {
+        GameObject sounds = Object("MapSounds");
+        AudioController doorOpen = Sound(Object("DoorOpen", sounds.transform));
+        AudioController doorClose = Sound(Object("DoorClose", sounds.transform));
+        AudioController roomAppear = Sound(Object("RoomAppear", sounds.transform));
+        for (int i = 0; i < sounds.transform.childCount; i++)
+            sounds.transform.GetChild(i).gameObject.SetActive(true);
+        sounds.SetActive(true);
+
+        GameObject spawnRoom = Room("SpawnRoom", 0, false);
+        spawnRoom.SetActive(true);
+
+        var rooms = new AssetReference[RoomDecorations];
+        for (int i = 0; i < RoomDecorations; i++)
+            rooms[i] = new AssetReference(RoomKey(i));
+        var specials = new AssetReference[SpecialRooms.Length];
+        for (int i = 0; i < SpecialRooms.Length; i++)
+            specials[i] = new AssetReference(SpecialRoomKey(i));
+
+        GameObject map = Object("Map");
+        MapGenerator generator = map.AddComponent<MapGenerator>()
+            .Set("mapAssetReference", rooms)
+            .Set("mapSpecialAssetReference", specials)
+            .Set("doorOpenAudio", doorOpen)
+            .Set("doorCloseAudio", doorClose)
+            .Set("roomAppearAudio", roomAppear)
+            .Set("spawnRoom", spawnRoom.GetComponent<RoomController>())
+            .Set("randomRecord", new List<int>())
+            .Set("bossSceneIndex", _index)
+            .Set("mapProbability", Probabilities(0))
+            .Set("decorationCount", RoomDecorations)
+            .Set("lowRewardProbability", Probabilities(1))
+            .Set("middleRewardProbability", Probabilities(2))
+            .Set("highRewardProbability", Probabilities(3))
+            .Set("shopProbability", Probabilities(4))
+            .Set("labProbability", Probabilities(5))
+            .Set("waveProbability", Probabilities(6));
+        map.SetActive(true);
+        return generator;
+    }
+
+    /// <summary>A MapGenerator probability table (its entry type is private to it) with one sure entry.</summary>
+    private static Array Probabilities(int _index)
+    {
+        Type entryType = typeof(MapGenerator).GetNestedType("MapGenerationProbability", BindingFlags.NonPublic);
+        Array table = Array.CreateInstance(entryType, 1);
+        object entry = Activator.CreateInstance(entryType);
+        entryType.GetField("mapIndex").SetValue(entry, _index);
+        entryType.GetField("mapProbability").SetValue(entry, 1f);
+        table.SetValue(entry, 0);
+        return table;
+    }
+
+    /// <summary>Where the lobby's way into stage 0 stands: a step left of the player's start, the
+    /// nearest interactable there.</summary>
+    public const float StageEntranceX = -1.5f;
+
+    /// <summary>The lobby's way into stage 0: a door the player uses (InteractiveLoadScene).</summary>
+    public static void StageEntrance(Transform _parent)
+    {
+        GameObject door = Object("StageEntrance", _parent);
+        door.transform.localPosition = new Vector3(StageEntranceX, 0.5f, 0f);
+        SpriteRenderer[] sprites = Interactable(door);
+        door.AddComponent<InteractiveLoadScene>()
+            .Set("sceneMode", SceneMode.Stage)
+            .Set("sceneIndex", 0)
+            .Set("isUpdateStage", true)
+            .Set("spriteRenderers", sprites)
+            .Set("audioController", door.GetComponent<AudioController>());
+        door.SetActive(true);
     }
 }

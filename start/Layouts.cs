@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
+using UnityEngine.Audio;
 using UnityEngine.UI;
 
 /// <summary>
@@ -14,7 +16,8 @@ public static partial class Layouts
     public static readonly string[] Layers =
     {
         "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "Ground", "PlatformGround",
-        "Player", "PlayerOnly", "BulletOnly", "NonSlideWall", "Enemy", "Monster", "Item", "Interactable",
+        "Player", "PlayerOnly", "BulletOnly", "NonSlideWall", "Enemy", "Monster", "MonsterStiff",
+        "MonsterNoCollision", "MonsterGroundOnly", "PlayerBullet", "PlayerShield",
     };
 
     /// <summary>The project's tags.</summary>
@@ -22,7 +25,7 @@ public static partial class Layouts
 
     public const int MainSceneCount = 7;
     public const int StageSceneCount = 6;
-    public const int BossSceneCount = 6;
+    public const int BossSceneCount = 7; // boss 0..5 and the final map (6)
 
     /// <summary>Empties the world, registers the scenes and builds the bootstrap scene.</summary>
     public static void Boot()
@@ -42,9 +45,43 @@ public static partial class Layouts
     {
         Catalog.Clear();
         Catalog.RegisterScene(MainKey(0), LogoScene);
+        Catalog.RegisterScene(MainKey(1), TitleScene);
         Catalog.RegisterScene(MainKey(2), GameplayScene);
         Catalog.RegisterScene(MainKey(3), LobbyScene);
+        Catalog.RegisterScene(MainKey(4), IntroScene);
+        Catalog.RegisterScene(MainKey(5), EndingScene);
+        Catalog.RegisterScene(MainKey(6), EndingScene);
         RegisterStageScenes();
+        RegisterBossScenes();
+
+        // Blank clips: a minute of silence for each scene's music, a tenth of a second for the UI sound.
+        for (int i = 0; i < MainSceneCount; i++)
+            RegisterClip(BgmKey(MainKey(i)), 60f);
+        for (int i = 0; i < StageSceneCount; i++)
+            RegisterClip(BgmKey(StageKey(i)), 60f);
+        for (int i = 0; i < BossSceneCount; i++)
+            RegisterClip(BgmKey(BossKey(i)), 60f);
+        RegisterClip(UiSoundKey, 0.1f);
+        MakeKeyNames();
+    }
+
+    /// <summary>The catalog key of a scene's background music.</summary>
+    public static string BgmKey(string _sceneKey) => "BGM_" + _sceneKey;
+
+    /// <summary>The catalog key of the one UI sound every UI AudioController plays.</summary>
+    public const string UiSoundKey = "UISFX_Click";
+
+    private static void RegisterClip(string _key, float _seconds)
+    {
+        Catalog.RegisterAsset(_key, AudioClip.Create(_key, (int)(44100 * _seconds), 1, 44100, false));
+    }
+
+    private static BackGroundMusic[] Music(Func<int, string> _key, int _count)
+    {
+        var music = new BackGroundMusic[_count];
+        for (int i = 0; i < _count; i++)
+            music[i] = new BackGroundMusic { mainBGM = new AssetReference(BgmKey(_key(i))), environmentBGM = new AssetReference() };
+        return music;
     }
 
     private static AssetReference[] Keys(Func<int, string> _key, int _count)
@@ -92,11 +129,54 @@ public static partial class Layouts
             .Set("stageSceneAssets", Keys(StageKey, StageSceneCount))
             .Set("bossSceneAssets", Keys(BossKey, BossSceneCount));
         manager.SetActive(true);
+
+        AudioManagerObject();
+
+        Object("InputManager").AddComponent<InputManager>().gameObject.SetActive(true);
     }
 
-    /// <summary>Main scene 0, the logo.</summary>
-    private static void LogoScene()
+    /// <summary>The AudioManager: the mixer with its exposed volumes, its sources, each scene's music.</summary>
+    private static void AudioManagerObject()
     {
-        Object("Logo").SetActive(true);
+        var mixer = new AudioMixer { name = "AudioMixer" };
+        foreach (string exposed in new[] { "Master", "BGM", "UISFX", "CombatSFX" })
+            mixer.Expose(exposed);
+        AudioMixerGroup bgm = new AudioMixerGroup { name = "BGM", audioMixer = mixer };
+        AudioMixerGroup uiSfx = new AudioMixerGroup { name = "UISFX", audioMixer = mixer };
+        AudioMixerGroup combatSfx = new AudioMixerGroup { name = "CombatSFX", audioMixer = mixer };
+
+        GameObject audio = Object("AudioManager");
+        audio.AddComponent<AudioManager>()
+            .Set("mainBGM", Music(MainKey, MainSceneCount))
+            .Set("stageBGM", Music(StageKey, StageSceneCount))
+            .Set("bossBGM", Music(BossKey, BossSceneCount))
+            .Set("m_BGMAssetReference", BossFightMusic())
+            .Set("m_UISFXAssetReference", new[] { new AssetReference(UiSoundKey) })
+            .Set("m_PlayerSFXAssetReference", new AssetReference[0])
+            .Set("m_MonsterSFXAssetReference", new AssetReference[0])
+            .Set("m_AudioMixer", mixer)
+            .Set("m_BGMAudioMixer", bgm)
+            .Set("m_UISFXAudioMixer", uiSfx)
+            .Set("m_CombatSFXAudioMixer", combatSfx)
+            .Set("m_BGMAudioSources", Source("BGM", audio.transform, bgm, true))
+            .Set("m_EnvironmentalAudioSources", Source("Environment", audio.transform, bgm, true))
+            .Set("m_SecondBGMAudioSources", Source("SecondBGM", audio.transform, bgm, true))
+            .Set("m_SecondEnvironmentalAudioSources", Source("SecondEnvironment", audio.transform, bgm, true))
+            .Set("m_2DSFXAudioSources", new List<AudioSource> { Source("2DSFX", audio.transform, uiSfx, false) })
+            .Set("m_3DSFXAudioSources", new List<AudioSource> { Source("3DSFX", audio.transform, combatSfx, false) })
+            .Set("m_2DChannelAudioSources", new List<AudioSource>())
+            .Set("m_3DChannelAudioSources", new List<AudioSource>());
+        audio.SetActive(true);
+    }
+
+    private static AudioSource Source(string _name, Transform _parent, AudioMixerGroup _group, bool _loop)
+    {
+        GameObject holder = Object(_name, _parent);
+        AudioSource source = holder.AddComponent<AudioSource>();
+        source.playOnAwake = false;
+        source.loop = _loop;
+        source.outputAudioMixerGroup = _group;
+        holder.SetActive(true);
+        return source;
     }
 }

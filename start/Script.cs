@@ -2,10 +2,13 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Cinemachine;
 using StandIn;
 using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
 
 /// <summary>
@@ -27,8 +30,15 @@ public class Script
         string line;
         while ((line = input.ReadLine()) != null)
         {
-            if (Apply(line) == false)
-                return;
+            try
+            {
+                if (Apply(line) == false)
+                    return;
+            }
+            catch (ArgumentException e)
+            {
+                output.WriteLine(line + ": " + e.Message);
+            }
         }
     }
 
@@ -130,6 +140,8 @@ public class Script
         text.Append(" active=" + shown.activeInHierarchy);
         Vector3 position = shown.transform.position;
         text.Append(FormattableString.Invariant($" position=({position.x:0.###}, {position.y:0.###})"));
+        if (shown.transform is RectTransform rect)
+            text.Append(FormattableString.Invariant($" anchored=({rect.anchoredPosition.x:0.###}, {rect.anchoredPosition.y:0.###})"));
         if (shown.TryGetComponent(out TMP_Text tmp))
             text.Append(" text=\"" + tmp.text + "\"");
         if (shown.TryGetComponent(out Text legacyText))
@@ -144,6 +156,18 @@ public class Script
             text.Append(" value=" + toggle.isOn);
         if (shown.TryGetComponent(out TMP_Dropdown dropdown))
             text.Append(" value=" + dropdown.value);
+        if (shown.TryGetComponent(out CinemachineVirtualCamera virtualCamera))
+            text.Append(" follow=" + (virtualCamera.Follow != null ? virtualCamera.Follow.name : "none") + FormattableString.Invariant($" dutch={virtualCamera.m_Lens.Dutch:0.###}"));
+        if (shown.TryGetComponent(out CinemachineFollowZoom zoom))
+            text.Append(FormattableString.Invariant($" zoom={zoom.m_Width:0.###}"));
+        if (shown.TryGetComponent(out CinemachineImpulseSource impulse))
+            text.Append(FormattableString.Invariant($" impulse={impulse.LastImpulseForce:0.###} impulses={impulse.ImpulseCount}"));
+        if (shown.TryGetComponent(out Volume volume) && volume.profile != null && volume.profile.TryGet(out Vignette vignette))
+            text.Append(FormattableString.Invariant($" vignette={vignette.intensity.value:0.###}"));
+        GUI.TakeLabels();
+        Host.Send(shown, "OnGUI", null);
+        foreach (string label in GUI.TakeLabels())
+            text.Append(" label=\"" + label + "\"");
         return text.ToString();
     }
 }

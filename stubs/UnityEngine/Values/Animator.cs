@@ -2,7 +2,9 @@
 // (Unity engine): nothing is animated. Parameters are stored and read back (by name or by StringToHash
 // id); Play/CrossFade set the current state; the state's normalizedTime grows by scaled time / state
 // length each frame (host FrameUpdate phase). A controller is a blank placeholder unless the start gives
-// it states (with lengths) and transitions on parameter conditions, which are then checked each frame.
+// it states (with lengths) and transitions on parameter conditions, which are then checked each frame,
+// and animation events (a state's normalized time and a method name, sent to the animator's object
+// each time the state's time passes it, as a clip's events are).
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -31,6 +33,15 @@ namespace UnityEngine
         {
             public string name;
             public float length = 1f;
+            public List<Event> events = new List<Event>();
+        }
+
+        [Serializable]
+        public class Event
+        {
+            public float time;
+            public string function;
+            public object parameter;
         }
 
         [Serializable]
@@ -69,6 +80,15 @@ namespace UnityEngine
             transitions.Add(t);
             return this;
         }
+
+        // An animation event on a state added before: at normalized time _time (0..1) of each loop.
+        public RuntimeAnimatorController AddEvent(string state, float time, string function, object parameter = null)
+        {
+            states.Find(s => s.name == state).events.Add(new Event { time = time, function = function, parameter = parameter });
+            return this;
+        }
+
+        internal State Find(string state) => states.Find(s => s.name == state);
 
         public static Condition When(string parameter, ConditionMode mode, float threshold = 0f)
         {
@@ -120,6 +140,8 @@ namespace UnityEngine
         [NonSerialized] private readonly HashSet<int> m_Triggers = new HashSet<int>();
         [NonSerialized] private string m_State;
         [NonSerialized] private float m_NormalizedTime;
+        [NonSerialized] private int m_Entries;
+        [NonSerialized] private bool m_Fresh;
 
         private static bool s_Hooked;
 
@@ -214,6 +236,7 @@ namespace UnityEngine
             }
             m_State = state;
             m_NormalizedTime = 0f;
+            Entered();
         }
 
         public void CrossFade(string state, float normalizedTransitionDuration)
@@ -247,6 +270,7 @@ namespace UnityEngine
         {
             m_State = m_Controller != null && m_Controller.states.Count > 0 ? m_Controller.states[0].name : "";
             m_NormalizedTime = 0f;
+            Entered();
         }
 
         // Disabling it or turning its object inactive forgets state and parameters, unless told to keep them.
@@ -276,7 +300,13 @@ namespace UnityEngine
             {
                 ToDefaultState();
             }
+            float before = m_Fresh ? -1e-6f : m_NormalizedTime;
+            m_Fresh = false;
             m_NormalizedTime += dt / m_Controller.LengthOf(m_State);
+            if (FireEvents(before, m_NormalizedTime))
+            {
+                return;
+            }
             foreach (RuntimeAnimatorController.Transition t in m_Controller.transitions)
             {
                 if (t.from == null ? t.to == m_State : t.from != m_State)
@@ -301,8 +331,40 @@ namespace UnityEngine
                 }
                 m_State = t.to;
                 m_NormalizedTime = 0f;
+                Entered();
                 break;
             }
+        }
+
+        private void Entered()
+        {
+            m_Entries++;
+            m_Fresh = true;
+        }
+
+        // Sends the state's events whose time (on any loop) lies in (before, after]; true when one of
+        // them moved the animator to a state (then the rest wait for that state).
+        private bool FireEvents(float before, float after)
+        {
+            RuntimeAnimatorController.State state = m_Controller.Find(m_State);
+            if (state == null || state.events.Count == 0)
+            {
+                return false;
+            }
+            int entries = m_Entries;
+            foreach (RuntimeAnimatorController.Event e in state.events.ToArray())
+            {
+                float loop = Mathf.Floor(after - e.time);
+                if (loop >= 0f && e.time + loop > before)
+                {
+                    Host.Send(gameObject, e.function, e.parameter);
+                    if (m_Entries != entries || m_Controller == null)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         private bool Holds(RuntimeAnimatorController.Condition c)

@@ -46,8 +46,20 @@ namespace UnityEngine
 
     public static class GUI
     {
+        private static readonly System.Collections.Generic.List<string> labels = new System.Collections.Generic.List<string>();
+
+        // Nothing is drawn; the text is kept until TakeLabels (the start's "show" prints it).
         public static void Label(Rect position, string text, GUIStyle style)
         {
+            labels.Add(text);
+        }
+
+        // The labels drawn since the last call, then forgets them.
+        public static string[] TakeLabels()
+        {
+            string[] taken = labels.ToArray();
+            labels.Clear();
+            return taken;
         }
     }
 

@@ -1,0 +1,440 @@
+using System.Collections.Generic;
+using Cinemachine;
+using StandIn;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using When = UnityEngine.RuntimeAnimatorController;
+using Mode = UnityEngine.RuntimeAnimatorController.ConditionMode;
+
+/// <summary>
+/// The boss scenes ("Boss0".."Boss5") and the final map ("Boss6", behind boss 5's exit door): each an
+/// arena (ground, walls, the StageController that places the player and ends the fade, the screen
+/// Volume), the boss's health bar (BossHealthUI, DisableBossHPPlayerDeath), the boss with its scripts,
+/// the reward spawner (AddressableBossSpawner) and the exit door (InteractiveLoadScene, shown when the
+/// boss dies). The boss scene i follows the boss collection's order (the breeds that
+/// MobAllRefObjectsCollect.CheckBossBreed maps to 0..6): 0 the Scrap Tumor, 1 the Researcher,
+/// 2 the Traffic Warder, 3 the Transporter, 4 the Guardian, 5 the Blasphemer, 6 the Anemone's final map.
+/// </summary>
+public static partial class Layouts
+{
+    /// <summary>The final map's index among the boss scenes (GameManager has no other scene list left).</summary>
+    public const int FinalMapIndex = 6;
+
+    /// <summary>Where the player lands in a boss arena.</summary>
+    public static readonly Vector2 BossArenaStart = new Vector2(-8f, 0.5f);
+
+    /// <summary>Where the boss stands (or hovers) in its arena.</summary>
+    public static readonly Vector2 BossPoint = new Vector2(4f, 2f);
+
+    /// <summary>Where the exit door stands: right of the boss, on the ground.</summary>
+    public const float BossExitX = 12f;
+
+    /// <summary>Registers the boss scenes and the bosses' projectile prefabs.</summary>
+    private static void RegisterBossScenes()
+    {
+        BossPrefabs();
+        RegisterClip(BossFightBgmKey, 60f);
+        Catalog.RegisterScene(BossKey(1), ResearcherScene);
+        Catalog.RegisterScene(BossKey(2), TrafficWarderScene);
+    }
+
+    /// <summary>The music the bosses fade in when their fight starts (AudioManager's second BGM).</summary>
+    public const string BossFightBgmKey = "BGM_BossFight";
+
+    /// <summary>AudioManager.m_BGMAssetReference: the clips loaded up front for the second BGM.</summary>
+    private static AssetReference[] BossFightMusic() => new[] { new AssetReference(BossFightBgmKey) };
+
+    // ------------------------------------------------------------------ the arena
+
+    /// <summary>
+    /// A boss arena: ground 40 wide with its top at y = 0, walls at x = -20 and 20, the camera and
+    /// the StageController, the Volume, and the roots some bosses find by name.
+    /// </summary>
+    private static GameObject Arena()
+    {
+        GameObject arena = Object("Arena");
+        Block("Ground", arena.transform, "Ground", new Vector2(0f, -1f), new Vector2(40f, 2f));
+        Block("LeftWall", arena.transform, "Ground", new Vector2(-20.5f, 6f), new Vector2(1f, 14f));
+        Block("RightWall", arena.transform, "Ground", new Vector2(20.5f, 6f), new Vector2(1f, 14f));
+        GameObject camera = Object("BossCamera", arena.transform);
+        CinemachineVirtualCamera virtualCamera = camera.AddComponent<CinemachineVirtualCamera>();
+        camera.SetActive(true);
+        arena.AddComponent<StageController>()
+            .Set("isFadeOut", true)
+            .Set("isMovePosition", true)
+            .Set("startPosition", BossArenaStart)
+            .Set("cinemachine", virtualCamera);
+        arena.SetActive(true);
+        ScreenVolume();
+        Object("AllMobprojectiles").SetActive(true);
+        Object("AllTemporaryMobs").SetActive(true);
+        return arena;
+    }
+
+    /// <summary>
+    /// The boss's health bar: "BossUI" with BossHealthUI (its bar "BossUI/Bar" hidden until the
+    /// intro shows it) and DisableBossHPPlayerDeath (hides it when the player dies).
+    /// </summary>
+    private static GameObject BossHealthBar()
+    {
+        GameObject canvas = Object("BossUI");
+        canvas.AddComponent<Canvas>();
+        RectTransform bar = Ui("Bar", canvas.transform).GetComponent<RectTransform>();
+        RectTransform main = Ui("Main", bar, true).GetComponent<RectTransform>();
+        main.sizeDelta = new Vector2(400f, 20f);
+        BossHealthUI health = canvas.AddComponent<BossHealthUI>()
+            .Set("ui", bar)
+            .Set("hpMainSize", main)
+            .Set("speed_hpBackgournd", 0.5f)
+            .Set("speed_hpMain", 0.2f)
+            .Set("hpBackgroundMat", new Material(new Shader()))
+            .Set("hpMainMat", new Material(new Shader()))
+            .Set("hpStart", Sound("HpStart", canvas.transform));
+        canvas.AddComponent<DisableBossHPPlayerDeath>().Set("bossHealthUI", health);
+        canvas.SetActive(true);
+        return canvas;
+    }
+
+    /// <summary>The rewards: two item rolls, an equipment roll and a weapon roll at four points near the boss.</summary>
+    private static AddressableBossSpawner BossRewards(MonsterController _boss)
+    {
+        GameObject rewards = Object("BossRewards");
+        var points = new List<Transform>();
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject point = Object("Point" + i, rewards.transform);
+            point.transform.position = new Vector3(BossPoint.x - 3f + 1.5f * i, 0.5f, 0f);
+            point.SetActive(true);
+            points.Add(point.transform);
+        }
+        AddressableBossSpawner spawner = rewards.AddComponent<AddressableBossSpawner>()
+            .Set("itemAssets", Rewards(ItemKey(2), ItemKey(3)))
+            .Set("equipmentAssets", Rewards(ItemKey(4)))
+            .Set("weaponAssets", Rewards(ItemKey(5)))
+            .Set("spawnPoints", points)
+            .Set("monsterController", _boss);
+        rewards.SetActive(true);
+        return spawner;
+    }
+
+    private static List<SpawnAsset> Rewards(params string[] _keys)
+    {
+        var list = new List<SpawnAsset>();
+        foreach (string key in _keys)
+            list.Add(new SpawnAsset { asset = new AssetReference(key), percentage = 1f / _keys.Length, condition = SpawnAssetCondition.None });
+        return list;
+    }
+
+    /// <summary>
+    /// The exit door (hidden until the boss dies): to the next stage, raising the level; boss 5's
+    /// leads to the final map.
+    /// </summary>
+    private static void BossExit(int _index, MonsterController _boss)
+    {
+        GameObject door = Object("ExitDoor");
+        door.transform.position = new Vector3(BossExitX, 1f, 0f);
+        SpriteRenderer[] sprites = Interactable(door);
+        bool last = _index == BossSceneCount - 2;
+        door.AddComponent<InteractiveLoadScene>()
+            .Set("sceneMode", last ? SceneMode.Boss : SceneMode.Stage)
+            .Set("sceneIndex", last ? FinalMapIndex : _index + 1)
+            .Set("isUpdateStage", !last)
+            .Set("monsterController", _boss)
+            .Set("spriteRenderers", sprites)
+            .Set("audioController", door.GetComponent<AudioController>());
+        door.SetActive(true);
+    }
+
+    /// <summary>A boss body: MonsterController (no movement of its own, no tracking), its hit sensor, its animator.</summary>
+    private static GameObject BossBody(string _name, Transform _parent, int _breed, int _stat, string _code,
+        SituationStateSelected[] _states, Vector2 _size, RuntimeAnimatorController _animator, params int[] _attacks)
+    {
+        GameObject boss = Monster(_name, Identity(_breed, _stat, (int)MonsterMovementType.noneMove, MonsterTrackGroup.nullAdd, _attacks),
+            _code, _states, 0f, _size, _animator, 0f);
+        boss.transform.SetParent(_parent);
+        boss.transform.position = BossPoint;
+        boss.transform.rotation = Quaternion.identity;
+        // A boss drops its rewards through AddressableBossSpawner, not the monsters' drop table.
+        boss.transform.GetChild(boss.transform.childCount - 1).GetComponent<ConsumableSpawner>().Set("deactiveSpawn", true);
+        return boss;
+    }
+
+    /// <summary>A blank animator of a boss's part, its parameters stored and read back.</summary>
+    private static Animator PartAnimator(string _name, Transform _parent)
+    {
+        GameObject part = Object(_name, _parent);
+        Animator animator = part.AddComponent<Animator>();
+        animator.runtimeAnimatorController = new RuntimeAnimatorController().AddState("Idle");
+        part.SetActive(true);
+        return animator;
+    }
+
+    private static GameObject Point(string _name, Transform _parent, Vector2 _local)
+    {
+        GameObject point = Object(_name, _parent);
+        point.transform.localPosition = _local;
+        point.SetActive(true);
+        return point;
+    }
+
+    // ------------------------------------------------------------------ prefabs
+
+    /// <summary>The bosses' projectiles and effects, registered under their table keys.</summary>
+    private static void BossPrefabs()
+    {
+        HostScene previous = Host.ActiveScene;
+        Host.ActiveScene = Host.PrefabScene;
+        try
+        {
+            GameObject shot = Projectile<PrjctBossResrcherTp1>("ResearcherShot", 0.2f, (_handler, _body) => { });
+            _ = shot.GetComponent<PrjctBossResrcherTp1>().Set("objEndPoint", Point("EndPoint", shot.transform, new Vector2(0.2f, 0f)));
+            Prefab(TableKey<BossProjectileUnitPrefab>("prjcResrcherTp1"), shot);
+            Prefab(TableKey<MobProjectileUnitPrefabs>("prjcEliteTrfcWrdrTp1"),
+                Projectile<PrjctEliteTrfcWrdrTp1>("TrafficWarderShot", 0.2f, (_handler, _body) => _handler.Set("rigid", _body)));
+            for (int i = 1; i <= 6; i++)
+                Prefab(TableKey<EffectBossDeath>("effectBossDeathTp" + i), Effect("BossDeath" + i));
+        }
+        finally
+        {
+            Host.ActiveScene = previous;
+        }
+    }
+
+    // ------------------------------------------------------------------ boss 1: the Researcher
+
+    /// <summary>How long the Researcher's idle clip loops: it may attack from mid-clip, surely at its end.</summary>
+    public const float ResearcherIdleLength = 1f;
+
+    /// <summary>
+    /// Boss 1: the Researcher in two phases under one parent (the first phase's rest pattern finds
+    /// the second as its parent's child 1), ActivateBossResearcherAI starting the intro (at once when
+    /// the talk was had before, else after the talk), its propeller, body and ground parts.
+    /// </summary>
+    private static void ResearcherScene()
+    {
+        Arena();
+        GameObject healthBar = BossHealthBar();
+        GameObject researcher = Object("Researcher");
+        researcher.transform.position = Vector3.zero;
+
+        // Phase 1, its patterns as MonsterController's tree checks them (each node's children before
+        // itself): the rest at the root (the only one at the health floor), under it the drop (by
+        // side, whenever above the floor) and the laser; under the drop the shot (near) and the burst (far).
+        GameObject first = BossBody("ResearcherPhase1", researcher.transform, 1002, (int)MonsterStatBaseType.BOSS_FP_RESEARCHER, "1100",
+            new[] { SituationStateSelected.CustomState, SituationStateSelected.General }, new Vector2(2f, 2f), ResearcherAnimator(false),
+            16100106, 16100101, 16100103, 16100104, 16100102);
+        // Phase 2 (woken when phase 1's death clip ends): drop, laser, burst.
+        GameObject second = BossBody("ResearcherPhase2", researcher.transform, 1002, (int)MonsterStatBaseType.BOSS_SP_RESEARCHER, "1100",
+            new[] { SituationStateSelected.CustomState, SituationStateSelected.General }, new Vector2(2f, 2f), ResearcherAnimator(true),
+            16100201, 16100202, 16100203);
+
+        Animator mainBody = PartAnimator("MainBody", researcher.transform);
+        Animator groundPart = PartAnimator("GroundPart", researcher.transform);
+        first.AddComponent<AniCtrlScriptRsrch1st>()
+            .Set("mobController", first.GetComponent<MonsterController>())
+            .Set("muzzle", Point("Muzzle", first.transform, new Vector2(-1f, -0.5f)))
+            .Set("propellerAnimtor", PartAnimator("Propeller", first.transform))
+            .Set("mainBodyAnimtor", mainBody)
+            .Set("groundAnimtor", groundPart)
+            .Set("objForHeathUI", healthBar)
+            .Set("bossAnimator", first.GetComponent<Animator>())
+            .Set("audioScriptForPunch", PunchSound(first.transform))
+            .Set("mainBGM_TP1", new AssetReference(BossFightBgmKey))
+            .Set("environmentBGM_TP1", new AssetReference())
+            .Set("mainBGM_TP2", new AssetReference(BossFightBgmKey))
+            .Set("environmentBGM_TP2", new AssetReference());
+        second.AddComponent<AniCtrlScriptRsrch2st>()
+            .Set("mobController", second.GetComponent<MonsterController>())
+            .Set("muzzle", new[] { Point("Muzzle0", second.transform, new Vector2(-1f, 0f)), Point("Muzzle1", second.transform, new Vector2(1f, 0f)) })
+            .Set("propellerAnimtor", PartAnimator("Propeller", second.transform))
+            .Set("mainBodyAnimtor", mainBody)
+            .Set("groundAnimtor", groundPart)
+            .Set("objForHeathUI", healthBar)
+            .Set("mainBGM", new AssetReference(BossFightBgmKey))
+            .Set("environmentBGM", new AssetReference());
+        first.SetActive(true);
+        researcher.AddComponent<ActivateBossResearcherAI>().Set("bossPhase_1", first);
+        researcher.SetActive(true);
+
+        MonsterController last = second.GetComponent<MonsterController>();
+        BossRewards(last);
+        BossExit(1, last);
+    }
+
+    /// <summary>
+    /// The Researcher's clips: waiting for its intro, idle (it may attack from mid-clip, surely at
+    /// its end), the attacks by AnimNumber (1, 2, 7 drops, 3 laser, 4 burst, 5 shot, 6 rest), each
+    /// played through before idle comes back, and death.
+    /// </summary>
+    private static RuntimeAnimatorController ResearcherAnimator(bool _second)
+    {
+        string death = _second ? "ClipRsrchrDeath" : "ClipDeath";
+        string deathFlag = _second ? "readyForDeath" : "IsDeath";
+        var animator = new RuntimeAnimatorController();
+        if (!_second)
+            animator.AddState("ClipWait", 1f);
+        animator.AddState("ClipIdle", ResearcherIdleLength)
+            .AddEvent("ClipIdle", 0.5f, "FuncEventDuringIdle")
+            .AddEvent("ClipIdle", 0.95f, "FuncEventEndIdle")
+            .AddState(death, 1f)
+            .AddTransition(null, death, -1f, When.When(deathFlag, Mode.If));
+        if (!_second)
+            animator.AddTransition("ClipWait", "ClipIdle", -1f, When.When("IsReady", Mode.If));
+        int[] numbers = _second ? new[] { 1, 2, 3, 4 } : new[] { 1, 2, 3, 4, 5, 7 };
+        foreach (int number in numbers)
+        {
+            string clip = "ClipAttackType0" + (number == 7 ? 6 : number);
+            animator.AddState(clip, 0.6f)
+                .AddTransition("ClipIdle", clip, -1f, When.When("AnimNumber", Mode.Equals, number))
+                .AddTransition(clip, "ClipIdle", 1f, When.When("AnimNumber", Mode.Equals, 0));
+        }
+        if (!_second)
+        {
+            // The rest heals by its punch (CURE_PER_ACTION over the rests so far).
+            animator.AddEvent("ClipAttackType05", 0.5f, "FuncEventFire")
+                .AddState("ClipRest", 2f)
+                .AddEvent("ClipRest", 0.5f, "FuncEventPunchPlayer")
+                .AddEvent("ClipRest", 0.95f, "FuncEventStopRestClip")
+                .AddTransition("ClipIdle", "ClipRest", -1f, When.When("AnimNumber", Mode.Equals, 6))
+                .AddTransition("ClipRest", "ClipIdle", 1f, When.When("AnimNumber", Mode.Equals, 0));
+        }
+        else
+        {
+            animator.AddEvent("ClipAttackType01", 0.5f, "FuncEventFire", 0)
+                .AddEvent("ClipAttackType02", 0.5f, "FuncEventFire", 1)
+                .AddEvent(death, 0.5f, "FuncEventExplosionForItemDrop");
+        }
+        return animator;
+    }
+
+    private static AudioSourceController PunchSound(Transform _parent)
+    {
+        GameObject holder = Object("PunchSound", _parent);
+        AudioSource source = holder.AddComponent<AudioSource>();
+        source.playOnAwake = false;
+        AudioSourceController sound = holder.AddComponent<AudioSourceController>()
+            .Set("audioSource", source)
+            .Set("audioReference", new[] { new AssetReference(UiSoundKey) })
+            .Set("volume", 1f)
+            .Set("pitch", 1f);
+        holder.SetActive(true);
+        return sound;
+    }
+
+    // ------------------------------------------------------------------ boss 2: the Traffic Warder
+
+    /// <summary>
+    /// Boss 2: the Traffic Warder (elite, breed 1102): a walking body (MonsterController, its motion,
+    /// its sight) whose child "Body" carries the animation script and its animator (the script turns
+    /// the body through its parent); its stick, muzzle and patterns: leap, swing, roar (shots), the
+    /// debuff lights, fall.
+    /// </summary>
+    private static void TrafficWarderScene()
+    {
+        Arena();
+        GameObject healthBar = BossHealthBar();
+        GameObject warder = Monster("TrafficWarder", Identity(1102, (int)MonsterStatBaseType.ELITE_TRFC_WRDR, (int)MonsterMovementType.eliteTrfcWrdrMove,
+            MonsterTrackGroup.nullAdd, 16110201, 16110202, 16110203, 16110204, 16110205), GroundCode, GroundStates, 4f, new Vector2(2f, 3f), Blank(), 1f);
+        warder.transform.position = new Vector3(BossPoint.x, 1.5f, 0f);
+        warder.GetComponent<MonsterSight>().Set("sightRange", 30f);
+        warder.transform.GetChild(warder.transform.childCount - 1).GetComponent<ConsumableSpawner>().Set("deactiveSpawn", true);
+
+        GameObject body = Object("Body", warder.transform);
+        body.AddComponent<SpriteRenderer>();
+        body.AddComponent<Animator>().runtimeAnimatorController = EliteAnimator("ClipEliteTrafficWrder", "AtckNumber",
+            (1, "AtckTp1"), (2, "AtckTp2"), (3, "AtckTp3"), (4, "AtckTp4rby"), (5, "AtckTp4r"), (6, "AtckTp4b"), (7, "AtckTp4y"), (8, "AtckTp5"))
+            .AddEvent("ClipEliteTrafficWrderAtckTp1", 0.2f, "FuncEventLeapStart")
+            .AddEvent("ClipEliteTrafficWrderAtckTp1", 0.7f, "FuncEventLeapEnd")
+            .AddEvent("ClipEliteTrafficWrderAtckTp3", 0.5f, "FuncEventBulletShot")
+            .AddEvent("ClipEliteTrafficWrderAtckTp4r", 0.5f, "FuncEventBanDash")
+            .AddEvent("ClipEliteTrafficWrderAtckTp4b", 0.5f, "FuncEventBanShield")
+            .AddEvent("ClipEliteTrafficWrderAtckTp4y", 0.5f, "FuncEventBanJump")
+            .AddEvent("ClipEliteTrafficWrderAtckTp4rby", 0.3f, "FuncEventBanDash")
+            .AddEvent("ClipEliteTrafficWrderAtckTp4rby", 0.5f, "FuncEventBanShield")
+            .AddEvent("ClipEliteTrafficWrderAtckTp4rby", 0.7f, "FuncEventBanJump")
+            .AddEvent("ClipEliteTrafficWrderAtckTp5", 0.2f, "FuncEventFallStart")
+            .AddEvent("ClipEliteTrafficWrderAtckTp5", 0.7f, "FuncEventFallEnd")
+            .AddEvent("ClipEliteTrafficWrderTurn", 0.9f, "FuncEventTurnAnimEnd")
+            .AddEvent("ClipEliteTrafficWrderDeath", 0.5f, "FuncEventExplosionForItemDrop");
+        GameObject stick = Object("Stick", body.transform);
+        stick.AddComponent<EliteTrfcWrdrStickScript>()
+            .Set("twoPoints", new[] { Point("StickA", stick.transform, new Vector2(-0.5f, 0.5f)), Point("StickB", stick.transform, new Vector2(-2f, 0.5f)) });
+        stick.SetActive(true);
+        body.AddComponent<mAnimScriptEliteTrfcWrder>()
+            .Set("valueForMoveSpeed", 2f)
+            .Set("mobCtrlr", warder.GetComponent<MonsterController>())
+            .Set("muzzleObject", Point("Muzzle", body.transform, new Vector2(-1f, 1f)))
+            .Set("bodytObject", body)
+            .Set("objForHeathUI", healthBar)
+            .Set("scriptFopStick", stick.GetComponent<EliteTrfcWrdrStickScript>())
+            .Set("mainBGM", new AssetReference(BossFightBgmKey))
+            .Set("environmentBGM", new AssetReference());
+        body.SetActive(true);
+        WakeBodyFirst(warder);
+
+        MonsterController boss = warder.GetComponent<MonsterController>();
+        BossRewards(boss);
+        BossExit(2, boss);
+    }
+
+    /// <summary>
+    /// Activates a monster whose animation script sits on a child: as the project's script order
+    /// has it, the child's script wakes (hooking its per-frame call) before MonsterController's
+    /// OnEnable builds the motion, whose per-frame calls read what that hook sets up first.
+    /// </summary>
+    private static void WakeBodyFirst(GameObject _mob)
+    {
+        MonsterController controller = _mob.GetComponent<MonsterController>();
+        controller.enabled = false;
+        _mob.SetActive(true);
+        controller.enabled = true;
+    }
+
+    /// <summary>A placeholder controller for a body whose clips play on a child's animator.</summary>
+    private static RuntimeAnimatorController Blank() => new RuntimeAnimatorController().AddState("Idle");
+
+    /// <summary>
+    /// An elite's clips (prefix + Idle, Walk, Turn, Death and the attacks): walk while AnimNumber is 0
+    /// and idle while 1 (the motion's choice), the attack _attacks[i] while readyForAttack and the
+    /// attack number match (played through, then idle when the script lets go), the turn while
+    /// readyForTurn, death on readyForDeath.
+    /// </summary>
+    private static RuntimeAnimatorController EliteAnimator(string _prefix, string _attackParameter, params (int number, string clip)[] _attacks)
+    {
+        string idle = _prefix + "Idle", walk = "ClipEliteGuardianWalk", turn = _prefix + "Turn", death = _prefix + "Death";
+        var animator = new RuntimeAnimatorController()
+            .AddState(idle, 1f)
+            .AddState(walk, 1f)
+            .AddState(turn, 0.5f)
+            .AddState(death, 1.5f)
+            .AddTransition(null, death, -1f, When.When("readyForDeath", Mode.If))
+            .AddTransition(idle, turn, -1f, When.When("readyForTurn", Mode.If))
+            .AddTransition(walk, turn, -1f, When.When("readyForTurn", Mode.If))
+            .AddTransition(turn, idle, -1f, When.When("readyForTurn", Mode.IfNot))
+            .AddTransition(idle, walk, -1f, When.When("AnimNumber", Mode.Equals, 0), When.When("readyForAttack", Mode.IfNot))
+            .AddTransition(walk, idle, -1f, When.When("AnimNumber", Mode.Equals, 1));
+        foreach ((int number, string clip) in _attacks)
+        {
+            string state = _prefix + clip;
+            animator.AddState(state, 1f)
+                .AddTransition(idle, state, -1f, When.When("readyForAttack", Mode.If), When.When(_attackParameter, Mode.Equals, number))
+                .AddTransition(walk, state, -1f, When.When("readyForAttack", Mode.If), When.When(_attackParameter, Mode.Equals, number))
+                .AddTransition(state, idle, 1f, When.When("readyForAttack", Mode.IfNot));
+        }
+        return animator;
+    }
+
+    // ------------------------------------------------------------------ the battle line
+
+    /// <summary>
+    /// The HUD's battle line (BattleUIAnim), which each boss's intro shows: UI/HUD/BattleLine, its
+    /// strip hidden 150 below; sets UIManager.battleUIAnim. Called from the HUD's layout.
+    /// </summary>
+    public static void BattleUi(Transform _hud, UIManager _manager)
+    {
+        GameObject line = Ui("BattleLine", _hud, true);
+        RectTransform strip = Ui("Strip", line.transform, true).GetComponent<RectTransform>();
+        strip.anchoredPosition = new Vector2(0f, -150f);
+        _manager.battleUIAnim = line.AddComponent<BattleUIAnim>().Set("lineUp", strip);
+    }
+}

@@ -1,0 +1,322 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using StandIn;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using When = UnityEngine.RuntimeAnimatorController;
+using Mode = UnityEngine.RuntimeAnimatorController.ConditionMode;
+
+/// <summary>
+/// The monsters: the gameplay scene's monster managers, UnionFactorsEdit's prefab tables and layer
+/// numbers, and the monster kinds' prefabs with their projectiles and effects. Every table entry gets
+/// the catalog key "table/field"; the kinds built so far register their prefabs under those keys
+/// (MonsterKinds), the rest are unknown keys until their kind is built.
+/// </summary>
+public static partial class Layouts
+{
+    /// <summary>The gameplay scene's monster managers.</summary>
+    public static void MonsterManagers()
+    {
+        GameObject managers = Object("MonsterManagers");
+        managers.AddComponent<MonsterManager>();
+        managers.AddComponent<MonsterEffectManager>();
+        managers.AddComponent<MonsterPrjctManager>();
+        managers.AddComponent<MonsterCreatureManager>();
+        managers.AddComponent<MonsterStiffManager>().Set("GeneralStiffOb", StiffPrefab());
+        managers.SetActive(true);
+    }
+
+    /// <summary>
+    /// UnionFactorsEdit's settings besides the player (set before it wakes): the layer numbers and masks
+    /// that the monster code reads, and the prefab tables.
+    /// </summary>
+    public static void MonsterTables(UnionFactorsEdit _edit)
+    {
+        _edit.layerNumberInforms = new LayerNumberInforms
+        {
+            forGround = LayerMask.NameToLayer("Ground"),
+            flatform = LayerMask.NameToLayer("PlatformGround"),
+            forPlayer = LayerMask.NameToLayer("Player"),
+            landable = LayerMask.NameToLayer("Monster"),
+            landDisable = LayerMask.NameToLayer("Enemy"),
+            stiff = LayerMask.NameToLayer("MonsterStiff"),
+            nonColAllForGrnd = LayerMask.NameToLayer("MonsterNoCollision"),
+            onlyColAllForGrnd = LayerMask.NameToLayer("MonsterGroundOnly"),
+            bulletForPlayer = LayerMask.NameToLayer("PlayerBullet"),
+            shieldForPlayer = LayerMask.NameToLayer("PlayerShield"),
+        };
+        _edit.layerMaskInforms = new LayerMaskInforms
+        {
+            forPlayer = LayerMask.GetMask("Player"),
+            forDefalutGround = LayerMask.GetMask("Ground", "NonSlideWall", "PlatformGround"),
+            forMob = LayerMask.GetMask("Monster", "Enemy"),
+        };
+        _edit.SettingMobs = Table<MonsterPrefabs>();
+        _edit.SettingMobCreationUnits = Table<MobCreationUnitPrefabs>();
+        _edit.SettingMobEffects = Table<MonsterEffectPrefabs>();
+        _edit.SettingMobProjectiles = Table<MobProjectileUnitPrefabs>();
+        _edit.SettingMobDamageUnits = Table<MobDamageUnitPrefabs>();
+        _edit.SettingForMobColony = Table<ColonyPrefabs>();
+        _edit.SettingBossProjectiles = Table<BossProjectileUnitPrefab>();
+        _edit.SettingEffectBossDeath = Table<EffectBossDeath>();
+    }
+
+    /// <summary>
+    /// The project's collision settings for the monster layers: monsters pass through the player and
+    /// each other (they hurt by their attacks, not by their bodies), a body on MonsterNoCollision meets
+    /// nothing but the ground, one on MonsterGroundOnly or MonsterStiff (a dead body) only the ground
+    /// and the platforms.
+    /// </summary>
+    private static void MonsterCollisions()
+    {
+        string[] bodies = { "Player", "Monster", "Enemy", "MonsterStiff", "MonsterNoCollision", "MonsterGroundOnly" };
+        foreach (string a in bodies)
+        {
+            foreach (string b in bodies)
+            {
+                if (a != "Player" || b != "Player")
+                    Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(a), LayerMask.NameToLayer(b), true);
+            }
+        }
+        Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("MonsterNoCollision"), LayerMask.NameToLayer("PlatformGround"), true);
+        Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("MonsterNoCollision"), LayerMask.NameToLayer("NonSlideWall"), true);
+    }
+
+    /// <summary>
+    /// A new start of the program begins with the monster runtime's static pools and registers empty
+    /// (the game clears them only around its own scene loads); a Boot in the same process empties
+    /// them the same way: every static collection of these classes is cleared, their counters zeroed.
+    /// </summary>
+    private static void FreshMonsterStatics()
+    {
+        Type[] holders =
+        {
+            typeof(MonsterManager), typeof(MonsterCreatureManager), typeof(MonsterEffectManager),
+            typeof(MonsterPrjctManager), typeof(MonsterStiffManager), typeof(UnionFactorRead),
+        };
+        foreach (Type holder in holders)
+        {
+            foreach (FieldInfo field in holder.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (field.IsLiteral || field.IsInitOnly && field.FieldType.IsValueType)
+                    continue;
+                object value = field.GetValue(null);
+                MethodInfo clear = value?.GetType().GetMethod("Clear", Type.EmptyTypes);
+                if (clear != null)
+                    clear.Invoke(value, null);
+                else if (field.FieldType == typeof(int) && field.Name != "maxStiffCount")
+                    field.SetValue(null, 0);
+            }
+        }
+    }
+
+    /// <summary>The catalog key of a prefab table's entry.</summary>
+    public static string TableKey<T>(string _field) => typeof(T).Name + "/" + _field;
+
+    /// <summary>A table with every AssetReference field set to its own key.</summary>
+    private static T Table<T>() where T : new()
+    {
+        object table = new T();
+        foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            if (field.FieldType == typeof(AssetReference))
+                field.SetValue(table, new AssetReference(TableKey<T>(field.Name)));
+        }
+        return (T)table;
+    }
+
+    /// <summary>Builds the monster kinds' prefabs (and their projectiles and effects) and registers them.</summary>
+    private static void MonsterKinds()
+    {
+        HostScene previous = Host.ActiveScene;
+        Host.ActiveScene = Host.PrefabScene;
+        try
+        {
+            Prefab(TableKey<MonsterPrefabs>("scrapLightClone"), ScrapLight());
+            Prefab(TableKey<MonsterPrefabs>("droneGeneralClone"), DroneGeneral());
+
+            Prefab(TableKey<MobProjectileUnitPrefabs>("prjcDroneGeneralTp1"),
+                Projectile<MissileHandlerDrone>("DroneGeneralMissile", 0.2f, (_handler, _body) => _handler.Set("rigid", _body)));
+
+            Prefab(TableKey<MonsterEffectPrefabs>("DroneGeneralTp1"), Effect("DroneGeneralMuzzleFlash"));
+            Prefab(TableKey<MonsterEffectPrefabs>("HurtEffectTp1"), Effect("HurtEffect"));
+            // The bullet-hit burst of the robots, which the drone's missile uses too (code 1102101).
+            Prefab(TableKey<MonsterEffectPrefabs>("RobotGeneralTp1"), Effect("BulletHitEffect"));
+        }
+        finally
+        {
+            Host.ActiveScene = previous;
+        }
+    }
+
+    /// <summary>Registers a prefab built in the prefab scene; a prefab is saved active, as the engine does.</summary>
+    private static void Prefab(string _key, GameObject _prefab)
+    {
+        _prefab.SetActive(true);
+        Catalog.RegisterPrefab(_key, _prefab);
+    }
+
+    /// <summary>
+    /// A monster's body: rigidbody, collider, sprite, animator, MonsterController with its identity,
+    /// code and states, its sight, the hit sensor that the player's attacks find, and its drops.
+    /// </summary>
+    private static GameObject Monster(string _name, MonsterIdentity _identity, string _code, SituationStateSelected[] _states,
+        float _speed, Vector2 _size, RuntimeAnimatorController _animator, float _gravity = 1f)
+    {
+        GameObject mob = Object(_name);
+        // Facing left (MonsterController starts with dirView -1, UnionFactorsEdit.SetDirView(-1)).
+        mob.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        Rigidbody2D body = mob.AddComponent<Rigidbody2D>();
+        body.gravityScale = _gravity;
+        body.constraints = RigidbodyConstraints2D.FreezeRotation;
+        BoxCollider2D collider = mob.AddComponent<BoxCollider2D>();
+        collider.size = _size;
+        mob.AddComponent<SpriteRenderer>();
+        mob.AddComponent<Animator>().runtimeAnimatorController = _animator;
+        mob.AddComponent<MonsterController>()
+            .Set("defaultCollider", collider)
+            .Set("mobIdentity", _identity)
+            .Set("selectedStates", _states)
+            .Set("code", _code)
+            .Set("speed", _speed);
+        mob.AddComponent<MonsterSight>()
+            .Set("sightRange", 8f)
+            .Set("angleA", 120f)
+            .Set("angleB", 240f)
+            .Set("awareErrorTuning", 1)
+            .Set("awareCycleTime", 0.2f)
+            .Set("layer", (LayerMask)LayerMask.GetMask("Player"));
+
+        GameObject sensor = Object("HitSensor", mob.transform);
+        sensor.layer = LayerMask.NameToLayer("Monster");
+        BoxCollider2D sensorBox = sensor.AddComponent<BoxCollider2D>();
+        sensorBox.size = _size;
+        sensorBox.isTrigger = true;
+        sensor.AddComponent<HitSensor>()
+            .Set("hitObject", mob)
+            .Set("objectType", ObjectType.RobotMonster)
+            .Set("isHit", true)
+            .Set("isKnockBack", true);
+        sensor.SetActive(true);
+
+        GameObject drops = Object("ConsumableSpawner", mob.transform);
+        drops.AddComponent<ConsumableSpawner>()
+            .Set("isMonster", true)
+            .Set("healthPotionList", Drops("healthPotionList"))
+            .Set("barrierPotionList", Drops("barrierPotionList"))
+            .Set("smallMoneyList", Drops("smallMoneyList", 2, 1f))
+            .Set("middleMoneyList", Drops("middleMoneyList"))
+            .Set("bigMoneyList", Drops("bigMoneyList"));
+        drops.SetActive(true);
+        return mob;
+    }
+
+    /// <summary>A ConsumableSpawner drop list (its element type is private to it): count, chance (none: empty).</summary>
+    private static object Drops(string _field, int _count = 0, float _percentage = 0f)
+    {
+        Type listType = typeof(ConsumableSpawner).GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType;
+        Type entryType = listType.GetGenericArguments()[0];
+        object entry = Activator.CreateInstance(entryType);
+        entryType.GetField("count").SetValue(entry, _count);
+        entryType.GetField("percentage").SetValue(entry, _percentage);
+        var list = (IList)Activator.CreateInstance(listType);
+        if (_count > 0)
+            list.Add(entry);
+        return list;
+    }
+
+    private static MonsterIdentity Identity(int _breed, int _stat, int _move, MonsterTrackGroup _track, params int[] _attacks)
+    {
+        return new MonsterIdentity
+        {
+            selectForBreed = _breed,
+            monsterStatNumberCode = _stat,
+            monsterMoveNumberCode = _move,
+            selectForTrackAbility = _track,
+            selectForSemiMove = MonsterSemiMovementEnum.UniformVelocity,
+            selectForAttackPattern = _attacks,
+        };
+    }
+
+    /// <summary>
+    /// States, two flags each (move freely, attack): in the air nothing ("00"); near the player it
+    /// tracks it (DistanceDetect, "11"); otherwise both ("11").
+    /// </summary>
+    private static readonly SituationStateSelected[] GroundStates =
+        { SituationStateSelected.AirBorne, SituationStateSelected.DistanceDetect, SituationStateSelected.General };
+    private const string GroundCode = "001111";
+
+    /// <summary>Scrap (breed 1): walks at the player and hurts it on contact.</summary>
+    private static GameObject ScrapLight()
+    {
+        var animator = new RuntimeAnimatorController()
+            .AddState("LightScrapsIdleAnim", 1f)
+            .AddState("LightScrapsWalkAnim", 1f)
+            .AddState("LightScrapsHurtAnim", 0.3f)
+            .AddState("LightScrapsDeathAnim", 0.5f)
+            .AddTransition(null, "LightScrapsDeathAnim", -1f, When.When("IsDeath", Mode.If))
+            .AddTransition(null, "LightScrapsHurtAnim", -1f, When.When("IsWounded", Mode.If), When.When("IsDeath", Mode.IfNot))
+            .AddTransition("LightScrapsHurtAnim", "LightScrapsIdleAnim", -1f, When.When("IsWounded", Mode.IfNot))
+            .AddTransition("LightScrapsIdleAnim", "LightScrapsWalkAnim", -1f, When.When("AnimNumber", Mode.Equals, 1))
+            .AddTransition("LightScrapsWalkAnim", "LightScrapsIdleAnim", -1f, When.When("AnimNumber", Mode.Equals, 0));
+        GameObject mob = Monster("ScrapLight", Identity(1, (int)MonsterStatBaseType.SCRAP_LIGHT, (int)MonsterMovementType.scrapLightMove,
+            MonsterTrackGroup.nullAdd, 1100101), GroundCode, GroundStates, 2f, new Vector2(0.8f, 0.8f), animator);
+        mob.AddComponent<mAnimScriptScrapLight>()
+            .Set("mobController", mob.GetComponent<MonsterController>())
+            .Set("speedAcceelerateForWalkAnim", 1f);
+        return mob;
+    }
+
+    /// <summary>Drone (breed 9): flies around the player and fires missiles from its muzzle.</summary>
+    private static GameObject DroneGeneral()
+    {
+        var animator = new RuntimeAnimatorController()
+            .AddState("SecurityDroneIdleClip", 1f)
+            .AddState("SecurityDroneDeathClip", 0.5f)
+            .AddTransition(null, "SecurityDroneDeathClip", -1f, When.When("IsDeath", Mode.If));
+        GameObject mob = Monster("DroneGeneral", Identity(9, (int)MonsterStatBaseType.DRONE_GENERAL, (int)MonsterMovementType.droneGeneralMove,
+            MonsterTrackGroup.nullAdd, 1103101), "1111", new[] { SituationStateSelected.DistanceDetect, SituationStateSelected.General }, 2f, new Vector2(0.8f, 0.6f), animator, 0f);
+        GameObject muzzle = Object("Muzzle", mob.transform);
+        muzzle.transform.localPosition = new Vector3(0.4f, -0.2f, 0f);
+        muzzle.SetActive(true);
+        mob.AddComponent<mAnimScriptDroneGeneral>()
+            .Set("mobController", mob.GetComponent<MonsterController>())
+            .Set("muzzleObject", muzzle);
+        return mob;
+    }
+
+    /// <summary>A monster projectile: a small trigger body moved by its handler.</summary>
+    private static GameObject Projectile<T>(string _name, float _radius, Action<T, Rigidbody2D> _fields) where T : MonoBehaviour
+    {
+        GameObject shot = Object(_name);
+        Rigidbody2D body = shot.AddComponent<Rigidbody2D>();
+        body.gravityScale = 0f;
+        CircleCollider2D collider = shot.AddComponent<CircleCollider2D>();
+        collider.radius = _radius;
+        collider.isTrigger = true;
+        shot.AddComponent<SpriteRenderer>();
+        _fields(shot.AddComponent<T>(), body);
+        return shot;
+    }
+
+    /// <summary>A monster effect that returns itself to its pool after its duration.</summary>
+    private static GameObject Effect(string _name)
+    {
+        GameObject effect = Object(_name);
+        effect.AddComponent<SpriteRenderer>();
+        effect.AddComponent<mEfcHndlrUnion>();
+        return effect;
+    }
+
+    /// <summary>The body left where a robot died (MonsterStiffManager's pooled copy).</summary>
+    private static GameObject StiffPrefab()
+    {
+        HostScene previous = Host.ActiveScene;
+        Host.ActiveScene = Host.PrefabScene;
+        GameObject stiff = Object("MobStiff");
+        stiff.AddComponent<SpriteRenderer>();
+        Host.ActiveScene = previous;
+        return stiff;
+    }
+}

@@ -1,0 +1,641 @@
+using System;
+using System.Linq;
+using StandIn;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Issue 6: the weapon fires and reloads, the shield blocks, the player is hurt and dies, the DPS
+/// dummy measures, in the lobby loaded as the game loads it; then the rules they rest on.
+/// </summary>
+public class CombatTests : World
+{
+    private Player player;
+    private Rigidbody2D body;
+
+    /// <summary>Boots, loads the lobby as the game does and waits until the devices are in.</summary>
+    private void LoadLobby()
+    {
+        Boot();
+        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 1);
+        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
+        for (int i = 0; i < 600 && (GameManager.Instance.IsSceneFadeIn || EquipmentManager.Instance == null || !EquipmentManager.Instance.IsInstantiateComplete); i++)
+            Frames(1);
+        Assert.False(GameManager.Instance.IsSceneFadeIn);
+        player = GameObject.FindWithTag("Player").GetComponent<Player>();
+        body = player.GetComponent<Rigidbody2D>();
+        Frames(30);
+    }
+
+    private static Weapon WeaponDevice => EquipmentManager.Instance.WeaponDevice;
+    private static Shield ShieldDevice => EquipmentManager.Instance.ShieldDevice;
+
+    private static void Press(string _key, int _frames)
+    {
+        Keyboard.current.SetKey(_key, true);
+        Frames(_frames);
+        Keyboard.current.SetKey(_key, false);
+    }
+
+    private static void AimAt(Vector2 _world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(_world.x, _world.y, 0f));
+        Mouse.current.SetPosition(new Vector2(screen.x, screen.y));
+    }
+
+    private static string Text(string _path)
+    {
+        return Find(_path).GetComponent<TMP_Text>().text;
+    }
+
+    private static GameObject Find(string _path)
+    {
+        string[] names = _path.Split('/');
+        GameObject root = Host.Scenes.SelectMany(s => s.Roots).First(r => r.name == names[0]);
+        Transform found = root.transform;
+        for (int i = 1; i < names.Length; i++)
+            found = Enumerable.Range(0, found.childCount).Select(found.GetChild).First(c => c.name == names[i]);
+        return found.gameObject;
+    }
+
+    /// <summary>Taps a walking key for a few frames and lets the player come to a stop.</summary>
+    private static void Step(string _key, int _frames)
+    {
+        Press(_key, _frames);
+        Frames(60);
+    }
+
+    [Fact]
+    public void TheWeaponFiresAtTheDummyRunsDryReloadsAndTheMeterCloses()
+    {
+        LoadLobby();
+        DPSCalculator dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
+        GameObject meter = Find("Lobby/DpsDummy/DpsUi/Canvas");
+        Assert.False(meter.activeSelf);
+        Assert.Equal("10", Text("UI/HUD/Status/AmmoText"));
+
+        AimAt(Layouts.DpsDummyPosition);
+        Mouse.current.SetButton("left", true);
+        Frames(5);
+        Assert.Equal(9, WeaponDevice.bulletCount);
+        Assert.Single(Host.All<Bullet>());
+        Frames(20);
+        Assert.True(dummy.IsActiveDPS);
+        Assert.True(meter.activeSelf);
+        Assert.NotEmpty(Host.All<DamageTextUI>());
+
+        // Ten rounds, then the weapon stops with the trigger still held.
+        Frames(160);
+        Assert.Equal(0, WeaponDevice.bulletCount);
+        Assert.Equal("0", Text("UI/HUD/Status/AmmoText"));
+        Assert.Empty(Host.All<Bullet>());
+        Frames(60);
+        Assert.Equal(0, WeaponDevice.bulletCount);
+        Mouse.current.SetButton("left", false);
+        Assert.Equal("100", Text("Lobby/DpsDummy/DpsUi/Canvas/TotalDamage"));
+        Assert.Equal("10", Text("Lobby/DpsDummy/DpsUi/Canvas/TotalCount"));
+        float seconds = float.Parse(Text("Lobby/DpsDummy/DpsUi/Canvas/TotalTime"));
+        Assert.Equal(100f / seconds, float.Parse(Text("Lobby/DpsDummy/DpsUi/Canvas/Dps")), 3);
+
+        // Reload: the magazine empties into the reload and refills after the reload time.
+        Press("R", 2);
+        Assert.True(WeaponDevice.isReload);
+        Assert.True(Find("UI/HUD/Status/Reload").GetComponent<Animator>().GetBool("turnUI"));
+        Frames(50);
+        Assert.True(WeaponDevice.bulletCount < 10);
+        Frames(20);
+        Assert.Equal(10, WeaponDevice.bulletCount);
+        Assert.Equal("10", Text("UI/HUD/Status/AmmoText"));
+        Assert.False(Find("UI/HUD/Status/Reload").GetComponent<Animator>().GetBool("turnUI"));
+
+        // The meter closes itself 20 s after the last hit.
+        Frames(60 * 14);
+        Assert.True(meter.activeSelf);
+        Frames(60 * 4);
+        Assert.False(meter.activeSelf);
+        Assert.False(dummy.IsActiveDPS);
+    }
+
+    [Fact]
+    public void TheRaisedShieldTakesTheCrusherAndTheHealthStays()
+    {
+        LoadLobby();
+        Step("A", 8);
+        Assert.Equal(-1, player.GetDirection());
+        Assert.Equal(2, ShieldDevice.shieldCount);
+        Image cooldown = Find("UI/HUD/ShieldCooldown/Icon/Cooldown").GetComponent<Image>();
+
+        Mouse.current.SetButton("right", true);
+        Frames(2);
+        Mouse.current.SetButton("right", false);
+        Assert.Equal(1, ShieldDevice.shieldCount);
+        Assert.True(ShieldDevice.IsShield);
+        ShieldBody shield = Host.All<ShieldBody>().Single();
+        Assert.True(shield.transform.position.x < body.position.x);
+
+        Press("Space", 15);
+        Frames(20);
+        Assert.Equal(100f, player.Health);
+        Assert.Equal("100 / 100", Text("UI/HUD/Status/HpText"));
+        Assert.False(GameObject.Find("Crusher") == null);
+
+        // The shield falls after its hold time; the charge comes back after the cooldown.
+        Frames(120);
+        Assert.False(ShieldDevice.IsShield);
+        Frames(60);
+        Assert.True(cooldown.fillAmount > 0.2f && cooldown.fillAmount < 1f);
+        Frames(150);
+        Assert.Equal(2, ShieldDevice.shieldCount);
+        Assert.Equal(1f, cooldown.fillAmount);
+    }
+
+    [Fact]
+    public void TheCrusherHurtsAndPushesTheSpikesKillAndTheDeathIsCounted()
+    {
+        LoadLobby();
+        int deaths = GameManager.Instance.LoadCountXMLFile(Count.DeathCount);
+        Step("A", 10);
+        float x = body.position.x;
+        Press("Space", 15);
+        Frames(3);
+        float afterCrusher = player.Health;
+        Assert.True(afterCrusher < 100f);
+        Assert.Equal(((int)afterCrusher) + " / 100", Text("UI/HUD/Status/HpText"));
+        Frames(40);
+        Assert.True(body.position.x > x + 0.2f);
+
+        while (body.position.x < 1.4f)
+            Step("D", 2);
+        for (int i = 0; i < 10 && !player.IsDeath; i++)
+        {
+            Press("Space", 15);
+            Frames(45);
+        }
+        Assert.True(player.IsDeath);
+        Assert.Equal(0f, player.Health);
+        Assert.Equal("0 / 100", Text("UI/HUD/Status/HpText"));
+        Assert.Equal(deaths + 1, GameManager.Instance.LoadCountXMLFile(Count.DeathCount));
+        Assert.False(InputManager.Instance.GetInput.Player.enabled);
+        float at = body.position.x;
+        Keyboard.current.SetKey("A", true);
+        Frames(30);
+        Keyboard.current.SetKey("A", false);
+        Assert.Equal(at, body.position.x, 1);
+
+        Frames(60 * 3);
+        Assert.True(Find("UI/Die/DestroyText").activeSelf);
+        Frames(60 * 5);
+        Assert.True(Find("UI/Die/QuitPanel").activeSelf);
+    }
+
+    // The rules the jobs rest on.
+
+    private DPSCalculator dummy;
+
+    /// <summary>Equips the default weapon built with another firing mode, reload type or grade.</summary>
+    private void EquipWeapon(FiringMode _mode, ReloadType _reload, WeaponGrade _grade = default)
+    {
+        Catalog.RegisterPrefab(Layouts.WeaponKey(0), Layouts.WeaponVariant(_mode, _reload));
+        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice, _grade);
+        Frames(5);
+        dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
+        AimAt(Layouts.DpsDummyPosition);
+        Frames(5);
+    }
+
+    private float DummyDamage => (float)Inspector.Get(dummy, "totalDamage");
+    private int DummyHits => (int)Inspector.Get(dummy, "hitCount");
+
+    private static void Trigger(bool _down)
+    {
+        Mouse.current.SetButton("left", _down);
+    }
+
+    /// <summary>One press of the trigger, held for a few frames.</summary>
+    private static void Shoot()
+    {
+        Trigger(true);
+        Frames(20);
+        Trigger(false);
+        Frames(10);
+    }
+
+    [Fact]
+    public void SemiAutoFiresOncePerPressAndTheFirstPressOnlyEntersCombat()
+    {
+        LoadLobby();
+        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        Trigger(true);
+        Frames(60);
+        Trigger(false);
+        Frames(2);
+        Assert.Equal(10, WeaponDevice.bulletCount);
+        Assert.True(WeaponDevice.isCombatMode);
+        Shoot();
+        Assert.Equal(9, WeaponDevice.bulletCount);
+        Trigger(true);
+        Frames(60);
+        Trigger(false);
+        Frames(30);
+        Assert.Equal(8, WeaponDevice.bulletCount);
+        Assert.Equal(2, DummyHits);
+    }
+
+    [Fact]
+    public void ChargingPaysARoundPerGaugeUnitAndTheReleaseHitsByTheGauge()
+    {
+        LoadLobby();
+        EquipWeapon(FiringMode.Charging, ReloadType.Manual);
+        Image gauge = Find("UI/Mouse/Default/Gauge").GetComponent<Image>();
+        Trigger(true);
+        Frames(20);
+        Assert.True(WeaponDevice.Gauge > 0f && WeaponDevice.Gauge < 3f);
+        Frames(40);
+        Assert.Equal(3f, WeaponDevice.Gauge);
+        Assert.Equal(1f, gauge.fillAmount);
+        Assert.Equal(8, WeaponDevice.bulletCount);
+        Assert.Equal(0, DummyHits);
+        Trigger(false);
+        Frames(30);
+        Assert.Equal(0f, WeaponDevice.Gauge);
+        Assert.Equal(7, WeaponDevice.bulletCount);
+        Assert.Equal(1, DummyHits);
+        Assert.Equal(10f * 3f + 10f, DummyDamage, 3);
+    }
+
+    [Fact]
+    public void FullChargingFiresOnlyAFullGaugeAndALetGoGaugeDrains()
+    {
+        LoadLobby();
+        EquipWeapon(FiringMode.FullCharging, ReloadType.Manual);
+        Trigger(true);
+        Frames(20);
+        Trigger(false);
+        float half = WeaponDevice.Gauge;
+        Assert.True(half > 0f && half < 3f);
+        Frames(60);
+        Assert.Equal(0f, WeaponDevice.Gauge);
+        Assert.Equal(0, DummyHits);
+
+        Trigger(true);
+        Frames(60);
+        Trigger(false);
+        Frames(30);
+        Assert.Equal(1, DummyHits);
+        Assert.Equal(10f, DummyDamage, 3);
+        Assert.Equal(7, WeaponDevice.bulletCount);
+    }
+
+    [Fact]
+    public void FullChargingAutoFiresWhileTheFullGaugeIsHeld()
+    {
+        LoadLobby();
+        EquipWeapon(FiringMode.FullChargingAuto, ReloadType.Manual);
+        Trigger(true);
+        Frames(30);
+        Assert.Equal(10, WeaponDevice.bulletCount);
+        Frames(60);
+        Assert.True(WeaponDevice.bulletCount <= 7);
+        Trigger(false);
+        int left = WeaponDevice.bulletCount;
+        Frames(60);
+        Assert.Equal(0f, WeaponDevice.Gauge);
+        Assert.Equal(left, WeaponDevice.bulletCount);
+    }
+
+    [Fact]
+    public void ReloadChargingLoadsWhileHeldThenFiresTheLoadAtOnce()
+    {
+        LoadLobby();
+        EquipWeapon(FiringMode.ReloadCharging, ReloadType.ReloadCharging);
+        Assert.Equal(0, WeaponDevice.bulletCount);
+        Trigger(true);
+        Frames(66);
+        Assert.Equal(5, WeaponDevice.bulletCount);
+        Trigger(false);
+        Frames(40);
+        Assert.Equal(0, WeaponDevice.bulletCount);
+        Assert.Equal(5, DummyHits);
+    }
+
+    [Fact]
+    public void AutomaticReloadStartsItselfAtZero()
+    {
+        LoadLobby();
+        EquipWeapon(FiringMode.Auto, ReloadType.Automatic);
+        Trigger(true);
+        for (int i = 0; i < 300 && !WeaponDevice.isReload; i++)
+            Frames(1);
+        Trigger(false);
+        Assert.True(WeaponDevice.isReload);
+        Assert.Equal(0, WeaponDevice.bulletCount);
+        Frames(75);
+        Assert.Equal(10, WeaponDevice.bulletCount);
+    }
+
+    [Fact]
+    public void EverySecondAddsARoundEachReloadTime()
+    {
+        LoadLobby();
+        EquipWeapon(FiringMode.Auto, ReloadType.EverySecond);
+        Trigger(true);
+        for (int i = 0; i < 300 && WeaponDevice.bulletCount > 7; i++)
+            Frames(1);
+        Trigger(false);
+        Assert.Equal(7, WeaponDevice.bulletCount);
+        Frames(40);
+        Assert.Equal(8, WeaponDevice.bulletCount);
+        Frames(60);
+        Assert.Equal(9, WeaponDevice.bulletCount);
+        Frames(60);
+        Assert.Equal(10, WeaponDevice.bulletCount);
+        Frames(120);
+        Assert.Equal(10, WeaponDevice.bulletCount);
+    }
+
+    [Fact]
+    public void InfinityHidesTheReloadUi()
+    {
+        LoadLobby();
+        Assert.True(Find("UI/HUD/Status/AmmoText").activeSelf);
+        EquipWeapon(FiringMode.Auto, ReloadType.Infinity);
+        Assert.False(Find("UI/HUD/Status/AmmoText").activeSelf);
+        Assert.True(Find("UI/HUD/Status/UnReload").GetComponent<Animator>().GetBool("open"));
+    }
+
+    [Fact]
+    public void AWeakPointTakesTheCriticalShotAndTheGradeRaisesTheDamage()
+    {
+        LoadLobby();
+        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual, new WeaponGrade { grade = 2, minGrade = 0, maxGrade = 3 });
+        dummy.GetComponent<HitSensor>().isWeakPoint = true;
+        Shoot();
+        Shoot();
+        Assert.Equal(1, DummyHits);
+        // Grade 2 adds 10% of the damage twice; the weak point multiplies by 1.5.
+        Assert.Equal(10f * 1.2f * 1.5f, DummyDamage, 3);
+        Assert.NotEmpty(Host.All<DamageTextUI>().Where(d => d.name.StartsWith("CriticalDamageUI")));
+
+        WeaponGrade grade = WeaponDevice.WeaponGrade;
+        grade.grade = 0;
+        WeaponDevice.WeaponGrade = grade;
+        Shoot();
+        Assert.Equal(10f * 1.2f * 1.5f + 10f * 1.5f, DummyDamage, 3);
+    }
+
+    [Fact]
+    public void TheBarrierTakesFirstThenResistanceDefenceAndPenetrationAndImmunityFollows()
+    {
+        LoadLobby();
+        player.Barrier = 10f;
+        player.HitDetection(30f);
+        // The barrier takes 10; 20 less 10% resistance less 1 defence.
+        Assert.Equal(0f, player.Barrier);
+        Assert.Equal(100f - 17f, player.Health, 3);
+        Frames(2);
+        Assert.Equal(0f, player.HitDetection(30f));
+        Assert.Equal(83f, player.Health, 3);
+        Frames(40);
+        // Full penetration passes resistance and defence.
+        player.HitDetection(30f, 1f);
+        Assert.Equal(53f, player.Health, 3);
+        Assert.Equal("53 / 100", Text("UI/HUD/Status/HpText"));
+    }
+
+    [Fact]
+    public void TheBarrierDecaysEachSecondByItsRateWithinItsLimits()
+    {
+        LoadLobby();
+        player.Barrier = 50f;
+        Frames(62);
+        Assert.Equal(45f, player.Barrier, 3);
+        Frames(62);
+        Assert.Equal(40.5f, player.Barrier, 3);
+        player.Barrier = 5f;
+        Frames(62);
+        Assert.True(player.Barrier <= 4f);
+        Frames(62 * 5);
+        Assert.Equal(0f, player.Barrier);
+    }
+
+    [Fact]
+    public void OptionsOnTheWeaponStackDamageOnEachShotForTheirHoldTimeAndBySpentRounds()
+    {
+        LoadLobby();
+        Catalog.RegisterPrefab(Layouts.WeaponKey(0), Layouts.OptionWeaponVariant());
+        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice);
+        Frames(5);
+        dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
+        AimAt(Layouts.DpsDummyPosition);
+        Frames(5);
+        Shoot();
+        Frames(60);
+
+        // Each shot: +0.5 (two stacks at most) and +0.1 for each spent round.
+        Shoot();
+        Assert.Equal(10f * 1.6f, DummyDamage, 3);
+        Shoot();
+        Assert.Equal(10f * (1.6f + 2.2f), DummyDamage, 3);
+        Shoot();
+        Assert.Equal(10f * (1.6f + 2.2f + 2.3f), DummyDamage, 3);
+        // A second after the last shot the stacks are gone; the spent rounds stay.
+        Frames(90);
+        Shoot();
+        Assert.Equal(10f * (1.6f + 2.2f + 2.3f + 1.9f), DummyDamage, 3);
+    }
+
+    [Fact]
+    public void TheGradeUpgraderTakesItsGoldPerRollAndSomeRollsRaiseTheGrade()
+    {
+        LoadLobby();
+        // A weapon that can rise to grade 3, as the drops give.
+        EquipWeapon(FiringMode.Auto, ReloadType.Manual, new WeaponGrade { grade = 0, minGrade = 0, maxGrade = 3 });
+        player.Gold = 1000;
+        Keyboard.current.SetKey("D", true);
+        for (int i = 0; i < 300 && body.position.x < 7.6f; i++)
+            Frames(1);
+        Keyboard.current.SetKey("D", false);
+        Frames(30);
+        Assert.Equal("100", Find("Lobby/GradeUpgrader/Price").GetComponent<TMP_Text>().text);
+        int grade = WeaponDevice.WeaponGrade.grade;
+        for (int i = 0; i < 8 && WeaponDevice.WeaponGrade.grade == grade; i++)
+        {
+            Press("E", 2);
+            Frames(30);
+        }
+        int spent = 1000 - player.Gold;
+        Assert.True(spent > 0 && spent % 100 == 0);
+        Assert.Equal(grade + 1, WeaponDevice.WeaponGrade.grade);
+        // The grade's damage share: a tenth of the base per grade.
+        Assert.Equal(10f * 1.1f, WeaponDevice.bulletGroup[0].bulletDamage, 3);
+
+        player.Gold = 50;
+        Press("E", 2);
+        Frames(30);
+        Assert.Equal(50, player.Gold);
+    }
+
+    [Fact]
+    public void TimeStopAndTheCatchesHoldThePlayerForTheirTime()
+    {
+        LoadLobby();
+        DebuffController debuffs = player.GetComponent<DebuffController>();
+        float x = body.position.x;
+        debuffs.StartTimeStop(1f);
+        Frames(2);
+        Assert.True(Find("Player/DebuffEffects/TimeStop").activeSelf);
+        Keyboard.current.SetKey("D", true);
+        Frames(40);
+        Assert.Equal(x, body.position.x, 2);
+        Assert.False(WeaponDevice.AttackActivation);
+        Frames(40);
+        Assert.False(Find("Player/DebuffEffects/TimeStop").activeSelf);
+        Assert.True(body.position.x > x + 0.5f);
+        Keyboard.current.SetKey("D", false);
+        Frames(60);
+
+        // A strong catch drags the player to the catcher and switches everything off; a weak
+        // one only stops moving, jumping and dashing.
+        Transform catcher = GameObject.Find("Crusher").transform;
+        debuffs.StartStrongCatch(0.5f, catcher);
+        Frames(5);
+        Assert.Equal(catcher.position.x, body.position.x, 2);
+        Assert.False(WeaponDevice.AttackActivation);
+        Frames(40);
+        Assert.True(WeaponDevice.AttackActivation);
+
+        debuffs.StartWeakCatch(0.5f, catcher);
+        Frames(5);
+        Assert.True(Find("Player/DebuffEffects/WeakCatch").activeSelf);
+        Assert.True(WeaponDevice.AttackActivation);
+        Assert.False(EquipmentManager.Instance.MoveDevice.MoveActivation);
+        Frames(40);
+        Assert.False(Find("Player/DebuffEffects/WeakCatch").activeSelf);
+        Assert.True(EquipmentManager.Instance.MoveDevice.MoveActivation);
+    }
+
+    [Fact]
+    public void StackedSlowsWeakeningAndCorrosionApplyTheStrongestUntilEachRunsOut()
+    {
+        LoadLobby();
+        DebuffController debuffs = player.GetComponent<DebuffController>();
+        float top = EquipmentManager.Instance.MoveDevice.MaxSpeed;
+        debuffs.StartSlowDown(-0.3f, 2f);
+        debuffs.StartSlowDown(-0.5f, 1f);
+        Frames(2);
+        Assert.Equal(top * 0.5f, EquipmentManager.Instance.MoveDevice.MaxSpeed, 3);
+        Frames(60);
+        Assert.Equal(top * 0.7f, EquipmentManager.Instance.MoveDevice.MaxSpeed, 3);
+        Frames(60);
+        Assert.Equal(top, EquipmentManager.Instance.MoveDevice.MaxSpeed, 3);
+        Assert.False(Find("Player/DebuffEffects/SlowDown").activeSelf);
+
+        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        debuffs.StartWeakening(-0.5f, 1f);
+        Shoot();
+        Shoot();
+        Assert.Equal(5f, DummyDamage, 3);
+        Frames(30);
+        Assert.False(Find("Player/DebuffEffects/Weakening").activeSelf);
+        Shoot();
+        Assert.Equal(15f, DummyDamage, 3);
+
+        debuffs.StartCorrosion(0.5f, 1f);
+        Frames(2);
+        player.HitDetection(20f);
+        // 20 and half again, less 10% resistance and 1 defence.
+        Assert.Equal(100f - 26f, player.Health, 3);
+        Frames(90);
+        Assert.False(Find("Player/DebuffEffects/Corrosion").activeSelf);
+        player.HitDetection(20f);
+        Assert.Equal(100f - 26f - 17f, player.Health, 3);
+        Frames(40);
+
+        // An invincible player takes no new debuff.
+        player.IsInvincibility = true;
+        debuffs.StartSlowDown(-0.5f, 1f);
+        Frames(2);
+        Assert.Equal(top, EquipmentManager.Instance.MoveDevice.MaxSpeed, 3);
+        player.IsInvincibility = false;
+    }
+
+    [Fact]
+    public void FaintingAndTheThreeLightsSwitchTheirDevicesOffForTheirTime()
+    {
+        LoadLobby();
+        DebuffController debuffs = player.GetComponent<DebuffController>();
+        debuffs.StartFainting(0.5f);
+        Frames(2);
+        Assert.False(WeaponDevice.AttackActivation);
+        Assert.False(EquipmentManager.Instance.MoveDevice.MoveActivation);
+        Frames(40);
+        Assert.True(WeaponDevice.AttackActivation);
+        Assert.True(EquipmentManager.Instance.MoveDevice.MoveActivation);
+
+        // Red: no dash; yellow: no upward; blue: no shield.
+        float x = body.position.x;
+        debuffs.StartRedLight(0.5f);
+        Frames(2);
+        Press("LeftShift", 2);
+        Frames(20);
+        Assert.Equal(x, body.position.x, 2);
+        Frames(30);
+        Press("LeftShift", 2);
+        Frames(20);
+        Assert.True(body.position.x > x + 2f);
+        Frames(60);
+
+        float y = body.position.y;
+        debuffs.StartYellowLight(0.5f);
+        Frames(2);
+        Press("Space", 10);
+        Assert.Equal(y, body.position.y, 2);
+        Frames(40);
+        Press("Space", 10);
+        Assert.True(body.position.y > y + 0.5f);
+        Frames(60);
+
+        debuffs.StartBlueLight(0.5f);
+        Frames(2);
+        Mouse.current.SetButton("right", true);
+        Frames(2);
+        Mouse.current.SetButton("right", false);
+        Frames(2);
+        Assert.Equal(2, ShieldDevice.shieldCount);
+        Frames(40);
+        Mouse.current.SetButton("right", true);
+        Frames(2);
+        Mouse.current.SetButton("right", false);
+        Frames(2);
+        Assert.Equal(1, ShieldDevice.shieldCount);
+    }
+
+    [Fact]
+    public void TheSwitchTurnsTheMeterOnClearedAndOffHidden()
+    {
+        LoadLobby();
+        Keyboard.current.SetKey("D", true);
+        for (int i = 0; i < 300 && body.position.x < 5.5f; i++)
+            Frames(1);
+        Keyboard.current.SetKey("D", false);
+        Frames(60);
+        while (body.position.x < 6.8f)
+            Step("D", 2);
+        DPSCalculator meter = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
+        GameObject canvas = Find("Lobby/DpsDummy/DpsUi/Canvas");
+
+        Press("E", 2);
+        Frames(30);
+        Assert.True(meter.IsActiveDPS);
+        Assert.True(canvas.activeSelf);
+        Assert.Equal("0", Text("Lobby/DpsDummy/DpsUi/Canvas/TotalDamage"));
+        Press("E", 2);
+        Frames(30);
+        Assert.False(meter.IsActiveDPS);
+        Assert.False(canvas.activeSelf);
+    }
+}

@@ -1,0 +1,463 @@
+using System;
+using StandIn;
+using TMPro;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Issue 8: the lobby's frame and skill choice, the facility NPC's dialogue and the shutter it
+/// opens, the sign and the record, the door pair, the ridden platform, the jumping pad and the
+/// sleep zone, reached by walking and the Interaction key in the lobby loaded as the game loads it.
+/// </summary>
+public class LobbyTests : World
+{
+    private Player player;
+    private Rigidbody2D body;
+
+    /// <summary>
+    /// Boots, saves what the test needs before the game reads it (by default the facility NPC as
+    /// already met, so that it does not start its first talk), loads the lobby and waits for the
+    /// player to stand at its start.
+    /// </summary>
+    private void LoadLobby(int _npcProgress = 1, Action _save = null)
+    {
+        Boot();
+        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, _npcProgress);
+        _save?.Invoke();
+        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
+        for (int i = 0; i < 600 && (GameManager.Instance.IsSceneFadeIn || EquipmentManager.Instance == null || !EquipmentManager.Instance.IsInstantiateComplete); i++)
+            Frames(1);
+        Assert.False(GameManager.Instance.IsSceneFadeIn);
+        player = GameObject.FindWithTag("Player").GetComponent<Player>();
+        body = player.GetComponent<Rigidbody2D>();
+        Frames(20);
+    }
+
+    private static void Press(string _key)
+    {
+        Keyboard.current.SetKey(_key, true);
+        Frames(1);
+        Keyboard.current.SetKey(_key, false);
+        Frames(3);
+    }
+
+    /// <summary>Holds Left or Right until the player stands within a step of x, then lets it stop.</summary>
+    private void WalkTo(float _x)
+    {
+        string key = body.position.x > _x ? "A" : "D";
+        Keyboard.current.SetKey(key, true);
+        for (int i = 0; i < 600 && Math.Abs(body.position.x - _x) > 0.25f; i++)
+            Frames(1);
+        Keyboard.current.SetKey(key, false);
+        Frames(30);
+        Assert.InRange(body.position.x, _x - 0.6f, _x + 0.6f);
+    }
+
+    /// <summary>The Interaction key, pressed for one frame.</summary>
+    private void Interact()
+    {
+        Press("E");
+    }
+
+    private static GameObject Find(string _path) => Script.Find(_path);
+
+    private static void Click(string _path)
+    {
+        Find(_path).GetComponent<Button>().onClick.Invoke();
+        Frames(1);
+    }
+
+    private static string Text(string _path) => Find(_path).GetComponent<TMP_Text>().text;
+
+    private static bool Shown(string _path) => Find(_path).activeInHierarchy;
+
+    private static TalkToNpc Talk => UIManager.Instance.talkToNpc;
+
+    private static string TalkText => Talk.transform.GetChild(0).GetChild(0).GetComponent<TMP_Text>().text;
+
+    /// <summary>Lets the typed line finish, then taps the panel for the next line (or the end).</summary>
+    private static void NextLine()
+    {
+        Frames(35);
+        TouchPanel().onClick.Invoke();
+        Frames(1);
+    }
+
+    private static Button TouchPanel()
+    {
+        Transform box = Talk.transform.GetChild(0);
+        for (int i = 0; i < box.childCount; i++)
+        {
+            if (box.GetChild(i).TryGetComponent(out Button button) && box.GetChild(i).name.Contains("Touch"))
+                return button;
+        }
+        throw new InvalidOperationException("no touch panel");
+    }
+
+    [Fact]
+    public void ChoosingAFrameAtTheSelectorGivesThePlayerItsStats()
+    {
+        LoadLobby(1, () => GameManager.Instance.SaveFrameXMLFile(4, true));
+        WalkTo(Layouts.LobbyFrameX);
+        Interact();
+
+        Assert.True(Shown("Lobby/SelectUi/StartFrame/Panel"));
+        Assert.False(InputManager.Instance.GetInput.Player.enabled);
+        for (int i = 0; i < 4; i++)
+        {
+            Click("Lobby/SelectUi/StartFrame/Panel/Right");
+            Frames(30);
+        }
+        Assert.True(Shown("Lobby/SelectUi/StartFrame/Panel/Equip"));
+        Click("Lobby/SelectUi/StartFrame/Panel/Equip");
+
+        Assert.False(Shown("Lobby/SelectUi/StartFrame/Panel"));
+        Assert.True(InputManager.Instance.GetInput.Player.enabled);
+        Assert.Equal(150f, player.defaultHealth);
+        Assert.Equal(0.3f, player.resistance);
+        Assert.Equal(2f, player.defense);
+        Assert.Equal(0.625f, player.damage);
+        Assert.Equal(1.2f, player.moveSpeed);
+        Assert.Equal(player.MaxHealth, player.Health);
+        Assert.Same(((RuntimeAnimatorController[])Inspector.Get(player, "animators"))[4],
+            player.transform.GetChild(0).GetComponent<Animator>().runtimeAnimatorController);
+
+        // Reopened, the panel starts again at slot 0 with slot 0's picture.
+        Frames(30);
+        Interact();
+        StartFrame panel = Find("Lobby/SelectUi/StartFrame").GetComponent<StartFrame>();
+        Assert.Equal(0, panel.currentSlotNum);
+        Assert.Same(((EquipmentImage)Inspector.Get(panel, "itemImage")).image[0], ((Image)Inspector.Get(panel, "itemSlot")).sprite);
+    }
+
+    [Fact]
+    public void ChoosingASkillAtTheSelectorEquipsIt()
+    {
+        LoadLobby(1, () => GameManager.Instance.SaveSkillXMLFile(0, true));
+        EquipmentSkill skill = player.transform.GetChild(3).GetComponent<EquipmentSkill>();
+        WalkTo(Layouts.LobbySkillX);
+        Interact();
+
+        Assert.True(Shown("Lobby/SelectUi/StartSkill/Panel"));
+        Assert.True(Shown("Lobby/SelectUi/StartSkill/Panel/Equip"));
+        Click("Lobby/SelectUi/StartSkill/Panel/Equip");
+
+        Assert.False(Shown("Lobby/SelectUi/StartSkill/Panel"));
+        Assert.Equal(0, skill.GetCurrentSkill);
+    }
+
+    [Fact]
+    public void TheNpcTalksSavesItsProgressAndItsSecondTalkOpensTheShutter()
+    {
+        LoadLobby(0);
+        Frames(70);
+        Assert.True(Talk.UIEnabled);
+        Assert.Equal("0_0", TalkText);
+        NextLine();
+        Assert.NotEqual("0_1", TalkText);
+        Frames(35);
+        Assert.Equal("0_1", TalkText);
+        for (int i = 1; i <= 10; i++)
+            NextLine();
+        Assert.False(Talk.UIEnabled);
+        Assert.Equal(1, GameManager.Instance.LoadAIXMLFile(AIType.FacilityManagement));
+        Frames(130);
+        Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.NPC, (int)Researcher.Lobby));
+
+        Animator wall = Find("Lobby/ShutterWall").GetComponent<Animator>();
+        Assert.False(wall.GetBool("IsOpen"));
+        WalkTo(Layouts.LobbyNpcX);
+        Interact();
+        Assert.True(Talk.UIEnabled);
+        for (int i = 0; i <= 22; i++)
+            NextLine();
+        Assert.False(Talk.UIEnabled);
+        Frames(2);
+        Assert.Equal(2, GameManager.Instance.LoadAIXMLFile(AIType.FacilityManagement));
+        Assert.True(wall.GetBool("IsOpen"));
+        Assert.True(Shown("UI/Notification/Panel0"));
+        Assert.Equal("shutter", Text("UI/Notification/Panel0/Text"));
+    }
+
+    [Fact]
+    public void TheSignShowsItsTextAndTheRecordUnlocksItsDocument()
+    {
+        LoadLobby();
+        WalkTo(Layouts.LobbySignX);
+        Interact();
+        Assert.True(Talk.UIEnabled);
+        Frames(35);
+        Assert.Equal("0_0", TalkText);
+        NextLine();
+        Assert.False(Talk.UIEnabled);
+
+        WalkTo(Layouts.LobbyRecordX);
+        Interact();
+        Assert.True(UIManager.Instance.ingameDocuments.transform.GetChild(0).gameObject.activeSelf);
+        Assert.True(Shown("UI/Documents/Panel/Document0"));
+        Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Record, 0));
+        Assert.True(GameManager.Instance.GetConfirmCollectionXML(Collection.Record, 0));
+    }
+
+    [Fact]
+    public void ADoorFadesTheHallAndPutsThePlayerAtItsPair()
+    {
+        LoadLobby();
+        WalkTo(Layouts.LobbyDoorX);
+        Interact();
+        Image fade = Find("Canvas/HallFade").GetComponent<Image>();
+        Frames(8);
+        Assert.True(GameManager.Instance.HallFadeIn);
+        Assert.InRange(fade.color.a, 0.1f, 0.99f);
+        Frames(60);
+        Assert.Equal(Layouts.LobbyOtherDoorX, body.position.x, 1);
+        Assert.False(fade.gameObject.activeSelf);
+        Assert.False(GameManager.Instance.HallFadeIn);
+    }
+
+    [Fact]
+    public void TheRiddenPlatformTakesTheKeysCarriesThePlayerUpAndQuitLeavesIt()
+    {
+        LoadLobby();
+        WalkTo(Layouts.LobbyRideX);
+        Interact();
+        PlayerAction input = InputManager.Instance.GetInput;
+        Transform car = Find("Lobby/Ride/Car").transform;
+        Assert.Equal(car, player.transform.parent);
+        Assert.False(input.Player.Right.enabled);
+        Assert.True(input.RIO.enabled);
+
+        Press("E");
+        Frames(80);
+        Assert.Equal(4f, car.localPosition.y, 2);
+        Assert.InRange(body.position.y, 4f, 5f);
+        Assert.True(input.Player.Right.enabled);
+        Assert.False(input.RIO.enabled);
+
+        Interact();
+        Assert.True(input.RIO.enabled);
+        Press("Q");
+        Assert.True(input.Player.Right.enabled);
+        Assert.False(input.RIO.enabled);
+        Assert.NotEqual(car, player.transform.parent);
+        Assert.Equal(Layouts.LobbyRideX, body.position.x, 1);
+    }
+
+    [Fact]
+    public void TheJumpingPadThrowsThePlayerUp()
+    {
+        LoadLobby();
+        WalkTo(Layouts.LobbyPadX + 1.5f);
+        float ground = body.position.y;
+        Keyboard.current.SetKey("A", true);
+        float peak = ground;
+        for (int i = 0; i < 60; i++)
+        {
+            Frames(1);
+            peak = Math.Max(peak, body.position.y);
+        }
+        Keyboard.current.SetKey("A", false);
+        Assert.InRange(peak, ground + 3f, ground + 5f);
+    }
+
+    [Fact]
+    public void TheSleepZoneSeatsThePlayerAndActivateGetsItUp()
+    {
+        LoadLobby();
+        WalkTo(Layouts.LobbySleepX);
+        Interact();
+        PlayerAction input = InputManager.Instance.GetInput;
+        Animator zone = Find("Lobby/SleepZone").GetComponent<Animator>();
+        Assert.True(zone.GetBool("Activate"));
+        Assert.False(input.Player.enabled);
+        Assert.True(input.RIO.enabled);
+        Assert.False(InputManager.Instance.IsInputPlayer);
+
+        Press("E");
+        Assert.False(zone.GetBool("Activate"));
+        Assert.True(input.Player.enabled);
+        Assert.False(input.RIO.enabled);
+        Assert.True(InputManager.Instance.IsInputPlayer);
+    }
+
+    /// <summary>Opens the frame selector, turns the slot right n times and equips it.</summary>
+    private void ChooseFrame(int _rights)
+    {
+        Interact();
+        Assert.True(Shown("Lobby/SelectUi/StartFrame/Panel"));
+        for (int i = 0; i < _rights; i++)
+            Click("Lobby/SelectUi/StartFrame/Panel/Right");
+        Frames(30);
+        Click("Lobby/SelectUi/StartFrame/Panel/Equip");
+        // A granted weapon's pick-up holds the Interactor for a moment.
+        Frames(60);
+    }
+
+    [Fact]
+    public void EachFrameSetsItsOwnStatsAndTakesBackThePreviousFramesWeapons()
+    {
+        LoadLobby();
+        WalkTo(Layouts.LobbyFrameX);
+        // index: health, resistance, defense, damage, speed, upward count, weapons granted
+        var frames = new (int index, float health, float resistance, float defense, float damage, float speed, int upward, int[] weapons)[]
+        {
+            (1, 120f, 0.225f, 0f, 1f, 1.65f, 1, new[] { 50 }),
+            (2, 75f, 0.1f, 0f, 0.7f, 1.7f, 3, new[] { 28 }),
+            (5, 60f, 0.1f, 0f, 0.7f, 1.55f, 1, new[] { 42, 45, 46 }),
+            (4, 150f, 0.3f, 2f, 0.625f, 1.2f, 1, new int[0]),
+            (0, 100f, 0.2f, 0f, 0.8f, 1.55f, 1, new int[0]),
+        };
+        int[] previous = new int[0];
+        foreach (var frame in frames)
+        {
+            ChooseFrame(frame.index);
+            Assert.Equal(frame.health, player.defaultHealth);
+            Assert.Equal(frame.resistance, player.resistance);
+            Assert.Equal(frame.defense, player.defense);
+            Assert.Equal(frame.damage, player.damage);
+            Assert.Equal(frame.speed, player.moveSpeed);
+            Assert.Equal(frame.upward, player.upwardCount);
+            Assert.Equal(player.MaxHealth, player.Health);
+            foreach (int weapon in frame.weapons)
+                Assert.True(DropTableManager.Instance.itemDic.ContainsKey(weapon));
+            foreach (int weapon in previous)
+                Assert.False(DropTableManager.Instance.itemDic.TryGetValue(weapon, out ItemObject left) && left.m_count > 0);
+            previous = frame.weapons;
+        }
+    }
+
+    [Fact]
+    public void TheNpcPicksItsScriptBySavedProgressAndARandomOnePastThree()
+    {
+        LoadLobby(2);
+        WalkTo(Layouts.LobbyNpcX);
+        Interact();
+        Frames(35);
+        Assert.Equal("2_0", TalkText);
+        NextLine();
+        NextLine();
+        Assert.False(Talk.UIEnabled);
+        Assert.Equal(3, int.Parse(Inspector.Get(GameManager.Instance, "xmlDocument") is System.Xml.XmlDocument document
+            ? document.SelectSingleNode("PlayerData/NPCAIScript/FacilityManagementAI").InnerText : "-1"));
+
+        var seen = new System.Collections.Generic.HashSet<int>();
+        for (int i = 0; i < 200; i++)
+        {
+            int script = GameManager.Instance.LoadAIXMLFile(AIType.FacilityManagement);
+            Assert.InRange(script, 3, 14);
+            seen.Add(script);
+        }
+        Assert.Equal(12, seen.Count);
+        Frames(30);
+        Interact();
+        Frames(35);
+        string[] first = TalkText.Split('_');
+        Assert.InRange(int.Parse(first[0]), 3, 14);
+        Assert.Equal("0", first[1]);
+
+        GameManager.Instance.SaveAIXMLFile(AIType.Shop, 4);
+        for (int i = 0; i < 50; i++)
+            Assert.InRange(GameManager.Instance.LoadAIXMLFile(AIType.Shop), 3, 8);
+        GameManager.Instance.SaveAIXMLFile(AIType.Shop, 1);
+        Assert.Equal(1, GameManager.Instance.LoadAIXMLFile(AIType.Shop));
+    }
+
+    /// <summary>A button of the dialogue box (under its "Buttons").</summary>
+    private static GameObject TalkButton(string _name)
+    {
+        Transform box = Talk.transform.GetChild(0);
+        for (int i = 0; i < box.childCount; i++)
+        {
+            Transform child = box.GetChild(i);
+            for (int j = 0; j < child.childCount; j++)
+            {
+                if (child.GetChild(j).name == _name && child.GetChild(j).TryGetComponent(out Button _))
+                    return child.GetChild(j).gameObject;
+            }
+        }
+        throw new InvalidOperationException("no button " + _name);
+    }
+
+    private static bool ButtonShown(string _name) => TalkButton(_name).activeInHierarchy;
+
+    private static void ClickTalkButton(string _name)
+    {
+        TalkButton(_name).GetComponent<Button>().onClick.Invoke();
+        Frames(1);
+    }
+
+    [Fact]
+    public void TalkToNpcModesEndTheirTalkInTheirOwnWay()
+    {
+        LoadLobby();
+
+        // Teleport: the last line keeps the box open and shows the teleport and exit buttons.
+        Talk.SetProgress = 0;
+        Talk.OnOffUI(true, ConversationMode.Teleport);
+        NextLine();
+        NextLine();
+        Frames(35);
+        Assert.Equal("0_2", TalkText);
+        Assert.True(ButtonShown("Teleport"));
+        Assert.True(ButtonShown("Exit"));
+        NextLine();
+        Assert.True(Talk.UIEnabled);
+        ClickTalkButton("Exit");
+        Assert.False(Talk.UIEnabled);
+
+        // Shop, met before: the greeting with talk, shop and exit; closing at once saves nothing,
+        // talking to the end raises the shop's progress.
+        Talk.SetProgress = 1;
+        Talk.OnOffUI(true, ConversationMode.ShopMode);
+        Frames(35);
+        Assert.Equal("shopstart", TalkText);
+        Assert.True(ButtonShown("Talk") && ButtonShown("Shop") && ButtonShown("Exit"));
+        ClickTalkButton("Exit");
+        Assert.Equal(0, GameManager.Instance.LoadAIXMLFile(AIType.Shop));
+        Talk.SetProgress = 1;
+        Talk.OnOffUI(true, ConversationMode.ShopMode);
+        Frames(35);
+        ClickTalkButton("Talk");
+        for (int i = 0; i <= 6; i++)
+            NextLine();
+        Assert.False(Talk.UIEnabled);
+        Assert.Equal(2, GameManager.Instance.LoadAIXMLFile(AIType.Shop));
+
+        // Stage two: its end saves the researcher met, by progress.
+        Talk.SetProgress = 1;
+        Talk.OnOffUI(true, ConversationMode.StageTwoMode);
+        ClickTalkButton("Exit");
+        Assert.True(GameManager.Instance.LoadResearcherXMLFile(Researcher.Boss));
+        Assert.False(GameManager.Instance.LoadResearcherXMLFile(Researcher.Stage));
+    }
+
+    [Fact]
+    public void EnableInputKeySwitchesTheRioMapWhileThePlayerIsSeated()
+    {
+        LoadLobby();
+        PlayerAction input = InputManager.Instance.GetInput;
+        WalkTo(Layouts.LobbySleepX);
+        Interact();
+        Assert.False(InputManager.Instance.IsInputPlayer);
+
+        InputManager.Instance.EnableInputKey(false);
+        Assert.False(input.RIO.enabled);
+        Assert.False(input.Player.Right.enabled);
+        InputManager.Instance.EnableInputKey(true);
+        Assert.True(input.RIO.enabled);
+        Assert.False(input.Player.Right.enabled);
+
+        Press("E");
+        Assert.True(InputManager.Instance.IsInputPlayer);
+        InputManager.Instance.EnableInputKey(false);
+        Assert.False(input.Player.Right.enabled);
+        Assert.False(input.RIO.enabled);
+        InputManager.Instance.DisablePlayerKey();
+        InputManager.Instance.EnableInputKey(true);
+        Assert.False(input.Player.Right.enabled);
+        InputManager.Instance.ResetPlayerKey();
+        Assert.True(input.Player.Right.enabled);
+    }
+}

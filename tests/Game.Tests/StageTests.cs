@@ -1,0 +1,437 @@
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using Xunit;
+
+public class StageTests : World
+{
+    /// <summary>
+    /// The map and the monster runtime on their own: the monster managers and UnionFactorsEdit (with
+    /// a bare player body far off) in the bootstrap scene, and stage 5 loaded as its map alone.
+    /// </summary>
+    private GameObject MapOnItsOwn()
+    {
+        Boot();
+        Flow.ToTitle();
+        GameObject player = Layouts.Object("Player", null, "Player");
+        player.layer = LayerMask.NameToLayer("Player");
+        player.transform.position = new Vector3(-500f, 0f, 0f);
+        player.AddComponent<Rigidbody2D>().gravityScale = 0f;
+        player.AddComponent<BoxCollider2D>();
+        player.AddComponent<AudioListener>();
+        player.SetActive(true);
+        Layouts.MonsterManagers();
+        GameObject edit = Layouts.Object("UnionFactorsEdit");
+        UnionFactorsEdit factors = edit.AddComponent<UnionFactorsEdit>();
+        factors.Setplayer = player;
+        factors.playerCol = player.GetComponent<Collider2D>();
+        factors.playerRigid = player.GetComponent<Rigidbody2D>();
+        Layouts.MonsterTables(factors);
+        edit.SetActive(true);
+        Catalog.RegisterScene(Layouts.StageKey(5), () => Layouts.StageMap(5));
+        GameManager.Instance.SceneFadeIn(SceneMode.Stage, 5);
+        Flow.RunUntil(() => Flow.Loaded("Stage5") && GameManager.Instance.IsSceneFadeIn == false);
+        return player;
+    }
+
+    private static List<RoomController> Halls(string _scene)
+    {
+        Transform map = Script.Find(_scene + "/Map").transform;
+        var halls = new List<RoomController>();
+        for (int i = 0; i < map.childCount; i++)
+        {
+            if (map.GetChild(i).TryGetComponent(out RoomController hall))
+                halls.Add(hall);
+        }
+        return halls;
+    }
+
+    private static List<GameObject> Live(int _breed)
+    {
+        return Host.All<MonsterController>().Where(m => m.mobIdentity.selectForBreed == _breed).Select(m => m.gameObject).ToList();
+    }
+
+    /// <summary>From the title to the lobby (its facility manager already met), then through the
+    /// lobby's stage entrance (walk right to it, E) into stage 0, its fade done.</summary>
+    private Player ToStage()
+    {
+        Boot();
+        Flow.ToTitle();
+        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 1);
+        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
+        Flow.RunUntil(() => Flow.Loaded("Main3") && GameManager.Instance.IsSceneFadeIn == false);
+        Player player = GameObject.FindWithTag("Player").GetComponent<Player>();
+        UnityEngine.InputSystem.Keyboard.current.SetKey("A", true);
+        Flow.RunUntil(() => player.transform.position.x < Layouts.StageEntranceX + 0.1f, 600);
+        UnityEngine.InputSystem.Keyboard.current.SetKey("A", false);
+        Flow.Press("E");
+        Flow.RunUntil(() => Flow.Loaded("Stage0") && GameManager.Instance.IsSceneFadeIn == false, 600);
+        return player;
+    }
+
+    private static void WalkRightTo(Player _player, float _x)
+    {
+        UnityEngine.InputSystem.Keyboard.current.SetKey("D", true);
+        Flow.RunUntil(() => _player.transform.position.x > _x, 600);
+        UnityEngine.InputSystem.Keyboard.current.SetKey("D", false);
+    }
+
+    private static RoomController Hall(int _line, int _hall) =>
+        Host.All<RoomController>().Single(r => r.LineLevel == _line && r.HallLevel == _hall);
+
+    private static Animator BlockedDoor(RoomController _hall, string _field) => (Animator)Inspector.Get(_hall, _field);
+
+    private static List<MonsterController> MonstersOf(RoomController _hall) =>
+        Host.All<MonsterController>().Where(m => Under(m.transform, _hall.transform)).ToList();
+
+    private static Transform Child(Transform _parent, string _name) =>
+        Enumerable.Range(0, _parent.childCount).Select(_parent.GetChild).Single(c => c.name == _name);
+
+    private static bool Under(Transform _child, Transform _parent)
+    {
+        for (Transform t = _child; t != null; t = t.parent)
+        {
+            if (t == _parent)
+                return true;
+        }
+        return false;
+    }
+
+    /// <summary>Aims at the first monster left in the hall and holds the fire button until none is left.</summary>
+    private static void ShootAll(RoomController _hall, int _most = 900)
+    {
+        for (int i = 0; i < _most && MonstersOf(_hall).Count > 0; i++)
+        {
+            Vector3 at = Camera.main.WorldToScreenPoint(MonstersOf(_hall)[0].transform.position);
+            UnityEngine.InputSystem.Mouse.current.SetPosition(new Vector2(at.x, at.y));
+            UnityEngine.InputSystem.Mouse.current.SetButton("left", true);
+            Host.RunFrame();
+        }
+        UnityEngine.InputSystem.Mouse.current.SetButton("left", false);
+        Assert.Empty(MonstersOf(_hall));
+    }
+
+    [Fact]
+    public void TheLobbyEntranceLoadsStageZeroWhoseMapIsBuiltAndWhoseFadeEnds()
+    {
+        Player player = ToStage();
+
+        Assert.Contains("scene loaded: Stage0", Output.ToString());
+        Assert.Equal(1, GameManager.Instance.SceneLevel);
+        Assert.Equal(Layouts.StageStart, (Vector2)player.transform.position, new Vector2Comparer());
+        Assert.Equal(7, Halls("Stage0").Select(h => h.LineLevel).Distinct().Count());
+        string first = Hall(1, 0).name;
+        Assert.StartsWith("Stage0/Map/" + first + ": active=True position=(30, 0)", Script.Show("Stage0/Map/" + first));
+        // The first hall's monsters wait at its spawner.
+        Assert.Equal(new[] { 1, 9 }, MonstersOf(Hall(1, 0)).Select(m => m.mobIdentity.selectForBreed).OrderBy(b => b));
+    }
+
+    [Fact]
+    public void EnteringAHallClosesItsDoorsItsMonstersComeAndHurtThePlayerAndClearingItOpensThem()
+    {
+        Player player = ToStage();
+        RoomController hall = Hall(1, 0);
+        Animator entryDoor = BlockedDoor(hall, "blockedDoorLeftOne");
+        Assert.True(entryDoor.gameObject.activeSelf);
+
+        WalkRightTo(player, 31f);
+        Assert.False(entryDoor.GetBool("IsOpen"));
+        Frames(2);
+        Assert.Equal("BlockedDoorClosed", new[] { "BlockedDoorClosed", "BlockedDoorOpened" }.Single(s => entryDoor.GetCurrentAnimatorStateInfo(0).IsName(s)));
+        // The halls after it get their monsters now.
+        Assert.Equal(2, MonstersOf(Hall(1, 1)).Count);
+
+        MonsterController scrap = MonstersOf(hall).Single(m => m.mobIdentity.selectForBreed == 1);
+        float scrapStart = scrap.transform.position.x;
+        Flow.RunUntil(() => player.Health < player.MaxHealth, 900);
+        Assert.True(scrap.isPlayerInSight);
+        Assert.True(scrap.transform.position.x < scrapStart - 1f);
+
+        ShootAll(hall);
+        Flow.RunUntil(() => hall.mobLocalSpawnManager.gameObject.activeSelf == false, 300);
+        Frames(2);
+        Assert.True(entryDoor.GetBool("IsOpen"));
+    }
+
+    [Fact]
+    public void AShotMonsterLosesHealthAndAtZeroUnlocksItsEntryDropsMoneyPlaysItsDeathAndGoesBackToItsPool()
+    {
+        Player player = ToStage();
+        RoomController hall = Hall(1, 0);
+        WalkRightTo(player, 31f);
+        MonsterController scrap = MonstersOf(hall).Single(m => m.mobIdentity.selectForBreed == 1);
+        Animator animator = scrap.GetComponent<Animator>();
+        Assert.False(GameManager.Instance.GetUnlockCollectionXML(Collection.Monster, 0));
+        int dropsBefore = Host.All<ConsumableItemObject>().Count();
+
+        bool sawDeathClip = false;
+        float lowest = scrap.refCollector.getCurHP;
+        for (int i = 0; i < 600 && scrap.gameObject.activeSelf; i++)
+        {
+            Vector3 at = Camera.main.WorldToScreenPoint(scrap.transform.position);
+            UnityEngine.InputSystem.Mouse.current.SetPosition(new Vector2(at.x, at.y));
+            UnityEngine.InputSystem.Mouse.current.SetButton("left", !scrap.refCollector.isMobHpZero);
+            Host.RunFrame();
+            lowest = Mathf.Min(lowest, scrap.refCollector.getCurHP);
+            if (animator.runtimeAnimatorController != null && animator.GetCurrentAnimatorStateInfo(0).IsName("LightScrapsDeathAnim"))
+                sawDeathClip = true;
+            if (scrap.refCollector.isMobHpZero && Host.All<ConsumableItemObject>().Count() == dropsBefore + 2)
+                Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Monster, 0));
+        }
+        UnityEngine.InputSystem.Mouse.current.SetButton("left", false);
+
+        Assert.True(lowest <= 0f);
+        Assert.True(sawDeathClip);
+        Assert.False(scrap.gameObject.activeSelf);
+        Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Monster, 0));
+        Assert.Equal(dropsBefore + 2, Host.All<ConsumableItemObject>().Count());
+        Assert.Contains(scrap.gameObject, MonsterCreatureManager.dictnaryAllQueue[1]);
+        Assert.Equal(UnionFactorRead.INCLUDES_GAMEOB_MOBS, scrap.transform.parent.name);
+    }
+
+    [Fact]
+    public void TheWaveRoomsDoorTakesThePlayerInAndItsWavesComeForIt()
+    {
+        Player player = ToStage();
+        Transform socket = Halls("Stage0").Select(h => h.doorTransform).First(t => t.childCount > 0 && t.GetChild(0).name == "WaveDoor");
+        GameObject door = socket.GetChild(0).gameObject;
+        // Its hall cleared, the door shows (RoomController does this); the player goes through it.
+        door.SetActive(true);
+        player.transform.position = door.transform.position;
+        Frames(5);
+        Flow.Press("E");
+        Flow.RunUntil(() => Host.All<MonsterWaveHandler>().Any(), 120);
+        MonsterWaveHandler waves = Host.All<MonsterWaveHandler>().Single();
+        Assert.True(Vector2.Distance(player.transform.position, Child(waves.transform.parent, "Arrival").position) < 1f);
+
+        Flow.RunUntil(() => waves.transform.childCount == 5, 300);
+        Assert.All(Enumerable.Range(0, 5), i => Assert.True(waves.transform.GetChild(i).GetComponent<MonsterController>().isPlayerInSight));
+        Flow.RunUntil(() => player.Health < player.MaxHealth, 900);
+    }
+
+    [Fact]
+    public void TheBossDoorAsksForBossSceneZeroWhichHasNoLayoutYet()
+    {
+        Player player = ToStage();
+        InteractiveLoadScene bossDoor = Host.All<RoomController>().Select(h => h.doorTransform)
+            .Where(t => t.childCount > 0).Select(t => t.GetChild(0).GetComponent<InteractiveLoadScene>()).First(d => d != null);
+        Assert.Equal(SceneMode.Boss, bossDoor.SceneMode);
+        Assert.Equal(0, bossDoor.SceneIndex);
+        bossDoor.gameObject.SetActive(true);
+        player.transform.position = bossDoor.transform.position;
+        Frames(5);
+        Flow.Press("E");
+        Flow.RunUntil(() => Output.ToString().Contains("'Boss0'"), 200);
+    }
+
+    private class Vector2Comparer : IEqualityComparer<Vector2>
+    {
+        public bool Equals(Vector2 _a, Vector2 _b) => Vector2.Distance(_a, _b) < 0.05f;
+        public int GetHashCode(Vector2 _v) => 0;
+    }
+
+    [Fact]
+    public void TheMapHasSevenLinesOfTwoOrThreeHallsAndPlacesEachSpecialRoomOnce()
+    {
+        MapOnItsOwn();
+        List<RoomController> halls = Halls("Stage5");
+
+        Assert.Equal(Enumerable.Range(1, 7), halls.Select(h => h.LineLevel).Distinct().OrderBy(l => l));
+        foreach (IGrouping<int, RoomController> line in halls.GroupBy(h => h.LineLevel))
+        {
+            Assert.InRange(line.Count(), 2, 3);
+            Assert.Equal(Enumerable.Range(0, line.Count()), line.Select(h => h.HallLevel));
+            Assert.Equal(new[] { line.Last() }, line.Where(h => h.EndOfLine));
+        }
+        // Each hall joins the one before it (or the parent line's end, or the spawn room) 30 to the right.
+        foreach (RoomController hall in halls)
+            Assert.Equal(0f, (hall.transform.position.x - 30f * hall.FieldLevel) % 1f, 3);
+
+        Transform map = Script.Find("Stage5/Map").transform;
+        var specials = new List<string>();
+        for (int i = 0; i < map.childCount; i++)
+        {
+            if (map.GetChild(i).GetComponent<RoomController>() == null)
+                specials.Add(map.GetChild(i).name.Replace("(Clone)", ""));
+        }
+        Assert.Single(specials, "LowReward");
+        Assert.Single(specials, "HighReward");
+        Assert.Equal(2, specials.Count(s => s == "Shop"));
+        Assert.Equal(2, specials.Count(s => s == "Lab"));
+        Assert.Equal(2, specials.Count(s => s == "Wave"));
+        Assert.InRange(specials.Count(s => s == "MiddleReward"), 2, 3);
+
+        // Each special room's door hangs on its own hall's socket; the four outer ends get the boss doors.
+        var sockets = halls.Select(h => h.doorTransform).Where(t => t.childCount > 0).ToList();
+        Assert.All(sockets, s => Assert.Equal(1, s.childCount));
+        Assert.Equal(specials.Count - 1 + 4, sockets.Count);
+        var bossDoors = sockets.Select(s => s.GetChild(0).GetComponent<InteractiveLoadScene>()).Where(d => d != null).ToList();
+        Assert.Equal(2, bossDoors.Count);
+        Assert.All(bossDoors, d => Assert.True(d.SceneMode == SceneMode.Boss && d.SceneIndex == 5));
+        var ends = halls.Where(h => h.LineLevel >= 4 && h.EndOfLine).Select(h => h.doorTransform.GetChild(0).name).ToList();
+        Assert.Equal(new[] { "BossDoor", "BossDoor", "SealedDoor", "SealedDoor" }, ends.Select(n => n.Replace("(Clone)", "")).OrderBy(n => n));
+        Assert.Equal(1, Script.Find("Stage5/SpawnRoom/DoorSocket").transform.childCount);
+        Assert.False(GameManager.Instance.IsSceneFadeIn);
+    }
+
+    [Fact]
+    public void AMonsterReadsItsCodeAndIdentityIntoItsStatesMotionAttacksAndStats()
+    {
+        MapOnItsOwn();
+        GameObject scrap = Live(1).Single();
+        MonsterController controller = scrap.GetComponent<MonsterController>();
+
+        // "001111", two flags a block: AirBorne -> (false, false), DistanceDetect and General -> (true, true).
+        StateBlock[] blocks = controller.getMobLevelState.mobStateBlock;
+        Assert.Equal(new[] { false, false }, blocks[0].IniLinkedcondition);
+        Assert.Equal(new[] { true, true }, blocks[1].IniLinkedcondition);
+        Assert.Equal(new[] { true, true }, blocks[2].IniLinkedcondition);
+        Assert.Equal("HitPatternScrapLight", controller.mobActions.Single().GetType().Name);
+        Assert.IsType<MotionsScrapLight>(controller.mobMove);
+        Assert.IsType<StatScrapLight>(controller.mobLevelStat);
+        Assert.IsType<NullTrack>(controller.trackType);
+        Assert.Equal(StatScrapLight.natureHP, controller.refCollector.getCurHP);
+        Assert.Equal(LayerMask.NameToLayer("Monster"), scrap.layer);
+
+        // Standing it reads (true, true); lifted off the ground the AirBorne block answers first.
+        Assert.Equal(new[] { true, true }, controller.readRefCurState);
+        scrap.GetComponent<Rigidbody2D>().gravityScale = 0f;
+        scrap.transform.position += new Vector3(0f, 3f, 0f);
+        Frames(2);
+        Assert.Equal(new[] { false, false }, controller.readRefCurState);
+    }
+
+    [Fact]
+    public void TheStateChainTakesTheFirstBlockWhoseConditionHoldsAndAllowsEverythingWhenNoneDoes()
+    {
+        var blocks = new StateBlock[3];
+        MobStateLinkedlist.IntlStateBlockArrayBasedNumbersArray(blocks, new[] { 0, 0, 1, 0, 0, 1 }, 2);
+        bool first = false, second = false;
+        MobStateLinkedlist.LinkConditionInBlock(blocks[0], () => first);
+        MobStateLinkedlist.LinkConditionInBlock(blocks[1], () => second);
+        MobStateLinkedlist.LinkStateBlockToStateBlock(blocks[0], blocks[1]);
+        MobStateLinkedlist.LinkStateBlockToStateBlock(blocks[1], blocks[2]);
+        var state = new bool[2];
+
+        // Block 2 has no condition of its own (never true), so with neither earlier one it allows all.
+        MobStateLinkedlist.ExplorationStateLinkedList(ref blocks[0], ref state);
+        Assert.Equal(new[] { true, true }, state);
+        second = true;
+        MobStateLinkedlist.ExplorationStateLinkedList(ref blocks[0], ref state);
+        Assert.Equal(new[] { true, false }, state);
+        first = true;
+        MobStateLinkedlist.ExplorationStateLinkedList(ref blocks[0], ref state);
+        Assert.Equal(new[] { false, false }, state);
+    }
+
+    [Fact]
+    public void AMonsterSeesThePlayerInFrontWithinItsRangeAndSensesItCloseBehind()
+    {
+        GameObject player = MapOnItsOwn();
+        GameObject scrap = Live(1).Single();
+        MonsterController controller = scrap.GetComponent<MonsterController>();
+        Vector3 at = scrap.transform.position;
+
+        // Facing left (rotation 180): the player 6 behind it, out of sensing distance, stays unseen.
+        scrap.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        player.transform.position = at + new Vector3(6f, 0.2f, 0f);
+        Frames(10);
+        Assert.False(controller.isPlayerInSight);
+
+        player.transform.position = at + new Vector3(-6f, 0.2f, 0f);
+        Frames(10);
+        Assert.True(controller.isPlayerInSight);
+        Assert.Equal((Vector2)player.transform.position, controller.refCollector.getCurTargetPosition);
+    }
+
+    [Fact]
+    public void TheSimpleTracksNeverAskToRunAndTheAirSearchAsksEveryFifthOfASecondWhenGroundBlocksTheWay()
+    {
+        GameObject player = MapOnItsOwn();
+        MonsterController drone = Live(9).Single().GetComponent<MonsterController>();
+        MobAllRefObjectsCollect refs = drone.refCollector;
+        foreach (ITrackTypeCollect simple in new ITrackTypeCollect[] { new NullTrack(refs), new AutoJump(refs), new AStar(refs) })
+        {
+            Assert.False(simple.isReady());
+            refs.p_mainRoutineCode = 1;
+            simple.RunFunction().MoveNext();
+            Assert.Equal(0, refs.p_mainRoutineCode);
+        }
+
+        // The drone tracks the player across its room's path box; the way is open.
+        Transform box = refs.connectedPathFindScript.transform;
+        drone.GetComponent<Rigidbody2D>().simulated = false;
+        drone.transform.position = box.position + new Vector3(4f, 0.5f, 0f);
+        player.transform.position = box.position + new Vector3(-4f, 0.5f, 0f);
+        refs.p_enableTrack = true;
+        var air = new PathSearchOnAir(refs);
+        int Asked(int _frames)
+        {
+            int asked = 0;
+            for (int i = 0; i < _frames; i++)
+            {
+                Frames(1);
+                if (air.isReady())
+                    asked++;
+            }
+            return asked;
+        }
+        Assert.Equal(0, Asked(60));
+
+        // A wall between them: asked once each time the 0.2 s cool-down has run (12 frames), not between.
+        GameObject wall = Layouts.Object("Wall");
+        wall.layer = LayerMask.NameToLayer("Ground");
+        wall.transform.position = box.position + new Vector3(0f, 0.5f, 0f);
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 6f);
+        wall.SetActive(true);
+        Assert.Equal(5, Asked(60));
+    }
+
+    [Fact]
+    public void MonsterProjectileAndEffectCodesReachTheirHandlersAndReturnToTheirPools()
+    {
+        MapOnItsOwn();
+        var shot = new StrMobExtrnPrjc { code = 1103101, damage = 6f, Speed = 6.6f, startPoint = new Vector2(-300f, 5f), targetPoint = new Vector2(-310f, 5f) };
+        GameObject missile = MonsterPrjctManager.ShotPrjc(1103101, shot);
+        Assert.NotNull(missile.GetComponent<MissileHandlerDrone>());
+        Assert.True(missile.activeSelf);
+        Assert.Equal(new Vector2(-300f, 5f), (Vector2)missile.transform.position);
+        Assert.Equal("AllMobprojectiles", missile.transform.parent.name);
+
+        var burst = new StrMobExtrnEfc { code = 1103101, duration = 0.5f, point = new Vector2(-300f, 2f) };
+        GameObject effect = MonsterEffectManager.RunExternalEfc(1103101, burst);
+        Assert.NotNull(effect.GetComponent<mEfcHndlrUnion>());
+        Assert.Equal(new Vector2(-300f, 2f), (Vector2)effect.transform.position);
+        Frames(40);
+        Assert.False(effect.activeSelf);
+        Assert.Same(effect, MonsterEffectManager.dicAllExternalEfc[1103101].Peek());
+        Assert.Same(effect, MonsterEffectManager.RunExternalEfc(1103101, burst));
+    }
+
+    [Fact]
+    public void TheWaveRoomSpawnsItsFixedWavesByShareAndItsRandomWaveByWeight()
+    {
+        MapOnItsOwn();
+        MonsterWaveHandler waves = Script.Find("Stage5/Map/Wave(Clone)/Inside/Waves").GetComponent<MonsterWaveHandler>();
+        waves.gameObject.SetActive(true);
+        List<int> Breeds() => Enumerable.Range(0, waves.transform.childCount)
+            .Select(i => waves.transform.GetChild(i).GetComponent<MonsterController>().mobIdentity.selectForBreed).OrderBy(b => b).ToList();
+
+        Frames(20);
+        Assert.Empty(Breeds());
+        Frames(20);
+        // 0.5 s: the first fixed wave, "1/9" at "50/50" of 2.
+        Assert.Equal(new[] { 1, 9 }, Breeds());
+        Frames(60);
+        // 1.5 s: the random wave, 2 drawn from "1/9" weighted 70/30.
+        Assert.Equal(4, Breeds().Count);
+        Frames(60);
+        // 2 s: the second fixed wave, one 9.
+        Assert.Equal(5, Breeds().Count);
+        Assert.True(Breeds().Count(b => b == 9) >= 2);
+        Assert.All(Breeds(), b => Assert.Contains(b, new[] { 1, 9 }));
+        Assert.False(waves.isEnd);
+    }
+}
