@@ -18,7 +18,7 @@ public static partial class Layouts
         root.AddComponent<Canvas>();
 
         GameObject panelObject = Ui("LETestPanel", root.transform, true);
-        LETestPanel panel = Object("X").AddComponent<LETestPanel>();
+        LETestPanel panel = panelObject.AddComponent<LETestPanel>();
         Transform menu = Ui("Menu", panelObject.transform).transform;
         Clickable("ScenesTab", menu, () => panel.Btn_PanelOn(0));
         Clickable("PlayerTab", menu, () => panel.Btn_PanelOn(1));
