@@ -29,13 +29,19 @@ public static partial class Layouts
     /// <summary>Where the exit door stands: right of the boss, on the ground.</summary>
     public const float BossExitX = 12f;
 
-    /// <summary>Registers the boss scenes and the bosses' projectile prefabs.</summary>
+    /// <summary>
+    /// Registers the boss scenes and the bosses' projectile prefabs, and a plain effect under every
+    /// monster effect key (before the stage's monsters register theirs, which then take the key).
+    /// </summary>
     private static void RegisterBossScenes()
     {
         BossPrefabs();
         RegisterClip(BossFightBgmKey, 60f);
+        Catalog.RegisterScene(BossKey(0), ScrapTumorScene);
         Catalog.RegisterScene(BossKey(1), ResearcherScene);
         Catalog.RegisterScene(BossKey(2), TrafficWarderScene);
+        Catalog.RegisterScene(BossKey(3), TransporterScene);
+        Catalog.RegisterScene(BossKey(4), GuardianScene);
     }
 
     /// <summary>The music the bosses fade in when their fight starts (AudioManager's second BGM).</summary>
@@ -191,6 +197,29 @@ public static partial class Layouts
             Prefab(TableKey<BossProjectileUnitPrefab>("prjcResrcherTp1"), shot);
             Prefab(TableKey<MobProjectileUnitPrefabs>("prjcEliteTrfcWrdrTp1"),
                 Projectile<PrjctEliteTrfcWrdrTp1>("TrafficWarderShot", 0.2f, (_handler, _body) => _handler.Set("rigid", _body)));
+            Prefab(TableKey<MobProjectileUnitPrefabs>("prjcEliteGuardianTp1"),
+                Projectile<PrjctEliteGuardianTp1>("GuardianBullet", 0.15f, (_handler, _body) => _handler.Set("rigid", _body)));
+            Prefab(TableKey<MobProjectileUnitPrefabs>("prjcEliteGuardianTp2"),
+                Projectile<PrjctEliteGuardianTp2>("GuardianStomp", 0.3f, (_handler, _body) => _handler.Set("rigid", _body)));
+            Prefab(TableKey<MobProjectileUnitPrefabs>("prjcEliteGuardianTp3"),
+                Projectile<PrjctEliteGuardianTp3>("GuardianSpread", 0.15f, (_handler, _body) => _handler
+                    .Set("rigid", _body).Set("audioContrScript", PunchSound(_handler.transform))));
+            Prefab(TableKey<MobDamageUnitPrefabs>("dmgObEliteGuardianTp1"),
+                Projectile<DmgBoxHndlrGuardianTp1>("GuardianCatch", 0.5f, (_handler, _body) => { }));
+            Prefab(TableKey<BossProjectileUnitPrefab>("prjcTransprtTp1"),
+                Projectile<PrjctBossTransprtrTp1>("TransporterShot", 0.15f, (_handler, _body) => _handler
+                    .Set("rigid", _body).Set("audioContrScript", PunchSound(_handler.transform))));
+            Prefab(TableKey<BossProjectileUnitPrefab>("prjcTransprtTp2"),
+                Projectile<PrjctBossTransprtrTp2>("TransporterShell", 0.2f, (_handler, _body) => _handler
+                    .Set("rigid", _body).Set("audioContrScript", PunchSound(_handler.transform))));
+            Prefab(TableKey<BossProjectileUnitPrefab>("prjcScrapTumorTp1"), TumorHand());
+            Prefab(TableKey<BossProjectileUnitPrefab>("prjcScrapTumorTp2"),
+                Projectile<PrjctSmallScrapTumorTp1>("TumorSpit", 0.15f, (_handler, _body) => { }));
+            foreach (System.Reflection.FieldInfo field in typeof(MonsterEffectPrefabs).GetFields())
+            {
+                if (field.FieldType == typeof(AssetReference))
+                    Prefab(TableKey<MonsterEffectPrefabs>(field.Name), Effect(field.Name));
+            }
             for (int i = 1; i <= 6; i++)
                 Prefab(TableKey<EffectBossDeath>("effectBossDeathTp" + i), Effect("BossDeath" + i));
         }
@@ -198,6 +227,79 @@ public static partial class Layouts
         {
             Host.ActiveScene = previous;
         }
+    }
+
+    // ------------------------------------------------------------------ boss 0: the Scrap Tumor
+
+    /// <summary>
+    /// Boss 0: the Scrap Tumor (breed 1006), a mass on the arena's right: its intro clip (its end
+    /// shows the health bar), its three mouths, the path-find box where its hands come up every two
+    /// seconds; its patterns (MonsterController's tree): the spit volley from mouth 2 at the root, under
+    /// it the spit volley from mouth 3 and the scrap call (scream 1); its idle clip lets it die at its
+    /// last 0.1.
+    /// </summary>
+    private static void ScrapTumorScene()
+    {
+        Arena();
+        GameObject healthBar = BossHealthBar();
+        var clips = new RuntimeAnimatorController()
+            .AddState(AnimCtrlrScrapTumor.CLIP_Intro, 2f)
+            .AddEvent(AnimCtrlrScrapTumor.CLIP_Intro, 0.95f, "FuncEventRunOnIntroOver")
+            .AddState(AnimCtrlrScrapTumor.CLIP_IDLE, 1f)
+            .AddEvent(AnimCtrlrScrapTumor.CLIP_IDLE, 0.5f, "FuncEventInpectHp")
+            .AddState(AnimCtrlrScrapTumor.CLIP_DEATH, 2f)
+            .AddEvent(AnimCtrlrScrapTumor.CLIP_DEATH, 0.5f, "FuncEventExplosionForItemDrop")
+            .AddTransition(null, AnimCtrlrScrapTumor.CLIP_DEATH, -1f, When.When("readyForDeath", Mode.If))
+            .AddTransition(AnimCtrlrScrapTumor.CLIP_Intro, AnimCtrlrScrapTumor.CLIP_IDLE, 1f);
+        for (int number = 1; number <= 3; number++)
+        {
+            string clip = "ClipScrapTumorScreamTp" + number;
+            clips.AddState(clip, 1.5f)
+                .AddTransition(AnimCtrlrScrapTumor.CLIP_IDLE, clip, -1f, When.When("readyForAtck", Mode.If), When.When("AttackNumber", Mode.Equals, number))
+                .AddTransition(clip, AnimCtrlrScrapTumor.CLIP_IDLE, 1f, When.When("readyForAtck", Mode.IfNot))
+                .AddEvent(clip, 0.5f, "FuncEventRecallTp" + number);
+        }
+
+        GameObject tumor = BossBody("ScrapTumor", null, 1006, (int)MonsterStatBaseType.BOSS_SCRAP_TUMOR, "1100",
+            new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 6f), clips,
+            16100604, 16100605, 16100601);
+        tumor.transform.position = new Vector3(14f, 3f, 0f);
+        tumor.GetComponent<MonsterController>().isPlayerInSight = true;
+        GameObject hands = PathFindBox(null, new Vector2(0f, 1f), new Vector2(16f, 2f));
+        tumor.AddComponent<AnimCtrlrScrapTumor>()
+            .Set("mobCtrlr", tumor.GetComponent<MonsterController>())
+            .Set("mouthTp1", Point("Mouth1", tumor.transform, new Vector2(-2f, 2f)))
+            .Set("mouthTp2", Point("Mouth2", tumor.transform, new Vector2(-2f, 0f)))
+            .Set("mouthTp3", Point("Mouth3", tumor.transform, new Vector2(-2f, -2f)))
+            .Set("scriptForPlaceDmgbox", hands.GetComponent<GraphPathFindObjectController>())
+            .Set("objForHeathUI", healthBar)
+            .Set("mainBGM", new AssetReference(BossFightBgmKey))
+            .Set("environmentBGM", new AssetReference());
+        tumor.SetActive(true);
+
+        MonsterController boss = tumor.GetComponent<MonsterController>();
+        BossRewards(boss);
+        BossExit(0, boss);
+    }
+
+    /// <summary>The Scrap Tumor's hand (its damage box): its own clips (idle, then death when its time is up or it hits).</summary>
+    private static GameObject TumorHand()
+    {
+        GameObject hand = Object("TumorHand");
+        hand.AddComponent<BoxCollider2D>().isTrigger = true;
+        hand.AddComponent<SpriteRenderer>();
+        Animator animator = hand.AddComponent<Animator>();
+        animator.runtimeAnimatorController = new RuntimeAnimatorController()
+            .AddState("ClipIdleTumorBullet", 1f)
+            .AddState("ClipDeathTumorBullet", 0.5f)
+            .AddTransition(null, "ClipDeathTumorBullet", -1f, When.When("readyForDeath", Mode.If))
+            .AddTransition("ClipDeathTumorBullet", "ClipIdleTumorBullet", -1f, When.When("readyForDeath", Mode.IfNot));
+        GameObject strike = Object("Strike", hand.transform);
+        strike.AddComponent<BoxCollider2D>().isTrigger = true;
+        ScratScriptTumor script = strike.AddComponent<ScratScriptTumor>();
+        strike.SetActive(true);
+        hand.AddComponent<PrjctBossScrapTumor>().Set("animtr", animator).Set("scriptForAttack", script);
+        return hand;
     }
 
     // ------------------------------------------------------------------ boss 1: the Researcher
@@ -375,6 +477,149 @@ public static partial class Layouts
         MonsterController boss = warder.GetComponent<MonsterController>();
         BossRewards(boss);
         BossExit(2, boss);
+    }
+
+    // ------------------------------------------------------------------ boss 3: the Transporter
+
+    /// <summary>Where the Transporter's intro area hangs: the player below it starts the intro.</summary>
+    public const float TransporterIntroY = 6f;
+
+    /// <summary>
+    /// Boss 3: the Transporter (breed 1005), hanging over the arena: its intro (IntroHndlrTranspotor
+    /// above the player turns its animator to the intro, whose events grab the player, then show the
+    /// health bar), its muzzles, the block that closes behind the intro, the platform, the grid, the
+    /// laser box; its patterns (MonsterController's tree): non-stop volleys at the root, under it the
+    /// derailment (laser) and the rage (once, at 2000 health).
+    /// </summary>
+    private static void TransporterScene()
+    {
+        Arena();
+        GameObject healthBar = BossHealthBar();
+        var clips = new RuntimeAnimatorController()
+            .AddState("ClipTransprtrWait", 1f)
+            .AddState("ClipTransprtrIntro", 3f)
+            .AddEvent("ClipTransprtrIntro", 0.2f, "FuncEventCatchForIntro")
+            .AddEvent("ClipTransprtrIntro", 0.7f, "FuncEventAfterForIntro")
+            .AddEvent("ClipTransprtrIntro", 0.95f, "FuncEventIntroAnimOver")
+            .AddState(AniCtrlScriptTransptr.CLIP_IDLE, 1f)
+            .AddState(AniCtrlScriptTransptr.CLIP_Rage, 1.5f)
+            .AddState(AniCtrlScriptTransptr.CLIP_DEATH, 2f)
+            .AddEvent(AniCtrlScriptTransptr.CLIP_DEATH, 0.5f, "FuncEventExplosionForItemDrop")
+            .AddTransition(null, AniCtrlScriptTransptr.CLIP_DEATH, -1f, When.When("readyForDeath", Mode.If))
+            .AddTransition("ClipTransprtrWait", "ClipTransprtrIntro", -1f, When.When("isInArea", Mode.If))
+            .AddTransition("ClipTransprtrIntro", AniCtrlScriptTransptr.CLIP_IDLE, 1f)
+            .AddTransition(AniCtrlScriptTransptr.CLIP_IDLE, AniCtrlScriptTransptr.CLIP_Rage, -1f, When.When("readyForRage", Mode.If))
+            .AddTransition(AniCtrlScriptTransptr.CLIP_Rage, AniCtrlScriptTransptr.CLIP_IDLE, -1f, When.When("readyForRage", Mode.IfNot));
+        string[] attacks =
+        {
+            null, "NonStopTp1", "NonStopTp2", "NonStopTp3", "NonStopTp4", "NonStopTp5", "NonStopTp6", "NonStopTp7", "NonStopTp8",
+            "ArrivalTp1", "ArrivalTp2", "ArrivalTp3", "ArrivalTp4", "ArrivalTp5", "ArrivalTp6", "ArrivalTp7", "ArrivalTp8",
+            "JamTp1", "JamTp2", "JamTp3", "JamTp4", "JamTp5", "JamTp6", "JamTp7", "JamTp8",
+            "DetrailmentTp1", "DetrailmentTp2", "DetrailmentTp3", "DetrailmentTp4",
+        };
+        for (int code = 1; code < attacks.Length; code++)
+        {
+            string clip = "ClipTransprtr" + attacks[code];
+            clips.AddState(clip, 1.5f)
+                .AddTransition(AniCtrlScriptTransptr.CLIP_IDLE, clip, -1f, When.When("TypeNumber", Mode.Equals, code))
+                .AddTransition(clip, AniCtrlScriptTransptr.CLIP_IDLE, -1f, When.When("AttackNumber", Mode.Equals, 0));
+            if (code <= 8)
+                clips.AddEvent(clip, 0.5f, "FuncEventShotAtckTp1");
+        }
+
+        GameObject transporter = BossBody("Transporter", null, 1005, (int)MonsterStatBaseType.BOSS_TRANSPRT, "1100",
+            new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(6f, 2f), clips,
+            16100501, 16100504, 16100505);
+        transporter.transform.position = new Vector3(BossPoint.x, 4f, 0f);
+
+        GameObject intro = Object("IntroArea");
+        intro.transform.position = new Vector3(BossArenaStart.x, TransporterIntroY, 0f);
+        intro.AddComponent<IntroHndlrTranspotor>().Set("controller", transporter.GetComponent<Animator>());
+        intro.SetActive(true);
+        GameObject block = Object("Block");
+        block.AddComponent<BoxCollider2D>().size = new Vector2(1f, 10f);
+        block.transform.position = new Vector3(-19f, 5f, 0f);
+        block.layer = Layer("Ground");
+        GameObject platform = Object("Platform");
+        platform.transform.position = new Vector3(0f, 3f, 0f);
+        platform.AddComponent<BoxCollider2D>().size = new Vector2(4f, 0.2f);
+        platform.SetActive(true);
+        GameObject laser = Object("Laser", transporter.transform);
+        laser.AddComponent<BoxCollider2D>().isTrigger = true;
+        laser.AddComponent<DmgBoxTransprtrTp2>();
+
+        transporter.AddComponent<AniCtrlScriptTransptr>()
+            .Set("introController", intro.GetComponent<IntroHndlrTranspotor>())
+            .Set("mobCtrlr", transporter.GetComponent<MonsterController>())
+            .Set("bodyObject", transporter)
+            .Set("endPointMuzzle", Point("EndMuzzle", transporter.transform, new Vector2(-3f, -1f)))
+            .Set("ArrivalAtckMuzzles", new[] { Point("ArrivalMuzzle0", transporter.transform, new Vector2(-2f, -1f)), Point("ArrivalMuzzle1", transporter.transform, new Vector2(2f, -1f)) })
+            .Set("jamAtckMuzzle", Point("JamMuzzle", transporter.transform, new Vector2(0f, -1f)))
+            .Set("blockObject", block)
+            .Set("platform", platform)
+            .Set("ObjectsForSprite", new[] { transporter })
+            .Set("gridAnimtr", PartAnimator("Grid", null))
+            .Set("objForHeathUI", healthBar)
+            .Set("mainBGM", new AssetReference(BossFightBgmKey))
+            .Set("environmentBGM", new AssetReference())
+            .Set("objForLaser", laser);
+        transporter.SetActive(true);
+
+        MonsterController boss = transporter.GetComponent<MonsterController>();
+        BossRewards(boss);
+        BossExit(3, boss);
+    }
+
+    // ------------------------------------------------------------------ boss 4: the Guardian
+
+    /// <summary>
+    /// Boss 4: the Guardian (elite, breed 1101), built as the Traffic Warder: a walking body whose
+    /// child "Body" carries the animation script and its animator; its gun, hands and muzzles; its
+    /// patterns: drill (machine gun), walk (stomp shots), spread, catch (gravity grab), shock.
+    /// </summary>
+    private static void GuardianScene()
+    {
+        Arena();
+        GameObject healthBar = BossHealthBar();
+        GameObject guardian = Monster("Guardian", Identity(1101, (int)MonsterStatBaseType.ELITE_GUARDIAN, (int)MonsterMovementType.eliteGuardianMove,
+            MonsterTrackGroup.nullAdd, 16110101, 16110102, 16110103, 16110104, 16110105), GroundCode, GroundStates, 4f, new Vector2(2f, 3f), Blank(), 1f);
+        guardian.transform.position = new Vector3(BossPoint.x, 1.5f, 0f);
+        guardian.GetComponent<MonsterSight>().Set("sightRange", 30f);
+        guardian.transform.GetChild(guardian.transform.childCount - 1).GetComponent<ConsumableSpawner>().Set("deactiveSpawn", true);
+
+        GameObject body = Object("Body", guardian.transform);
+        body.AddComponent<SpriteRenderer>();
+        body.AddComponent<Animator>().runtimeAnimatorController = EliteAnimator("ClipEliteGuardian", "AttackNumber",
+            (1, "AtckTp1"), (2, "AtckTp2"), (3, "AtckTp3"), (4, "AtckTp4"), (5, "AtckTp5"))
+            .AddEvent("ClipEliteGuardianAtckTp2", 0.5f, "FuncEventAtckTp2Anim")
+            .AddEvent("ClipEliteGuardianAtckTp4", 0.5f, "FuncEventAtckTp4Anim")
+            .AddEvent("ClipEliteGuardianAtckTp5", 0.5f, "FuncEventAtckTp5Anim")
+            .AddEvent("ClipEliteGuardianTurn", 0.5f, "FuncEventTurnAnim")
+            .AddEvent("ClipEliteGuardianTurn", 0.9f, "FuncEventTurnAnimEnd")
+            .AddEvent("ClipEliteGuardianDeath", 0.5f, "FuncEventExplosionForItemDrop");
+        GameObject gun = Point("Gun", body.transform, new Vector2(-1f, 1f));
+        GameObject hand = Point("Hand", body.transform, new Vector2(-1f, 0.5f));
+        GameObject handTp4 = Point("HandTp4", body.transform, new Vector2(-1.5f, 0.5f));
+        body.AddComponent<mAnimScriptEliteGuardian>()
+            .Set("mobCtrlr", guardian.GetComponent<MonsterController>())
+            .Set("valueForMoveSpeed", 2f)
+            .Set("muzzleEfcObjectTp1", Point("MuzzleTp1", gun.transform, new Vector2(-0.5f, 0f)))
+            .Set("muzzleEfcObjectTp2", Point("MuzzleTp2", body.transform, new Vector2(-1f, -1f)))
+            .Set("muzzleEfcObjectTp3", Point("MuzzleTp3", hand.transform, new Vector2(-0.3f, 0f)))
+            .Set("handObject", hand)
+            .Set("muzzleEfcObjectTp4", Point("MuzzleTp4", handTp4.transform, new Vector2(-0.3f, 0f)))
+            .Set("handObjectTp4", handTp4)
+            .Set("ObjectsForSprite", new[] { body })
+            .Set("gunObjectForAngle", gun)
+            .Set("objForHeathUI", healthBar)
+            .Set("mainBGM", new AssetReference(BossFightBgmKey))
+            .Set("environmentBGM", new AssetReference());
+        body.SetActive(true);
+        WakeBodyFirst(guardian);
+
+        MonsterController boss = guardian.GetComponent<MonsterController>();
+        BossRewards(boss);
+        BossExit(4, boss);
     }
 
     /// <summary>

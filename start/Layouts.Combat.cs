@@ -8,9 +8,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Combat: the default weapon and shield prefabs with their bullets and shield bodies, the pooled
-/// damage numbers and death effect, the player's hit sensor, knockback, armour values and
-/// immunity, the crosshair and death UI, and in the lobby the DPS dummy
-/// with its switch and two hazards.
+/// damage numbers and death effect, the player's hit sensor, knockback, debuffs, armour values
+/// and immunity, the crosshair and death UI, and in the lobby the DPS dummy with its switch, the
+/// weapon grade upgrader and two hazards.
 /// </summary>
 public static partial class Layouts
 {

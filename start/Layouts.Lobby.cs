@@ -230,7 +230,9 @@ public static partial class Layouts
         BoxCollider2D wall = Block("ShutterWall", _lobby, "Ground", new Vector2(LobbyWallX, 2f), new Vector2(0.5f, 4f));
         wall.gameObject.SetActive(false);
         Animator animator = wall.gameObject.AddComponent<Animator>();
+        // The shutter is open unless LobbyDoorController closes it (NPC progress below 2).
         animator.runtimeAnimatorController = new RuntimeAnimatorController()
+            .DefaultBool("IsOpen", true)
             .AddState("Closed").AddState("Open")
             .AddTransition("Closed", "Open", -1f, RuntimeAnimatorController.When("IsOpen", Mode.If))
             .AddTransition("Open", "Closed", -1f, RuntimeAnimatorController.When("IsOpen", Mode.IfNot));

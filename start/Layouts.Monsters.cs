@@ -135,6 +135,13 @@ public static partial class Layouts
         {
             Prefab(TableKey<MonsterPrefabs>("scrapLightClone"), ScrapLight());
             Prefab(TableKey<MonsterPrefabs>("droneGeneralClone"), DroneGeneral());
+            Prefab(TableKey<MonsterPrefabs>("dustGreatClone"), DustGreat());
+            Prefab(TableKey<MonsterPrefabs>("dustCellClone"), DustCell());
+            // What the great dust leaves behind (MonsterCreatureManager key 101): cell dusts.
+            Prefab(TableKey<MobCreationUnitPrefabs>("DustGreatType_1"), DustCell());
+            // The great dust's dash box (a child of it) and the blast where its dash lands.
+            Prefab(TableKey<MobDamageUnitPrefabs>("dmgObDustGreatTp1"), DamageBox<DamageBoxHandlerGreatDust>("GreatDustDashBox", new Vector2(1.4f, 1.4f)));
+            Prefab(TableKey<MobDamageUnitPrefabs>("dmgObDustGreatTp2"), DamageBox<ExplosionBoxHandlerDust>("GreatDustBlast", new Vector2(3f, 1.5f)));
 
             Prefab(TableKey<MobProjectileUnitPrefabs>("prjcDroneGeneralTp1"),
                 Projectile<MissileHandlerDrone>("DroneGeneralMissile", 0.2f, (_handler, _body) => _handler.Set("rigid", _body)));
@@ -158,11 +165,12 @@ public static partial class Layouts
     }
 
     /// <summary>
-    /// A monster's body: rigidbody, collider, sprite, animator, MonsterController with its identity,
+    /// A monster's body: rigidbody, collider, sprite and animator (on a child "Body" when its animation
+    /// script works from a child, as the ones that turn their parent do), MonsterController with its identity,
     /// code and states, its sight, the hit sensor that the player's attacks find, and its drops.
     /// </summary>
     private static GameObject Monster(string _name, MonsterIdentity _identity, string _code, SituationStateSelected[] _states,
-        float _speed, Vector2 _size, RuntimeAnimatorController _animator, float _gravity = 1f)
+        float _speed, Vector2 _size, RuntimeAnimatorController _animator, float _gravity = 1f, bool _animatorOnBody = false)
     {
         GameObject mob = Object(_name);
         // Facing left (MonsterController starts with dirView -1, UnionFactorsEdit.SetDirView(-1)).
@@ -172,8 +180,14 @@ public static partial class Layouts
         body.constraints = RigidbodyConstraints2D.FreezeRotation;
         BoxCollider2D collider = mob.AddComponent<BoxCollider2D>();
         collider.size = _size;
-        mob.AddComponent<SpriteRenderer>();
-        mob.AddComponent<Animator>().runtimeAnimatorController = _animator;
+        GameObject drawn = mob;
+        if (_animatorOnBody)
+        {
+            drawn = Object("Body", mob.transform);
+            drawn.SetActive(true);
+        }
+        drawn.AddComponent<SpriteRenderer>();
+        drawn.AddComponent<Animator>().runtimeAnimatorController = _animator;
         mob.AddComponent<MonsterController>()
             .Set("defaultCollider", collider)
             .Set("mobIdentity", _identity)
@@ -226,6 +240,11 @@ public static partial class Layouts
         return list;
     }
 
+    /// <summary>
+    /// A monster's identity. Its attack codes fill a binary tree in order (the first is the root, the
+    /// next two its children, ...), and every node with children needs both, so a kind with two attacks
+    /// puts a loop block (MobHitRelatedPatternType) at the root.
+    /// </summary>
     private static MonsterIdentity Identity(int _breed, int _stat, int _move, MonsterTrackGroup _track, params int[] _attacks)
     {
         return new MonsterIdentity
@@ -286,6 +305,60 @@ public static partial class Layouts
         return mob;
     }
 
+    /// <summary>Great dust (breed 6): a flying dust that dashes at the player; dying, it leaves two cell dusts.</summary>
+    private static GameObject DustGreat()
+    {
+        var animator = new RuntimeAnimatorController()
+            .AddState(mAnimScriptDustGreat.CLIP_IDLE, 1f)
+            .AddState(mAnimScriptDustGreat.CLIP_TURN, 0.3f)
+            .AddState(mAnimScriptDustGreat.CLIP_DASH_START, 0.4f)
+            .AddState("GreatDustDashClip", 1f)
+            .AddState(mAnimScriptDustGreat.CLIP_DASH_END, 0.4f)
+            .AddState(mAnimScriptDustGreat.CLIP_DEATH, 0.5f)
+            .AddTransition(null, mAnimScriptDustGreat.CLIP_DEATH, -1f, When.When("ReadyForDeath", Mode.If))
+            .AddTransition(mAnimScriptDustGreat.CLIP_IDLE, mAnimScriptDustGreat.CLIP_TURN, -1f, When.When("ReadyForTurn", Mode.If))
+            .AddTransition(mAnimScriptDustGreat.CLIP_TURN, mAnimScriptDustGreat.CLIP_IDLE, -1f, When.When("ReadyForTurn", Mode.IfNot))
+            .AddTransition(mAnimScriptDustGreat.CLIP_IDLE, mAnimScriptDustGreat.CLIP_DASH_START, -1f, When.When("ReadyForDash", Mode.If))
+            .AddTransition(mAnimScriptDustGreat.CLIP_DASH_START, "GreatDustDashClip", -1f, When.When("ReadyForColision", Mode.If))
+            .AddTransition("GreatDustDashClip", mAnimScriptDustGreat.CLIP_DASH_END, -1f, When.When("IsHitGround", Mode.If))
+            .AddTransition(mAnimScriptDustGreat.CLIP_DASH_END, mAnimScriptDustGreat.CLIP_IDLE, -1f, When.When("ReadyForDash", Mode.IfNot));
+        GameObject mob = Monster("DustGreat", Identity(6, (int)MonsterStatBaseType.DUST_GREAT, (int)MonsterMovementType.dustGreatMove,
+            MonsterTrackGroup.nullAdd, (int)MobHitRelatedPatternType.HitClose, 1101301, 1101302), "1111", new[] { SituationStateSelected.DistanceDetect, SituationStateSelected.General },
+            2f, new Vector2(1.2f, 1.2f), animator, 0f, true);
+        GameObject body = null;
+        for (int i = 0; i < mob.transform.childCount; i++)
+        {
+            if (mob.transform.GetChild(i).name == "Body")
+                body = mob.transform.GetChild(i).gameObject;
+        }
+        GameObject muzzle = Object("ExplodeMuzzle", body.transform);
+        muzzle.transform.localPosition = new Vector3(0f, -0.6f, 0f);
+        muzzle.SetActive(true);
+        GameObject ring = Object("Ring", body.transform);
+        ParticleSystem.MainModule main = ring.AddComponent<ParticleSystem>().main;
+        main.loop = false;
+        ring.SetActive(true);
+        body.AddComponent<mAnimScriptDustGreat>()
+            .Set("MobController", mob.GetComponent<MonsterController>())
+            .Set("muzzleForChopExplode", muzzle)
+            .Set("efcParticleForRing", ring.GetComponent<ParticleSystem>());
+        return mob;
+    }
+
+    /// <summary>Cell dust (breed 4): a small flying dust that clings to the player and stings.</summary>
+    private static GameObject DustCell()
+    {
+        var animator = new RuntimeAnimatorController()
+            .AddState("ClipIdleCellDust", 1f)
+            .AddState("ClipDeathCellDust", 0.5f)
+            .AddTransition(null, "ClipDeathCellDust", -1f, When.When("IsDeath", Mode.If));
+        GameObject mob = Monster("DustCell", Identity(4, (int)MonsterStatBaseType.DUST_CELL, (int)MonsterMovementType.dustCellMove,
+            MonsterTrackGroup.nullAdd, 1101101), "1111", new[] { SituationStateSelected.DistanceDetect, SituationStateSelected.General },
+            2.5f, new Vector2(0.5f, 0.5f), animator, 0f);
+        mob.AddComponent<mAnimScriptDustCell>().Set("MobController", mob.GetComponent<MonsterController>());
+        return mob;
+    }
+
     /// <summary>A monster projectile: a small trigger body moved by its handler.</summary>
     private static GameObject Projectile<T>(string _name, float _radius, Action<T, Rigidbody2D> _fields) where T : MonoBehaviour
     {
@@ -298,6 +371,17 @@ public static partial class Layouts
         shot.AddComponent<SpriteRenderer>();
         _fields(shot.AddComponent<T>(), body);
         return shot;
+    }
+
+    /// <summary>A monster damage box: a trigger that its handler turns into hits on the player.</summary>
+    private static GameObject DamageBox<T>(string _name, Vector2 _size) where T : MonoBehaviour
+    {
+        GameObject box = Object(_name);
+        BoxCollider2D collider = box.AddComponent<BoxCollider2D>();
+        collider.size = _size;
+        collider.isTrigger = true;
+        box.AddComponent<T>();
+        return box;
     }
 
     /// <summary>A monster effect that returns itself to its pool after its duration.</summary>

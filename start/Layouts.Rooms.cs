@@ -29,7 +29,7 @@ public static partial class Layouts
     public const int HallMonsters = 2;
 
     /// <summary>The wave room's breeds: two fixed waves (2 of "1/9" half and half after 0.5 s, then
-    /// one 9 after 1.5 s more) and a random wave (2 drawn 70/30 from "1/9" after 1 s).</summary>
+    /// one great dust, 6, after 1.5 s more) and a random wave (2 drawn 70/30 from "1/9" after 1 s).</summary>
     public const string WaveBreeds = "1/9";
 
     private static void RegisterRooms()
@@ -242,7 +242,7 @@ public static partial class Layouts
             handler.fixedWaveInform = new[]
             {
                 new strFixedWave { mobFixedBreedCode = WaveBreeds, mobFixedRatioCode = "50/50", fixedSpawnWaitngCode = 0.5f, maxMonsterCount = 2 },
-                new strFixedWave { mobFixedBreedCode = "9", mobFixedRatioCode = "100", fixedSpawnWaitngCode = 1.5f, maxMonsterCount = 1 },
+                new strFixedWave { mobFixedBreedCode = "6", mobFixedRatioCode = "100", fixedSpawnWaitngCode = 1.5f, maxMonsterCount = 1 },
             };
             handler.randomedWaveInforms = new[]
             {

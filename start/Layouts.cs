@@ -51,8 +51,8 @@ public static partial class Layouts
         Catalog.RegisterScene(MainKey(4), IntroScene);
         Catalog.RegisterScene(MainKey(5), EndingScene);
         Catalog.RegisterScene(MainKey(6), EndingScene);
-        RegisterStageScenes();
         RegisterBossScenes();
+        RegisterStageScenes();
 
         // Blank clips: a minute of silence for each scene's music, a tenth of a second for the UI sound.
         for (int i = 0; i < MainSceneCount; i++)

@@ -177,13 +177,13 @@ namespace StandIn
         // Live components of type T on objects active in the hierarchy, all scenes.
         public static IEnumerable<T> All<T>() where T : Component
         {
-            List<Component> all = World.components;
+            List<Component> all = World.OfType(typeof(T));
             for (int i = 0; i < all.Count; i++)
             {
                 Component c = all[i];
-                if (c is T t && !c.isDestroyed && c.go.activeInHierarchy)
+                if (!c.isDestroyed && c.go.activeInHierarchy)
                 {
-                    yield return t;
+                    yield return (T)c;
                 }
             }
         }

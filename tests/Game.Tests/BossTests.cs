@@ -98,20 +98,97 @@ public class BossTests : World
     }
 
     [Fact]
-    public void TheTrafficWarderShowsItsHealthAndItsDebuffLightsBanTheDevices()
+    public void TheTrafficWarderWalksUpAttacksAndDiesIntoRewardsTheCollectionAndTheExit()
     {
         LoadBoss(2);
         MonsterController warder = Boss("TrafficWarder");
         Animator animator = Script.Find("TrafficWarder/Body").GetComponent<Animator>();
-        Frames(5);
         Assert.True(Flow.Active("BossUI/Bar"));
         Assert.Equal(3300f, warder.mobLevelStat.curHp);
-        for (int i = 0; i < 900; i++)
-        {
-            Frames(1);
-            if (i % 30 == 0)
-                System.Console.WriteLine("DBG " + i + " " + Current(animator) + " x " + warder.transform.position.x + " track " + warder.isPlayerInSight + " red " + Flow.Active("Player/DebuffEffects/RedLight") + " blue " + Flow.Active("Player/DebuffEffects/BlueLight") + " yel " + Flow.Active("Player/DebuffEffects/YellowLight") + " php " + player.transform.position);
-        }
+
+        // It walks up to the player and strikes.
+        Flow.RunUntil(() => Current(animator).Contains("Atck"), 300);
+        Assert.True(warder.transform.position.x < Layouts.BossPoint.x - 4f);
+
+        // Shot down: its death clip, the four rewards, the boss collection's entry 2, the exit door.
+        Sensor(warder).Hit(10000f);
+        Flow.RunUntil(() => Current(animator) == "ClipEliteTrafficWrderDeath", 30);
+        Flow.RunUntil(() => GameObject.Find("ExitDoor") != null, 300);
+        Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Boss, 2));
+        Frames(2);
+        Assert.Equal(4, Host.All<ItemRegistration>().Count());
+        Assert.Equal(SceneMode.Stage, GameObject.Find("ExitDoor").GetComponent<InteractiveLoadScene>().SceneMode);
+        Assert.Equal(3, GameObject.Find("ExitDoor").GetComponent<InteractiveLoadScene>().SceneIndex);
+    }
+
+    [Fact]
+    public void BelowAThirdOfItsHealthTheTrafficWarderLightsAllThreeBansOnceAndTheyGoOutAfterTenSeconds()
+    {
+        LoadBoss(2);
+        MonsterController warder = Boss("TrafficWarder");
+        Animator animator = Script.Find("TrafficWarder/Body").GetComponent<Animator>();
+        warder.mobLevelStat.curHp = 900f;
+
+        Flow.RunUntil(() => Current(animator).Contains("AtckTp4"), 900);
+        Assert.Equal("ClipEliteTrafficWrderAtckTp4rby", Current(animator));
+        Flow.RunUntil(() => Current(animator).Contains("Idle"), 120);
+        Assert.True(Flow.Active("Player/DebuffEffects/RedLight"));
+        Assert.True(Flow.Active("Player/DebuffEffects/BlueLight"));
+        Assert.True(Flow.Active("Player/DebuffEffects/YellowLight"));
+        // (Shot down now, so that no other ban follows.)
+        Sensor(warder).Hit(10000f);
+        Frames(500);
+        Assert.True(Flow.Active("Player/DebuffEffects/RedLight"));
+        Frames(120);
+        Assert.False(Flow.Active("Player/DebuffEffects/RedLight"));
+        Assert.False(Flow.Active("Player/DebuffEffects/BlueLight"));
+        Assert.False(Flow.Active("Player/DebuffEffects/YellowLight"));
+    }
+
+    [Fact]
+    public void TheGuardianFiresItsPatternsAndDiesIntoTheCollectionAndTheExit()
+    {
+        LoadBoss(4);
+        MonsterController guardian = Boss("Guardian");
+        Animator animator = Script.Find("Guardian/Body").GetComponent<Animator>();
+        Assert.True(Flow.Active("BossUI/Bar"));
+        Assert.Equal(5000f, guardian.mobLevelStat.curHp);
+
+        // Its patterns fire shots at the player.
+        Flow.RunUntil(() => Host.All<PrjctEliteGuardianTp1>().Any() || Host.All<PrjctEliteGuardianTp2>().Any() || Host.All<PrjctEliteGuardianTp3>().Any(), 600);
+
+        Sensor(guardian).Hit(10000f);
+        Flow.RunUntil(() => Current(animator) == "ClipEliteGuardianDeath", 30);
+        Flow.RunUntil(() => GameObject.Find("ExitDoor") != null, 300);
+        Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Boss, 4));
+        Frames(2);
+        Assert.Equal(4, Host.All<ItemRegistration>().Count());
+    }
+
+    [Fact]
+    public void TheTransporterGrabsThePlayerInItsIntroFiresVolleysAndDiesIntoTheExit()
+    {
+        LoadBoss(3);
+        MonsterController transporter = Boss("Transporter");
+        Animator animator = transporter.GetComponent<Animator>();
+
+        // Below its intro area: the intro plays, the block closes behind it, the bar shows.
+        Flow.RunUntil(() => Current(animator) == "ClipTransprtrIntro", 60);
+        Assert.False(Flow.Active("BossUI/Bar"));
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 300);
+        Assert.True(Flow.Active("Block"));
+        Assert.Equal(4500f, transporter.mobLevelStat.curHp);
+
+        // Its non-stop volleys.
+        Flow.RunUntil(() => Host.All<PrjctBossTransprtrTp1>().Any(), 600);
+
+        // Brought down to its last 0.1, it dies once idle.
+        Sensor(transporter).Hit(10000f);
+        Assert.Equal(0.1f, transporter.mobLevelStat.curHp);
+        Flow.RunUntil(() => GameObject.Find("ExitDoor") != null, 600);
+        Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Boss, 3));
+        Frames(2);
+        Assert.Equal(4, Host.All<ItemRegistration>().Count());
     }
 
     private static string Current(Animator _animator)

@@ -73,6 +73,9 @@ public class LobbyTests : World
 
     private static bool Shown(string _path) => Find(_path).activeInHierarchy;
 
+    /// <summary>Frames for a dialogue line to type out (the box's textSpeed is 0.2 s).</summary>
+    private const int Typed = 20;
+
     private static TalkToNpc Talk => UIManager.Instance.talkToNpc;
 
     private static string TalkText => Talk.transform.GetChild(0).GetChild(0).GetComponent<TMP_Text>().text;
@@ -80,7 +83,7 @@ public class LobbyTests : World
     /// <summary>Lets the typed line finish, then taps the panel for the next line (or the end).</summary>
     private static void NextLine()
     {
-        Frames(35);
+        Frames(Typed);
         TouchPanel().onClick.Invoke();
         Frames(1);
     }
@@ -137,6 +140,8 @@ public class LobbyTests : World
     {
         LoadLobby(1, () => GameManager.Instance.SaveSkillXMLFile(0, true));
         EquipmentSkill skill = player.transform.GetChild(3).GetComponent<EquipmentSkill>();
+        ArmorAbility armor = EquipmentManager.Instance.Ability.Armor;
+        float buff = armor.damagedBuff;
         WalkTo(Layouts.LobbySkillX);
         Interact();
 
@@ -146,6 +151,8 @@ public class LobbyTests : World
 
         Assert.False(Shown("Lobby/SelectUi/StartSkill/Panel"));
         Assert.Equal(0, skill.GetCurrentSkill);
+        Frames(2);
+        Assert.Equal(buff + 0.1f, armor.damagedBuff, 4);
     }
 
     [Fact]
@@ -157,7 +164,7 @@ public class LobbyTests : World
         Assert.Equal("0_0", TalkText);
         NextLine();
         Assert.NotEqual("0_1", TalkText);
-        Frames(35);
+        Frames(Typed);
         Assert.Equal("0_1", TalkText);
         for (int i = 1; i <= 10; i++)
             NextLine();
@@ -188,7 +195,7 @@ public class LobbyTests : World
         WalkTo(Layouts.LobbySignX);
         Interact();
         Assert.True(Talk.UIEnabled);
-        Frames(35);
+        Frames(Typed);
         Assert.Equal("0_0", TalkText);
         NextLine();
         Assert.False(Talk.UIEnabled);
@@ -282,6 +289,12 @@ public class LobbyTests : World
         Assert.True(InputManager.Instance.IsInputPlayer);
     }
 
+    /// <summary>Whether the player holds the item (registered in DropTableManager with a count).</summary>
+    private static bool Held(int _item)
+    {
+        return DropTableManager.Instance.itemDic.TryGetValue(_item, out ItemObject item) && item.m_count > 0;
+    }
+
     /// <summary>Opens the frame selector, turns the slot right n times and equips it.</summary>
     private void ChooseFrame(int _rights)
     {
@@ -300,19 +313,24 @@ public class LobbyTests : World
     {
         LoadLobby();
         WalkTo(Layouts.LobbyFrameX);
-        // index: health, resistance, defense, damage, speed, upward count, weapons granted
+        // index: health, resistance, defense, damage, speed, upward count, weapons granted (frame 3:
+        // one of five at random; frame 4 is the job test's)
+        int[] drawn = { 0, 5, 10, 15, 22 };
         var frames = new (int index, float health, float resistance, float defense, float damage, float speed, int upward, int[] weapons)[]
         {
             (1, 120f, 0.225f, 0f, 1f, 1.65f, 1, new[] { 50 }),
             (2, 75f, 0.1f, 0f, 0.7f, 1.7f, 3, new[] { 28 }),
+            (3, 80f, 0.15f, 0f, 0.7f, 2.25f, 1, null),
             (5, 60f, 0.1f, 0f, 0.7f, 1.55f, 1, new[] { 42, 45, 46 }),
-            (4, 150f, 0.3f, 2f, 0.625f, 1.2f, 1, new int[0]),
             (0, 100f, 0.2f, 0f, 0.8f, 1.55f, 1, new int[0]),
         };
         int[] previous = new int[0];
         foreach (var frame in frames)
         {
             ChooseFrame(frame.index);
+            int[] weapons = frame.weapons ?? Array.FindAll(drawn, Held);
+            if (frame.weapons == null)
+                Assert.Single(weapons);
             Assert.Equal(frame.health, player.defaultHealth);
             Assert.Equal(frame.resistance, player.resistance);
             Assert.Equal(frame.defense, player.defense);
@@ -320,11 +338,11 @@ public class LobbyTests : World
             Assert.Equal(frame.speed, player.moveSpeed);
             Assert.Equal(frame.upward, player.upwardCount);
             Assert.Equal(player.MaxHealth, player.Health);
-            foreach (int weapon in frame.weapons)
-                Assert.True(DropTableManager.Instance.itemDic.ContainsKey(weapon));
+            foreach (int weapon in weapons)
+                Assert.True(Held(weapon));
             foreach (int weapon in previous)
-                Assert.False(DropTableManager.Instance.itemDic.TryGetValue(weapon, out ItemObject left) && left.m_count > 0);
-            previous = frame.weapons;
+                Assert.False(Held(weapon));
+            previous = weapons;
         }
     }
 
@@ -332,9 +350,11 @@ public class LobbyTests : World
     public void TheNpcPicksItsScriptBySavedProgressAndARandomOnePastThree()
     {
         LoadLobby(2);
+        Assert.True(Find("Lobby/ShutterWall").GetComponent<Animator>().GetBool("IsOpen"));
+        Assert.False(Shown("UI/Notification/Panel0"));
         WalkTo(Layouts.LobbyNpcX);
         Interact();
-        Frames(35);
+        Frames(Typed);
         Assert.Equal("2_0", TalkText);
         NextLine();
         NextLine();
@@ -352,7 +372,7 @@ public class LobbyTests : World
         Assert.Equal(12, seen.Count);
         Frames(30);
         Interact();
-        Frames(35);
+        Frames(Typed);
         string[] first = TalkText.Split('_');
         Assert.InRange(int.Parse(first[0]), 3, 14);
         Assert.Equal("0", first[1]);
@@ -398,7 +418,7 @@ public class LobbyTests : World
         Talk.OnOffUI(true, ConversationMode.Teleport);
         NextLine();
         NextLine();
-        Frames(35);
+        Frames(Typed);
         Assert.Equal("0_2", TalkText);
         Assert.True(ButtonShown("Teleport"));
         Assert.True(ButtonShown("Exit"));
@@ -411,14 +431,14 @@ public class LobbyTests : World
         // talking to the end raises the shop's progress.
         Talk.SetProgress = 1;
         Talk.OnOffUI(true, ConversationMode.ShopMode);
-        Frames(35);
+        Frames(Typed);
         Assert.Equal("shopstart", TalkText);
         Assert.True(ButtonShown("Talk") && ButtonShown("Shop") && ButtonShown("Exit"));
         ClickTalkButton("Exit");
         Assert.Equal(0, GameManager.Instance.LoadAIXMLFile(AIType.Shop));
         Talk.SetProgress = 1;
         Talk.OnOffUI(true, ConversationMode.ShopMode);
-        Frames(35);
+        Frames(Typed);
         ClickTalkButton("Talk");
         for (int i = 0; i <= 6; i++)
             NextLine();

@@ -192,7 +192,7 @@ public class StageTests : World
     }
 
     [Fact]
-    public void TheWaveRoomsDoorTakesThePlayerInAndItsWavesComeForIt()
+    public void TheWaveRoomsDoorTakesThePlayerInItsWavesComeForItAndTheGreatDustLeavesTwoCellDusts()
     {
         Player player = ToStage();
         Transform socket = Halls("Stage0").Select(h => h.doorTransform).First(t => t.childCount > 0 && t.GetChild(0).name == "WaveDoor");
@@ -209,6 +209,17 @@ public class StageTests : World
         Flow.RunUntil(() => waves.transform.childCount == 5, 300);
         Assert.All(Enumerable.Range(0, 5), i => Assert.True(waves.transform.GetChild(i).GetComponent<MonsterController>().isPlayerInSight));
         Flow.RunUntil(() => player.Health < player.MaxHealth, 900);
+
+        // The great dust of the second fixed wave, killed, summons two cell dusts (MonsterCreatureManager, key 101).
+        GameObject great = Live(6).Single();
+        Vector2 at = great.transform.position;
+        MobLevelStatCollect.MobHurtFunc(great, 1000f, 1f);
+        Frames(1);
+        List<GameObject> cells = Live(4);
+        Assert.Equal(2, cells.Count);
+        Assert.All(cells, c => Assert.True(Vector2.Distance(at, c.transform.position) < 0.6f));
+        Assert.All(cells, c => Assert.True(c.GetComponent<MonsterController>().isPlayerInSight));
+        Flow.RunUntil(() => great.activeSelf == false, 120);
     }
 
     [Fact]
@@ -427,11 +438,11 @@ public class StageTests : World
         Frames(60);
         // 1.5 s: the random wave, 2 drawn from "1/9" weighted 70/30.
         Assert.Equal(4, Breeds().Count);
-        Frames(60);
-        // 2 s: the second fixed wave, one 9.
-        Assert.Equal(5, Breeds().Count);
-        Assert.True(Breeds().Count(b => b == 9) >= 2);
         Assert.All(Breeds(), b => Assert.Contains(b, new[] { 1, 9 }));
+        Frames(60);
+        // 2 s: the second fixed wave, one great dust.
+        Assert.Equal(5, Breeds().Count);
+        Assert.Equal(1, Breeds().Count(b => b == 6));
         Assert.False(waves.isEnd);
     }
 }

@@ -123,13 +123,13 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            List<Component> all = World.components;
+            List<Component> all = World.OfType(typeof(T));
             for (int i = 0; i < all.Count; i++)
             {
                 Component c = all[i];
-                if (!c.isDestroyed && c is T t && c.go.activeInHierarchy)
+                if (!c.isDestroyed && c.go.activeInHierarchy)
                 {
-                    return t;
+                    return (T)(Object)c;
                 }
             }
             return null;

@@ -20,6 +20,10 @@ namespace StandIn
         internal static HostScene dontDestroyScene;
 
         internal static readonly List<Component> components = new List<Component>();
+        // Per type asked for (Host.All, FindObjectOfType): the components of that type, in the order of
+        // `components`, kept in step with it on every add and removal.
+        private static readonly Dictionary<Type, List<Component>> typed = new Dictionary<Type, List<Component>>();
+        private static readonly List<KeyValuePair<Type, List<Component>>> typedList = new List<KeyValuePair<Type, List<Component>>>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         internal static readonly List<UnityEngine.Object> pendingDestroy = new List<UnityEngine.Object>();
@@ -62,6 +66,10 @@ namespace StandIn
             }
             scenes.Clear();
             components.Clear();
+            foreach (KeyValuePair<Type, List<Component>> kv in typedList)
+            {
+                kv.Value.Clear();
+            }
             behaviours.Clear();
             pendingStart.Clear();
             pendingDestroy.Clear();
@@ -129,12 +137,45 @@ namespace StandIn
 
         internal static void Register(Component c)
         {
-            components.Add(c);
+            AddComponent(c);
             if (c is MonoBehaviour b)
             {
                 b.messages = Messages.Of(b.GetType());
                 behaviours.Add(b);
             }
+        }
+
+        private static void AddComponent(Component c)
+        {
+            components.Add(c);
+            for (int i = 0; i < typedList.Count; i++)
+            {
+                if (typedList[i].Key.IsInstanceOfType(c))
+                {
+                    typedList[i].Value.Add(c);
+                }
+            }
+        }
+
+        // The components that are a T (live or not), in the order of `components`; the same list object
+        // each time, updated in place.
+        internal static List<Component> OfType(Type t)
+        {
+            List<Component> list;
+            if (!typed.TryGetValue(t, out list))
+            {
+                list = new List<Component>();
+                foreach (Component c in components)
+                {
+                    if (t.IsInstanceOfType(c))
+                    {
+                        list.Add(c);
+                    }
+                }
+                typed.Add(t, list);
+                typedList.Add(new KeyValuePair<Type, List<Component>>(t, list));
+            }
+            return list;
         }
 
         // The first object of the loaded scenes (not the prefabs), depth first, that matches.
@@ -256,7 +297,7 @@ namespace StandIn
             old.children.Clear();
             go.components[go.components.IndexOf(old)] = next;
             go.tr = next;
-            components.Add(next);
+            AddComponent(next);
             old.isDestroyed = true;
         }
 
@@ -689,7 +730,13 @@ namespace StandIn
 
         private static void Compact()
         {
-            components.RemoveAll(c => c.isDestroyed);
+            if (components.RemoveAll(c => c.isDestroyed) > 0)
+            {
+                foreach (KeyValuePair<Type, List<Component>> kv in typedList)
+                {
+                    kv.Value.RemoveAll(c => c.isDestroyed);
+                }
+            }
             behaviours.RemoveAll(b => b.isDestroyed);
             pendingStart.RemoveAll(b => b.isDestroyed);
             coroutines.RemoveAll(c => c.done);

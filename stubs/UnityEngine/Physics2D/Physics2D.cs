@@ -123,7 +123,7 @@ namespace UnityEngine
             float dx = direction.x / len;
             float dy = direction.y / len;
             float max = Math.Max(distance, 0f);
-            foreach (Entry2D e in PhysicsWorld2D.Collect())
+            foreach (Entry2D e in PhysicsWorld2D.Collect(layerMask))
             {
                 if (!InMask(e, layerMask))
                 {
@@ -259,7 +259,7 @@ namespace UnityEngine
         private static List<Collider2D> Overlap(Vector2 point, float hx, float hy, bool circle, int layerMask)
         {
             List<KeyValuePair<float, Collider2D>> found = new List<KeyValuePair<float, Collider2D>>();
-            foreach (Entry2D e in PhysicsWorld2D.Collect())
+            foreach (Entry2D e in PhysicsWorld2D.Collect(layerMask))
             {
                 if (!InMask(e, layerMask))
                 {

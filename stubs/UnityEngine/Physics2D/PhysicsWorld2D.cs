@@ -72,10 +72,18 @@ namespace UnityEngine
         // The enabled colliders on active objects, with their world shapes.
         internal static List<Entry2D> Collect()
         {
+            return Collect(-1);
+        }
+
+        // The same, only those on a layer in layerMask (the others cost nothing).
+        internal static List<Entry2D> Collect(int layerMask)
+        {
             List<Entry2D> list = new List<Entry2D>();
-            foreach (Collider2D c in Host.All<Collider2D>().ToList())
+            List<Component> all = World.OfType(typeof(Collider2D));
+            for (int i = 0; i < all.Count; i++)
             {
-                if (c == null || !c.enabled)
+                Collider2D c = (Collider2D)all[i];
+                if (c.isDestroyed || !c.enabled || (layerMask & (1 << (c.gameObject.layer & 31))) == 0 || !c.gameObject.activeInHierarchy)
                 {
                     continue;
                 }

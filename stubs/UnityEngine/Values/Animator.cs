@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Animator, AnimatorStateInfo, RuntimeAnimatorController and AnimationClip
 // (Unity engine): nothing is animated. Parameters are stored and read back (by name or by StringToHash
-// id); Play/CrossFade set the current state; the state's normalizedTime grows by scaled time / state
+// id; bools start at the controller's defaults); Play/CrossFade set the current state; the state's normalizedTime grows by scaled time / state
 // length each frame (host FrameUpdate phase). A controller is a blank placeholder unless the start gives
 // it states (with lengths) and transitions on parameter conditions, which are then checked each frame,
 // and animation events (a state's normalized time and a method name, sent to the animator's object
@@ -66,6 +66,15 @@ namespace UnityEngine
         // The first state is the default one.
         public List<State> states = new List<State>();
         public List<Transition> transitions = new List<Transition>();
+
+        // Bool parameters whose default value (the controller asset's) is not false.
+        public Dictionary<string, bool> boolDefaults = new Dictionary<string, bool>();
+
+        public RuntimeAnimatorController DefaultBool(string name, bool value)
+        {
+            boolDefaults[name] = value;
+            return this;
+        }
 
         public RuntimeAnimatorController AddState(string name, float length = 1f)
         {
@@ -263,6 +272,13 @@ namespace UnityEngine
             m_Ints.Clear();
             m_Bools.Clear();
             m_Triggers.Clear();
+            if (m_Controller != null)
+            {
+                foreach (KeyValuePair<string, bool> pair in m_Controller.boolDefaults)
+                {
+                    m_Bools[StringToHash(pair.Key)] = pair.Value;
+                }
+            }
             ToDefaultState();
         }
 
