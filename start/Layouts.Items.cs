@@ -713,7 +713,8 @@ public static partial class Layouts
         {
             new SpawnAsset { asset = new AssetReference("DecomposeDrop"), percentage = 1f },
         });
-        spawner.SetActive(true);
+        // The spawner stays an inactive holder: an object never active gets no OnDestroy, so the
+        // drop it spawned outlives the changer.
         InteractorType interactor = _type == EquipmentType.WeaponDevice ? InteractorType.Weapon
             : _type == EquipmentType.UpwardDevice ? InteractorType.Upward
             : _type == EquipmentType.DashDevice ? InteractorType.Dash : InteractorType.Shield;

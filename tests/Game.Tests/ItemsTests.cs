@@ -159,8 +159,9 @@ public class ItemsTests : World
         Key("E", false);
         Frames(10);
 
-        // The changer is gone; its decompose spawner's drop goes with it (released in its OnDestroy).
+        // The changer is gone and its decompose spawner's drop lies in its place.
         Assert.False(Exists("Lobby/UpwardChanger"));
+        Assert.True(Exists("Lobby/DecomposeDrop(Clone)"));
         Assert.Equal(2, EquipmentManager.Instance.GetEquipmentIndex(EquipmentType.UpwardDevice));
     }
 
