@@ -36,12 +36,15 @@ public static partial class Layouts
     private static void RegisterBossScenes()
     {
         BossPrefabs();
+        MoreMonsterKinds();
         RegisterClip(BossFightBgmKey, 60f);
         Catalog.RegisterScene(BossKey(0), ScrapTumorScene);
         Catalog.RegisterScene(BossKey(1), ResearcherScene);
         Catalog.RegisterScene(BossKey(2), TrafficWarderScene);
         Catalog.RegisterScene(BossKey(3), TransporterScene);
         Catalog.RegisterScene(BossKey(4), GuardianScene);
+        Catalog.RegisterScene(BossKey(5), BlasphemerScene);
+        Catalog.RegisterScene(BossKey(FinalMapIndex), FinalMapScene);
     }
 
     /// <summary>The music the bosses fade in when their fight starts (AudioManager's second BGM).</summary>
@@ -54,7 +57,8 @@ public static partial class Layouts
 
     /// <summary>
     /// A boss arena: ground 40 wide with its top at y = 0, walls at x = -20 and 20, the camera and
-    /// the StageController, the Volume, and the roots some bosses find by name.
+    /// the StageController, the Volume (MonsterManager adds the roots the bosses find by name,
+    /// "AllMobprojectiles" and "AllTemporaryMobs", after each scene load).
     /// </summary>
     private static GameObject Arena()
     {
@@ -72,8 +76,6 @@ public static partial class Layouts
             .Set("cinemachine", virtualCamera);
         arena.SetActive(true);
         ScreenVolume();
-        Object("AllMobprojectiles").SetActive(true);
-        Object("AllTemporaryMobs").SetActive(true);
         return arena;
     }
 
@@ -263,8 +265,9 @@ public static partial class Layouts
         GameObject tumor = BossBody("ScrapTumor", null, 1006, (int)MonsterStatBaseType.BOSS_SCRAP_TUMOR, "1100",
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 6f), clips,
             16100604, 16100605, 16100601);
-        tumor.transform.position = new Vector3(14f, 3f, 0f);
-        tumor.GetComponent<MonsterController>().isPlayerInSight = true;
+        tumor.transform.position = new Vector3(10f, 3f, 0f);
+        tumor.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        tumor.GetComponent<MonsterSight>().Set("sightRange", 40f);
         GameObject hands = PathFindBox(null, new Vector2(0f, 1f), new Vector2(16f, 2f));
         tumor.AddComponent<AnimCtrlrScrapTumor>()
             .Set("mobCtrlr", tumor.GetComponent<MonsterController>())
@@ -667,6 +670,223 @@ public static partial class Layouts
                 .AddTransition(state, idle, 1f, When.When("readyForAttack", Mode.IfNot));
         }
         return animator;
+    }
+
+    // ------------------------------------------------------------------ boss 5: the Blasphemer
+
+    /// <summary>
+    /// Boss 5: the Blasphemer's first phase (breed 1004): its intro clip (whose end shows the bar),
+    /// its right and left stances (each held five seconds, then it turns), the time-slow fields it
+    /// sows over the arena three seconds into its right stance and the blocking forms three seconds
+    /// into its left one, its thunder (by the player's angle), and "BulletPannelForBoss" with the
+    /// objects the first phase finds there (thunders, their vanishing effect, the field and form
+    /// templates, the path box the fields are placed in).
+    /// </summary>
+    private static void BlasphemerScene()
+    {
+        Arena();
+        GameObject healthBar = BossHealthBar();
+
+        GameObject panel = Object(BulletPannelBlasp.panelObjectName);
+        GameObject disappear = Object("ThunderDisappear", panel.transform);
+        ParticleSystem.MainModule disappearMain = disappear.AddComponent<ParticleSystem>().main;
+        disappearMain.loop = false;
+        var thunders = new GameObject[3];
+        for (int i = 0; i < thunders.Length; i++)
+        {
+            thunders[i] = DamageBox<BulletBoxBlaspThunder>("Thunder" + i, panel.transform);
+            thunders[i].transform.position = new Vector3(-6f + 6f * i, 3f, 0f);
+        }
+        GameObject timeSlow = DamageBox<DmgBoxBlaspTimeSlow>("TimeSlow", panel.transform);
+        ParticleSystem.MainModule slowMain = timeSlow.AddComponent<ParticleSystem>().main;
+        slowMain.loop = false;
+        GameObject blockForm = DamageBox<DmgBoxBlaspBlockForm>("BlockForm", panel.transform);
+        ParticleSystem.MainModule blockMain = blockForm.AddComponent<ParticleSystem>().main;
+        blockMain.loop = false;
+        GameObject pathBox = PathFindBox(panel.transform, new Vector2(0f, 4f), new Vector2(24f, 8f));
+        pathBox.transform.GetChild(0).localScale = new Vector3(2f, 2f, 1f);
+        panel.AddComponent<BulletPannelBlasp>();
+        BulletPannelBlasp bullets = panel.GetComponent<BulletPannelBlasp>();
+        bullets.thunders = thunders;
+        bullets.wreckages = new GameObject[0];
+        bullets.laserCrack = new GameObject[0];
+        bullets.vtcLaser = new GameObject[0];
+        bullets.bulletBlackHall = new GameObject[0];
+        bullets.cloneWreckages = new GameObject[0];
+        bullets.objsCrack = new GameObject[0];
+        bullets.objsForLaser = new GameObject[0];
+        bullets.thunderDisappear = disappear;
+        bullets.objectTimeSlow = timeSlow;
+        bullets.objectBlockBullet = blockForm;
+        bullets.pathBox = pathBox;
+        panel.SetActive(true);
+
+        var clips = new RuntimeAnimatorController()
+            .AddState("Intro", 2f)
+            .AddEvent("Intro", 0.9f, "FuncEventEnableBossHpForScreenUI")
+            .AddState("Right_Idle", 1f)
+            .AddState("Left_Idle", 1f)
+            .AddState("RightToLeft", 1f)
+            .AddState("LeftToRight", 1f)
+            .AddState("ClipBlaspPaseFstOver", 2f)
+            .AddTransition(null, "ClipBlaspPaseFstOver", -1f, When.When("readyForDeath", Mode.If))
+            .AddTransition("Intro", "Right_Idle", 1f)
+            .AddTransition("Right_Idle", "RightToLeft", -1f, When.When("AnimNumber", Mode.Equals, 1))
+            .AddTransition("RightToLeft", "Left_Idle", 1f)
+            .AddTransition("Left_Idle", "LeftToRight", -1f, When.When("AnimNumber", Mode.Equals, 0))
+            .AddTransition("LeftToRight", "Right_Idle", 1f);
+        foreach ((int number, string clip) in new[] { (5, "ClipBlaspThunder_1"), (6, "ClipBlaspThunder_2"), (7, "ClipBlaspThunder_3") })
+        {
+            clips.AddState(clip, 1.5f)
+                .AddTransition("Right_Idle", clip, -1f, When.When("readyForAttack", Mode.If), When.When("AttackNumber", Mode.Equals, number))
+                .AddTransition(clip, "Right_Idle", 1f, When.When("readyForAttack", Mode.IfNot));
+            for (int i = 0; i < 3; i++)
+                clips.AddEvent(clip, 0.9f, "FuncEventDisableThunder", i);
+        }
+
+        GameObject blasphemer = BossBody("Blasphemer", null, 1004, (int)MonsterStatBaseType.BOSS_BLASP_1ST, "1100",
+            new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 4f), clips, 16100302);
+        blasphemer.transform.position = new Vector3(BossPoint.x, 5f, 0f);
+        GameObject platforms = Object("Platforms");
+        platforms.SetActive(true);
+        blasphemer.AddComponent<AniCtrlScriptBlasp1st>()
+            .Set("mobController", blasphemer.GetComponent<MonsterController>())
+            .Set("mainRBodyAnimtor", PartAnimator("RightBody", blasphemer.transform))
+            .Set("mainLBodyAnimtor", PartAnimator("LeftBody", blasphemer.transform))
+            .Set("mainRBodyObject", Point("RightBodyPoint", blasphemer.transform, new Vector2(2f, 0f)))
+            .Set("mainLBodyObject", Point("LeftBodyPoint", blasphemer.transform, new Vector2(-2f, 0f)))
+            .Set("BulletsWreckage", new GameObject[0])
+            .Set("objForHeathUI", healthBar)
+            .Set("objForPlatForms", platforms)
+            .Set("mainBGM", new AssetReference(BossFightBgmKey))
+            .Set("environmentBGM", new AssetReference());
+        blasphemer.SetActive(true);
+
+        MonsterController boss = blasphemer.GetComponent<MonsterController>();
+        BossRewards(boss);
+        BossExit(5, boss);
+    }
+
+    // ------------------------------------------------------------------ the final map
+
+    /// <summary>Where the final map's ending trigger stands (walking into it loads the ending).</summary>
+    public const float EndingTriggerX = 15f;
+
+    /// <summary>Where the Anemone's hidden trigger stands (only a player with skill 11 wakes it).</summary>
+    public const float AnemoneTriggerX = 4f;
+
+    /// <summary>The Anemone's arena, where LastMapEndingController puts the player for the fight.</summary>
+    public static readonly Vector2 AnemoneArena = new Vector2(264.9f, 110f);
+
+    /// <summary>
+    /// The final map ("Boss6", behind boss 5's exit door): walking right, the ending trigger
+    /// (LastMapLoadEndingScene: main 5, or main 6 with skill 11); before it the Anemone's trigger
+    /// (LastMapEndingController: with skill 11 it plays the boss intro, whose end brings the player
+    /// in a white fade to the Anemone's arena and starts its intro; its death brings the player
+    /// back); the arena's blocks (LastMapBlockController) and the Anemone (breed 1009): chop (by side),
+    /// spray, laser.
+    /// </summary>
+    private static void FinalMapScene()
+    {
+        Arena();
+        GameObject healthBar = BossHealthBar();
+
+        // The Anemone's arena, far off.
+        GameObject arena = Object("AnemoneArena");
+        arena.transform.position = AnemoneArena;
+        Block("Ground", arena.transform, "Ground", AnemoneArena + new Vector2(0f, -1.5f), new Vector2(30f, 2f));
+        Animator block = PartAnimator("Block", arena.transform);
+        arena.SetActive(true);
+
+        var clips = new RuntimeAnimatorController()
+            .AddState(AnimCtrlrAnemone.CLIP_Intro, 2f)
+            .AddEvent(AnimCtrlrAnemone.CLIP_Intro, 0.95f, "FuncEventRunOnIntroOver")
+            .AddState(AnimCtrlrAnemone.CLIP_IDLE, 1f)
+            .AddEvent(AnimCtrlrAnemone.CLIP_IDLE, 0.5f, "FuncEventInpectHp")
+            .AddState(AnimCtrlrAnemone.CLIP_DEATH, 2f)
+            .AddTransition(null, AnimCtrlrAnemone.CLIP_DEATH, -1f, When.When("readyForDeath", Mode.If))
+            .AddTransition(AnimCtrlrAnemone.CLIP_Intro, AnimCtrlrAnemone.CLIP_IDLE, 1f);
+        string[] attackClips = { null, AnimCtrlrAnemone.CLIP_Attack_TP1, AnimCtrlrAnemone.CLIP_Attack_TP2, AnimCtrlrAnemone.CLIP_Attack_TP3,
+            AnimCtrlrAnemone.CLIP_Attack_TP4, AnimCtrlrAnemone.CLIP_Attack_TP5 };
+        for (int number = 1; number < attackClips.Length; number++)
+        {
+            clips.AddState(attackClips[number], 1.5f)
+                .AddTransition(AnimCtrlrAnemone.CLIP_IDLE, attackClips[number], -1f, When.When("readyForAtck", Mode.If), When.When("AttackNumber", Mode.Equals, number))
+                .AddTransition(attackClips[number], AnimCtrlrAnemone.CLIP_IDLE, 1f, When.When("readyForAtck", Mode.IfNot));
+        }
+        // The animation script and its animator (off until the intro) on "Anemone", its body
+        // (MonsterController, hidden until the intro) a child.
+        GameObject anemone = Object("Anemone");
+        anemone.transform.position = AnemoneArena + new Vector2(8f, 2f);
+        Animator anemoneClips = anemone.AddComponent<Animator>();
+        anemoneClips.runtimeAnimatorController = clips;
+        anemoneClips.enabled = false;
+        GameObject body = BossBody("AnemoneBody", anemone.transform, 1009, (int)MonsterStatBaseType.BOSS_ANEMONE, "1100",
+            new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 6f), Blank(),
+            16100901, 16100902, 16100903);
+        body.transform.position = anemone.transform.position;
+        GameObject bodies = Object("Bodies", anemone.transform);
+        anemone.AddComponent<AnimCtrlrAnemone>()
+            .Set("mobCtrlr", body.GetComponent<MonsterController>())
+            .Set("objForHeathUI", healthBar)
+            .Set("objTp1ForSprayAtck", DamageBox<DmgBoxAnemoneTp2>("SprayLeft", anemone.transform))
+            .Set("objTp2ForSprayAtck", DamageBox<DmgBoxAnemoneTp2>("SprayRight", anemone.transform))
+            .Set("objTp1ForChopAtck", DamageBox<DmgBoxAnemoneTp1>("ChopLeft", anemone.transform))
+            .Set("objTp2ForChopAtck", DamageBox<DmgBoxAnemoneTp1>("ChopRight", anemone.transform))
+            .Set("objTp1ForFog", DamageBox<DmgBoxAnemoneTp2>("FogLeft", anemone.transform))
+            .Set("objTp2ForFog", DamageBox<DmgBoxAnemoneTp2>("FogRight", anemone.transform))
+            .Set("objForBodies", bodies)
+            .Set("mainBGM", new AssetReference(BossFightBgmKey))
+            .Set("environmentBGM", new AssetReference());
+        anemone.SetActive(true);
+        MonsterController boss = body.GetComponent<MonsterController>();
+
+        GameObject arenaEntry = Object("ArenaEntry", arena.transform);
+        arenaEntry.transform.position = AnemoneArena;
+        BoxCollider2D entry = arenaEntry.AddComponent<BoxCollider2D>();
+        entry.size = new Vector2(4f, 4f);
+        entry.isTrigger = true;
+        arenaEntry.AddComponent<LastMapBlockController>()
+            .Set("blockAnimators", new[] { block })
+            .Set("monsterController", boss)
+            .Set("monsterHitSensor", new[] { body.transform.GetChild(0).GetComponent<HitSensor>() })
+            .Set("movingObject", Point("Moving", arena.transform, Vector2.zero));
+        arenaEntry.SetActive(true);
+
+        // The map's own triggers: the hidden boss's, then the ending's.
+        GameObject bossTrigger = Object("AnemoneTrigger");
+        bossTrigger.transform.position = new Vector3(AnemoneTriggerX, 1f, 0f);
+        BoxCollider2D bossBox = bossTrigger.AddComponent<BoxCollider2D>();
+        bossBox.size = new Vector2(1f, 4f);
+        bossBox.isTrigger = true;
+        GameObject intro = Object("BossIntro");
+        intro.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
+            .AddState("Intro", 2f)
+            .AddEvent("Intro", 0.9f, "PlayIntro");
+        LastMapEndingController ending = bossTrigger.AddComponent<LastMapEndingController>()
+            .Set("blockAnimator", block)
+            .Set("animCtrlrAnemone", anemone.GetComponent<AnimCtrlrAnemone>())
+            .Set("monsterController", boss)
+            .Set("lastBossIntroAni", intro);
+        intro.AddComponent<LastMapBossIntroController>().Set("endingController", ending);
+        bossTrigger.SetActive(true);
+
+        GameObject endingTrigger = Object("EndingTrigger");
+        endingTrigger.transform.position = new Vector3(EndingTriggerX, 1f, 0f);
+        BoxCollider2D endingBox = endingTrigger.AddComponent<BoxCollider2D>();
+        endingBox.size = new Vector2(1f, 4f);
+        endingBox.isTrigger = true;
+        endingTrigger.AddComponent<LastMapLoadEndingScene>();
+        endingTrigger.SetActive(true);
+    }
+
+    /// <summary>A boss's damage box (hidden until its clip shows it): a trigger with the box's script.</summary>
+    private static GameObject DamageBox<T>(string _name, Transform _parent) where T : Component
+    {
+        GameObject box = Object(_name, _parent);
+        box.AddComponent<BoxCollider2D>().isTrigger = true;
+        box.AddComponent<T>();
+        return box;
     }
 
     // ------------------------------------------------------------------ the battle line

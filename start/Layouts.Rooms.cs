@@ -1,4 +1,3 @@
-using System;
 using StandIn;
 using UnityEngine;
 using UnityEngine.AddressableAssets;

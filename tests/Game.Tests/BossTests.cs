@@ -191,6 +191,125 @@ public class BossTests : World
         Assert.Equal(4, Host.All<ItemRegistration>().Count());
     }
 
+    [Fact]
+    public void TheScrapTumorRisesSpitsRaisesHandsAndDiesIntoTheExit()
+    {
+        LoadBoss(0);
+        MonsterController tumor = Boss("ScrapTumor");
+        Animator animator = tumor.GetComponent<Animator>();
+
+        // Its intro, then the bar.
+        Assert.Equal("ClipScrapTumorIntro", Current(animator));
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
+        Assert.Equal(900f, tumor.mobLevelStat.curHp);
+
+        // Hands come up from the floor and it spits.
+        Flow.RunUntil(() => Host.All<PrjctBossScrapTumor>().Any(), 200);
+        Flow.RunUntil(() => Host.All<PrjctSmallScrapTumorTp1>().Any(), 900);
+
+        Sensor(tumor).Hit(10000f);
+        Flow.RunUntil(() => GameObject.Find("ExitDoor") != null, 600);
+        Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Boss, 0));
+        Assert.Empty(Host.All<PrjctBossScrapTumor>());
+    }
+
+    [Fact]
+    public void TheResearcherDropsOnThePlayersSideOrCentreAndRestsOnlyAtItsHealthFloor()
+    {
+        // The player right of it, left of it, under it: its first pattern is the drop of that side.
+        foreach ((float x, string clip) in new[] { (9f, "ClipAttackType02"), (-1f, "ClipAttackType01"), (4.5f, "ClipAttackType06") })
+        {
+            LoadResearcherMet();
+            MonsterController first = Boss("ResearcherPhase1");
+            Animator animator = first.GetComponent<Animator>();
+            player.transform.position = new Vector3(x, 0.5f, 0f);
+            Flow.RunUntil(() => Current(animator) != "ClipWait" && Current(animator) != "ClipIdle", 300);
+            Assert.Equal(clip, Current(animator));
+
+            // At its floor it rests instead, whatever the side.
+            Flow.RunUntil(() => Current(animator) == "ClipIdle", 300);
+            Sensor(first).Hit(10000f);
+            Flow.RunUntil(() => Current(animator) != "ClipIdle", 300);
+            Assert.Equal("ClipRest", Current(animator));
+        }
+    }
+
+    /// <summary>The Researcher's scene with its talk had before: its intro starts a second after the load.</summary>
+    private void LoadResearcherMet()
+    {
+        Boot();
+        GameManager.Instance.SaveResearcherXMLFile(Researcher.Boss, true);
+        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 1);
+        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
+        for (int i = 0; i < 600 && (GameManager.Instance.IsSceneFadeIn || EquipmentManager.Instance == null || !EquipmentManager.Instance.IsInstantiateComplete); i++)
+            Frames(1);
+        player = GameObject.FindWithTag("Player").GetComponent<Player>();
+        GameManager.Instance.SceneFadeIn(SceneMode.Boss, 1);
+        Flow.RunUntil(() => Flow.Loaded(Layouts.BossKey(1)) && GameManager.Instance.IsSceneFadeIn == false, 600);
+    }
+
+    [Fact]
+    public void TheFinalMapsEndingIsMainFiveOrWithSkillElevenTheAnemoneFightThenMainSix()
+    {
+        // Without skill 11 the hidden trigger stays shut: walking right reaches the ending, main 5.
+        LoadBoss(Layouts.FinalMapIndex);
+        Walk(() => Flow.Loaded(Layouts.MainKey(5)));
+        Assert.False(Flow.Loaded(Layouts.MainKey(6)));
+
+        // With skill 11 the trigger plays the boss intro and brings the player to the Anemone.
+        LoadBoss(Layouts.FinalMapIndex);
+        player.transform.GetChild(3).GetComponent<EquipmentSkill>().SelectSkill(11);
+        Walk(() => Flow.Active("BossIntro"));
+        Keyboard.current.SetKey("D", false);
+        Flow.RunUntil(() => player.transform.position.x > 200f, 600);
+        MonsterController anemone = Boss("AnemoneBody");
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 300);
+        Assert.Equal(8500f, anemone.mobLevelStat.curHp);
+
+        // Shot down, it dies from idle, and the player is brought back to walk on to main 6.
+        Sensor(anemone).Hit(100000f);
+        Flow.RunUntil(() => player.transform.position.x < 100f, 900);
+        Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Boss, 6));
+        Walk(() => Flow.Loaded(Layouts.MainKey(6)));
+    }
+
+    /// <summary>Holds D (walking right) until the condition holds.</summary>
+    private static void Walk(System.Func<bool> _until)
+    {
+        Keyboard.current.SetKey("D", true);
+        Flow.RunUntil(_until, 900);
+        Keyboard.current.SetKey("D", false);
+    }
+
+    [Fact]
+    public void TheBlasphemerSowsTimeSlowFieldsThatSlowThePlayerAndDiesIntoTheWayToTheFinalMap()
+    {
+        LoadBoss(5);
+        MonsterController blasphemer = Boss("Blasphemer");
+        Animator animator = blasphemer.GetComponent<Animator>();
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
+        Assert.Equal(5500f, blasphemer.mobLevelStat.curHp);
+
+        // Three seconds into its right stance it sows eight time-slow fields.
+        Flow.RunUntil(() => Host.All<DmgBoxBlaspTimeSlow>().Count() == 8, 400);
+        // Stepping into one (past its half-second arming) slows the player.
+        Frames(40);
+        player.transform.position = Host.All<DmgBoxBlaspTimeSlow>().First().transform.position;
+        Flow.RunUntil(() => Flow.Active("Player/DebuffEffects/SlowDown"), 30);
+        Assert.Equal(7, Host.All<DmgBoxBlaspTimeSlow>().Count());
+
+        // It turns to its left stance after five.
+        Flow.RunUntil(() => Current(animator) == "Left_Idle", 600);
+
+        Sensor(blasphemer).Hit(100000f);
+        Assert.Equal(0.1f, blasphemer.mobLevelStat.curHp);
+        Flow.RunUntil(() => GameObject.Find("ExitDoor") != null, 600);
+        Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Boss, 5));
+        InteractiveLoadScene exit = GameObject.Find("ExitDoor").GetComponent<InteractiveLoadScene>();
+        Assert.Equal(SceneMode.Boss, exit.SceneMode);
+        Assert.Equal(Layouts.FinalMapIndex, exit.SceneIndex);
+    }
+
     private static string Current(Animator _animator)
     {
         foreach (var state in _animator.runtimeAnimatorController.states)

@@ -223,7 +223,7 @@ public class StageTests : World
     }
 
     [Fact]
-    public void TheBossDoorAsksForBossSceneZeroWhichHasNoLayoutYet()
+    public void TheBossDoorLeadsToBossSceneZero()
     {
         Player player = ToStage();
         InteractiveLoadScene bossDoor = Host.All<RoomController>().Select(h => h.doorTransform)
@@ -234,7 +234,9 @@ public class StageTests : World
         player.transform.position = bossDoor.transform.position;
         Frames(5);
         Flow.Press("E");
-        Flow.RunUntil(() => Output.ToString().Contains("'Boss0'"), 200);
+        Flow.RunUntil(() => Flow.Loaded("Boss0"), 200);
+        Assert.False(Flow.Loaded("Stage0"));
+        Assert.Equal(SceneMode.Boss, GameManager.Instance.SceneMode);
     }
 
     private class Vector2Comparer : IEqualityComparer<Vector2>

@@ -11,6 +11,8 @@ namespace UnityEngine
         internal Transform tr;
         internal HostScene scene;
         internal bool active = true;
+        // The RequireComponent attributes of each component type, read once.
+        private static readonly Dictionary<Type, object[]> required = new Dictionary<Type, object[]>();
 
         public GameObject() : this("New Game Object")
         {
@@ -71,6 +73,7 @@ namespace UnityEngine
                 return;
             }
             active = value;
+            World.liveVersion++;
             World.Refresh(this);
         }
 
@@ -116,7 +119,13 @@ namespace UnityEngine
                 }
                 return tr;
             }
-            foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            object[] requires;
+            if (!required.TryGetValue(componentType, out requires))
+            {
+                requires = componentType.GetCustomAttributes(typeof(RequireComponent), true);
+                required.Add(componentType, requires);
+            }
+            foreach (RequireComponent rc in requires)
             {
                 foreach (Type t in new[] { rc.m_Type0, rc.m_Type1 })
                 {

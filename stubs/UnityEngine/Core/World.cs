@@ -24,6 +24,10 @@ namespace StandIn
         // `components`, kept in step with it on every add and removal.
         private static readonly Dictionary<Type, List<Component>> typed = new Dictionary<Type, List<Component>>();
         private static readonly List<KeyValuePair<Type, List<Component>>> typedList = new List<KeyValuePair<Type, List<Component>>>();
+        // Bumped by every change that can bring a component to life (added, object activated, moved to
+        // another parent or scene, world emptied): a list of the live ones made at one value stays a
+        // superset of them, in order, while the value stays.
+        internal static int liveVersion;
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         internal static readonly List<UnityEngine.Object> pendingDestroy = new List<UnityEngine.Object>();
@@ -66,6 +70,7 @@ namespace StandIn
             }
             scenes.Clear();
             components.Clear();
+            liveVersion++;
             foreach (KeyValuePair<Type, List<Component>> kv in typedList)
             {
                 kv.Value.Clear();
@@ -148,6 +153,7 @@ namespace StandIn
         private static void AddComponent(Component c)
         {
             components.Add(c);
+            liveVersion++;
             for (int i = 0; i < typedList.Count; i++)
             {
                 if (typedList[i].Key.IsInstanceOfType(c))
@@ -226,6 +232,7 @@ namespace StandIn
         private static void SetScene(GameObject go, HostScene scene)
         {
             go.scene = scene;
+            liveVersion++;
             foreach (Transform child in go.tr.children)
             {
                 SetScene(child.go, scene);

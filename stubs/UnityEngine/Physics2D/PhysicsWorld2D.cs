@@ -32,6 +32,10 @@ namespace UnityEngine
         // Bit b of ignoredLayers[a] set: layers a and b do not collide.
         private static readonly int[] ignoredLayers = new int[32];
         private static Dictionary<PairKey, Pair> pairs = new Dictionary<PairKey, Pair>(new PairKeyComparer());
+        // The colliders live when World.liveVersion was candidatesVersion: while it stays, a superset of
+        // the live ones in the order of Host.All.
+        private static readonly List<Collider2D> candidates = new List<Collider2D>();
+        private static int candidatesVersion = -1;
 
         // Subscribes the step once; called by the collider and body constructors.
         internal static void Hook()
@@ -78,11 +82,23 @@ namespace UnityEngine
         // The same, only those on a layer in layerMask (the others cost nothing).
         internal static List<Entry2D> Collect(int layerMask)
         {
-            List<Entry2D> list = new List<Entry2D>();
-            List<Component> all = World.OfType(typeof(Collider2D));
-            for (int i = 0; i < all.Count; i++)
+            if (candidatesVersion != World.liveVersion)
             {
-                Collider2D c = (Collider2D)all[i];
+                candidates.Clear();
+                List<Component> all = World.OfType(typeof(Collider2D));
+                for (int i = 0; i < all.Count; i++)
+                {
+                    if (!all[i].isDestroyed && all[i].gameObject.activeInHierarchy)
+                    {
+                        candidates.Add((Collider2D)all[i]);
+                    }
+                }
+                candidatesVersion = World.liveVersion;
+            }
+            List<Entry2D> list = new List<Entry2D>();
+            for (int i = 0; i < candidates.Count; i++)
+            {
+                Collider2D c = candidates[i];
                 if (c.isDestroyed || !c.enabled || (layerMask & (1 << (c.gameObject.layer & 31))) == 0 || !c.gameObject.activeInHierarchy)
                 {
                     continue;

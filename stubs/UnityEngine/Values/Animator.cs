@@ -1,10 +1,11 @@
 // Stand-in for UnityEngine.Animator, AnimatorStateInfo, RuntimeAnimatorController and AnimationClip
 // (Unity engine): nothing is animated. Parameters are stored and read back (by name or by StringToHash
-// id; bools start at the controller's defaults); Play/CrossFade set the current state; the state's normalizedTime grows by scaled time / state
-// length each frame (host FrameUpdate phase). A controller is a blank placeholder unless the start gives
-// it states (with lengths) and transitions on parameter conditions, which are then checked each frame,
-// and animation events (a state's normalized time and a method name, sent to the animator's object
-// each time the state's time passes it, as a clip's events are).
+// id; bools start at the controller's defaults); Play/CrossFade set the current state; the state's
+// normalizedTime grows by scaled time / state length each frame (host FrameUpdate phase). A controller
+// is a blank placeholder unless the start gives it states (with lengths) and transitions on parameter
+// conditions, which are then checked each frame, and animation events (a state's normalized time and a
+// method name, sent to the animator's object each time the state's time passes it, as a clip's events
+// are).
 using System;
 using System.Collections.Generic;
 using StandIn;
