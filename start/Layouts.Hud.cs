@@ -164,9 +164,14 @@ public static partial class Layouts
 
     private static LocalizeStringEvent PageText(string _name, Transform _parent)
     {
-        GameObject text = Object(_name, _parent);
-        text.AddComponent<TextMeshProUGUI>();
-        LocalizeStringEvent localized = text.AddComponent<LocalizeStringEvent>();
+        return LocalizedText(Object(_name, _parent));
+    }
+
+    /// <summary>Gives an object a TMP text with its LocalizeStringEvent showing Etc/None.</summary>
+    private static LocalizeStringEvent LocalizedText(GameObject _text)
+    {
+        _text.AddComponent<TextMeshProUGUI>();
+        LocalizeStringEvent localized = _text.AddComponent<LocalizeStringEvent>();
         localized.StringReference.TableReference = "Etc";
         localized.StringReference.TableEntryReference = "None";
         return localized;

@@ -81,22 +81,7 @@ public static partial class Layouts
     /// <summary>A localized text (TMP with its LocalizeStringEvent) showing Etc/None.</summary>
     private static LocalizeStringEvent ItemText(string _name, Transform _parent, bool _active = true)
     {
-        GameObject text = Ui(_name, _parent, _active);
-        text.AddComponent<TextMeshProUGUI>();
-        LocalizeStringEvent localized = text.AddComponent<LocalizeStringEvent>();
-        localized.StringReference.TableReference = "Etc";
-        localized.StringReference.TableEntryReference = "None";
-        return localized;
-    }
-
-    /// <summary>An image asset with one blank sprite per entry.</summary>
-    private static EquipmentImage ItemImages(int _count)
-    {
-        EquipmentImage images = ScriptableObject.CreateInstance<EquipmentImage>();
-        images.image = new Sprite[_count];
-        for (int i = 0; i < _count; i++)
-            images.image[i] = new Sprite();
-        return images;
+        return LocalizedText(Ui(_name, _parent, _active));
     }
 
     private static Sprite[] Sprites(int _count)
@@ -112,10 +97,10 @@ public static partial class Layouts
 
     private static void MakeDeviceImages()
     {
-        weaponImages = ItemImages(1);
-        upwardImages = ItemImages(UpwardDevices.Length);
-        dashImages = ItemImages(DashDevices.Length);
-        shieldImages = ItemImages(1);
+        weaponImages = Images(1);
+        upwardImages = Images(UpwardDevices.Length);
+        dashImages = Images(DashDevices.Length);
+        shieldImages = Images(1);
     }
 
     /// <summary>
@@ -170,7 +155,7 @@ public static partial class Layouts
         }
         inventory.AddComponent<InventoryItemEquip>()
             .Set("itemSlotParents", slots)
-            .Set("itemImage", ItemImages(ItemCodeCount))
+            .Set("itemImage", Images(ItemCodeCount))
             .Set("item", new List<InventoryItemEquip.ItemInfo>());
 
         // Page 1: the equipped frame and skill.
@@ -194,7 +179,7 @@ public static partial class Layouts
         Transform holder = Ui(_name, _parent, true).transform;
         RectTransform slot = (RectTransform)Ui("Slot", holder, true).transform;
         Image image = Picture("Image", slot);
-        _page.Set("iconImages", ItemImages(_count))
+        _page.Set("iconImages", Images(_count))
             .Set("iconUnEquipImage", new Sprite())
             .Set("slotTransform", slot)
             .Set("imageGO", image)
@@ -527,7 +512,7 @@ public static partial class Layouts
             .Set("shieldChangerAssetReference", ChangerReferences(EquipmentType.ShieldDevice, 14, 1))
             .Set("inventoryItemEquip", inventory.GetComponent<InventoryItemEquip>())
             .Set("itemTransform", itemsRoot.transform)
-            .Set("itemImage", ItemImages(ItemCodeCount));
+            .Set("itemImage", Images(ItemCodeCount));
         drops.SetActive(true);
 
         Object("ItemUpdate").AddComponent<ItemUpdate>().gameObject.SetActive(true);

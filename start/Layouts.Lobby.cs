@@ -92,7 +92,7 @@ public static partial class Layouts
         LobbyPad(_lobby);
 
         foreach (Component each in new Component[] { frame, skill, npc, sign, record, door, otherDoor })
-            LobbyActivate(each.transform);
+            ActivateAll(each.transform);
     }
 
     /// <summary>An interactable on the lobby ground: an inactive object with a trigger box at x.</summary>
@@ -145,24 +145,6 @@ public static partial class Layouts
         return sound;
     }
 
-    private static void LobbyActivate(Transform _root)
-    {
-        if (_root == null)
-            return;
-        for (int i = 0; i < _root.childCount; i++)
-            LobbyActivate(_root.GetChild(i));
-        _root.gameObject.SetActive(true);
-    }
-
-    private static EquipmentImage LobbyImages(int _count)
-    {
-        EquipmentImage images = ScriptableObject.CreateInstance<EquipmentImage>();
-        images.image = new Sprite[_count];
-        for (int i = 0; i < _count; i++)
-            images.image[i] = new Sprite();
-        return images;
-    }
-
     /// <summary>
     /// A selection panel (StartFrame or StartSkill): child 0 "Panel" (hidden) holds the item slot,
     /// its title and texts, the carousel (SelectStartFrameUI / SelectStartSkillUI, five slots),
@@ -192,7 +174,7 @@ public static partial class Layouts
         TCarousel carousel = carouselObject.gameObject.AddComponent<TCarousel>();
         carousel.Set("selectPanel", Ui("SelectPanel", carouselObject, true))
             .Set("slot", slots)
-            .Set("slotImage", LobbyImages(_count).image)
+            .Set("slotImage", Images(_count).image)
             .Set("title", Label("CarouselTitle", carouselObject))
             .Set("infoTitle", Label("InfoTitle", info))
             .Set("infoItemInfo", Label("InfoText", info))
@@ -202,7 +184,7 @@ public static partial class Layouts
 
         item.Set("frameSelector", _frame)
             .Set("skillSelector", _skill)
-            .Set("itemImage", LobbyImages(_count))
+            .Set("itemImage", Images(_count))
             .Set("itemSlot", slot)
             .Set("title", title)
             .Set("equipBtn", equip)

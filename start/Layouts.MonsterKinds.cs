@@ -4,16 +4,18 @@ using When = UnityEngine.RuntimeAnimatorController;
 using Mode = UnityEngine.RuntimeAnimatorController.ConditionMode;
 
 /// <summary>
-/// The monster kinds beyond the stage's first two (start/Layouts.Monsters.cs): each kind's prefab
+/// The monster kinds beyond the stage's (start/Layouts.Monsters.cs: scrap light, security drone, dust cell, great dust): each kind's prefab
 /// under its MonsterPrefabs key, with its MonsterIdentity (breed, stat, motion, attacks) that
 /// EnumToDictionary turns into its classes, its animation script and the clips that script waits on.
 /// </summary>
 public static partial class Layouts
 {
-    /// <summary>The kinds built here, by their MonsterPrefabs field (their stat code is their breed).</summary>
-    public static readonly (string field, int statCode)[] MoreKinds =
+    /// <summary>The kinds built here: their MonsterPrefabs field and their breed (UnionFactorRead's table key).</summary>
+    public static readonly (string field, int breed)[] MoreKinds =
     {
-        ("scrapPlainClone", (int)MonsterStatBaseType.SCRAP_PLAIN),
+        ("scrapPlainClone", 2),
+        ("dustNormalClone", 5),
+        ("turretEncroachedClone", 14),
     };
 
     /// <summary>Registers the kinds' prefabs (called with the other monster registrations).</summary>
@@ -24,6 +26,12 @@ public static partial class Layouts
         try
         {
             Prefab(TableKey<MonsterPrefabs>("scrapPlainClone"), ScrapPlain());
+            Prefab(TableKey<MonsterPrefabs>("dustNormalClone"), DustNormal());
+            Prefab(TableKey<MonsterPrefabs>("turretEncroachedClone"), TurretEncroached());
+            Prefab(TableKey<MobProjectileUnitPrefabs>("prjcTurretEncoachedTp1"),
+                Projectile<ProjectileHandlerEncroachedTurret>("EncroachedTurretShot", 0.15f, (_handler, _body) => { }));
+            Prefab(TableKey<MobProjectileUnitPrefabs>("prjcDustNormalTp1"),
+                Projectile<BulletBoxHandlerNomalDust>("DustNormalShot", 0.2f, (_handler, _body) => _handler.Set("rigid", _body)));
         }
         finally
         {
@@ -69,6 +77,45 @@ public static partial class Layouts
         GameObject mob = BodyKind("ScrapPlain", Identity(2, (int)MonsterStatBaseType.SCRAP_PLAIN, (int)MonsterMovementType.scrapPlainMove,
             MonsterTrackGroup.nullAdd, 1100201), 2f, new Vector2(0.9f, 1f), clips, out GameObject body);
         body.AddComponent<mAnimScriptScrapPlain>().Set("mobController", mob.GetComponent<MonsterController>());
+        return mob;
+    }
+
+    /// <summary>Dust Normal (breed 5): floats near the player and spits dust from its muzzle.</summary>
+    private static GameObject DustNormal()
+    {
+        var clips = new RuntimeAnimatorController()
+            .AddState(mAnimScriptDustNomal.Clip_Idle, 1f)
+            .AddState("NomalDustAttackAnim", 0.8f)
+            .AddState("NomalDustDeathAnim", 0.6f)
+            .AddTransition(null, "NomalDustDeathAnim", -1f, When.When("IsDie", Mode.If))
+            .AddTransition(mAnimScriptDustNomal.Clip_Idle, "NomalDustAttackAnim", -1f, When.When("IsAttackable", Mode.If))
+            .AddTransition("NomalDustAttackAnim", mAnimScriptDustNomal.Clip_Idle, -1f, When.When("IsAttackable", Mode.IfNot));
+        GameObject mob = Monster("DustNormal", Identity(5, (int)MonsterStatBaseType.DUST_NORMAL, (int)MonsterMovementType.dustNormalMove,
+            MonsterTrackGroup.nullAdd, 1101201), "1111", new[] { SituationStateSelected.DistanceDetect, SituationStateSelected.General },
+            2f, new Vector2(0.7f, 0.7f), clips, 0f);
+        mob.AddComponent<mAnimScriptDustNomal>()
+            .Set("mobController", mob.GetComponent<MonsterController>())
+            .Set("muzzleObj", Point("Muzzle", mob.transform, new Vector2(0.4f, 0f)))
+            .Set("scriptAudioForAtck", PunchSound(mob.transform));
+        return mob;
+    }
+
+    /// <summary>Encroached Turret (breed 14): stands fixed and fires at the player within 15 units.</summary>
+    private static GameObject TurretEncroached()
+    {
+        var clips = new RuntimeAnimatorController()
+            .AddState("EncroachedTurretIdleClip", 1f)
+            .AddState("EncroachedTurretAttackClip", 0.5f)
+            .AddState("EncroachedTurretDeathClip", 0.6f)
+            .AddTransition(null, "EncroachedTurretDeathClip", -1f, When.When("IsDeath", Mode.If))
+            .AddTransition("EncroachedTurretIdleClip", "EncroachedTurretAttackClip", -1f, When.When("readyForAttack", Mode.If))
+            .AddTransition("EncroachedTurretAttackClip", "EncroachedTurretIdleClip", -1f, When.When("readyForAttack", Mode.IfNot));
+        GameObject mob = Monster("TurretEncroached", Identity(14, (int)MonsterStatBaseType.TURRET_ENCROACHED, (int)MonsterMovementType.noneMove,
+            MonsterTrackGroup.nullAdd, 1104201), "1111", new[] { SituationStateSelected.DistanceDetect, SituationStateSelected.General },
+            0f, new Vector2(1f, 1f), clips);
+        mob.AddComponent<mAnimScriptTurretEncroached>()
+            .Set("mobController", mob.GetComponent<MonsterController>())
+            .Set("objectForMuzzle", Point("Muzzle", mob.transform, new Vector2(0.5f, 0.3f)));
         return mob;
     }
 }

@@ -90,7 +90,7 @@ public class BossTests : World
         Assert.Null(GameObject.Find("ExitDoor"));
         Sensor(second).Hit(10000f);
         Flow.RunUntil(() => GameObject.Find("ExitDoor") != null, 600);
-        Assert.NotEmpty(Host.All<mEfcHndlrUnion>().Where(e => e.name.StartsWith("BossDeath2")));
+        Assert.Contains(Host.All<mEfcHndlrUnion>(), e => e.name.StartsWith("BossDeath2"));
         Frames(2);
         Assert.Equal(4, Host.All<ItemRegistration>().Count(i => i.transform.position.y > 0.5f && i.transform.position.x > 0f));
         Frames(60);

@@ -14,52 +14,13 @@ using Xunit;
 /// </summary>
 public class CombatTests : World
 {
-    private Player player;
-    private Rigidbody2D body;
-
-    /// <summary>Boots, loads the lobby as the game does and waits until the devices are in.</summary>
-    private void LoadLobby()
-    {
-        Boot();
-        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 1);
-        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
-        for (int i = 0; i < 600 && (GameManager.Instance.IsSceneFadeIn || EquipmentManager.Instance == null || !EquipmentManager.Instance.IsInstantiateComplete); i++)
-            Frames(1);
-        Assert.False(GameManager.Instance.IsSceneFadeIn);
-        player = GameObject.FindWithTag("Player").GetComponent<Player>();
-        body = player.GetComponent<Rigidbody2D>();
-        Frames(30);
-    }
-
     private static Weapon WeaponDevice => EquipmentManager.Instance.WeaponDevice;
     private static Shield ShieldDevice => EquipmentManager.Instance.ShieldDevice;
-
-    private static void Press(string _key, int _frames)
-    {
-        Keyboard.current.SetKey(_key, true);
-        Frames(_frames);
-        Keyboard.current.SetKey(_key, false);
-    }
 
     private static void AimAt(Vector2 _world)
     {
         Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(_world.x, _world.y, 0f));
         Mouse.current.SetPosition(new Vector2(screen.x, screen.y));
-    }
-
-    private static string Text(string _path)
-    {
-        return Find(_path).GetComponent<TMP_Text>().text;
-    }
-
-    private static GameObject Find(string _path)
-    {
-        string[] names = _path.Split('/');
-        GameObject root = Host.Scenes.SelectMany(s => s.Roots).First(r => r.name == names[0]);
-        Transform found = root.transform;
-        for (int i = 1; i < names.Length; i++)
-            found = Enumerable.Range(0, found.childCount).Select(found.GetChild).First(c => c.name == names[i]);
-        return found.gameObject;
     }
 
     /// <summary>Taps a walking key for a few frames and lets the player come to a stop.</summary>
@@ -74,9 +35,9 @@ public class CombatTests : World
     {
         LoadLobby();
         DPSCalculator dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
-        GameObject meter = Find("Lobby/DpsDummy/DpsUi/Canvas");
+        GameObject meter = Script.Find("Lobby/DpsDummy/DpsUi/Canvas");
         Assert.False(meter.activeSelf);
-        Assert.Equal("10", Text("UI/HUD/Status/AmmoText"));
+        Assert.Equal("10", Flow.Text("UI/HUD/Status/AmmoText"));
 
         AimAt(Layouts.DpsDummyPosition);
         Mouse.current.SetButton("left", true);
@@ -91,26 +52,26 @@ public class CombatTests : World
         // Ten rounds, then the weapon stops with the trigger still held.
         Frames(160);
         Assert.Equal(0, WeaponDevice.bulletCount);
-        Assert.Equal("0", Text("UI/HUD/Status/AmmoText"));
+        Assert.Equal("0", Flow.Text("UI/HUD/Status/AmmoText"));
         Assert.Empty(Host.All<Bullet>());
         Frames(60);
         Assert.Equal(0, WeaponDevice.bulletCount);
         Mouse.current.SetButton("left", false);
-        Assert.Equal("100", Text("Lobby/DpsDummy/DpsUi/Canvas/TotalDamage"));
-        Assert.Equal("10", Text("Lobby/DpsDummy/DpsUi/Canvas/TotalCount"));
-        float seconds = float.Parse(Text("Lobby/DpsDummy/DpsUi/Canvas/TotalTime"));
-        Assert.Equal(100f / seconds, float.Parse(Text("Lobby/DpsDummy/DpsUi/Canvas/Dps")), 3);
+        Assert.Equal("100", Flow.Text("Lobby/DpsDummy/DpsUi/Canvas/TotalDamage"));
+        Assert.Equal("10", Flow.Text("Lobby/DpsDummy/DpsUi/Canvas/TotalCount"));
+        float seconds = float.Parse(Flow.Text("Lobby/DpsDummy/DpsUi/Canvas/TotalTime"));
+        Assert.Equal(100f / seconds, float.Parse(Flow.Text("Lobby/DpsDummy/DpsUi/Canvas/Dps")), 3);
 
         // Reload: the magazine empties into the reload and refills after the reload time.
         Press("R", 2);
         Assert.True(WeaponDevice.isReload);
-        Assert.True(Find("UI/HUD/Status/Reload").GetComponent<Animator>().GetBool("turnUI"));
+        Assert.True(Script.Find("UI/HUD/Status/Reload").GetComponent<Animator>().GetBool("turnUI"));
         Frames(50);
         Assert.True(WeaponDevice.bulletCount < 10);
         Frames(20);
         Assert.Equal(10, WeaponDevice.bulletCount);
-        Assert.Equal("10", Text("UI/HUD/Status/AmmoText"));
-        Assert.False(Find("UI/HUD/Status/Reload").GetComponent<Animator>().GetBool("turnUI"));
+        Assert.Equal("10", Flow.Text("UI/HUD/Status/AmmoText"));
+        Assert.False(Script.Find("UI/HUD/Status/Reload").GetComponent<Animator>().GetBool("turnUI"));
 
         // The meter closes itself 20 s after the last hit.
         Frames(60 * 14);
@@ -127,7 +88,7 @@ public class CombatTests : World
         Step("A", 8);
         Assert.Equal(-1, player.GetDirection());
         Assert.Equal(2, ShieldDevice.shieldCount);
-        Image cooldown = Find("UI/HUD/ShieldCooldown/Icon/Cooldown").GetComponent<Image>();
+        Image cooldown = Script.Find("UI/HUD/ShieldCooldown/Icon/Cooldown").GetComponent<Image>();
 
         Mouse.current.SetButton("right", true);
         Frames(2);
@@ -140,7 +101,7 @@ public class CombatTests : World
         Press("Space", 15);
         Frames(20);
         Assert.Equal(100f, player.Health);
-        Assert.Equal("100 / 100", Text("UI/HUD/Status/HpText"));
+        Assert.Equal("100 / 100", Flow.Text("UI/HUD/Status/HpText"));
         Assert.False(GameObject.Find("Crusher") == null);
 
         // The shield falls after its hold time; the charge comes back after the cooldown.
@@ -164,7 +125,7 @@ public class CombatTests : World
         Frames(3);
         float afterCrusher = player.Health;
         Assert.True(afterCrusher < 100f);
-        Assert.Equal(((int)afterCrusher) + " / 100", Text("UI/HUD/Status/HpText"));
+        Assert.Equal(((int)afterCrusher) + " / 100", Flow.Text("UI/HUD/Status/HpText"));
         Frames(40);
         Assert.True(body.position.x > x + 0.2f);
 
@@ -177,7 +138,7 @@ public class CombatTests : World
         }
         Assert.True(player.IsDeath);
         Assert.Equal(0f, player.Health);
-        Assert.Equal("0 / 100", Text("UI/HUD/Status/HpText"));
+        Assert.Equal("0 / 100", Flow.Text("UI/HUD/Status/HpText"));
         Assert.Equal(deaths + 1, GameManager.Instance.LoadCountXMLFile(Count.DeathCount));
         Assert.False(InputManager.Instance.GetInput.Player.enabled);
         float at = body.position.x;
@@ -187,9 +148,9 @@ public class CombatTests : World
         Assert.Equal(at, body.position.x, 1);
 
         Frames(60 * 3);
-        Assert.True(Find("UI/Die/DestroyText").activeSelf);
+        Assert.True(Script.Find("UI/Die/DestroyText").activeSelf);
         Frames(60 * 5);
-        Assert.True(Find("UI/Die/QuitPanel").activeSelf);
+        Assert.True(Script.Find("UI/Die/QuitPanel").activeSelf);
     }
 
     // The rules the jobs rest on.
@@ -250,7 +211,7 @@ public class CombatTests : World
     {
         LoadLobby();
         EquipWeapon(FiringMode.Charging, ReloadType.Manual);
-        Image gauge = Find("UI/Mouse/Default/Gauge").GetComponent<Image>();
+        Image gauge = Script.Find("UI/Mouse/Default/Gauge").GetComponent<Image>();
         Trigger(true);
         Frames(20);
         Assert.True(WeaponDevice.Gauge > 0f && WeaponDevice.Gauge < 3f);
@@ -361,10 +322,10 @@ public class CombatTests : World
     public void InfinityHidesTheReloadUi()
     {
         LoadLobby();
-        Assert.True(Find("UI/HUD/Status/AmmoText").activeSelf);
+        Assert.True(Script.Find("UI/HUD/Status/AmmoText").activeSelf);
         EquipWeapon(FiringMode.Auto, ReloadType.Infinity);
-        Assert.False(Find("UI/HUD/Status/AmmoText").activeSelf);
-        Assert.True(Find("UI/HUD/Status/UnReload").GetComponent<Animator>().GetBool("open"));
+        Assert.False(Script.Find("UI/HUD/Status/AmmoText").activeSelf);
+        Assert.True(Script.Find("UI/HUD/Status/UnReload").GetComponent<Animator>().GetBool("open"));
     }
 
     [Fact]
@@ -403,7 +364,7 @@ public class CombatTests : World
         // Full penetration passes resistance and defence.
         player.HitDetection(30f, 1f);
         Assert.Equal(53f, player.Health, 3);
-        Assert.Equal("53 / 100", Text("UI/HUD/Status/HpText"));
+        Assert.Equal("53 / 100", Flow.Text("UI/HUD/Status/HpText"));
     }
 
     [Fact]
@@ -460,7 +421,7 @@ public class CombatTests : World
             Frames(1);
         Keyboard.current.SetKey("D", false);
         Frames(30);
-        Assert.Equal("100", Find("Lobby/GradeUpgrader/Price").GetComponent<TMP_Text>().text);
+        Assert.Equal("100", Script.Find("Lobby/GradeUpgrader/Price").GetComponent<TMP_Text>().text);
         int grade = WeaponDevice.WeaponGrade.grade;
         for (int i = 0; i < 8 && WeaponDevice.WeaponGrade.grade == grade; i++)
         {
@@ -487,13 +448,13 @@ public class CombatTests : World
         float x = body.position.x;
         debuffs.StartTimeStop(1f);
         Frames(2);
-        Assert.True(Find("Player/DebuffEffects/TimeStop").activeSelf);
+        Assert.True(Script.Find("Player/DebuffEffects/TimeStop").activeSelf);
         Keyboard.current.SetKey("D", true);
         Frames(40);
         Assert.Equal(x, body.position.x, 2);
         Assert.False(WeaponDevice.AttackActivation);
         Frames(40);
-        Assert.False(Find("Player/DebuffEffects/TimeStop").activeSelf);
+        Assert.False(Script.Find("Player/DebuffEffects/TimeStop").activeSelf);
         Assert.True(body.position.x > x + 0.5f);
         Keyboard.current.SetKey("D", false);
         Frames(60);
@@ -510,11 +471,11 @@ public class CombatTests : World
 
         debuffs.StartWeakCatch(0.5f, catcher);
         Frames(5);
-        Assert.True(Find("Player/DebuffEffects/WeakCatch").activeSelf);
+        Assert.True(Script.Find("Player/DebuffEffects/WeakCatch").activeSelf);
         Assert.True(WeaponDevice.AttackActivation);
         Assert.False(EquipmentManager.Instance.MoveDevice.MoveActivation);
         Frames(40);
-        Assert.False(Find("Player/DebuffEffects/WeakCatch").activeSelf);
+        Assert.False(Script.Find("Player/DebuffEffects/WeakCatch").activeSelf);
         Assert.True(EquipmentManager.Instance.MoveDevice.MoveActivation);
     }
 
@@ -532,7 +493,7 @@ public class CombatTests : World
         Assert.Equal(top * 0.7f, EquipmentManager.Instance.MoveDevice.MaxSpeed, 3);
         Frames(60);
         Assert.Equal(top, EquipmentManager.Instance.MoveDevice.MaxSpeed, 3);
-        Assert.False(Find("Player/DebuffEffects/SlowDown").activeSelf);
+        Assert.False(Script.Find("Player/DebuffEffects/SlowDown").activeSelf);
 
         EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
         debuffs.StartWeakening(-0.5f, 1f);
@@ -540,7 +501,7 @@ public class CombatTests : World
         Shoot();
         Assert.Equal(5f, DummyDamage, 3);
         Frames(30);
-        Assert.False(Find("Player/DebuffEffects/Weakening").activeSelf);
+        Assert.False(Script.Find("Player/DebuffEffects/Weakening").activeSelf);
         Shoot();
         Assert.Equal(15f, DummyDamage, 3);
 
@@ -550,7 +511,7 @@ public class CombatTests : World
         // 20 and half again, less 10% resistance and 1 defence.
         Assert.Equal(100f - 26f, player.Health, 3);
         Frames(90);
-        Assert.False(Find("Player/DebuffEffects/Corrosion").activeSelf);
+        Assert.False(Script.Find("Player/DebuffEffects/Corrosion").activeSelf);
         player.HitDetection(20f);
         Assert.Equal(100f - 26f - 17f, player.Health, 3);
         Frames(40);
@@ -626,13 +587,13 @@ public class CombatTests : World
         while (body.position.x < 6.8f)
             Step("D", 2);
         DPSCalculator meter = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
-        GameObject canvas = Find("Lobby/DpsDummy/DpsUi/Canvas");
+        GameObject canvas = Script.Find("Lobby/DpsDummy/DpsUi/Canvas");
 
         Press("E", 2);
         Frames(30);
         Assert.True(meter.IsActiveDPS);
         Assert.True(canvas.activeSelf);
-        Assert.Equal("0", Text("Lobby/DpsDummy/DpsUi/Canvas/TotalDamage"));
+        Assert.Equal("0", Flow.Text("Lobby/DpsDummy/DpsUi/Canvas/TotalDamage"));
         Press("E", 2);
         Frames(30);
         Assert.False(meter.IsActiveDPS);

@@ -12,10 +12,7 @@ public class DebugToolsTests : World
     public void F9OpensThePanelWhoseButtonsChangeThePlayerEquipAndJumpToAStage()
     {
         Boot();
-        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
-        Flow.RunUntil(() => GameManager.Instance.IsSceneFadeIn == false && EquipmentManager.Instance != null
-            && EquipmentManager.Instance.IsInstantiateComplete, 600);
-        Player player = GameObject.FindWithTag("Player").GetComponent<Player>();
+        EnterLobby();
 
         Assert.False(Flow.Active("DebugUI/LETestPanel/Menu"));
         Flow.Press("F9");
@@ -72,8 +69,7 @@ public class DebugToolsTests : World
     public void TheTestHelpersBuildAGridSearchItFromTheStartEachFrameSetTheKeyNameAndTurnTheirTargets()
     {
         Boot();
-        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
-        Flow.RunUntil(() => GameManager.Instance.IsSceneFadeIn == false, 600);
+        EnterLobby(() => GameManager.Instance.IsSceneFadeIn == false);
         GameObject target = Layouts.Object("Target");
         Output.GetStringBuilder().Clear();
         GameObject helpers = Layouts.TestHelpers(new Vector2(0f, 5f), new Vector2(14f, 10f), "F", target);

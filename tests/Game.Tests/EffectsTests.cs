@@ -15,9 +15,8 @@ public class EffectsTests : World
     private Player LoadLobby()
     {
         Boot();
-        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
-        Flow.RunUntil(() => GameManager.Instance.IsSceneFadeIn == false, 600);
-        return GameObject.FindWithTag("Player").GetComponent<Player>();
+        EnterLobby(() => GameManager.Instance.IsSceneFadeIn == false);
+        return player;
     }
 
     private static float Vignette()

@@ -4,7 +4,6 @@ using System.Linq;
 using StandIn;
 using TMPro;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UnityEngine.Localization.Components;
 using Xunit;
 
@@ -15,57 +14,8 @@ using Xunit;
 /// </summary>
 public class ItemsTests : World
 {
-    private Player player;
-    private Rigidbody2D body;
-
     private const string Collection = "CollectionTerminal/CollectionUI";
     private const string Slots = Collection + "/Panel/Body/Panels";
-
-    /// <summary>Boots with the facility NPC already met, loads the lobby and waits for the devices.</summary>
-    private void LoadLobby(Action _beforeLobby = null)
-    {
-        Boot();
-        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 1);
-        _beforeLobby?.Invoke();
-        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
-        for (int i = 0; i < 600 && (GameManager.Instance.IsSceneFadeIn || EquipmentManager.Instance == null || !EquipmentManager.Instance.IsInstantiateComplete); i++)
-            Frames(1);
-        Assert.False(GameManager.Instance.IsSceneFadeIn);
-        player = GameObject.FindWithTag("Player").GetComponent<Player>();
-        body = player.GetComponent<Rigidbody2D>();
-        Frames(30);
-    }
-
-    private static void Key(string _key, bool _down)
-    {
-        Keyboard.current.SetKey(_key, _down);
-    }
-
-    private static void Press(string _key, int _frames = 2)
-    {
-        Key(_key, true);
-        Frames(_frames);
-        Key(_key, false);
-        Frames(3);
-    }
-
-    /// <summary>Walks until the player stands within a step of x, then lets it stop.</summary>
-    private void WalkTo(float _x)
-    {
-        // Let go half a unit early: the player skids about that far.
-        float direction = Math.Sign(_x - body.position.x);
-        string key = direction > 0 ? "D" : "A";
-        Key(key, true);
-        for (int i = 0; i < 300 && direction * (_x - body.position.x) > 0.5f; i++)
-            Frames(1);
-        Key(key, false);
-        Frames(30);
-        Assert.True(Math.Abs(body.position.x - _x) < 0.6f, "stopped at " + body.position.x);
-    }
-
-    private static string Text(string _path) => Script.Find(_path).GetComponent<TMP_Text>().text;
-
-    private static bool Active(string _path) => Script.Find(_path).activeInHierarchy;
 
     private static bool Exists(string _path)
     {
@@ -89,34 +39,34 @@ public class ItemsTests : World
         LoadLobby();
         InventoryUiPage inventory = Script.Find("UI/Inventory").GetComponent<InventoryUiPage>();
 
-        Press("Tab");
-        Assert.True(Active("UI/Inventory/Panel"));
+        Press("Tab", 2, 3);
+        Assert.True(Flow.Active("UI/Inventory/Panel"));
         Assert.False(InputManager.Instance.GetInput.Player.enabled);
-        Assert.True(Active("UI/Inventory/Panel/Pages/Items"));
+        Assert.True(Flow.Active("UI/Inventory/Panel/Pages/Items"));
 
-        Press("E");
+        Press("E", 2, 3);
         Assert.Equal(1, inventory.inventoryPage);
-        Assert.True(Active("UI/Inventory/Panel/Pages/Status"));
-        Assert.False(Active("UI/Inventory/Panel/Pages/Items"));
-        Press("Q");
-        Press("Q");
+        Assert.True(Flow.Active("UI/Inventory/Panel/Pages/Status"));
+        Assert.False(Flow.Active("UI/Inventory/Panel/Pages/Items"));
+        Press("Q", 2, 3);
+        Press("Q", 2, 3);
         Assert.Equal(2, inventory.inventoryPage);
-        Assert.True(Active("UI/Inventory/Panel/Pages/Equipment"));
+        Assert.True(Flow.Active("UI/Inventory/Panel/Pages/Equipment"));
         Flow.Do("click UI/Inventory/Panel/Right");
         Assert.Equal(0, inventory.inventoryPage);
         Flow.Do("click UI/Inventory/Panel/Left");
         Assert.Equal(2, inventory.inventoryPage);
         Assert.Equal(new Color(1f, 1f, 1f, 1f), Script.Find("UI/Inventory/Panel/Tabs/Tab2/Title").GetComponent<TMP_Text>().color);
 
-        Press("Tab");
-        Assert.False(Active("UI/Inventory/Panel"));
+        Press("Tab", 2, 3);
+        Assert.False(Flow.Active("UI/Inventory/Panel"));
         Assert.True(InputManager.Instance.GetInput.Player.enabled);
     }
 
     [Fact]
     public void InteractingWithTheChangerSwapsTheDeviceShowsItInTheInventoryAndMarksTheCollection()
     {
-        LoadLobby(() => Game.SaveEquipmentXMLFile(UnlockEquipment.Dash, true));
+        LoadLobby(_save: () => Game.SaveEquipmentXMLFile(UnlockEquipment.Dash, true));
         Assert.False(Game.GetUnlockCollectionXML(global::Collection.Upward, 2));
         // The unlocked dash's StartEquipmentSpawner put its changer out (one that does not decompose).
         SwitchEquipment dashChanger = Script.Find("Lobby/DashChanger(Clone)").GetComponent<SwitchEquipment>();
@@ -126,8 +76,8 @@ public class ItemsTests : World
         Assert.False(Exists("Lobby/ShieldChanger(Clone)"));
 
         WalkTo(Layouts.LobbyChangerX);
-        Assert.Equal("2", Text("UI/DropItemInfo/Panel/Title"));
-        Press("E");
+        Assert.Equal("2", Flow.Text("UI/DropItemInfo/Panel/Title"));
+        Press("E", 2, 3);
         Frames(5);
 
         Assert.Equal(2, EquipmentManager.Instance.GetEquipmentIndex(EquipmentType.UpwardDevice));
@@ -136,14 +86,14 @@ public class ItemsTests : World
         Assert.True(Game.GetConfirmCollectionXML(global::Collection.Upward, 2));
         // The changer now holds the device left behind, and the inventory's jump slot shows the new one.
         Assert.Equal(0, Script.Find("Lobby/UpwardChanger").GetComponent<SwitchEquipment>().GetInteractorIndex);
-        Assert.Equal("0", Text("UI/DropItemInfo/Panel/Title"));
-        Press("Tab");
-        Press("E");
-        Press("E");
+        Assert.Equal("0", Flow.Text("UI/DropItemInfo/Panel/Title"));
+        Press("Tab", 2, 3);
+        Press("E", 2, 3);
+        Press("E", 2, 3);
         Flow.Do("click UI/Inventory/Panel/Pages/Equipment/Slot1");
-        Assert.True(Active("UI/Inventory/Panel/Pages/Equipment/Slot1/Item"));
+        Assert.True(Flow.Active("UI/Inventory/Panel/Pages/Equipment/Slot1/Item"));
         Assert.Equal("Equipment_JumpName", Script.Find("UI/Inventory/Panel/Pages/Equipment/Title").GetComponent<LocalizeStringEvent>().StringReference.TableReference);
-        Assert.Equal("2", Text("UI/Inventory/Panel/Pages/Equipment/Title"));
+        Assert.Equal("2", Flow.Text("UI/Inventory/Panel/Pages/Equipment/Title"));
     }
 
     [Fact]
@@ -169,11 +119,11 @@ public class ItemsTests : World
     public void InteractingWithTheItemRegistersItAppliesItsAbilityAndMarksTheCollection()
     {
         LoadLobby();
-        Assert.Equal("100 / 100", Text("UI/HUD/Status/HpText"));
+        Assert.Equal("100 / 100", Flow.Text("UI/HUD/Status/HpText"));
 
         WalkTo(Layouts.LobbyItemX);
-        Assert.Equal("0", Text("UI/DropItemInfo/Panel/Title"));
-        Press("E");
+        Assert.Equal("0", Flow.Text("UI/DropItemInfo/Panel/Title"));
+        Press("E", 2, 3);
         Frames(5);
 
         Assert.True(DropTableManager.Instance.itemDic.ContainsKey(0));
@@ -181,8 +131,8 @@ public class ItemsTests : World
         Assert.False(Exists("Lobby/Item"));
         Assert.Equal(20f, EquipmentManager.Instance.Ability.Armor.plusHP);
         Assert.Equal(120f, player.MaxHealth);
-        Assert.Equal("120 / 120", Text("UI/HUD/Status/HpText"));
-        Assert.Equal("1", Text("UI/Inventory/Panel/Pages/Items/Slots/Slot0/Count/Number"));
+        Assert.Equal("120 / 120", Flow.Text("UI/HUD/Status/HpText"));
+        Assert.Equal("1", Flow.Text("UI/Inventory/Panel/Pages/Items/Slots/Slot0/Count/Number"));
         Assert.True(Game.GetUnlockCollectionXML(global::Collection.Item, 0));
         Assert.True(Game.GetConfirmCollectionXML(global::Collection.Item, 0));
         // The pick-up ends: the player can act again.
@@ -203,28 +153,28 @@ public class ItemsTests : World
         Frames(60);
 
         Assert.Equal(100, player.Gold);
-        Assert.Equal("100", Text("UI/HUD/Money/MoneyPanel/MoneyText"));
+        Assert.Equal("100", Flow.Text("UI/HUD/Money/MoneyPanel/MoneyText"));
         Assert.Equal(hurt + 30f, player.Health);
-        Assert.Equal((hurt + 30f) + " / 100", Text("UI/HUD/Status/HpText"));
+        Assert.Equal((hurt + 30f) + " / 100", Flow.Text("UI/HUD/Status/HpText"));
         Assert.Empty(Host.All<ConsumableItemObject>());
     }
 
     [Fact]
     public void TheShopNpcSellsForTheShownGoldSpawnsTheGoodAndRefusesWhatTheGoldCannotPay()
     {
-        LoadLobby(() => Game.SaveAIXMLFile(AIType.Shop, 1));
+        LoadLobby(_save: () => Game.SaveAIXMLFile(AIType.Shop, 1));
         WalkTo(Layouts.LobbyPickupX - 0.5f);
         Frames(60);
         Assert.Equal(100, player.Gold);
 
         WalkTo(Layouts.LobbyShopX);
-        Press("E");
+        Press("E", 2, 3);
         Frames(20);
-        Assert.True(Active("UI/Talk/Panel/Buttons/Shop"));
+        Assert.True(Flow.Active("UI/Talk/Panel/Buttons/Shop"));
         Flow.Do("click UI/Talk/Panel/Buttons/Shop");
-        Assert.True(Active("UI/Shop/Panel"));
+        Assert.True(Flow.Active("UI/Shop/Panel"));
         int cheap = Slot(50), dear = Slot(500);
-        Assert.Equal("50", Text("UI/Shop/Panel/Slot" + cheap + "/Price"));
+        Assert.Equal("50", Flow.Text("UI/Shop/Panel/Slot" + cheap + "/Price"));
 
         Flow.Do("click UI/Shop/Panel/Slot" + dear);
         Frames(5);
@@ -235,11 +185,11 @@ public class ItemsTests : World
         Flow.Do("click UI/Shop/Panel/Slot" + cheap);
         Frames(5);
         Assert.Equal(50, player.Gold);
-        Assert.Equal("50", Text("UI/HUD/Money/MoneyPanel/MoneyText"));
+        Assert.Equal("50", Flow.Text("UI/HUD/Money/MoneyPanel/MoneyText"));
         Assert.True(Script.Find("UI/Shop/Panel/Slot" + cheap).GetComponent<ShopUISlotAnim>().isSoldOut);
         // The good (the first status unlock) was spawned and unlocked itself.
         Assert.True(Game.LoadStatusXMLFile(0));
-        Assert.True(Active("UI/UnlockItem/Mask"));
+        Assert.True(Flow.Active("UI/UnlockItem/Mask"));
 
         Flow.Do("click UI/Shop/Panel/Close");
         Assert.True(InputManager.Instance.GetInput.Player.enabled);
@@ -250,7 +200,7 @@ public class ItemsTests : World
     {
         for (int i = 0; i < 3; i++)
         {
-            if (Text("UI/Shop/Panel/Slot" + i + "/Price") == _price.ToString())
+            if (Flow.Text("UI/Shop/Panel/Slot" + i + "/Price") == _price.ToString())
                 return i;
         }
         throw new InvalidOperationException("no good at " + _price);
@@ -261,19 +211,19 @@ public class ItemsTests : World
     {
         LoadLobby();
         Assert.False(Game.LoadFrameXMLFile(1));
-        Assert.False(Active("UI/UnlockItem/Mask"));
+        Assert.False(Flow.Active("UI/UnlockItem/Mask"));
 
         WalkTo(Layouts.LobbyUnlockX);
-        Press("E");
+        Press("E", 2, 3);
 
-        Assert.True(Active("UI/UnlockItem/Mask"));
+        Assert.True(Flow.Active("UI/UnlockItem/Mask"));
         Assert.Equal("Frame_Title", Script.Find("UI/UnlockItem/Mask/Title").GetComponent<LocalizeStringEvent>().StringReference.TableReference);
         Assert.True(Game.LoadFrameXMLFile(1));
         Assert.True(Game.GetUnlockCollectionXML(global::Collection.Frame, 1));
         Frames(20);
         Assert.False(Exists("Lobby/UnlockReward"));
         Frames(330);
-        Assert.False(Active("UI/UnlockItem/Mask"));
+        Assert.False(Flow.Active("UI/UnlockItem/Mask"));
     }
 
     [Fact]
@@ -281,22 +231,22 @@ public class ItemsTests : World
     {
         LoadLobby();
         WalkTo(Layouts.LobbyUnlockX);
-        Press("E");
+        Press("E", 2, 3);
         WalkTo(Layouts.LobbyItemX);
-        Press("E");
+        Press("E", 2, 3);
         Frames(60);
 
         Flow.Do("click Lobby/CollectionTerminal/Open");
         string frames = "Lobby/" + Slots + "/Equipment/Group0/Viewport/Grid/";
-        Assert.True(Active("Lobby/" + Collection + "/Panel"));
+        Assert.True(Flow.Active("Lobby/" + Collection + "/Panel"));
         Assert.Equal(Color.white, Script.Find(frames + "Slot1/Inner/Icon").GetComponent<UnityEngine.UI.Image>().color);
-        Assert.Equal("1", Text(frames + "Slot1/Inner/Name/Text"));
+        Assert.Equal("1", Flow.Text(frames + "Slot1/Inner/Name/Text"));
         Assert.Equal(Color.black, Script.Find(frames + "Slot2/Inner/Icon").GetComponent<UnityEngine.UI.Image>().color);
         Assert.True(Script.Find(frames + "Slot1").GetComponent<CollectionSlot>().unlock);
 
         Flow.Do("click Lobby/" + Collection + "/Panel/Titles/Item");
         string items = "Lobby/" + Slots + "/Item/Group0/Viewport/Grid/";
-        Assert.True(Active(items + "Slot0"));
+        Assert.True(Flow.Active(items + "Slot0"));
         Assert.Equal(Color.white, Script.Find(items + "Slot0/Inner/Icon").GetComponent<UnityEngine.UI.Image>().color);
         Assert.Equal(Color.black, Script.Find(items + "Slot1/Inner/Icon").GetComponent<UnityEngine.UI.Image>().color);
 
@@ -351,13 +301,13 @@ public class ItemsTests : World
 
         // The dash is ready again after its second; the limit timer still refuses the effect.
         Frames(45);
-        Press("LeftShift");
+        Press("LeftShift", 2, 3);
         Assert.Equal(13f, armor.plusHP);
         // The hold timer runs out at 2 s and takes the effect back; after 3 s a dash gives it again.
         Frames(60);
         Assert.Equal(3f, armor.plusHP);
         Frames(60);
-        Press("LeftShift");
+        Press("LeftShift", 2, 3);
         Assert.Equal(13f, armor.plusHP);
     }
 
@@ -390,14 +340,14 @@ public class ItemsTests : World
     [Fact]
     public void ShopPricesMarkedByStageAreMultipliedByTheSceneLevel()
     {
-        LoadLobby(() => Game.SaveAIXMLFile(AIType.Shop, 1));
+        LoadLobby(_save: () => Game.SaveAIXMLFile(AIType.Shop, 1));
         Game.SceneLevel = 3;
         WalkTo(Layouts.LobbyShopX);
-        Press("E");
+        Press("E", 2, 3);
         Frames(20);
         Flow.Do("click UI/Talk/Panel/Buttons/Shop");
 
-        var shown = Enumerable.Range(0, 3).Select(i => Text("UI/Shop/Panel/Slot" + i + "/Price")).OrderBy(p => p).ToArray();
+        var shown = Enumerable.Range(0, 3).Select(i => Flow.Text("UI/Shop/Panel/Slot" + i + "/Price")).OrderBy(p => p).ToArray();
         Assert.Equal(new[] { "120", "50", "500" }, shown);
     }
 
@@ -430,7 +380,7 @@ public class ItemsTests : World
     [Fact]
     public void EachCollectionKindMapsItsSlotsToItsOwnCollectionIndexes()
     {
-        LoadLobby(() =>
+        LoadLobby(_save: () =>
         {
             Game.SetUnlockCollectionXML(global::Collection.Shield, 1, true);
             Game.SetUnlockCollectionXML(global::Collection.Dash, 2, true);

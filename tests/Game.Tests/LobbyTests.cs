@@ -13,65 +13,17 @@ using Xunit;
 /// </summary>
 public class LobbyTests : World
 {
-    private Player player;
-    private Rigidbody2D body;
-
-    /// <summary>
-    /// Boots, saves what the test needs before the game reads it (by default the facility NPC as
-    /// already met, so that it does not start its first talk), loads the lobby and waits for the
-    /// player to stand at its start.
-    /// </summary>
-    private void LoadLobby(int _npcProgress = 1, Action _save = null)
-    {
-        Boot();
-        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, _npcProgress);
-        _save?.Invoke();
-        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
-        for (int i = 0; i < 600 && (GameManager.Instance.IsSceneFadeIn || EquipmentManager.Instance == null || !EquipmentManager.Instance.IsInstantiateComplete); i++)
-            Frames(1);
-        Assert.False(GameManager.Instance.IsSceneFadeIn);
-        player = GameObject.FindWithTag("Player").GetComponent<Player>();
-        body = player.GetComponent<Rigidbody2D>();
-        Frames(20);
-    }
-
-    private static void Press(string _key)
-    {
-        Keyboard.current.SetKey(_key, true);
-        Frames(1);
-        Keyboard.current.SetKey(_key, false);
-        Frames(3);
-    }
-
-    /// <summary>Holds Left or Right until the player stands within a step of x, then lets it stop.</summary>
-    private void WalkTo(float _x)
-    {
-        string key = body.position.x > _x ? "A" : "D";
-        Keyboard.current.SetKey(key, true);
-        for (int i = 0; i < 600 && Math.Abs(body.position.x - _x) > 0.25f; i++)
-            Frames(1);
-        Keyboard.current.SetKey(key, false);
-        Frames(30);
-        Assert.InRange(body.position.x, _x - 0.6f, _x + 0.6f);
-    }
-
     /// <summary>The Interaction key, pressed for one frame.</summary>
     private void Interact()
     {
-        Press("E");
+        Press("E", 1, 3);
     }
-
-    private static GameObject Find(string _path) => Script.Find(_path);
 
     private static void Click(string _path)
     {
-        Find(_path).GetComponent<Button>().onClick.Invoke();
+        Script.Find(_path).GetComponent<Button>().onClick.Invoke();
         Frames(1);
     }
-
-    private static string Text(string _path) => Find(_path).GetComponent<TMP_Text>().text;
-
-    private static bool Shown(string _path) => Find(_path).activeInHierarchy;
 
     /// <summary>Frames for a dialogue line to type out (the box's textSpeed is 0.2 s).</summary>
     private const int Typed = 20;
@@ -102,21 +54,21 @@ public class LobbyTests : World
     [Fact]
     public void ChoosingAFrameAtTheSelectorGivesThePlayerItsStats()
     {
-        LoadLobby(1, () => GameManager.Instance.SaveFrameXMLFile(4, true));
-        WalkTo(Layouts.LobbyFrameX);
+        LoadLobby(20, 1, () => GameManager.Instance.SaveFrameXMLFile(4, true));
+        WalkTo(Layouts.LobbyFrameX, 0.25f);
         Interact();
 
-        Assert.True(Shown("Lobby/SelectUi/StartFrame/Panel"));
+        Assert.True(Flow.Active("Lobby/SelectUi/StartFrame/Panel"));
         Assert.False(InputManager.Instance.GetInput.Player.enabled);
         for (int i = 0; i < 4; i++)
         {
             Click("Lobby/SelectUi/StartFrame/Panel/Right");
             Frames(30);
         }
-        Assert.True(Shown("Lobby/SelectUi/StartFrame/Panel/Equip"));
+        Assert.True(Flow.Active("Lobby/SelectUi/StartFrame/Panel/Equip"));
         Click("Lobby/SelectUi/StartFrame/Panel/Equip");
 
-        Assert.False(Shown("Lobby/SelectUi/StartFrame/Panel"));
+        Assert.False(Flow.Active("Lobby/SelectUi/StartFrame/Panel"));
         Assert.True(InputManager.Instance.GetInput.Player.enabled);
         Assert.Equal(150f, player.defaultHealth);
         Assert.Equal(0.3f, player.resistance);
@@ -130,7 +82,7 @@ public class LobbyTests : World
         // Reopened, the panel starts again at slot 0 with slot 0's picture.
         Frames(30);
         Interact();
-        StartFrame panel = Find("Lobby/SelectUi/StartFrame").GetComponent<StartFrame>();
+        StartFrame panel = Script.Find("Lobby/SelectUi/StartFrame").GetComponent<StartFrame>();
         Assert.Equal(0, panel.currentSlotNum);
         Assert.Same(((EquipmentImage)Inspector.Get(panel, "itemImage")).image[0], ((Image)Inspector.Get(panel, "itemSlot")).sprite);
     }
@@ -138,18 +90,18 @@ public class LobbyTests : World
     [Fact]
     public void ChoosingASkillAtTheSelectorEquipsIt()
     {
-        LoadLobby(1, () => GameManager.Instance.SaveSkillXMLFile(0, true));
+        LoadLobby(20, 1, () => GameManager.Instance.SaveSkillXMLFile(0, true));
         EquipmentSkill skill = player.transform.GetChild(3).GetComponent<EquipmentSkill>();
         ArmorAbility armor = EquipmentManager.Instance.Ability.Armor;
         float buff = armor.damagedBuff;
-        WalkTo(Layouts.LobbySkillX);
+        WalkTo(Layouts.LobbySkillX, 0.25f);
         Interact();
 
-        Assert.True(Shown("Lobby/SelectUi/StartSkill/Panel"));
-        Assert.True(Shown("Lobby/SelectUi/StartSkill/Panel/Equip"));
+        Assert.True(Flow.Active("Lobby/SelectUi/StartSkill/Panel"));
+        Assert.True(Flow.Active("Lobby/SelectUi/StartSkill/Panel/Equip"));
         Click("Lobby/SelectUi/StartSkill/Panel/Equip");
 
-        Assert.False(Shown("Lobby/SelectUi/StartSkill/Panel"));
+        Assert.False(Flow.Active("Lobby/SelectUi/StartSkill/Panel"));
         Assert.Equal(0, skill.GetCurrentSkill);
         Frames(2);
         Assert.Equal(buff + 0.1f, armor.damagedBuff, 4);
@@ -158,7 +110,7 @@ public class LobbyTests : World
     [Fact]
     public void TheNpcTalksSavesItsProgressAndItsSecondTalkOpensTheShutter()
     {
-        LoadLobby(0);
+        LoadLobby(20, 0);
         Frames(70);
         Assert.True(Talk.UIEnabled);
         Assert.Equal("0_0", TalkText);
@@ -173,9 +125,9 @@ public class LobbyTests : World
         Frames(130);
         Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.NPC, (int)Researcher.Lobby));
 
-        Animator wall = Find("Lobby/ShutterWall").GetComponent<Animator>();
+        Animator wall = Script.Find("Lobby/ShutterWall").GetComponent<Animator>();
         Assert.False(wall.GetBool("IsOpen"));
-        WalkTo(Layouts.LobbyNpcX);
+        WalkTo(Layouts.LobbyNpcX, 0.25f);
         Interact();
         Assert.True(Talk.UIEnabled);
         for (int i = 0; i <= 22; i++)
@@ -184,15 +136,15 @@ public class LobbyTests : World
         Frames(2);
         Assert.Equal(2, GameManager.Instance.LoadAIXMLFile(AIType.FacilityManagement));
         Assert.True(wall.GetBool("IsOpen"));
-        Assert.True(Shown("UI/Notification/Panel0"));
-        Assert.Equal("shutter", Text("UI/Notification/Panel0/Text"));
+        Assert.True(Flow.Active("UI/Notification/Panel0"));
+        Assert.Equal("shutter", Flow.Text("UI/Notification/Panel0/Text"));
     }
 
     [Fact]
     public void TheSignShowsItsTextAndTheRecordUnlocksItsDocument()
     {
-        LoadLobby();
-        WalkTo(Layouts.LobbySignX);
+        LoadLobby(20);
+        WalkTo(Layouts.LobbySignX, 0.25f);
         Interact();
         Assert.True(Talk.UIEnabled);
         Frames(Typed);
@@ -200,10 +152,10 @@ public class LobbyTests : World
         NextLine();
         Assert.False(Talk.UIEnabled);
 
-        WalkTo(Layouts.LobbyRecordX);
+        WalkTo(Layouts.LobbyRecordX, 0.25f);
         Interact();
         Assert.True(UIManager.Instance.ingameDocuments.transform.GetChild(0).gameObject.activeSelf);
-        Assert.True(Shown("UI/Documents/Panel/Document0"));
+        Assert.True(Flow.Active("UI/Documents/Panel/Document0"));
         Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Record, 0));
         Assert.True(GameManager.Instance.GetConfirmCollectionXML(Collection.Record, 0));
     }
@@ -211,10 +163,10 @@ public class LobbyTests : World
     [Fact]
     public void ADoorFadesTheHallAndPutsThePlayerAtItsPair()
     {
-        LoadLobby();
-        WalkTo(Layouts.LobbyDoorX);
+        LoadLobby(20);
+        WalkTo(Layouts.LobbyDoorX, 0.25f);
         Interact();
-        Image fade = Find("Canvas/HallFade").GetComponent<Image>();
+        Image fade = Script.Find("Canvas/HallFade").GetComponent<Image>();
         Frames(8);
         Assert.True(GameManager.Instance.HallFadeIn);
         Assert.InRange(fade.color.a, 0.1f, 0.99f);
@@ -227,16 +179,16 @@ public class LobbyTests : World
     [Fact]
     public void TheRiddenPlatformTakesTheKeysCarriesThePlayerUpAndQuitLeavesIt()
     {
-        LoadLobby();
-        WalkTo(Layouts.LobbyRideX);
+        LoadLobby(20);
+        WalkTo(Layouts.LobbyRideX, 0.25f);
         Interact();
         PlayerAction input = InputManager.Instance.GetInput;
-        Transform car = Find("Lobby/Ride/Car").transform;
+        Transform car = Script.Find("Lobby/Ride/Car").transform;
         Assert.Equal(car, player.transform.parent);
         Assert.False(input.Player.Right.enabled);
         Assert.True(input.RIO.enabled);
 
-        Press("E");
+        Press("E", 1, 3);
         Frames(80);
         Assert.Equal(4f, car.localPosition.y, 2);
         Assert.InRange(body.position.y, 4f, 5f);
@@ -245,7 +197,7 @@ public class LobbyTests : World
 
         Interact();
         Assert.True(input.RIO.enabled);
-        Press("Q");
+        Press("Q", 1, 3);
         Assert.True(input.Player.Right.enabled);
         Assert.False(input.RIO.enabled);
         Assert.NotEqual(car, player.transform.parent);
@@ -255,8 +207,8 @@ public class LobbyTests : World
     [Fact]
     public void TheJumpingPadThrowsThePlayerUp()
     {
-        LoadLobby();
-        WalkTo(Layouts.LobbyPadX + 1.5f);
+        LoadLobby(20);
+        WalkTo(Layouts.LobbyPadX + 1.5f, 0.25f);
         float ground = body.position.y;
         Keyboard.current.SetKey("A", true);
         float peak = ground;
@@ -272,17 +224,17 @@ public class LobbyTests : World
     [Fact]
     public void TheSleepZoneSeatsThePlayerAndActivateGetsItUp()
     {
-        LoadLobby();
-        WalkTo(Layouts.LobbySleepX);
+        LoadLobby(20);
+        WalkTo(Layouts.LobbySleepX, 0.25f);
         Interact();
         PlayerAction input = InputManager.Instance.GetInput;
-        Animator zone = Find("Lobby/SleepZone").GetComponent<Animator>();
+        Animator zone = Script.Find("Lobby/SleepZone").GetComponent<Animator>();
         Assert.True(zone.GetBool("Activate"));
         Assert.False(input.Player.enabled);
         Assert.True(input.RIO.enabled);
         Assert.False(InputManager.Instance.IsInputPlayer);
 
-        Press("E");
+        Press("E", 1, 3);
         Assert.False(zone.GetBool("Activate"));
         Assert.True(input.Player.enabled);
         Assert.False(input.RIO.enabled);
@@ -299,7 +251,7 @@ public class LobbyTests : World
     private void ChooseFrame(int _rights)
     {
         Interact();
-        Assert.True(Shown("Lobby/SelectUi/StartFrame/Panel"));
+        Assert.True(Flow.Active("Lobby/SelectUi/StartFrame/Panel"));
         for (int i = 0; i < _rights; i++)
             Click("Lobby/SelectUi/StartFrame/Panel/Right");
         Frames(30);
@@ -311,8 +263,8 @@ public class LobbyTests : World
     [Fact]
     public void EachFrameSetsItsOwnStatsAndTakesBackThePreviousFramesWeapons()
     {
-        LoadLobby();
-        WalkTo(Layouts.LobbyFrameX);
+        LoadLobby(20);
+        WalkTo(Layouts.LobbyFrameX, 0.25f);
         // index: health, resistance, defense, damage, speed, upward count, weapons granted (frame 3:
         // one of five at random; frame 4 is the job test's)
         int[] drawn = { 0, 5, 10, 15, 22 };
@@ -349,10 +301,10 @@ public class LobbyTests : World
     [Fact]
     public void TheNpcPicksItsScriptBySavedProgressAndARandomOnePastThree()
     {
-        LoadLobby(2);
-        Assert.True(Find("Lobby/ShutterWall").GetComponent<Animator>().GetBool("IsOpen"));
-        Assert.False(Shown("UI/Notification/Panel0"));
-        WalkTo(Layouts.LobbyNpcX);
+        LoadLobby(20, 2);
+        Assert.True(Script.Find("Lobby/ShutterWall").GetComponent<Animator>().GetBool("IsOpen"));
+        Assert.False(Flow.Active("UI/Notification/Panel0"));
+        WalkTo(Layouts.LobbyNpcX, 0.25f);
         Interact();
         Frames(Typed);
         Assert.Equal("2_0", TalkText);
@@ -411,7 +363,7 @@ public class LobbyTests : World
     [Fact]
     public void TalkToNpcModesEndTheirTalkInTheirOwnWay()
     {
-        LoadLobby();
+        LoadLobby(20);
 
         // Teleport: the last line keeps the box open and shows the teleport and exit buttons.
         Talk.SetProgress = 0;
@@ -456,9 +408,9 @@ public class LobbyTests : World
     [Fact]
     public void EnableInputKeySwitchesTheRioMapWhileThePlayerIsSeated()
     {
-        LoadLobby();
+        LoadLobby(20);
         PlayerAction input = InputManager.Instance.GetInput;
-        WalkTo(Layouts.LobbySleepX);
+        WalkTo(Layouts.LobbySleepX, 0.25f);
         Interact();
         Assert.False(InputManager.Instance.IsInputPlayer);
 
@@ -469,7 +421,7 @@ public class LobbyTests : World
         Assert.True(input.RIO.enabled);
         Assert.False(input.Player.Right.enabled);
 
-        Press("E");
+        Press("E", 1, 3);
         Assert.True(InputManager.Instance.IsInputPlayer);
         InputManager.Instance.EnableInputKey(false);
         Assert.False(input.Player.Right.enabled);

@@ -19,11 +19,13 @@ public class MonsterKindsTests : World
             && EquipmentManager.Instance.IsInstantiateComplete, 600);
         GameObject player = GameObject.FindWithTag("Player");
 
-        // The stage's two kinds and the ones built beside them.
-        int[] breeds = new[] { 1, 9 }.Concat(Layouts.MoreKinds.Select(k => k.statCode)).ToArray();
+        // Every kind whose prefab the table loaded (the stage's and the ones built beside them).
+        foreach ((string field, int breed) in Layouts.MoreKinds)
+            Assert.True(UnionFactorRead.mobsDictionary.TryGetValue(breed, out GameObject prefab) && prefab != null, "no prefab for " + field);
+        int[] breeds = UnionFactorRead.mobsDictionary.Where(p => p.Key < 100 && p.Value != null).Select(p => p.Key).OrderBy(k => k).ToArray();
+        Assert.True(breeds.Length >= 5);
         foreach (int breed in breeds)
         {
-            Assert.True(UnionFactorRead.mobsDictionary.ContainsKey(breed), "no prefab for breed " + breed);
             MonsterController mob = MonsterCreatureManager.Spawn(breed, (Vector2)player.transform.position + new Vector2(5f, 1f)).GetComponent<MonsterController>();
             Frames(30);
             Assert.True(mob.isOverValueInitialzaion, "breed " + breed + " did not initialise");
@@ -31,6 +33,8 @@ public class MonsterKindsTests : World
             Assert.NotEqual(0f, mob.refCollector.v_curViewX);
             Frames(60);
             Assert.True(mob.gameObject.activeSelf);
+            MobLevelStatCollect.RemoveMob(mob.gameObject);
+            Frames(180);
         }
     }
 }

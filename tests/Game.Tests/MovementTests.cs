@@ -1,7 +1,6 @@
 using System;
 using StandIn;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,8 +10,6 @@ using Xunit;
 /// </summary>
 public class MovementTests : World
 {
-    private Player player;
-    private Rigidbody2D body;
     private Animator animator;
 
     /// <summary>
@@ -21,17 +18,8 @@ public class MovementTests : World
     /// </summary>
     private void LoadLobby()
     {
-        Boot();
-        // The facility NPC already met, so its first talk does not take the keys.
-        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 1);
-        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
-        for (int i = 0; i < 600 && !Standing(); i++)
-            Frames(1);
-        Assert.True(Standing());
-        player = GameObject.FindWithTag("Player").GetComponent<Player>();
-        body = player.GetComponent<Rigidbody2D>();
+        LoadLobby(5, _ready: Standing);
         animator = player.transform.GetChild(0).GetComponent<Animator>();
-        Frames(5);
     }
 
     private static bool Standing()
@@ -39,19 +27,6 @@ public class MovementTests : World
         GameObject found = GameObject.FindWithTag("Player");
         return found != null && EquipmentManager.Instance.IsInstantiateComplete && GameManager.Instance.SceneNumber == 3
             && found.GetComponent<CheckLayer>().isDown && found.GetComponent<Rigidbody2D>().velocity.y == 0f;
-    }
-
-    private static void Key(string _key, bool _down)
-    {
-        Keyboard.current.SetKey(_key, _down);
-    }
-
-    /// <summary>Presses a key for the given frames, then releases it.</summary>
-    private static void Press(string _key, int _frames = 1)
-    {
-        Key(_key, true);
-        Frames(_frames);
-        Key(_key, false);
     }
 
     private static Upward UpwardDevice => EquipmentManager.Instance.UpwardDevice;

@@ -60,12 +60,10 @@ public class StageTests : World
         Boot();
         Flow.ToTitle();
         GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 1);
-        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
-        Flow.RunUntil(() => Flow.Loaded("Main3") && GameManager.Instance.IsSceneFadeIn == false);
-        Player player = GameObject.FindWithTag("Player").GetComponent<Player>();
-        UnityEngine.InputSystem.Keyboard.current.SetKey("A", true);
+        EnterLobby(() => Flow.Loaded("Main3") && GameManager.Instance.IsSceneFadeIn == false);
+        Key("A", true);
         Flow.RunUntil(() => player.transform.position.x < Layouts.StageEntranceX + 0.1f, 600);
-        UnityEngine.InputSystem.Keyboard.current.SetKey("A", false);
+        Key("A", false);
         Flow.Press("E");
         Flow.RunUntil(() => Flow.Loaded("Stage0") && GameManager.Instance.IsSceneFadeIn == false, 600);
         return player;
@@ -73,9 +71,9 @@ public class StageTests : World
 
     private static void WalkRightTo(Player _player, float _x)
     {
-        UnityEngine.InputSystem.Keyboard.current.SetKey("D", true);
+        Key("D", true);
         Flow.RunUntil(() => _player.transform.position.x > _x, 600);
-        UnityEngine.InputSystem.Keyboard.current.SetKey("D", false);
+        Key("D", false);
     }
 
     private static RoomController Hall(int _line, int _hall) =>

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using StandIn;
+using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,6 +42,71 @@ public abstract class World : IDisposable
     protected static void Frames(int _count)
     {
         Host.RunFrames(_count);
+    }
+
+    /// <summary>The player of the lobby, taken by LoadLobby or EnterLobby.</summary>
+    protected Player player;
+    protected Rigidbody2D body;
+
+    /// <summary>
+    /// Boots, saves what the test needs before the game reads it (by default the facility NPC as
+    /// already met, so that its first talk does not take the keys), loads the lobby as the game does,
+    /// runs until it is ready (see EnterLobby) and lets it settle for the given frames.
+    /// </summary>
+    protected void LoadLobby(int _settle = 30, int _npcProgress = 1, Action _save = null, Func<bool> _ready = null)
+    {
+        Boot();
+        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, _npcProgress);
+        _save?.Invoke();
+        EnterLobby(_ready);
+        Frames(_settle);
+    }
+
+    /// <summary>
+    /// Loads the lobby with the gameplay scene as the game does, runs until it is ready (by default
+    /// until its fade is over and the devices are in) and takes the player.
+    /// </summary>
+    protected void EnterLobby(Func<bool> _ready = null)
+    {
+        GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
+        Flow.RunUntil(_ready ?? LobbyReady, 600);
+        player = GameObject.FindWithTag("Player").GetComponent<Player>();
+        body = player.GetComponent<Rigidbody2D>();
+    }
+
+    private static bool LobbyReady()
+    {
+        return GameManager.Instance.IsSceneFadeIn == false && EquipmentManager.Instance != null && EquipmentManager.Instance.IsInstantiateComplete;
+    }
+
+    protected static void Key(string _key, bool _down)
+    {
+        Keyboard.current.SetKey(_key, _down);
+    }
+
+    /// <summary>Presses a key for the given frames, releases it and runs the frames after.</summary>
+    protected static void Press(string _key, int _frames = 1, int _after = 0)
+    {
+        Key(_key, true);
+        Frames(_frames);
+        Key(_key, false);
+        Frames(_after);
+    }
+
+    /// <summary>
+    /// Holds Left or Right until the player comes within letGo of x (by default half a unit early:
+    /// the player skids about that far), then lets it stop there.
+    /// </summary>
+    protected void WalkTo(float _x, float _letGo = 0.5f)
+    {
+        float direction = Math.Sign(_x - body.position.x);
+        string key = direction > 0 ? "D" : "A";
+        Key(key, true);
+        for (int i = 0; i < 600 && direction * (_x - body.position.x) > _letGo; i++)
+            Frames(1);
+        Key(key, false);
+        Frames(30);
+        Assert.InRange(body.position.x, _x - 0.6f, _x + 0.6f);
     }
 
     public void Dispose()

@@ -90,11 +90,6 @@ namespace UnityEngine
             return n;
         }
 
-        private static bool InMask(Entry2D e, int layerMask)
-        {
-            return (layerMask & (1 << (e.layer & 31))) != 0;
-        }
-
         private static List<RaycastHit2D> Line(Vector2 start, Vector2 end, int layerMask)
         {
             Vector2 d = end - start;
@@ -123,19 +118,22 @@ namespace UnityEngine
             float dx = direction.x / len;
             float dy = direction.y / len;
             float max = Math.Max(distance, 0f);
-            foreach (Entry2D e in PhysicsWorld2D.Collect(layerMask))
+            List<Collider2D> candidates = PhysicsWorld2D.Candidates();
+            for (int i = 0; i < candidates.Count; i++)
             {
-                if (!InMask(e, layerMask))
+                Collider2D c = candidates[i];
+                if (!PhysicsWorld2D.Usable(c, layerMask))
                 {
                     continue;
                 }
+                Shape2D shape = c.GetShape();
                 float t;
                 float nx;
                 float ny;
-                bool hit = e.shape.circle
-                    ? RayCircle(e.shape, origin.x, origin.y, dx, dy, radius, out t, out nx, out ny)
-                    : RayBox(e.shape, origin.x, origin.y, dx, dy, radius, out t, out nx, out ny);
-                if (!hit || t > max)
+                bool hit = shape.circle
+                    ? RayCircle(shape, origin.x, origin.y, dx, dy, radius, out t, out nx, out ny)
+                    : RayBox(shape, origin.x, origin.y, dx, dy, radius, out t, out nx, out ny);
+                if (!hit || t > max || !PhysicsWorld2D.Simulated(c))
                 {
                     continue;
                 }
@@ -144,7 +142,7 @@ namespace UnityEngine
                 {
                     point = origin;
                 }
-                hits.Add(new RaycastHit2D { collider = e.col, point = point, normal = new Vector2(nx, ny), distance = t });
+                hits.Add(new RaycastHit2D { collider = c, point = point, normal = new Vector2(nx, ny), distance = t });
             }
             return hits.OrderBy(h => h.distance).ToList();
         }
@@ -259,13 +257,15 @@ namespace UnityEngine
         private static List<Collider2D> Overlap(Vector2 point, float hx, float hy, bool circle, int layerMask)
         {
             List<KeyValuePair<float, Collider2D>> found = new List<KeyValuePair<float, Collider2D>>();
-            foreach (Entry2D e in PhysicsWorld2D.Collect(layerMask))
+            List<Collider2D> candidates = PhysicsWorld2D.Candidates();
+            for (int i = 0; i < candidates.Count; i++)
             {
-                if (!InMask(e, layerMask))
+                Collider2D c = candidates[i];
+                if (!PhysicsWorld2D.Usable(c, layerMask))
                 {
                     continue;
                 }
-                Shape2D s = e.shape;
+                Shape2D s = c.GetShape();
                 // Distance from the query centre to the collider, and from the query shape to it.
                 float near = Distance(s, point.x, point.y);
                 float gap;
@@ -283,9 +283,9 @@ namespace UnityEngine
                 {
                     gap = Math.Max(Math.Abs(s.cx - point.x) - (s.hx + hx), Math.Abs(s.cy - point.y) - (s.hy + hy));
                 }
-                if (gap <= 0f)
+                if (gap <= 0f && PhysicsWorld2D.Simulated(c))
                 {
-                    found.Add(new KeyValuePair<float, Collider2D>(near, e.col));
+                    found.Add(new KeyValuePair<float, Collider2D>(near, c));
                 }
             }
             return found.OrderBy(f => f.Key).Select(f => f.Value).ToList();

@@ -82,24 +82,12 @@ namespace UnityEngine
         // The same, only those on a layer in layerMask (the others cost nothing).
         internal static List<Entry2D> Collect(int layerMask)
         {
-            if (candidatesVersion != World.liveVersion)
-            {
-                candidates.Clear();
-                List<Component> all = World.OfType(typeof(Collider2D));
-                for (int i = 0; i < all.Count; i++)
-                {
-                    if (!all[i].isDestroyed && all[i].gameObject.activeInHierarchy)
-                    {
-                        candidates.Add((Collider2D)all[i]);
-                    }
-                }
-                candidatesVersion = World.liveVersion;
-            }
+            List<Collider2D> cands = Candidates();
             List<Entry2D> list = new List<Entry2D>();
-            for (int i = 0; i < candidates.Count; i++)
+            for (int i = 0; i < cands.Count; i++)
             {
-                Collider2D c = candidates[i];
-                if (c.isDestroyed || !c.enabled || (layerMask & (1 << (c.gameObject.layer & 31))) == 0 || !c.gameObject.activeInHierarchy)
+                Collider2D c = cands[i];
+                if (!Usable(c, layerMask))
                 {
                     continue;
                 }
@@ -125,6 +113,39 @@ namespace UnityEngine
                 list.Add(e);
             }
             return list;
+        }
+
+        // A superset of the live colliders, in the order of Host.All: test each with Usable. Queries use
+        // it to work out shapes and bodies only for the colliders they reach.
+        internal static List<Collider2D> Candidates()
+        {
+            if (candidatesVersion != World.liveVersion)
+            {
+                candidates.Clear();
+                List<Component> all = World.OfType(typeof(Collider2D));
+                for (int i = 0; i < all.Count; i++)
+                {
+                    if (!all[i].isDestroyed && all[i].gameObject.activeInHierarchy)
+                    {
+                        candidates.Add((Collider2D)all[i]);
+                    }
+                }
+                candidatesVersion = World.liveVersion;
+            }
+            return candidates;
+        }
+
+        // Live, enabled and on a layer in layerMask (its body still to be checked with Simulated).
+        internal static bool Usable(Collider2D c, int layerMask)
+        {
+            return !c.isDestroyed && c.enabled && (layerMask & (1 << (c.gameObject.layer & 31))) != 0 && c.gameObject.activeInHierarchy;
+        }
+
+        // Not on a body taken out of the simulation.
+        internal static bool Simulated(Collider2D c)
+        {
+            Rigidbody2D body = c.attachedRigidbody;
+            return body == null || body.simulated;
         }
 
         private static void Step(float dt)
