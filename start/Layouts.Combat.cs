@@ -269,10 +269,7 @@ public static partial class Layouts
     private static AudioController Sound(string _name, Transform _parent)
     {
         GameObject holder = Object(_name, _parent);
-        AudioController sound = holder.AddComponent<AudioController>()
-            .Set("audioReference", new[] { new AssetReference(UiSoundKey) })
-            .Set("volume", 1f)
-            .Set("pitch", 1f);
+        AudioController sound = Sound(holder);
         holder.SetActive(true);
         return sound;
     }

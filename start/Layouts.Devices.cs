@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using StandIn;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
@@ -66,8 +65,7 @@ public static partial class Layouts
         ReturnObject returnObject = effect.AddComponent<ReturnObject>()
             .Set("poolingObject", effect)
             .Set("anim", animator);
-        FieldInfo returnType = typeof(ReturnObject).GetField("returnType", BindingFlags.Instance | BindingFlags.NonPublic);
-        returnType.SetValue(returnObject, Enum.Parse(returnType.FieldType, "Animation"));
+        SetEnum(returnObject, "returnType", "Animation");
         effect.SetActive(true);
         return effect;
     }

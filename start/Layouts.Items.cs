@@ -490,8 +490,8 @@ public static partial class Layouts
             .Set("interactionRadius", 1f)
             .Set("interactionMask", (LayerMask)Mask("Default"))
             .Set("playerCol2D", _player.GetComponent<Collider2D>())
-            .Set("audioController", ItemSound(Object("DecomposeSound", sounds.transform)))
-            .Set("interactorFailAudio", ItemSound(Object("FailSound", sounds.transform)));
+            .Set("audioController", Sound(Object("DecomposeSound", sounds.transform)))
+            .Set("interactorFailAudio", Sound(Object("FailSound", sounds.transform)));
         ActivateAll(sounds.transform);
 
         GameObject itemsRoot = Object("Items");
@@ -555,14 +555,6 @@ public static partial class Layouts
         foreach (float[] level in _levels)
             list.Add(GradeLevel(level));
         return list;
-    }
-
-    private static AudioController ItemSound(GameObject _holder)
-    {
-        return _holder.AddComponent<AudioController>()
-            .Set("audioReference", new[] { new AssetReference(UiSoundKey) })
-            .Set("volume", 1f)
-            .Set("pitch", 1f);
     }
 
     private static void SetEnum(object _target, string _field, string _value)
@@ -646,7 +638,7 @@ public static partial class Layouts
     private static GameObject ItemPickup(string _name, Transform _parent, int _code, Item _effect)
     {
         GameObject item = Spot(_name, _parent, 0f, new Vector2(0.6f, 0.6f));
-        ItemSound(item);
+        Sound(item);
         item.AddComponent<DOTweenVisualManager>();
         GameObject spawner = Object("DecomposeSpawner", item.transform);
         ConsumableSpawner drops = spawner.AddComponent<ConsumableSpawner>().Set("deactiveSpawn", true);
@@ -691,7 +683,7 @@ public static partial class Layouts
     private static GameObject Changer(string _name, Transform _parent, EquipmentType _type, int _code)
     {
         GameObject changer = Spot(_name, _parent, 0f, new Vector2(0.8f, 0.6f));
-        ItemSound(changer);
+        Sound(changer);
         changer.AddComponent<DOTweenVisualManager>();
         GameObject spawner = Object("DecomposeSpawner", changer.transform);
         spawner.AddComponent<AddressableEquipmentDecomposeSpawner>().Set("spawnAssets", new List<SpawnAsset>
@@ -751,9 +743,9 @@ public static partial class Layouts
         pickup.AddComponent<CircleCollider2D>().isTrigger = true;
         pickup.GetComponent<CircleCollider2D>().radius = 0.3f;
         ConsumableItemObject item = pickup.AddComponent<ConsumableItemObject>()
-            .Set("healAudio", ItemSound(Object("HealSound", pickup.transform)))
-            .Set("barrierAudio", ItemSound(Object("BarrierSound", pickup.transform)))
-            .Set("moneyAudio", ItemSound(Object("MoneySound", pickup.transform)))
+            .Set("healAudio", Sound(Object("HealSound", pickup.transform)))
+            .Set("barrierAudio", Sound(Object("BarrierSound", pickup.transform)))
+            .Set("moneyAudio", Sound(Object("MoneySound", pickup.transform)))
             .Set("returnObject", returnObject)
             .Set("value", value);
         SetEnum(item, "itemType", type);

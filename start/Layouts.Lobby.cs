@@ -57,31 +57,31 @@ public static partial class Layouts
             () => skill.SelectSkill());
         frame.Set("col2D", frame.GetComponent<Collider2D>())
             .Set("startFrameUI", frameUi)
-            .Set("audioController", LobbySound(frame.gameObject))
-            .Set("selectAudio", LobbySound(Object("SelectSound", frame.transform)))
-            .Set("spriteRenderers", LobbySprites(frame.gameObject));
+            .Set("audioController", Sound(frame.gameObject))
+            .Set("selectAudio", Sound(Object("SelectSound", frame.transform)))
+            .Set("spriteRenderers", SpotSprites(frame.gameObject));
         skill.Set("startSkillUI", skillUi)
-            .Set("audioController", LobbySound(skill.gameObject))
-            .Set("selectAudio", LobbySound(Object("SelectSound", skill.transform)))
-            .Set("spriteRenderers", LobbySprites(skill.gameObject));
+            .Set("audioController", Sound(skill.gameObject))
+            .Set("selectAudio", Sound(Object("SelectSound", skill.transform)))
+            .Set("spriteRenderers", SpotSprites(skill.gameObject));
 
         InteractorFacilityManagementAI npc = LobbySpot<InteractorFacilityManagementAI>("FacilityNpc", _lobby, LobbyNpcX, new Vector2(0.6f, 1f));
         npc.gameObject.AddComponent<Animator>().runtimeAnimatorController =
             new RuntimeAnimatorController().AddState("StartNPC_Idle").AddState("StartNPC_Talk");
-        npc.Set("spriteRenderers", LobbySprites(npc.gameObject));
+        npc.Set("spriteRenderers", SpotSprites(npc.gameObject));
 
         SignController sign = LobbySpot<SignController>("Sign", _lobby, LobbySignX, new Vector2(0.6f, 1f));
-        sign.Set("spriteRenderers", LobbySprites(sign.gameObject));
+        sign.Set("spriteRenderers", SpotSprites(sign.gameObject));
         InteractorRandomRecord record = LobbySpot<InteractorRandomRecord>("Record", _lobby, LobbyRecordX, new Vector2(0.5f, 0.5f));
-        record.Set("m_Index", 0).Set("spriteRenderers", LobbySprites(record.gameObject));
+        record.Set("m_Index", 0).Set("spriteRenderers", SpotSprites(record.gameObject));
 
         DoorController door = LobbySpot<DoorController>("Door", _lobby, LobbyDoorX, new Vector2(0.8f, 1.2f));
         DoorController otherDoor = LobbySpot<DoorController>("OtherDoor", _lobby, LobbyOtherDoorX, new Vector2(0.8f, 1.2f));
         foreach (DoorController each in new[] { door, otherDoor })
         {
-            LobbySound(each.gameObject);
+            Sound(each.gameObject);
             each.Set("targetDoor", (each == door ? otherDoor : door).transform)
-                .Set("spriteRenderers", LobbySprites(each.gameObject))
+                .Set("spriteRenderers", SpotSprites(each.gameObject))
                 .Set("mainBGM", new AssetReference())
                 .Set("environmentBGM", new AssetReference());
         }
@@ -98,18 +98,7 @@ public static partial class Layouts
     /// <summary>An interactable on the lobby ground: an inactive object with a trigger box at x.</summary>
     private static T LobbySpot<T>(string _name, Transform _parent, float _x, Vector2 _size) where T : Component
     {
-        GameObject spot = Object(_name, _parent);
-        spot.transform.position = new Vector3(_x, _size.y * 0.5f, 0f);
-        BoxCollider2D box = spot.AddComponent<BoxCollider2D>();
-        box.size = _size;
-        box.isTrigger = true;
-        spot.AddComponent<SpriteRenderer>();
-        return spot.AddComponent<T>();
-    }
-
-    private static SpriteRenderer[] LobbySprites(GameObject _holder)
-    {
-        return new[] { _holder.GetComponent<SpriteRenderer>() };
+        return Spot(_name, _parent, _x, _size).AddComponent<T>();
     }
 
     private static Transform LobbyChild(Transform _parent, string _name)
@@ -133,16 +122,6 @@ public static partial class Layouts
                 return Enum.ToObject(info.FieldType, _value);
         }
         throw new MissingFieldException(_target.GetType().Name, _field);
-    }
-
-    /// <summary>An AudioController on the object playing the blank UI sound.</summary>
-    private static AudioController LobbySound(GameObject _holder)
-    {
-        AudioController sound = _holder.AddComponent<AudioController>()
-            .Set("audioReference", new[] { new AssetReference(UiSoundKey) })
-            .Set("volume", 1f)
-            .Set("pitch", 1f);
-        return sound;
     }
 
     /// <summary>
@@ -223,7 +202,7 @@ public static partial class Layouts
         GameObject controller = Object("LobbyDoor", _lobby);
         controller.AddComponent<LobbyDoorController>()
             .Set("wallAnimator", animator)
-            .Set("audioController", LobbySound(controller));
+            .Set("audioController", Sound(controller));
         controller.SetActive(true);
     }
 
@@ -235,7 +214,7 @@ public static partial class Layouts
             .AddState("Idle").AddState("Sleep")
             .AddTransition("Idle", "Sleep", -1f, RuntimeAnimatorController.When("Activate", Mode.If))
             .AddTransition("Sleep", "Idle", -1f, RuntimeAnimatorController.When("Activate", Mode.IfNot));
-        zone.Set("spriteRenderers", LobbySprites(zone.gameObject))
+        zone.Set("spriteRenderers", SpotSprites(zone.gameObject))
             .Set("animator", zone.GetComponent<Animator>())
             .Set("floorCol2D", zone.GetComponent<Collider2D>());
         zone.gameObject.SetActive(true);

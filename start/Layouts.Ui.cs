@@ -124,10 +124,6 @@ public static partial class Layouts
     /// <summary>An AudioController playing the UI sound.</summary>
     public static AudioController UiSound(string _name, Transform _parent)
     {
-        GameObject holder = Ui(_name, _parent, true);
-        return holder.AddComponent<AudioController>()
-            .Set("audioReference", new[] { new AssetReference(UiSoundKey) })
-            .Set("volume", 1f)
-            .Set("pitch", 1f);
+        return Sound(Ui(_name, _parent, true));
     }
 }

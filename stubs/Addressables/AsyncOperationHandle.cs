@@ -27,15 +27,18 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         AsyncOp IOpHandle.Op => op;
 
+        // The untyped handle of the operation, whose members these share.
+        private AsyncOperationHandle Untyped => new AsyncOperationHandle(op);
+
         public TObject Result => op == null ? default : op.result;
 
-        public bool IsDone => op != null && op.isDone;
+        public bool IsDone => Untyped.IsDone;
 
-        public AsyncOperationStatus Status => op == null ? AsyncOperationStatus.None : op.status;
+        public AsyncOperationStatus Status => Untyped.Status;
 
         public bool IsValid()
         {
-            return op != null && op.valid;
+            return Untyped.IsValid();
         }
 
         // Subscribing after completion calls the handler at once.
@@ -60,10 +63,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         // Completes the operation now.
         public TObject WaitForCompletion()
         {
-            if (op != null)
-            {
-                op.Complete();
-            }
+            Untyped.WaitForCompletion();
             return Result;
         }
 
@@ -72,7 +72,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         bool IEnumerator.MoveNext()
         {
-            return IsValid() && !IsDone;
+            return ((IEnumerator)Untyped).MoveNext();
         }
 
         void IEnumerator.Reset()
@@ -81,7 +81,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public static implicit operator AsyncOperationHandle(AsyncOperationHandle<TObject> handle)
         {
-            return new AsyncOperationHandle(handle.op);
+            return handle.Untyped;
         }
     }
 

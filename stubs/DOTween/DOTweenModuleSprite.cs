@@ -7,13 +7,7 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            float from = 0f;
-            return new Tweener(target, duration, () => from = target.color.a, t =>
-            {
-                Color c = target.color;
-                c.a = Lerp.Of(from, endValue, t);
-                target.color = c;
-            });
+            return DOTweenModuleUI.Fade(target, endValue, duration, () => target.color, c => target.color = c);
         }
     }
 }

@@ -11,19 +11,12 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this TMP_Text target, float endValue, float duration)
         {
-            float from = 0f;
-            return new Tweener(target, duration, () => from = target.color.a, t =>
-            {
-                Color c = target.color;
-                c.a = Lerp.Of(from, endValue, t);
-                target.color = c;
-            });
+            return DOTweenModuleUI.DOFade(target, endValue, duration);
         }
 
         public static Tweener DOColor(this TMP_Text target, Color endValue, float duration)
         {
-            Color from = default;
-            return new Tweener(target, duration, () => from = target.color, t => target.color = Lerp.Of(from, endValue, t));
+            return DOTweenModuleUI.DOColor(target, endValue, duration);
         }
 
         // Types endValue out over the duration: the text shows the first characters of endValue,

@@ -1,5 +1,6 @@
 // Stand-in for DG.Tweening.DOTweenModuleUI (tweening package): tweens of UI graphics, images and
 // rect transforms.
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,12 +10,18 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
+            return Fade(target, endValue, duration, () => target.color, c => target.color = c);
+        }
+
+        // Fades the alpha of a colour read and written through get and set (a graphic's or a sprite's).
+        internal static Tweener Fade(object target, float endValue, float duration, Func<Color> get, Action<Color> set)
+        {
             float from = 0f;
-            return new Tweener(target, duration, () => from = target.color.a, t =>
+            return new Tweener(target, duration, () => from = get().a, t =>
             {
-                Color c = target.color;
+                Color c = get();
                 c.a = Lerp.Of(from, endValue, t);
-                target.color = c;
+                set(c);
             });
         }
 

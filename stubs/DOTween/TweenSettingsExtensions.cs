@@ -1,101 +1,79 @@
 // Stand-in for DG.Tweening.TweenSettingsExtensions (tweening package): the chained settings of a
 // tween and the building of sequences.
+using System;
+
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        // Sets a setting on t unless it is null, and gives t back for the next one.
+        static T Apply<T>(T t, Action<T> set) where T : Tween
         {
             if (t != null)
             {
-                t.ease = ease;
+                set(t);
             }
             return t;
+        }
+
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            return Apply(t, x => x.ease = ease);
         }
 
         // loops -1 repeats forever.
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
-            if (t != null)
+            return Apply(t, x =>
             {
-                t.loops = loops == 0 ? 1 : loops;
-                t.loopType = loopType;
-            }
-            return t;
+                x.loops = loops == 0 ? 1 : loops;
+                x.loopType = loopType;
+            });
         }
 
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
         {
-            if (t != null)
-            {
-                t.autoKill = autoKillOnCompletion;
-            }
-            return t;
+            return Apply(t, x => x.autoKill = autoKillOnCompletion);
         }
 
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
         {
-            if (t != null)
-            {
-                t.isIndependentUpdate = isIndependentUpdate;
-            }
-            return t;
+            return Apply(t, x => x.isIndependentUpdate = isIndependentUpdate);
         }
 
         public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
         {
-            if (t != null)
+            return Apply(t, x =>
             {
-                t.updateType = updateType;
-                t.isIndependentUpdate = isIndependentUpdate;
-            }
-            return t;
+                x.updateType = updateType;
+                x.isIndependentUpdate = isIndependentUpdate;
+            });
         }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
-            if (t != null)
-            {
-                t.onComplete = action;
-            }
-            return t;
+            return Apply(t, x => x.onComplete = action);
         }
 
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
         {
-            if (t != null)
-            {
-                t.onStart = action;
-            }
-            return t;
+            return Apply(t, x => x.onStart = action);
         }
 
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
         {
-            if (t != null)
-            {
-                t.onUpdate = action;
-            }
-            return t;
+            return Apply(t, x => x.onUpdate = action);
         }
 
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
         {
-            if (t != null)
-            {
-                t.onKill = action;
-            }
-            return t;
+            return Apply(t, x => x.onKill = action);
         }
 
         // The callback gets the index of the waypoint reached; 0 is the start of the path.
         public static T OnWaypointChange<T>(this T t, TweenCallback<int> action) where T : Tween
         {
-            if (t != null)
-            {
-                t.onWaypointChange = action;
-            }
-            return t;
+            return Apply(t, x => x.onWaypointChange = action);
         }
 
         // Puts t at the end of the sequence.
