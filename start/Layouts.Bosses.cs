@@ -217,6 +217,13 @@ public static partial class Layouts
             Prefab(TableKey<BossProjectileUnitPrefab>("prjcScrapTumorTp1"), TumorHand());
             Prefab(TableKey<BossProjectileUnitPrefab>("prjcScrapTumorTp2"),
                 Projectile<PrjctSmallScrapTumorTp1>("TumorSpit", 0.15f, (_handler, _body) => { }));
+            // The Blasphemer's wreckage (the rain of wreckage fires types 1 to 3; the main shot, which
+            // nothing fires, is a plain wreckage too).
+            foreach (string key in new[] { "prjcBlasphemerTp1", "prjcBlasphemerWrckageTp1", "prjcBlasphemerWrckageTp2", "prjcBlasphemerWrckageTp3" })
+            {
+                int type = key.EndsWith("Tp3") ? 3 : key.EndsWith("Tp2") ? 2 : 1;
+                Prefab(TableKey<BossProjectileUnitPrefab>(key), Projectile<PrjcBlaspWreckage>(key, 0.3f, (_handler, _body) => _handler.type = type));
+            }
             foreach (System.Reflection.FieldInfo field in typeof(MonsterEffectPrefabs).GetFields())
             {
                 if (field.FieldType == typeof(AssetReference))
@@ -279,10 +286,55 @@ public static partial class Layouts
             .Set("mainBGM", new AssetReference(BossFightBgmKey))
             .Set("environmentBGM", new AssetReference());
         tumor.SetActive(true);
+        ScrapWall();
 
         MonsterController boss = tumor.GetComponent<MonsterController>();
         BossRewards(boss);
         BossExit(0, boss);
+    }
+
+    /// <summary>Where the Scrap Tumor's wall of scrap stands, between the player's landing and the tumor.</summary>
+    public const float ScrapWallX = -3f;
+
+    /// <summary>
+    /// The Scrap Tumor's wall of scrap: "ScrapWallParts" holds three parts (breed 1007, each
+    /// AnimCtrlrScrapPartial: its intro once the player is within 10, its death clip), and the wall
+    /// itself (breed 1008, AnimCtrlrScrapWalls) whose health is the sum of its parts' and falls as
+    /// each part dies, so the wall goes with its last part.
+    /// </summary>
+    private static void ScrapWall()
+    {
+        GameObject parts = Object("ScrapWallParts");
+        parts.transform.position = new Vector3(ScrapWallX, 0f, 0f);
+        for (int i = 0; i < 3; i++)
+        {
+            var clips = new RuntimeAnimatorController()
+                .AddState("ClipIdleScrapPartial", 1f)
+                .AddState("ClipIntroScrapPartial", 1f)
+                .AddState("ClipDeathScrapPartial", 1f)
+                .AddTransition(null, "ClipDeathScrapPartial", -1f, When.When("readyForDeath", Mode.If))
+                .AddTransition("ClipIdleScrapPartial", "ClipIntroScrapPartial", -1f, When.When("readyForIntro", Mode.If));
+            GameObject part = BossBody("ScrapPart" + i, parts.transform, 1007, (int)MonsterStatBaseType.BOSS_SCRAP_PARTIAL, "1100",
+                new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(2.5f, 2f), clips,
+                (int)MobHitRelatedPatternType.HitClose);
+            part.transform.position = new Vector3(ScrapWallX, 1f + 2f * i, 0f);
+            // A standing part is a block of ground (its foot type's layer): its hit sensor reaches
+            // past its body, so the player's shots find the sensor before the ground.
+            part.GetComponent<BoxCollider2D>().size = new Vector2(1.5f, 2f);
+            part.AddComponent<AnimCtrlrScrapPartial>().Set("mobController", part.GetComponent<MonsterController>());
+            part.SetActive(true);
+        }
+        parts.SetActive(true);
+
+        GameObject wall = BossBody("ScrapWall", null, 1008, (int)MonsterStatBaseType.BOSS_SCRAP_WALLS, "1100",
+            new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(1.5f, 1f), Blank(),
+            (int)MobHitRelatedPatternType.HitClose);
+        // Its own body caps the column of parts (shots at a part hit the part).
+        wall.transform.position = new Vector3(ScrapWallX, 6.5f, 0f);
+        wall.AddComponent<AnimCtrlrScrapWalls>()
+            .Set("mobController", wall.GetComponent<MonsterController>())
+            .Set("nameStandObject", "ScrapWallParts");
+        wall.SetActive(true);
     }
 
     /// <summary>The Scrap Tumor's hand (its damage box): its own clips (idle, then death when its time is up or it hits).</summary>
@@ -680,7 +732,8 @@ public static partial class Layouts
     /// sows over the arena three seconds into its right stance and the blocking forms three seconds
     /// into its left one, its thunder (by the player's angle), and "BulletPannelForBoss" with the
     /// objects the first phase finds there (thunders, their vanishing effect, the field and form
-    /// templates, the path box the fields are placed in).
+    /// templates, the path box the fields are placed in, and the second phase's). Its death clip's
+    /// end wakes the second phase (BlasphemerSecondPhase), which holds the rewards and the exit.
     /// </summary>
     private static void BlasphemerScene()
     {
@@ -719,6 +772,7 @@ public static partial class Layouts
         bullets.objectTimeSlow = timeSlow;
         bullets.objectBlockBullet = blockForm;
         bullets.pathBox = pathBox;
+        BlasphemerSecondPanel(bullets);
         panel.SetActive(true);
 
         var clips = new RuntimeAnimatorController()
@@ -729,6 +783,7 @@ public static partial class Layouts
             .AddState("RightToLeft", 1f)
             .AddState("LeftToRight", 1f)
             .AddState("ClipBlaspPaseFstOver", 2f)
+            .AddEvent("ClipBlaspPaseFstOver", 0.95f, "NextPase")
             .AddTransition(null, "ClipBlaspPaseFstOver", -1f, When.When("readyForDeath", Mode.If))
             .AddTransition("Intro", "Right_Idle", 1f)
             .AddTransition("Right_Idle", "RightToLeft", -1f, When.When("AnimNumber", Mode.Equals, 1))
@@ -760,11 +815,87 @@ public static partial class Layouts
             .Set("objForPlatForms", platforms)
             .Set("mainBGM", new AssetReference(BossFightBgmKey))
             .Set("environmentBGM", new AssetReference());
+        // The phase change: the end of phase 1's death clip wakes phase 2 and puts phase 1 away
+        // (Boss_1_Pase_1.NextPase, a clip event of ClipBlaspPaseFstOver).
+        GameObject second = BlasphemerSecondPhase(healthBar);
+        blasphemer.AddComponent<Boss_1_Pase_1>()
+            .Set("autoPattern", new Animator[0])
+            .Set("nomalPatternPer", new int[0])
+            .Set("nextPase", second);
         blasphemer.SetActive(true);
 
-        MonsterController boss = blasphemer.GetComponent<MonsterController>();
+        MonsterController boss = second.GetComponent<MonsterController>();
         BossRewards(boss);
         BossExit(5, boss);
+    }
+
+    /// <summary>
+    /// The second phase's objects in "BulletPannelForBoss": the time-stop field template (its own
+    /// copies are made by phase 2), the chop box, the burst laser and its pull, the crack centre with
+    /// the sixteen points its shock rays aim at.
+    /// </summary>
+    private static void BlasphemerSecondPanel(BulletPannelBlasp _bullets)
+    {
+        Transform panel = _bullets.transform;
+        GameObject timeStop = DamageBox<DmgBoxBlaspTimeStop>("TimeStop", panel);
+        ParticleSystem.MainModule stopMain = timeStop.AddComponent<ParticleSystem>().main;
+        stopMain.loop = false;
+        _bullets.objectTimeStop = timeStop;
+        _bullets.chopObject = DamageBox<DmgBoxBlaspChop>("Chop", panel);
+        _bullets.burstLaser = DamageBox<DmgBoxBlaspBurstLaser>("BurstLaser", panel);
+        _bullets.grabBlackHall = DamageBox<DmgBoxBlaspGrabBckHall>("GrabBlackHole", panel);
+        GameObject crack = Point("Crack", panel, new Vector2(BossPoint.x, 4f));
+        _bullets.crackObjParent = crack;
+        _bullets.objsCrack = new GameObject[16];
+        for (int i = 0; i < 16; i++)
+        {
+            float angle = Mathf.PI * (i + 0.5f) / 16f;
+            _bullets.objsCrack[i] = Point("Crack" + i, crack.transform, new Vector2(-Mathf.Cos(angle) * 12f, -Mathf.Sin(angle) * 4f));
+        }
+    }
+
+    /// <summary>
+    /// Boss 5's second phase (breed 1004, hidden until phase 1 ends): its intro clip (the bar at
+    /// full health again, the light on), idle, death, and its patterns (MonsterController's tree):
+    /// the shock at the root (sixteen rays from the crack centre, and six time-stop fields sown over
+    /// the arena as it starts), under it the burst (once, below 40% health) and the chop.
+    /// </summary>
+    private static GameObject BlasphemerSecondPhase(GameObject _healthBar)
+    {
+        const string idle = "Pase_2_Idle", death = "Pase_2_Die";
+        var clips = new RuntimeAnimatorController()
+            .AddState("Pase_2_Intro", 2f)
+            .AddEvent("Pase_2_Intro", 0.5f, "FuncEventTurnOnLight")
+            .AddEvent("Pase_2_Intro", 0.9f, "FuncEventEnableBossHpForScreenUI")
+            .AddState(idle, 1f)
+            .AddState(death, 2f)
+            .AddTransition(null, death, -1f, When.When("readyForDeath", Mode.If))
+            .AddTransition("Pase_2_Intro", idle, 1f);
+        string[] attacks = { null, "ClipBlaspShock_1", "ClipBlaspShock_2", "ClipBlaspBurst", "ClipBlaspShake_1", "ClipBlaspShake_2",
+            "ClipBlaspGather_1", "ClipBlaspGather_2", "ClipBlaspGather_3", "ClipBlaspChop_1", "ClipBlaspChop_2" };
+        for (int number = 1; number < attacks.Length; number++)
+        {
+            clips.AddState(attacks[number], 1.5f)
+                .AddTransition(idle, attacks[number], -1f, When.When("readyForAttack", Mode.If), When.When("AttackNumber", Mode.Equals, number))
+                .AddTransition(attacks[number], idle, 1f, When.When("readyForAttack", Mode.IfNot));
+        }
+        clips.AddEvent("ClipBlaspShock_1", 0.2f, "FuncEventGnrationTimeStop")
+            .AddEvent("ClipBlaspShock_1", 0.5f, "FuncEventShockAttackTp1")
+            .AddEvent("ClipBlaspShock_1", 0.7f, "FuncEventShockAttackTp2");
+
+        GameObject second = BossBody("BlasphemerPhase2", null, 1004, (int)MonsterStatBaseType.BOSS_BLASP_2ST, "1100",
+            new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 4f), clips,
+            16100401, 16100402, 16100405);
+        second.transform.position = new Vector3(BossPoint.x, 5f, 0f);
+        GameObject light = Point("Light", second.transform, Vector2.zero);
+        light.SetActive(false);
+        second.AddComponent<AniCtrlScriptBlasp2st>()
+            .Set("mobController", second.GetComponent<MonsterController>())
+            .Set("objForHeathUI", _healthBar)
+            .Set("objForLight", light)
+            .Set("mainBGM", new AssetReference(BossFightBgmKey))
+            .Set("environmentBGM", new AssetReference());
+        return second;
     }
 
     // ------------------------------------------------------------------ the final map

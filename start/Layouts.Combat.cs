@@ -293,6 +293,7 @@ public static partial class Layouts
                 break;
             case "DeathEffect":
             case "CurseBoomEffect":
+            case "DashCrash":
                 _prefab = EffectPrefab(_key, 0.5f);
                 break;
             case "CurseEffect":
@@ -543,6 +544,198 @@ public static partial class Layouts
             .Set("dpsUi", ui);
         dummy.SetActive(true);
         return calculator;
+    }
+
+    #endregion
+
+    #region Options, explosions and the other shields
+
+    /// <summary>
+    /// The default weapon (in the prefab scene) carrying one of the Option_* classes with plain
+    /// values, as a weapon with that option would: BackStreet, DashCrash, Expert (stack of 15 at
+    /// most, 1 damage a stack), Overemission (per loaded round +1 bullet speed, +0.1 size, +0.1
+    /// explosion range), RangePerChargingGauge (0.5 range a gauge unit, on the explosive charging
+    /// weapon), Recycle (5 curse a normal round; the charged round hits for twice the curse: the
+    /// charging weapon fires normal rounds while it charges, and its charged round is a second
+    /// bullet group), SevenStar (two star points beside the muzzle) and SoulFlame.
+    /// </summary>
+    public static GameObject OptionWeapon(string _option)
+    {
+        HostScene scene = Host.ActiveScene;
+        Host.ActiveScene = Host.PrefabScene;
+        FiringMode mode = _option == "RangePerChargingGauge" || _option == "Recycle" ? FiringMode.Charging : FiringMode.SemiAuto;
+        GameObject weapon = WeaponPrefab(mode, ReloadType.Manual);
+        weapon.SetActive(false);
+        Weapon template = weapon.GetComponent<Weapon>();
+        GameObject chargeEffect = null;
+        switch (_option)
+        {
+            case "BackStreet":
+                weapon.AddComponent<Option_BackStreet>();
+                break;
+            case "DashCrash":
+                weapon.AddComponent<Option_DashCrash>();
+                break;
+            case "Expert":
+                weapon.AddComponent<Option_Expert>().Set("maxAffectCount", 15).Set("damagePerCount", 1f);
+                break;
+            case "Overemission":
+                weapon.AddComponent<Option_Overemission>()
+                    .Set("absoluteBulletSpeed", 1f)
+                    .Set("bulletScale", 0.1f)
+                    .Set("explosionScale", 0.1f);
+                break;
+            case "RangePerChargingGauge":
+                Explosive(template);
+                weapon.AddComponent<Option_RangePerChargingGauge>().Set("rangeRatio", 0.5f);
+                break;
+            case "Recycle":
+                template.Set("isLimitAttack", false);
+                template.bulletGroup = new[] { template.bulletGroup[0], template.bulletGroup[0] };
+                template.bulletGroup[1].bulletPrefab = BulletPrefab();
+                weapon.AddComponent<Option_Recycle>()
+                    .Set("debuffCountPerBullet", 5f)
+                    .Set("multiplierDebuffCount", 2f);
+                break;
+            case "SevenStar":
+                Transform aim = weapon.transform.GetChild(0);
+                var stars = new Transform[2];
+                for (int i = 0; i < stars.Length; i++)
+                {
+                    stars[i] = Object("Star" + i, aim).transform;
+                    stars[i].localPosition = new Vector3(0.5f, i == 0 ? 0.15f : -0.15f, 0f);
+                }
+                weapon.AddComponent<Option_SevenStar>()
+                    .Set("defaultEffect", (chargeEffect = Object("ChargeEffect", aim)).transform)
+                    .Set("chargingEffects", stars)
+                    .Set("weaponAngle", aim);
+                break;
+            case "SoulFlame":
+                weapon.AddComponent<Option_SoulFlame>();
+                break;
+        }
+        ActivateAll(weapon.transform);
+        if (chargeEffect != null)
+            chargeEffect.SetActive(false);
+        Host.ActiveScene = scene;
+        return weapon;
+    }
+
+    /// <summary>
+    /// The semi-automatic default weapon whose rounds explode where they end (in the prefab
+    /// scene): 20 damage within a radius of 2, less half of it from a quarter to three quarters of
+    /// the radius.
+    /// </summary>
+    public static GameObject ExplosiveWeaponVariant()
+    {
+        HostScene scene = Host.ActiveScene;
+        Host.ActiveScene = Host.PrefabScene;
+        GameObject weapon = WeaponPrefab(FiringMode.SemiAuto, ReloadType.Manual);
+        Explosive(weapon.GetComponent<Weapon>());
+        Host.ActiveScene = scene;
+        return weapon;
+    }
+
+    private static void Explosive(Weapon _weapon)
+    {
+        _weapon.bulletGroup[0].explosionActivation = true;
+        _weapon.bulletGroup[0].explosionPrefab = ExplosionPrefab();
+        _weapon.bulletGroup[0].explosionDamage = 20f;
+        _weapon.bulletGroup[0].explosionRange = 2f;
+        _weapon.bulletGroup[0].explosionKnockBack = 0f;
+        _weapon.bulletGroup[0].reduceRate = 0.5f;
+        _weapon.bulletGroup[0].startReduction = 0.25f;
+        _weapon.bulletGroup[0].endReduction = 0.75f;
+    }
+
+    /// <summary>
+    /// A pooled explosion: its blast (the child the range scales) and the layers it reaches: the
+    /// monsters and also the player and its shield, which a player's own blast (isPlayerHit off)
+    /// must spare (a blast that hurt the player would give it half of the damage).
+    /// </summary>
+    private static GameObject ExplosionPrefab()
+    {
+        GameObject explosion = Object("BulletExplosion");
+        Object("Blast", explosion.transform);
+        ReturnObject returnObject = Pooled(explosion);
+        explosion.AddComponent<BulletExplosion>()
+            .Set("scaleRatio", 1f)
+            .Set("layerMask", (LayerMask)Mask("Monster", "Enemy", "Player", "PlayerShield"))
+            .Set("isPlayerHit", false)
+            .Set("playerHitRatio", 0.5f)
+            .Set("isReturn", true)
+            .Set("returnObject", returnObject);
+        ActivateAll(explosion.transform);
+        return explosion;
+    }
+
+    /// <summary>
+    /// The default shield with another type (in the prefab scene): Mount drops the shield 4 ahead
+    /// of the player and keeps three quarters of each hit (the player takes the rest), and its
+    /// fall fires a shield bullet upward; MountAddForce throws a shield projectile forward with an
+    /// impulse of 5 that sets the shield down where it lands.
+    /// </summary>
+    public static GameObject ShieldVariant(ShieldType _type)
+    {
+        HostScene scene = Host.ActiveScene;
+        Host.ActiveScene = Host.PrefabScene;
+        GameObject device = CombatShieldPrefab();
+        device.SetActive(false);
+        Shield shield = device.GetComponent<Shield>()
+            .Set("shieldType", _type)
+            .Set("shieldDistance", _type == ShieldType.Mount ? 4f : 5f)
+            .Set("divideDamage", _type == ShieldType.Mount ? 0.75f : 0f);
+        if (_type == ShieldType.Mount)
+        {
+            shield.shieldBulletActivation = true;
+            shield.shieldBulletPrefab = ShieldBulletPrefab();
+            shield.isDirectionRight = false;
+        }
+        else
+        {
+            shield.Set("shieldProjectile", ShieldProjectilePrefab());
+        }
+        device.SetActive(true);
+        Host.ActiveScene = scene;
+        return device;
+    }
+
+    /// <summary>The shield's bullet: a small trigger body that flies at 10 and hits monsters.</summary>
+    private static GameObject ShieldBulletPrefab()
+    {
+        GameObject bullet = Object("ShieldBullet");
+        bullet.layer = Layer("PlayerBullet");
+        Rigidbody2D body = bullet.AddComponent<Rigidbody2D>();
+        body.gravityScale = 0f;
+        CircleCollider2D collider = bullet.AddComponent<CircleCollider2D>();
+        collider.radius = 0.2f;
+        collider.isTrigger = true;
+        Pooled(bullet);
+        bullet.AddComponent<ShieldBullet>()
+            .Set("layerMask", (LayerMask)Mask("Monster", "Enemy"))
+            .Set("speed", 10f)
+            .Set("penetratingPower", 0f)
+            .Set("knockBack", 0f);
+        bullet.SetActive(true);
+        return bullet;
+    }
+
+    /// <summary>The thrown shield: a falling trigger ball that looks for the ground just below it.</summary>
+    private static GameObject ShieldProjectilePrefab()
+    {
+        GameObject projectile = Object("ShieldProjectile");
+        projectile.layer = Layer("PlayerShield");
+        projectile.AddComponent<Rigidbody2D>().gravityScale = 1f;
+        CircleCollider2D collider = projectile.AddComponent<CircleCollider2D>();
+        collider.radius = 0.2f;
+        collider.isTrigger = true;
+        ReturnObject returnObject = Pooled(projectile);
+        projectile.AddComponent<ShieldProjectile>()
+            .Set("layerMask", (LayerMask)Mask("Ground"))
+            .Set("rayDistance", 0.05f)
+            .Set("returnObject", returnObject);
+        projectile.SetActive(true);
+        return projectile;
     }
 
     #endregion

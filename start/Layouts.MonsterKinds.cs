@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Reflection;
 using StandIn;
 using UnityEngine;
 using When = UnityEngine.RuntimeAnimatorController;
@@ -6,16 +9,144 @@ using Mode = UnityEngine.RuntimeAnimatorController.ConditionMode;
 /// <summary>
 /// The monster kinds beyond the stage's (start/Layouts.Monsters.cs: scrap light, security drone, dust cell, great dust): each kind's prefab
 /// under its MonsterPrefabs key, with its MonsterIdentity (breed, stat, motion, attacks) that
-/// EnumToDictionary turns into its classes, its animation script and the clips that script waits on.
+/// EnumToDictionary turns into its classes, its animation script and the clips that script waits on;
+/// the shields some kinds raise, the dust colonies, and the kinds' projectiles and damage boxes.
+/// Three kinds are built by hand (scrap plain, dust normal, encroached turret); the rest from one
+/// plain recipe (PlainKinds, Kind), blank art: placeholders where the prefab had art or effects.
 /// </summary>
 public static partial class Layouts
 {
-    /// <summary>The kinds built here: their MonsterPrefabs field and their breed (UnionFactorRead's table key).</summary>
-    public static readonly (string field, int breed)[] MoreKinds =
+    /// <summary>The kinds built here: their table field (MonsterPrefabs, or MobCreationUnitPrefabs for a negative breed) and their breed (UnionFactorRead's key).</summary>
+    public static (string field, int breed)[] MoreKinds => new[]
     {
         ("scrapPlainClone", 2),
         ("dustNormalClone", 5),
         ("turretEncroachedClone", 14),
+    }.Concat(PlainKinds.Select(k => (k.field, k.breed))).ToArray();
+
+    /// <summary>The kinds' projectiles and damage boxes: table key, handler (the class the code finds on it), projectile or box.</summary>
+    private static readonly (string key, Type handler, bool projectile)[] Shots =
+    {
+        (TableKey<MobProjectileUnitPrefabs>("prjcRobotGnralTp1"), typeof(BulletBoxHandlerSecurityRobot), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcTurretGeneralTp1"), typeof(BulletBoxHandlerSecurityRobot), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcPotTp1"), typeof(ProjectileScriptPot), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjctRobotArsonTp1"), typeof(ProjectileScriptRobotArson), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcRobotArsonTp1"), typeof(ProjectileScriptRobotArson), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcRobotBrnOrdnrTp1"), typeof(ProjectileScriptBurnRobotOrd), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcRobotBrnGiantTp1"), typeof(BlockBoxScriptBrnGiant), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcDroneFireFightTp1"), typeof(ProjectileScriptDroneFireFight), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcDroneRustTp1"), typeof(ProjectileScriptDroneRust), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcStatueStrgorTp1"), typeof(ProjectileHndlrStatueStrgor), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcStatueArmTp1"), typeof(ProjectileHndlrStatueArm), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcStatueCrackTp1"), typeof(ProjectileHndlrStatueCrack), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcStatueRollorTp1"), typeof(ProjectileHndlrStatueRollor), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcStatueSpaceTp1"), typeof(ProjectileHndlrStatueSpace), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcStatueSpaceTp2"), typeof(BlockPrjcHndlrStatueSpace), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcStatueWingTp1"), typeof(ProjectileHndlrStatueWing), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcStatueGazerTp1"), typeof(ProjectileHndlrStatueGazer), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcStatueFaceTp1"), typeof(DmgBoxBlaspTimeSlow), true),
+        (TableKey<MobProjectileUnitPrefabs>("prjcStatueTimeTp1"), typeof(areaForSlowPrjcHandler), true),
+        (TableKey<MobDamageUnitPrefabs>("dmgObjScrapPlainTp1"), typeof(DmgBoxHandlerUniver), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObjScrapHeavyTp1"), typeof(DmgBoxHandlerUniver), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObjScrapHeavyTp2"), typeof(DmgBoxHandlerUniver), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObScrapRecklsTp1"), typeof(DmgBoxHandlerUniver), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObRobotGiantTp1"), typeof(HookBoxHandlerGiantRobot), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObRobotGiantTp2"), typeof(DmgBoxHandlerUniver), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObRobotGiantTp3"), typeof(DmgBoxHandlerUniver), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObRobotSuicideTp1"), typeof(ExplosionBoxHandlerSuicideRobot), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObRobotGuardTp1"), typeof(DmgBoxHandlerUniver), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObRobotWasteTp1"), typeof(DmgBoxHandlerUniver), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObDronePunchTp1"), typeof(DetectBoxHandlerDronePunch), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObDronePunchTp2"), typeof(DmgBoxHandlerUniver), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObCinderLightTp1"), typeof(DmgBoxHandlerUniver), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObCinderMagmaTp1"), typeof(DamageBoxHandlerMagmaCinder), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObBrntRobotGiantTp1"), typeof(DmgBoxScriptBrnGiant), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObBrntRobotGiantTp2"), typeof(DmgBoxHandlerUniver), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObStatueFaceTp1"), typeof(DmgBoxHndlrStatueFace), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObStatueCrackTp1"), typeof(DmgBoxHndlrCrackThunder), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObStatueCrackTp2"), typeof(DmgBoxHndlrCrackShork), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObStatueCrackTp3"), typeof(DmgBoxHndlrCrackShork), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObStatueDevotTp1"), typeof(DmgBoxHndlrStatueDevot), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObStatueTimeTp1"), typeof(DmgBoxBlaspTimeSlow), false),
+        (TableKey<MobDamageUnitPrefabs>("dmgObGhostReaperTp1"), typeof(DmgBoxHndlrGhostReaper), false),
+    };
+
+    /// <summary>A kind's projectile (a small trigger body) or damage box (a trigger box) with its effect and its handler, its inspector filled in blank.</summary>
+    private static GameObject Shot(string _name, Type _handler, bool _projectile)
+    {
+        GameObject shot = Object(_name);
+        if (_projectile)
+        {
+            shot.AddComponent<Rigidbody2D>().gravityScale = 0f;
+            CircleCollider2D circle = shot.AddComponent<CircleCollider2D>();
+            circle.radius = 0.2f;
+            circle.isTrigger = true;
+        }
+        else
+        {
+            BoxCollider2D box = shot.AddComponent<BoxCollider2D>();
+            box.size = new Vector2(1.2f, 1f);
+            box.isTrigger = true;
+        }
+        shot.AddComponent<SpriteRenderer>();
+        // Its effect, by whose end several handlers put the shot away.
+        ParticleSystem.MainModule main = shot.AddComponent<ParticleSystem>().main;
+        main.loop = false;
+        FillInspector((MonoBehaviour)shot.AddComponent(_handler), null);
+        return shot;
+    }
+
+    /// <summary>How a kind stands: walks on the ground, flies, or stays where it was put.</summary>
+    private enum Stand { Walk, Fly, Fixed }
+
+    /// <summary>
+    /// The kinds built from the plain recipe (Kind): field, breed, stat code, movement code, attack codes,
+    /// animation script, whether the script works from a child "Body" (it turns its parent), how it stands, size.
+    /// </summary>
+    private static readonly (string field, int breed, MonsterStatBaseType stat, MonsterMovementType move, int[] attacks, Type script, bool onBody, Stand stand, float size)[] PlainKinds =
+    {
+        ("robotGeneralClone", 7, MonsterStatBaseType.ROBOT_GENERAL, MonsterMovementType.robotGeneralMove, new[] { 1102101 }, typeof(mAnimScriptRobotGeneral), true, Stand.Walk, 1f),
+        ("robotGiantClone", 8, MonsterStatBaseType.ROBOT_GIANT, MonsterMovementType.robotGiantMove, new[] { 1102201, 1102202, 1102203 }, typeof(mAnimScriptRobotGiant), true, Stand.Walk, 1.6f),
+        ("robotSuicideClone", 10, MonsterStatBaseType.ROBOT_SUICIDE, MonsterMovementType.robotSuicideMove, new[] { 1102301 }, typeof(mAnimScriptRobotSuicide), true, Stand.Walk, 0.8f),
+        ("robotAssaultClone", 11, MonsterStatBaseType.ROBOT_ASSAULT, MonsterMovementType.robotAssaultMove, new[] { 1102401 }, typeof(mAnimScriptRobotAssault), true, Stand.Walk, 1f),
+        ("robotGuardClone", 12, MonsterStatBaseType.ROBOT_GUARD, MonsterMovementType.robotGuardMove, new[] { 1102501, 1102502 }, typeof(mAnimScriptRobotGuard), true, Stand.Walk, 1.2f),
+        ("robotArsonClone", 19, MonsterStatBaseType.ROBOT_ARSON, MonsterMovementType.robotArsonMove, new[] { 1102601 }, typeof(mAnimScriptRobotArson), true, Stand.Walk, 1f),
+        ("robotWasteClone", 28, MonsterStatBaseType.ROBOT_WASTE_CLEANER, MonsterMovementType.robotWasteCleanerMove, new[] { 1102701 }, typeof(mAnimScriptRobotWasteCleaner), true, Stand.Walk, 1.2f),
+        ("burntRobotGeneralClone", 16, MonsterStatBaseType.BURNT_ROBOT_GENERAL, MonsterMovementType.robotGeneralMove, new[] { 1105101 }, typeof(mAnimScriptRobotBGeneral), true, Stand.Walk, 1f),
+        ("burntRobotGiantClone", 18, MonsterStatBaseType.BURNT_ROBOT_GIANT, MonsterMovementType.burntRobotGiantMove, new[] { 1105201, 1105202 }, typeof(mAnimScriptRobotBGiant), true, Stand.Walk, 1.6f),
+        ("potOverHeatClone", 22, MonsterStatBaseType.OVERHEAT_POT, MonsterMovementType.noneMove, new[] { 1106101 }, typeof(mAnimScriptPotUnion), true, Stand.Fixed, 0.8f),
+        ("potOverCookedClone", 23, MonsterStatBaseType.OVERCOOKED_POT, MonsterMovementType.noneMove, new[] { 1106201 }, typeof(mAnimScriptPotUnion), true, Stand.Fixed, 0.8f),
+        ("potOverBoilClone", 24, MonsterStatBaseType.OVERBOIL_POT, MonsterMovementType.noneMove, new[] { 1106301 }, typeof(mAnimScriptPotUnion), true, Stand.Fixed, 0.8f),
+        ("turretGeneralClone", 13, MonsterStatBaseType.TURRET_GENERAL, MonsterMovementType.noneMove, new[] { 1104101 }, typeof(mAnimScriptTurretGeneral), false, Stand.Fixed, 1f),
+        ("turretInAirClone", 15, MonsterStatBaseType.TURRET_STICKY, MonsterMovementType.noneMove, new[] { 1104101 }, typeof(mAnimScriptTurretInAir), false, Stand.Fixed, 1f),
+        ("statueFrivoClone", 31, MonsterStatBaseType.STATUE_FRIVO, MonsterMovementType.statueFriveMove, new[] { 1108101 }, typeof(mAnimScriptStatueFrivo), true, Stand.Walk, 1f),
+        ("statueRollorClone", 32, MonsterStatBaseType.STATUE_ROLLOR, MonsterMovementType.statueRollorMove, new int[0], typeof(mAnimScriptStatueRollor), false, Stand.Walk, 1f),
+        ("statueStrgorClone", 33, MonsterStatBaseType.STATUE_STRGOR, MonsterMovementType.statueStrgorMove, new[] { 1108301, 1108302 }, typeof(mAnimScriptStatueStrgor), false, Stand.Walk, 1.2f),
+        ("statueFaceClone", 34, MonsterStatBaseType.STATUE_FACE, MonsterMovementType.statueFaceMove, new[] { 1108401, 1108402 }, typeof(mAnimScriptStatueFace), false, Stand.Walk, 1f),
+        // What some kinds raise (MonsterCreatureManager's negative keys): the guard robot's and the storage statue's shields.
+        ("RobotGuardType_1", -2, MonsterStatBaseType.SHIELD_FOR_GUARD_ROBOT, MonsterMovementType.noneMove, new int[0], typeof(mpS_AnimScriptRobotGuard), false, Stand.Fixed, 1f),
+        ("StatueStrgorType_1", -3, MonsterStatBaseType.SHIELD_FOR_STATUE_STRGOR, MonsterMovementType.noneMove, new int[0], typeof(mAnimtrShieldForStrgor), true, Stand.Fixed, 1f),
+        ("statueShelfClone", 35, MonsterStatBaseType.STATUE_SHELF, MonsterMovementType.statueShelfMove, new int[0], typeof(mAnimScriptStatueShelf), false, Stand.Walk, 1f),
+        ("RobotGiantType_1", -1, MonsterStatBaseType.SHIELD_FOR_GIANT_ROBOT, MonsterMovementType.noneMove, new int[0], typeof(mAnimScriptNull), false, Stand.Fixed, 1.2f),
+        ("statueCrackClone", 36, MonsterStatBaseType.STATUE_CRACK, MonsterMovementType.statueCrackMove, new[] { 1108601, 1108602, 1108603 }, typeof(mAnimScriptStatueCrack), false, Stand.Walk, 1f),
+        ("statueDevotClone", 37, MonsterStatBaseType.STATUE_DEVOT, MonsterMovementType.noneMove, new[] { 1108701 }, typeof(mAnimScriptStatueDevot), false, Stand.Fixed, 1f),
+        ("statueSpaceClone", 38, MonsterStatBaseType.STATUE_SPACE, MonsterMovementType.noneMove, new[] { 1108801, 1108802 }, typeof(mAnimScriptStatueSpace), false, Stand.Fixed, 1f),
+        ("statueTimeClone", 39, MonsterStatBaseType.STATUE_TIME, MonsterMovementType.noneMove, new[] { 1108901, 1108902, 1108903 }, typeof(mAnimScriptStatueTime), false, Stand.Fixed, 1f),
+        ("statueWingClone", 40, MonsterStatBaseType.STATUE_WING, MonsterMovementType.noneMove, new[] { 1109001 }, typeof(mAnimScriptStatueWing), false, Stand.Fixed, 1f),
+        ("statueArmClone", 42, MonsterStatBaseType.STATUE_ARM, MonsterMovementType.statueArmMove, new[] { 1109201 }, typeof(mAnimScriptStatueArm), false, Stand.Walk, 1f),
+        ("StatueGazerClone", 43, MonsterStatBaseType.STATUE_GAZER, MonsterMovementType.statueGazerMove, new[] { 1109301 }, typeof(mAnimScriptStatueGazer), false, Stand.Walk, 1f),
+        ("statueSonClone", 45, MonsterStatBaseType.STATUE_SON, MonsterMovementType.noneMove, new int[0], typeof(mAnimScriptStatueSon), false, Stand.Fixed, 1f),
+        ("ghostPhantomClone", 41, MonsterStatBaseType.GHOST_PHANTOM, MonsterMovementType.statuePhantomMove, new[] { 1109101 }, typeof(mAnimScriptGhostPhantom), true, Stand.Fly, 1f),
+        ("ghostReaperClone", 44, MonsterStatBaseType.STATUE_REAPER, MonsterMovementType.statueReaperMove, new[] { 1109401 }, typeof(mAnimScriptGhostReaper), false, Stand.Fly, 1f),
+        ("cinderLightClone", 26, MonsterStatBaseType.CINDER_LIGHT, MonsterMovementType.cinderLightMove, new[] { 1107101 }, typeof(mAnimScriptCinderLight), false, Stand.Walk, 0.8f),
+        ("cinderMagmaClone", 29, MonsterStatBaseType.CINDER_MAGMA, MonsterMovementType.cinderMagmaMove, new[] { 1107201 }, typeof(mAnimScriptCinderMagma), true, Stand.Walk, 1f),
+        ("droneFireFightClone", 17, MonsterStatBaseType.DRONE_FIRE_FIGHT, MonsterMovementType.droneFireFightMove, new[] { 1103201 }, typeof(mAnimScriptDroneFireFight), true, Stand.Fly, 0.8f),
+        ("droneRustClone", 27, MonsterStatBaseType.DRONE_RUST_CLEANER, MonsterMovementType.droneRustCleanerMove, new[] { 1103301 }, typeof(mAnimScriptDroneRustCleaner), true, Stand.Fly, 0.8f),
+        ("dronePunchClone", 30, MonsterStatBaseType.DRONE_PUNCH, MonsterMovementType.dronePunchMove, new[] { 1103401, 1103402 }, typeof(mAnimScriptDronePunch), true, Stand.Fly, 0.8f),
+        ("scrapHeavyClone", 3, MonsterStatBaseType.SCRAP_HEAVY, MonsterMovementType.scrapHeavyMove, new[] { 1100301, 1100302, 1100303 }, typeof(mAnimScriptScrapHeavy), true, Stand.Walk, 1.2f),
+        ("scrapPrickClone", 20, MonsterStatBaseType.SCRAP_PRICK, MonsterMovementType.scrapPrickMove, new[] { 1100401 }, typeof(mAnimScriptScrapPrick), true, Stand.Walk, 0.9f),
+        ("scrapTramsmogClone", 21, MonsterStatBaseType.SCRAP_TRANSMOG, MonsterMovementType.scrapTransmogMove, new[] { 1100501 }, typeof(mAnimScriptScrapTransmog), true, Stand.Walk, 1f),
+        ("scrapRecklessClone", 25, MonsterStatBaseType.SCRAP_RECKLESS, MonsterMovementType.scrapRecklessMove, new[] { 1100601, 1100602 }, typeof(mAnimScriptScrapReckless), true, Stand.Walk, 1f),
     };
 
     /// <summary>Registers the kinds' prefabs (called with the other monster registrations).</summary>
@@ -28,6 +159,28 @@ public static partial class Layouts
             Prefab(TableKey<MonsterPrefabs>("scrapPlainClone"), ScrapPlain());
             Prefab(TableKey<MonsterPrefabs>("dustNormalClone"), DustNormal());
             Prefab(TableKey<MonsterPrefabs>("turretEncroachedClone"), TurretEncroached());
+            for (int i = 1; i <= 4; i++)
+                Prefab(TableKey<ColonyPrefabs>("DustType0" + i), DustColony(499 + i));
+            // The three small scraps that the heavy scrap's third attack raises (MonsterCreatureManager key 100).
+            Prefab(TableKey<MobCreationUnitPrefabs>("ScrapHeavyType_1"), ScrapLight());
+            foreach ((string key, Type handler, bool projectile) in Shots)
+                Prefab(key, Shot(key.Substring(key.IndexOf('/') + 1), handler, projectile));
+            foreach (var kind in PlainKinds)
+            {
+                GameObject mob = Kind(kind.field, kind.breed, kind.stat, kind.move, kind.attacks, kind.script, kind.onBody, kind.stand, kind.size, out MonoBehaviour script);
+                if (kind.script == typeof(mAnimScriptDroneRustCleaner))
+                    // Its shields are monsters of their own (the shield kinds), not built: none.
+                    script.Set("shieldObjs", new GameObject[0]);
+                if (kind.script == typeof(mAnimScriptStatueDevot))
+                    // Its beam: the line drawn from its emitter to the player.
+                    ((GameObject)Inspector.Get(script, "lineObj")).AddComponent<LineRenderer>();
+                if (kind.script == typeof(mAnimScriptGhostPhantom))
+                {
+                    ((GameObject)Inspector.Get(script, "DmgBoxTp1")).AddComponent<DmgBoxHndlrGhostPhantom>();
+                    ((GameObject)Inspector.Get(script, "DmgBoxTp2")).AddComponent<DmgBoxHndlrGhostPhantom>();
+                }
+                Prefab(kind.breed < 0 ? TableKey<MobCreationUnitPrefabs>(kind.field) : TableKey<MonsterPrefabs>(kind.field), mob);
+            }
             Prefab(TableKey<MobProjectileUnitPrefabs>("prjcTurretEncoachedTp1"),
                 Projectile<ProjectileHandlerEncroachedTurret>("EncroachedTurretShot", 0.15f, (_handler, _body) => { }));
             Prefab(TableKey<MobProjectileUnitPrefabs>("prjcDustNormalTp1"),
@@ -117,5 +270,176 @@ public static partial class Layouts
             .Set("mobController", mob.GetComponent<MonsterController>())
             .Set("objectForMuzzle", Point("Muzzle", mob.transform, new Vector2(0.5f, 0.3f)));
         return mob;
+    }
+
+    /// <summary>
+    /// A dust colony (MonsterCreatureManager keys 500 to 503): a still holder whose colony pattern
+    /// (1150001) lets out the cell dusts it carries as children, one every 0.1 s, and dies when all
+    /// of them are gone. Blank: three cells each.
+    /// </summary>
+    private static GameObject DustColony(int _breed)
+    {
+        GameObject colony = Monster("DustColony", Identity(_breed, (int)MonsterStatBaseType.DUST_CELL, (int)MonsterMovementType.noneMove,
+            MonsterTrackGroup.nullAdd, 1150001), "1111", new[] { SituationStateSelected.DistanceDetect, SituationStateSelected.General },
+            0f, new Vector2(0.6f, 0.6f), Blank(), 0f);
+        colony.AddComponent<mAnimScriptNull>();
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject cell = DustCell();
+            cell.transform.SetParent(colony.transform);
+            cell.transform.localPosition = new Vector3(i * 0.6f - 0.6f, 0f, 0f);
+            cell.SetActive(true);
+        }
+        return colony;
+    }
+
+    /// <summary>
+    /// A kind from the plain recipe: the monster's body (Monster), its animation script on it or on its
+    /// child "Body", each object the script's inspector shows filled with a blank one of its type
+    /// (FillInspector), and the animator states its script names (ClipsOf). Its attacks fill
+    /// MonsterController's tree (each node's children are tried in order, a node with children needs
+    /// both): one at the root; two under a closed loop block; three as the two, the third under the
+    /// first beside a closed block (tried once the first's condition holds).
+    /// </summary>
+    private static GameObject Kind(string _name, int _breed, MonsterStatBaseType _stat, MonsterMovementType _move, int[] _attacks,
+        Type _script, bool _onBody, Stand _stand, float _size, out MonoBehaviour _made)
+    {
+        const int close = (int)MobHitRelatedPatternType.HitClose;
+        int[] attacks = _attacks.Length == 3 ? new[] { close, _attacks[0], _attacks[1], _attacks[2], close }
+            : _attacks.Length == 2 ? new[] { close, _attacks[0], _attacks[1] }
+            : _attacks.Length == 1 ? _attacks : new[] { close };
+        MonsterIdentity identity = Identity(_breed, (int)_stat, (int)_move, MonsterTrackGroup.nullAdd, attacks);
+        GameObject mob = _stand == Stand.Walk
+            ? Monster(_name, identity, GroundCode, GroundStates, 2f, new Vector2(_size, _size), Blank(), 1f, _onBody)
+            : Monster(_name, identity, "1111", new[] { SituationStateSelected.DistanceDetect, SituationStateSelected.General },
+                _stand == Stand.Fly ? 2f : 0f, new Vector2(_size, _size), Blank(), _stand == Stand.Fly ? 0f : 1f, _onBody);
+        GameObject holder = _onBody ? mob.transform.GetChild(0).gameObject : mob;
+        _made = (MonoBehaviour)holder.AddComponent(_script);
+        FillInspector(_made, mob);
+        holder.GetComponent<Animator>().runtimeAnimatorController = ClipsOf(_made);
+        return mob;
+    }
+
+    /// <summary>
+    /// The animator a kind's art would give, in blank, from the clip and parameter names its script
+    /// declares: its idle clip (CLIP_IDLE, else "Idle") first; its death clip (CLIP_DEATH), entered
+    /// from any state while its death flag (the bool parameter naming death) is on; its one attack
+    /// clip (CLIP_ATTACK), while its attack flag (readyFor...Attack/Atck) is on, back to idle when it
+    /// is off, with the script's clip-event methods (FuncEvent..., no turn or death ones) halfway.
+    /// </summary>
+    private static RuntimeAnimatorController ClipsOf(MonoBehaviour _script)
+    {
+        var names = new System.Collections.Generic.Dictionary<string, string>();
+        foreach (FieldInfo field in _script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            if (field.FieldType == typeof(string) && (field.IsLiteral || field.IsInitOnly))
+                names[field.Name.ToUpperInvariant()] = (string)(field.IsLiteral ? field.GetRawConstantValue() : field.GetValue(field.IsStatic ? null : _script));
+        }
+        string Value(Func<string, string, bool> _match) => names.Where(p => p.Value != null && _match(p.Key, p.Value.ToLowerInvariant())).Select(p => p.Value).FirstOrDefault();
+        string idle = Value((k, v) => k == "CLIP_IDLE") ?? "Idle";
+        string death = Value((k, v) => k == "CLIP_DEATH");
+        string deathFlag = Value((k, v) => k.Contains("BOOL") && (v.Contains("death") || v.Contains("die") || v.Contains("destroy")));
+        string[] attacks = names.Where(p => p.Key == "CLIP_ATTACK" || p.Key == "CLIP_ATCK").Select(p => p.Value).ToArray();
+        string attackFlag = Value((k, v) => k.Contains("BOOL") && v.StartsWith("readyfor") && (v.Contains("attack") || v.Contains("atck")));
+
+        var clips = new RuntimeAnimatorController().AddState(idle, 1f);
+        if (death != null && death != idle && deathFlag != null)
+            clips.AddState(death, 0.6f).AddTransition(null, death, -1f, When.When(deathFlag, Mode.If));
+        if (attacks.Length == 1 && attackFlag != null)
+        {
+            clips.AddState(attacks[0], 0.8f)
+                .AddTransition(idle, attacks[0], -1f, When.When(attackFlag, Mode.If))
+                .AddTransition(attacks[0], idle, -1f, When.When(attackFlag, Mode.IfNot));
+            foreach (MethodInfo method in _script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (method.Name.StartsWith("FuncEvent") && method.GetParameters().Length == 0
+                    && !method.Name.Contains("Turn") && !method.Name.Contains("Death") && !method.Name.Contains("Die"))
+                    clips.AddEvent(attacks[0], 0.5f, method.Name);
+            }
+        }
+        return clips;
+    }
+
+    /// <summary>
+    /// What a prefab's inspector holds for a script, in blank: its MonsterController, and for every
+    /// unset object field a placeholder of that type under the script's object (a point with a sprite and a particle
+    /// system, a sound, a line, a trigger box with the named handler); a walk-speed factor left at 0 is 1.
+    /// </summary>
+    private static void FillInspector(MonoBehaviour _script, GameObject _mob)
+    {
+        Transform holder = _script.transform;
+        for (Type type = _script.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.GetCustomAttribute<NonSerializedAttribute>() != null
+                    || field.GetCustomAttribute<HideInInspector>() != null)
+                    continue;
+                Type t = field.FieldType;
+                object value = field.GetValue(_script);
+                if (t == typeof(float) && (float)value == 0f && field.Name.ToLower().Contains("speed"))
+                    field.SetValue(_script, 1f);
+                if (value != null && !(value is UnityEngine.Object o && o == null) || t.IsValueType)
+                    continue;
+                object made = Placeholder(t, field.Name, holder, _mob);
+                if (made != null)
+                    field.SetValue(_script, made);
+            }
+        }
+    }
+
+    private static object Placeholder(Type _type, string _name, Transform _holder, GameObject _mob)
+    {
+        if (_type == typeof(MonsterController))
+            return _mob?.GetComponent<MonsterController>();
+        if (_type == typeof(Rigidbody2D))
+            return _holder.GetComponent<Rigidbody2D>() ?? _mob?.GetComponent<Rigidbody2D>();
+        if (typeof(Collider2D).IsAssignableFrom(_type))
+        {
+            Collider2D own = _holder.GetComponent<Collider2D>();
+            if (own != null && _type.IsInstanceOfType(own))
+                return own;
+            var added = (Collider2D)_holder.gameObject.AddComponent(_type == typeof(Collider2D) ? typeof(BoxCollider2D) : _type);
+            added.isTrigger = true;
+            return added;
+        }
+        if (_type == typeof(Animator))
+            return _holder.GetComponent<Animator>();
+        if (_type == typeof(SpriteRenderer))
+            return _holder.GetComponent<SpriteRenderer>();
+        if (_type == typeof(AudioSourceController))
+            return PunchSound(_holder);
+        if (_type == typeof(GameObject) || _type == typeof(Transform) || _type == typeof(ParticleSystem))
+        {
+            GameObject point = Object(_name, _holder);
+            point.AddComponent<SpriteRenderer>();
+            ParticleSystem.MainModule main = point.AddComponent<ParticleSystem>().main;
+            main.loop = false;
+            main.playOnAwake = false;
+            point.SetActive(true);
+            return _type == typeof(GameObject) ? point : _type == typeof(Transform) ? point.transform : (object)point.GetComponent<ParticleSystem>();
+        }
+        if (_type == typeof(Vector2[]))
+            return new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
+        if (_type == typeof(GameObject[]))
+            return new[] { (GameObject)Placeholder(typeof(GameObject), _name + "0", _holder, _mob), (GameObject)Placeholder(typeof(GameObject), _name + "1", _holder, _mob) };
+        if (_type == typeof(LineRenderer))
+        {
+            GameObject line = Object(_name, _holder);
+            line.AddComponent<LineRenderer>();
+            line.SetActive(true);
+            return line.GetComponent<LineRenderer>();
+        }
+        if (typeof(MonoBehaviour).IsAssignableFrom(_type) && !_type.IsAbstract)
+        {
+            GameObject box = Object(_name, _holder);
+            BoxCollider2D collider = box.AddComponent<BoxCollider2D>();
+            collider.isTrigger = true;
+            Component handler = box.AddComponent(_type);
+            FillInspector((MonoBehaviour)handler, _mob);
+            box.SetActive(true);
+            return handler;
+        }
+        return null;
     }
 }

@@ -10,8 +10,6 @@ using Xunit;
 /// </summary>
 public class BossTests : World
 {
-    private Player player;
-
     /// <summary>Boots, loads the lobby as the game does, then the boss scene _index.</summary>
     private void LoadBoss(int _index)
     {
@@ -214,6 +212,34 @@ public class BossTests : World
     }
 
     [Fact]
+    public void TheScrapWallHoldsItsPartsHealthAndGoesWithItsLastPart()
+    {
+        LoadBoss(0);
+        MonsterController wall = Boss("ScrapWall");
+        MonsterController[] parts = Enumerable.Range(0, 3).Select(i => Boss("ScrapPart" + i)).ToArray();
+
+        // Its health is its three parts' (100 each); the player nearby wakes the parts.
+        Flow.RunUntil(() => wall.mobLevelStat.curHp == 300f, 60);
+        Flow.RunUntil(() => parts.All(p => Current(p.GetComponent<Animator>()) == "ClipIntroScrapPartial"), 60);
+        // Standing, the parts are a wall of ground: the player walking right stops at it.
+        Keyboard.current.SetKey("D", true);
+        Frames(120);
+        Keyboard.current.SetKey("D", false);
+        Assert.InRange(player.transform.position.x, Layouts.ScrapWallX - 2f, Layouts.ScrapWallX - 0.7f);
+
+        // Each part shot down takes its share, through its death clip; the last takes the wall.
+        Sensor(parts[0]).Hit(1000f);
+        Flow.RunUntil(() => wall.mobLevelStat.curHp == 200f, 10);
+        Flow.RunUntil(() => Current(parts[0].GetComponent<Animator>()) == "ClipDeathScrapPartial", 10);
+        Flow.RunUntil(() => parts[0].gameObject.activeSelf == false, 120);
+        Assert.True(wall.gameObject.activeSelf);
+        Sensor(parts[1]).Hit(1000f);
+        Sensor(parts[2]).Hit(1000f);
+        Flow.RunUntil(() => wall.gameObject.activeSelf == false, 120);
+        Assert.True(Boss("ScrapTumor").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheResearcherDropsOnThePlayersSideOrCentreAndRestsOnlyAtItsHealthFloor()
     {
         // The player right of it, left of it, under it: its first pattern is the drop of that side.
@@ -282,7 +308,7 @@ public class BossTests : World
     }
 
     [Fact]
-    public void TheBlasphemerSowsTimeSlowFieldsThatSlowThePlayerAndDiesIntoTheWayToTheFinalMap()
+    public void TheBlasphemerSowsTimeSlowFieldsThenItsSecondPhaseStopsTimeAndDiesIntoTheWayToTheFinalMap()
     {
         LoadBoss(5);
         MonsterController blasphemer = Boss("Blasphemer");
@@ -301,10 +327,43 @@ public class BossTests : World
         // It turns to its left stance after five.
         Flow.RunUntil(() => Current(animator) == "Left_Idle", 600);
 
+        // Down to its last 0.1 it ends phase 1 from idle; the end of that clip wakes phase 2.
         Sensor(blasphemer).Hit(100000f);
         Assert.Equal(0.1f, blasphemer.mobLevelStat.curHp);
-        Flow.RunUntil(() => GameObject.Find("ExitDoor") != null, 600);
+        MonsterController second = Script.Find("BlasphemerPhase2").GetComponent<MonsterController>();
+        Flow.RunUntil(() => Current(animator) == "ClipBlaspPaseFstOver", 600);
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar") == false, 120);
         Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Boss, 5));
+        Flow.RunUntil(() => second.gameObject.activeSelf, 200);
+        Assert.False(blasphemer.gameObject.activeSelf);
+        Assert.Null(GameObject.Find("ExitDoor"));
+        TheSecondPhaseStopsTimeAndDiesIntoTheWayToTheFinalMap(second);
+    }
+
+    /// <summary>
+    /// Boss 5's phase 2, just woken: its intro shows the full bar; its shock sows six time-stop
+    /// fields, and one stops the player; at its last 0.1 it dies from idle into the rewards and the exit.
+    /// </summary>
+    private void TheSecondPhaseStopsTimeAndDiesIntoTheWayToTheFinalMap(MonsterController _second)
+    {
+        Animator animator = _second.GetComponent<Animator>();
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
+        Assert.Equal(5500f, _second.mobLevelStat.curHp);
+        Assert.True(Flow.Active("BlasphemerPhase2/Light"));
+
+        Flow.RunUntil(() => Host.All<DmgBoxBlaspTimeStop>().Count() == 6, 900);
+        Assert.Equal("ClipBlaspShock_1", Current(animator));
+        Frames(40);
+        player.transform.position = Host.All<DmgBoxBlaspTimeStop>().First().transform.position;
+        Flow.RunUntil(() => Flow.Active("Player/DebuffEffects/TimeStop"), 30);
+
+        Flow.RunUntil(() => Current(animator) == "Pase_2_Idle", 300);
+        Sensor(_second).Hit(100000f);
+        Assert.Equal(0.1f, _second.mobLevelStat.curHp);
+        Flow.RunUntil(() => Current(animator) == "Pase_2_Die", 300);
+        Flow.RunUntil(() => GameObject.Find("ExitDoor") != null, 600);
+        Frames(2);
+        Assert.Equal(4, Host.All<ItemRegistration>().Count());
         InteractiveLoadScene exit = GameObject.Find("ExitDoor").GetComponent<InteractiveLoadScene>();
         Assert.Equal(SceneMode.Boss, exit.SceneMode);
         Assert.Equal(Layouts.FinalMapIndex, exit.SceneIndex);

@@ -599,4 +599,297 @@ public class CombatTests : World
         Assert.False(meter.IsActiveDPS);
         Assert.False(canvas.activeSelf);
     }
+
+    // The equipment options (Option_*), the other shield types, the shield bullet and explosions.
+
+    /// <summary>Equips a weapon prefab as the game does and aims at the dummy.</summary>
+    private void EquipWeapon(GameObject _prefab)
+    {
+        Catalog.RegisterPrefab(Layouts.WeaponKey(0), _prefab);
+        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice);
+        Frames(5);
+        dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
+        AimAt(Layouts.DpsDummyPosition);
+        Frames(5);
+    }
+
+    /// <summary>The first press of a semi-automatic weapon only enters combat.</summary>
+    private static void EnterCombat()
+    {
+        Trigger(true);
+        Frames(60);
+        Trigger(false);
+        Frames(2);
+    }
+
+    private HitSensor DummySensor => dummy.GetComponent<HitSensor>();
+
+    [Fact]
+    public void BackStreetSpeedsReloadAndFireForFourSecondsAfterAWeakPointHit()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.OptionWeapon("BackStreet"));
+        EnterCombat();
+        Shoot();
+        Assert.Equal(1f, WeaponDevice.ReloadTime, 3);
+        Assert.Equal(5f, WeaponDevice.AttackSpeed, 3);
+
+        DummySensor.isWeakPoint = true;
+        Shoot();
+        Assert.Equal(0.6f, WeaponDevice.ReloadTime, 3);
+        Assert.Equal(7f, WeaponDevice.AttackSpeed, 3);
+        // A second weak-point hit restarts the four seconds without adding again.
+        Frames(90);
+        Shoot();
+        Assert.Equal(0.6f, WeaponDevice.ReloadTime, 3);
+        Frames(60 * 3);
+        Assert.Equal(0.6f, WeaponDevice.ReloadTime, 3);
+        Frames(60);
+        Assert.Equal(1f, WeaponDevice.ReloadTime, 3);
+        Assert.Equal(5f, WeaponDevice.AttackSpeed, 3);
+    }
+
+    [Fact]
+    public void DashCrashDropsItsCrashOnThePlayerAFifthOfASecondIntoADash()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.OptionWeapon("DashCrash"));
+        Func<GameObject> crash = () => Host.All<ReturnObject>().Select(r => r.gameObject).FirstOrDefault(o => o.name.StartsWith("DashCrash"));
+        Press("LeftShift", 2);
+        Frames(6);
+        Assert.Null(crash());
+        Frames(8);
+        Assert.NotNull(crash());
+        Assert.Same(player.transform, crash().transform.parent);
+    }
+
+    [Fact]
+    public void ExpertAddsItsStackToEachHitOnAMonsterAndLosesItWhenThePlayerIsHurt()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.OptionWeapon("Expert"));
+        EnterCombat();
+        // The dummy is an object: no stack, no bonus.
+        Shoot();
+        Assert.Equal(10f, DummyDamage, 3);
+
+        // Damage reported on a monster (raised as a round on a robot raises it; a robot itself
+        // needs the monster runtime): the stack grows by the damage (15 at most) and each report
+        // hits again for 1 a stack.
+        DummySensor.objectType = ObjectType.RobotMonster;
+        WeaponAbility ability = EquipmentManager.Instance.Ability.Weapon;
+        ability.enemyDamaged(DummySensor, 10f);
+        Assert.Equal(20f, DummyDamage, 3);
+        ability.enemyDamaged(DummySensor, 1f);
+        Assert.Equal(35f, DummyDamage, 3);
+        player.HitDetection(10f);
+        ability.enemyDamaged(DummySensor, 2f);
+        Assert.Equal(37f, DummyDamage, 3);
+    }
+
+    [Fact]
+    public void OveremissionSpeedsAndSwellsEachRoundByTheRoundsStillLoaded()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.OptionWeapon("Overemission"));
+        EnterCombat();
+        Trigger(true);
+        for (int i = 0; i < 30 && !Host.All<Bullet>().Any(); i++)
+            Frames(1);
+        Bullet round = Host.All<Bullet>().Single();
+        // Ten rounds loaded at the shot: 20 + 10 speed, twice the size.
+        Assert.Equal(30f, round.GetComponent<Rigidbody2D>().velocity.magnitude, 2);
+        Assert.Equal(2f, round.transform.localScale.x, 3);
+        Trigger(false);
+        Frames(30);
+        Assert.Equal(9, WeaponDevice.bulletCount);
+        Assert.Equal(29f, WeaponDevice.bulletGroup[0].BulletSpeed, 3);
+        Assert.Equal(0.9f, EquipmentManager.Instance.Ability.Weapon.explosionRange, 3);
+
+        // Taking the weapon off takes the whole share back.
+        Catalog.RegisterPrefab(Layouts.WeaponKey(0), Layouts.WeaponVariant(FiringMode.SemiAuto, ReloadType.Manual));
+        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice);
+        Frames(5);
+        Assert.Equal(20f, WeaponDevice.bulletGroup[0].BulletSpeed, 3);
+        Assert.Equal(0f, EquipmentManager.Instance.Ability.Weapon.explosionRange, 3);
+    }
+
+    [Fact]
+    public void RangePerChargingGaugeWidensAndFeedsTheChargedExplosionByWholeGaugeUnits()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.OptionWeapon("RangePerChargingGauge"));
+        WeaponAbility ability = EquipmentManager.Instance.Ability.Weapon;
+        Trigger(true);
+        for (int i = 0; i < 60 && WeaponDevice.Gauge < 1.5f; i++)
+            Frames(1);
+        Assert.Equal(0.5f, ability.explosionRange, 3);
+        Frames(60);
+        Assert.Equal(3f, WeaponDevice.Gauge);
+        Assert.Equal(1.5f, ability.explosionRange, 3);
+        Assert.Equal(30f, WeaponDevice.bulletGroup[0].explosionDamage, 3);
+        Trigger(false);
+        Frames(30);
+        // The charged round (10 a unit and 10 for the full gauge) and its blast of 3 x 10.
+        Assert.Equal(2, DummyHits);
+        Assert.Equal(40f + 30f, DummyDamage, 3);
+        Assert.Equal(0f, ability.explosionRange, 3);
+        Assert.Equal(0f, WeaponDevice.bulletGroup[0].explosionDamage, 3);
+    }
+
+    [Fact]
+    public void RecycleCursesWithEachNormalRoundAndTheChargedRoundCashesTheCurse()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.OptionWeapon("Recycle"));
+        // The gauge is paid in rounds; the other rounds fly as normal rounds while it charges and
+        // is held.
+        Trigger(true);
+        Frames(240);
+        int hits = DummyHits;
+        float before = DummyDamage;
+        float gauge = WeaponDevice.Gauge;
+        Assert.True(hits > 0);
+        Assert.Equal(0, WeaponDevice.bulletCount);
+        Assert.Equal(5f * hits, DummySensor.CurseCount, 3);
+        EquipmentManager.Instance.Ability.Weapon.SetAmplifyDamage(0.5f, false);
+        Trigger(false);
+        Frames(30);
+        // The charged round (10 a unit and 10 for the full gauge), then the curse twice over, both
+        // amplified by half.
+        Assert.Equal(hits + 2, DummyHits);
+        float charged = 10f * gauge + (gauge >= 3f ? 10f : 0f);
+        Assert.Equal(before + charged * 1.5f + 5f * hits * 2f * 1.5f, DummyDamage, 2);
+        Assert.Equal(0f, DummySensor.CurseCount);
+    }
+
+    [Fact]
+    public void SevenStarFiresARoundFromEachStarWithEveryShot()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.OptionWeapon("SevenStar"));
+        EnterCombat();
+        Shoot();
+        Assert.Equal(3, DummyHits);
+        Assert.Equal(30f, DummyDamage, 3);
+        Assert.Equal(9, WeaponDevice.bulletCount);
+    }
+
+    [Fact]
+    public void SoulFlameMarksTheTargetOnEachHitUpToFortyAndEachMarkAddsAPercent()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.OptionWeapon("SoulFlame"));
+        EnterCombat();
+        Shoot();
+        Shoot();
+        Assert.Equal(2f, DummySensor.NoticeCount);
+        Assert.Equal(10f + 10.1f, DummyDamage, 3);
+        DummySensor.NoticeCount = 39f;
+        Shoot();
+        Shoot();
+        Assert.Equal(40f, DummySensor.NoticeCount);
+        Assert.Equal(20.1f + 13.9f + 14f, DummyDamage, 3);
+    }
+
+    private static void Blast(Vector3 _point)
+    {
+        ObjectPoolManager.Instance.GetObject("BulletExplosion", _point).GetComponent<BulletExplosion>()
+            .SetBulletGroup(WeaponDevice.bulletGroup[0], _point);
+    }
+
+    private static void RaiseShield()
+    {
+        Mouse.current.SetButton("right", true);
+        Frames(2);
+        Mouse.current.SetButton("right", false);
+        Frames(20);
+    }
+
+    private void EquipShield(ShieldType _type)
+    {
+        Catalog.RegisterPrefab(Layouts.ShieldKey(0), Layouts.ShieldVariant(_type));
+        EquipmentManager.Instance.Instantiate(0, EquipmentType.ShieldDevice);
+        Frames(5);
+        dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
+    }
+
+    [Fact]
+    public void AnExplosionHitsWhereTheRoundEndsLessFurtherOutAndSparesThePlayersShield()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.ExplosiveWeaponVariant());
+        EnterCombat();
+        Shoot();
+        // The round, then its blast where it struck.
+        Assert.Equal(2, DummyHits);
+        Assert.Equal(10f + 20f, DummyDamage, 3);
+
+        // A blast 1 from the dummy's near edge (radius 2: the fall-off runs from 0.5 to 1.5)
+        // loses a quarter of its damage, amplified here to 40.
+        EquipmentManager.Instance.Ability.Weapon.SetAmplifyDamage(1f, false);
+        Blast(new Vector3(Layouts.DpsDummyPosition.x - 0.4f - 1f, Layouts.DpsDummyPosition.y, 0f));
+        Assert.Equal(3, DummyHits);
+        Assert.Equal(30f + 40f * 0.75f, DummyDamage, 3);
+
+        // The player's own blast passes over the player and its raised shield.
+        RaiseShield();
+        ShieldBody shield = Host.All<ShieldBody>().Single();
+        float health = (float)Inspector.Get(shield, "shieldHealth");
+        Blast(shield.transform.position);
+        Assert.Equal(health, (float)Inspector.Get(shield, "shieldHealth"));
+        Assert.Equal(100f, player.Health);
+    }
+
+    [Fact]
+    public void AMountedShieldStaysWhereItIsSetSharesItsHitsAndItsFallFiresItsBullet()
+    {
+        LoadLobby();
+        EquipShield(ShieldType.Mount);
+        player.amplifyDamage = 2f;
+        float x = body.position.x;
+        RaiseShield();
+        ShieldBody first = Host.All<ShieldBody>().Single();
+        Assert.Null(first.transform.parent);
+        Assert.Equal(x + 4f, first.transform.position.x, 2);
+
+        // It stays when the player walks off, and a second one goes up beside it.
+        Step("A", 8);
+        Assert.Equal(x + 4f, first.transform.position.x, 2);
+        RaiseShield();
+        Assert.Equal(2, Host.All<ShieldBody>().Count());
+        Assert.Equal(0, ShieldDevice.shieldCount);
+
+        // A quarter of a hit goes on to the player (5, less 10% and 1), the rest to the shield.
+        first.GetComponent<HitSensor>().Hit(20f);
+        Assert.Equal(96.5f, player.Health, 3);
+        Assert.Equal(15f, (float)Inspector.Get(first, "damagedAmount"), 3);
+
+        // At the end of its time it falls and fires upward into the dummy: one and a half times
+        // what it took, at least 10, times the player's damage.
+        Frames(150);
+        Assert.Empty(Host.All<ShieldBody>());
+        Assert.Equal(1, DummyHits);
+        Assert.Equal(22.5f * 2f, DummyDamage, 3);
+    }
+
+    [Fact]
+    public void AThrownShieldFliesAheadAndStandsWhereItLands()
+    {
+        LoadLobby();
+        EquipShield(ShieldType.MountAddForce);
+        float x = body.position.x;
+        Mouse.current.SetButton("right", true);
+        Frames(2);
+        Mouse.current.SetButton("right", false);
+        Assert.Single(Host.All<ShieldProjectile>());
+        Assert.Empty(Host.All<ShieldBody>());
+        Frames(40);
+        Assert.Empty(Host.All<ShieldProjectile>());
+        ShieldBody shield = Host.All<ShieldBody>().Single();
+        Assert.Null(shield.transform.parent);
+        Assert.True(shield.transform.position.x > x + 0.5f);
+        Assert.True(shield.transform.position.y < 0.3f);
+        Assert.Equal(1, ShieldDevice.shieldCount);
+    }
 }

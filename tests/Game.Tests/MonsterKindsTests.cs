@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -5,36 +7,74 @@ using Xunit;
 
 /// <summary>
 /// Issue 10, job 1: every monster kind built so far spawns as the game spawns it (by breed, through
-/// MonsterCreatureManager from UnionFactorRead's table), initialises its classes and runs its first routine.
+/// MonsterCreatureManager from UnionFactorRead's table), initialises its classes, runs its first routine,
+/// and, killed, dies back into its pool. One failing kind does not hide the others: all are listed.
 /// </summary>
 public class MonsterKindsTests : World
 {
     [Fact]
     public void EveryBuiltKindSpawnsInitialisesAndRunsItsFirstRoutine()
     {
+        GameObject player = ToLobby();
+        GraphPathFindObjectController pathBox = PathBox(player);
+
+        // Every kind whose prefab the table loaded (the stage's and the ones built beside them).
+        foreach ((string field, int breed) in Layouts.MoreKinds)
+            Assert.True(UnionFactorRead.mobsDictionary.TryGetValue(breed, out GameObject prefab) && prefab != null, "no prefab for " + field);
+        int[] breeds = UnionFactorRead.mobsDictionary.Where(p => (p.Key < 100 || p.Key >= 500) && p.Value != null).Select(p => p.Key).OrderBy(k => k).ToArray();
+        Assert.True(breeds.Length >= Layouts.MoreKinds.Length + 4);
+        var failures = new List<string>();
+        foreach (int breed in breeds)
+        {
+            try
+            {
+                MonsterController mob = MonsterCreatureManager.Spawn(breed, (Vector2)player.transform.position + new Vector2(5f, 1f)).GetComponent<MonsterController>();
+                // As a room's spawner does: the room's path box (only its extent is read here).
+                mob.refCollector.connectedPathFindScript = pathBox;
+                Frames(30);
+                Assert.True(mob.isOverValueInitialzaion, "did not initialise");
+                Assert.Equal(breed, mob.mobIdentity.selectForBreed);
+                Assert.NotEqual(0f, mob.refCollector.v_curViewX);
+                // Its classes in place: stat, motion, one attack per code, and the routines they run.
+                Assert.NotNull(mob.mobLevelStat);
+                Assert.NotNull(mob.mobMove);
+                Assert.Equal(mob.mobIdentity.selectForAttackPattern.Length, mob.mobActions.Length);
+                Assert.NotEmpty(mob.mobRoutineList);
+                Frames(30);
+                Assert.True(mob.gameObject.activeSelf, "went inactive");
+                // Killed, it plays its death clip to the end and goes back to its pool.
+                MobLevelStatCollect.RemoveMob(mob.gameObject);
+                Flow.RunUntil(() => mob.gameObject.activeSelf == false, 300);
+            }
+            catch (Exception e)
+            {
+                failures.Add("breed " + breed + ": " + e.GetType().Name + ": " + e.Message + " " + string.Join(" < ", (e.StackTrace ?? "").Split('\n').Take(4).Select(l => l.Trim())));
+                // The next kind starts from a fresh game.
+                player = ToLobby();
+                pathBox = PathBox(player);
+            }
+        }
+        Assert.True(failures.Count == 0, string.Join("\n", failures));
+    }
+
+    /// <summary>A room's path box around the lobby floor (not woken: its graph is not built).</summary>
+    private static GraphPathFindObjectController PathBox(GameObject _player)
+    {
+        var box = new GameObject("PathBox");
+        box.SetActive(false);
+        box.transform.position = _player.transform.position + new Vector3(0f, 3f, 0f);
+        box.transform.localScale = new Vector3(30f, 8f, 1f);
+        return box.AddComponent<GraphPathFindObjectController>();
+    }
+
+    /// <summary>The game started and the lobby (with its monster managers and tables) loaded; its player.</summary>
+    private GameObject ToLobby()
+    {
         Boot();
         GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 1);
         GameManager.Instance.SceneFadeIn(SceneMode.Main, 3);
         Flow.RunUntil(() => GameManager.Instance.IsSceneFadeIn == false && EquipmentManager.Instance != null
             && EquipmentManager.Instance.IsInstantiateComplete, 600);
-        GameObject player = GameObject.FindWithTag("Player");
-
-        // Every kind whose prefab the table loaded (the stage's and the ones built beside them).
-        foreach ((string field, int breed) in Layouts.MoreKinds)
-            Assert.True(UnionFactorRead.mobsDictionary.TryGetValue(breed, out GameObject prefab) && prefab != null, "no prefab for " + field);
-        int[] breeds = UnionFactorRead.mobsDictionary.Where(p => p.Key < 100 && p.Value != null).Select(p => p.Key).OrderBy(k => k).ToArray();
-        Assert.True(breeds.Length >= 5);
-        foreach (int breed in breeds)
-        {
-            MonsterController mob = MonsterCreatureManager.Spawn(breed, (Vector2)player.transform.position + new Vector2(5f, 1f)).GetComponent<MonsterController>();
-            Frames(30);
-            Assert.True(mob.isOverValueInitialzaion, "breed " + breed + " did not initialise");
-            Assert.Equal(breed, mob.mobIdentity.selectForBreed);
-            Assert.NotEqual(0f, mob.refCollector.v_curViewX);
-            Frames(60);
-            Assert.True(mob.gameObject.activeSelf);
-            MobLevelStatCollect.RemoveMob(mob.gameObject);
-            Frames(180);
-        }
+        return GameObject.FindWithTag("Player");
     }
 }
