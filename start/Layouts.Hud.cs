@@ -55,7 +55,7 @@ public static partial class Layouts
 
         hudDashCooldown = CooldownIcon("DashCooldown", _hud);
         hudShieldCooldown = CooldownIcon("ShieldCooldown", _hud);
-        hudEquipmentPage = _manager.inventory.GetComponent<InventoryEquipmentPage>() ?? EquipmentPage(_manager.inventory);
+        hudEquipmentPage = _manager.inventory.GetComponent<InventoryEquipmentPage>();
         BattleUi(_hud, _manager);
     }
 
@@ -101,70 +101,6 @@ public static partial class Layouts
             .Set("cooldownImage", icon.GetChild(1).GetComponent<Image>())
             .Set("lockImage", icon.GetChild(2).gameObject)
             .Set("alphas", new Color[0]);
-    }
-
-    /// <summary>
-    /// The inventory's equipment page with the least its refresh reads: the four slots, the big item
-    /// image, the weapon gauges, the item images and the localized titles. Its view (child 0) is hidden.
-    /// </summary>
-    private static InventoryEquipmentPage EquipmentPage(Transform _inventory)
-    {
-        GameObject page = Object("EquipmentPage", _inventory);
-        Transform view = Object("View", page.transform).transform;
-        var bright = new GameObject[4];
-        var items = new GameObject[4];
-        for (int i = 0; i < 4; i++)
-        {
-            bright[i] = Object("Bright" + i, view);
-            items[i] = Object("Item" + i, view);
-            items[i].AddComponent<Image>();
-        }
-        GameObject bigItem = Object("BigItem", view);
-        bigItem.AddComponent<Image>();
-        GameObject gauges = Object("Gauges", view);
-        var gauge = new Transform[3];
-        for (int i = 0; i < 3; i++)
-        {
-            gauge[i] = Object("Gauge" + i, gauges.transform).transform;
-            for (int j = 0; j < 7; j++)
-                Object("Cell" + j, gauge[i]).AddComponent<Image>();
-        }
-        var features = new LocalizeStringEvent[3];
-        for (int i = 0; i < 3; i++)
-            features[i] = PageText("Feature" + i, view);
-        LocalizeStringEvent title = PageText("Title", view);
-        ActivateAll(view);
-        view.gameObject.SetActive(false);
-
-        InventoryEquipmentPage equipmentPage = page.AddComponent<InventoryEquipmentPage>()
-            .Set("leftSlotBright", bright)
-            .Set("s_ItemImages", items)
-            .Set("b_ItemImage", bigItem)
-            .Set("gageUI", gauges)
-            .Set("damageGageUI", gauge[0])
-            .Set("mobilityGageUI", gauge[1])
-            .Set("stabilityGageUI", gauge[2])
-            .Set("weaponRelativeData", page.AddComponent<WeaponRelativeData>())
-            .Set("gageOnOffImage", new[] { new Sprite(), new Sprite() })
-            .Set("weaponImage", Images(1))
-            .Set("jumpImage", Images(UpwardDevices.Length))
-            .Set("dashImage", Images(DashDevices.Length))
-            .Set("shieldImage", Images(1))
-            .Set("mainSlotTitleText", title)
-            .Set("mainSlotTitleTMP", title.GetComponent<TextMeshProUGUI>())
-            .Set("infoPanelTitleText", PageText("InfoTitle", page.transform))
-            .Set("infoPanelInfoText", PageText("Info", page.transform))
-            .Set("infoPanelWeaponFeature", features)
-            .Set("weapongrade", PageText("Grade", page.transform).gameObject);
-        for (int i = 1; i < page.transform.childCount; i++)
-            ActivateAll(page.transform.GetChild(i));
-        page.SetActive(true);
-        return equipmentPage;
-    }
-
-    private static LocalizeStringEvent PageText(string _name, Transform _parent)
-    {
-        return LocalizedText(Object(_name, _parent));
     }
 
     /// <summary>Gives an object a TMP text with its LocalizeStringEvent showing Etc/None.</summary>
