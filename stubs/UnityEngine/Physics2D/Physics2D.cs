@@ -161,55 +161,23 @@ namespace UnityEngine
             t = 0f;
             nx = -dx;
             ny = -dy;
-            if (Math.Abs(dx) < 1e-8f)
+            if (!Slab(ox, dx, minX, maxX, ref enter, ref exit, out float n))
             {
-                if (ox < minX || ox > maxX)
-                {
-                    return false;
-                }
+                return false;
             }
-            else
+            if (n != 0f)
             {
-                float t1 = (minX - ox) / dx;
-                float t2 = (maxX - ox) / dx;
-                float n = -1f;
-                if (t1 > t2)
-                {
-                    (t1, t2) = (t2, t1);
-                    n = 1f;
-                }
-                if (t1 > enter)
-                {
-                    enter = t1;
-                    enx = n;
-                    eny = 0f;
-                }
-                exit = Math.Min(exit, t2);
+                enx = n;
+                eny = 0f;
             }
-            if (Math.Abs(dy) < 1e-8f)
+            if (!Slab(oy, dy, minY, maxY, ref enter, ref exit, out n))
             {
-                if (oy < minY || oy > maxY)
-                {
-                    return false;
-                }
+                return false;
             }
-            else
+            if (n != 0f)
             {
-                float t1 = (minY - oy) / dy;
-                float t2 = (maxY - oy) / dy;
-                float n = -1f;
-                if (t1 > t2)
-                {
-                    (t1, t2) = (t2, t1);
-                    n = 1f;
-                }
-                if (t1 > enter)
-                {
-                    enter = t1;
-                    enx = 0f;
-                    eny = n;
-                }
-                exit = Math.Min(exit, t2);
+                enx = 0f;
+                eny = n;
             }
             if (exit < Math.Max(enter, 0f))
             {
@@ -221,6 +189,32 @@ namespace UnityEngine
                 nx = enx;
                 ny = eny;
             }
+            return true;
+        }
+
+        // One axis of the slab test: narrows [enter, exit]; false when the ray misses the slab. A later
+        // entry gives its normal along this axis (-1 or 1), otherwise 0.
+        private static bool Slab(float o, float d, float min, float max, ref float enter, ref float exit, out float normal)
+        {
+            normal = 0f;
+            if (Math.Abs(d) < 1e-8f)
+            {
+                return o >= min && o <= max;
+            }
+            float t1 = (min - o) / d;
+            float t2 = (max - o) / d;
+            float n = -1f;
+            if (t1 > t2)
+            {
+                (t1, t2) = (t2, t1);
+                n = 1f;
+            }
+            if (t1 > enter)
+            {
+                enter = t1;
+                normal = n;
+            }
+            exit = Math.Min(exit, t2);
             return true;
         }
 
