@@ -1009,6 +1009,53 @@ public static partial class Layouts
         endingBox.isTrigger = true;
         endingTrigger.AddComponent<LastMapLoadEndingScene>();
         endingTrigger.SetActive(true);
+        SmallBlasphemer();
+    }
+
+    /// <summary>Where the Small Blasphemer's blocks close behind the player (walking left from the start).</summary>
+    public const float SmallBlasphemerEntryX = -13f;
+
+    /// <summary>
+    /// The Small Blasphemer (breed 1012; nothing in the code spawns it, so it stands in the final
+    /// map, left of the start, behind a LastMapBlockController like the Anemone's): asleep and not
+    /// to be hit until the player walks into its blocks; then its two volleys (the converging shots
+    /// and the rain, AniCtrlScriptSmallBlasphmr's AtckNumber 1 and 2). Its list holds the rain twice:
+    /// the chooser needs a full tree, and two patterns leave a child slot empty.
+    /// </summary>
+    private static void SmallBlasphemer()
+    {
+        const string idle = AniCtrlScriptSmallBlasphmr.CLIP_IDLE, death = AniCtrlScriptSmallBlasphmr.CLIP_DEATH;
+        var clips = new RuntimeAnimatorController()
+            .AddState(idle, 1f)
+            .AddState(death, 2f)
+            .AddTransition(null, death, -1f, When.When("readyForDeath", Mode.If));
+        foreach ((int number, string clip) in new[] { (1, AniCtrlScriptSmallBlasphmr.CLIP_ATTACK_TP1), (2, AniCtrlScriptSmallBlasphmr.CLIP_ATTACK_TP2) })
+        {
+            clips.AddState(clip, 2.5f)
+                .AddTransition(idle, clip, -1f, When.When("AtckNumber", Mode.Equals, number))
+                .AddTransition(clip, idle, 1f, When.When("AtckNumber", Mode.Equals, 0));
+        }
+        GameObject blasphemer = BossBody("SmallBlasphemer", null, 1012, (int)MonsterStatBaseType.SMALL_BLASPHEMER, "1100",
+            new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(2f, 3f), clips,
+            16101201, 16101202, 16101202);
+        blasphemer.transform.position = new Vector3(-17f, 2f, 0f);
+        blasphemer.AddComponent<AniCtrlScriptSmallBlasphmr>()
+            .Set("mobCtrlr", blasphemer.GetComponent<MonsterController>())
+            .Set("objForAttackTp1", Point("Muzzle", blasphemer.transform, new Vector2(0f, 1f)))
+            .Set("scriptForLaserTp1", DamageBox<DmgBoxSmallBlasphrLaser>("LaserTp1", blasphemer.transform).GetComponent<DmgBoxSmallBlasphrLaser>())
+            .Set("scriptForLaserTp2", DamageBox<DmgBoxSmallBlasphrLaser>("LaserTp2", blasphemer.transform).GetComponent<DmgBoxSmallBlasphrLaser>());
+        blasphemer.SetActive(true);
+
+        GameObject entry = Object("SmallBlasphemerEntry");
+        entry.transform.position = new Vector3(SmallBlasphemerEntryX, 1f, 0f);
+        BoxCollider2D box = entry.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(1f, 4f);
+        box.isTrigger = true;
+        entry.AddComponent<LastMapBlockController>()
+            .Set("blockAnimators", new[] { PartAnimator("SmallBlasphemerBlock", entry.transform) })
+            .Set("monsterController", blasphemer.GetComponent<MonsterController>())
+            .Set("monsterHitSensor", new[] { blasphemer.transform.GetChild(0).GetComponent<HitSensor>() });
+        entry.SetActive(true);
     }
 
     /// <summary>A boss's damage box (hidden until its clip shows it): a trigger with the box's script.</summary>

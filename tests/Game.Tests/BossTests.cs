@@ -299,6 +299,37 @@ public class BossTests : World
         Walk(() => Flow.Loaded(Layouts.MainKey(6)));
     }
 
+    [Fact]
+    public void TheFinalMapsSmallBlasphemerWakesBehindItsBlocksFiresItsVolleysAndDies()
+    {
+        // Asleep, it cannot be hit; walking into its blocks wakes it and opens it to shots.
+        LoadBoss(Layouts.FinalMapIndex);
+        MonsterController small = Boss("SmallBlasphemer");
+        Sensor(small).Hit(1000f);
+        Assert.Equal(6000f, small.mobLevelStat.curHp);
+        Animator block = Script.Find("SmallBlasphemerEntry/SmallBlasphemerBlock").GetComponent<Animator>();
+        Key("A", true);
+        Flow.RunUntil(() => block.GetBool("readyForIntro"), 300);
+        Key("A", false);
+        Sensor(small).Hit(1000f);
+        Assert.Equal(5200f, small.mobLevelStat.curHp, 0);
+
+        // Its rain, then its converging volley: each plays its clip and fills the air with shots.
+        Animator animator = small.GetComponent<Animator>();
+        Flow.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName(AniCtrlScriptSmallBlasphmr.CLIP_ATTACK_TP2), 1500);
+        Frames(30);
+        Assert.Contains(Host.All<ProjectileHndlrStatueArm>(), p => p.gameObject.activeInHierarchy);
+        Flow.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName(AniCtrlScriptSmallBlasphmr.CLIP_ATTACK_TP1), 1500);
+        Frames(30);
+        Assert.Contains(Host.All<ProjectileHndlrStatueSpace>(), p => p.gameObject.activeInHierarchy);
+
+        // Shot down, it plays its death clip and goes.
+        Sensor(small).Hit(100000f);
+        Flow.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName(AniCtrlScriptSmallBlasphmr.CLIP_DEATH), 600);
+        Flow.RunUntil(() => !small.gameObject.activeInHierarchy, 600);
+        Assert.False(small.gameObject.activeInHierarchy);
+    }
+
     /// <summary>Holds D (walking right) until the condition holds.</summary>
     private static void Walk(System.Func<bool> _until)
     {
