@@ -1019,8 +1019,8 @@ public static partial class Layouts
     /// The Small Blasphemer (breed 1012; nothing in the code spawns it, so it stands in the final
     /// map, left of the start, behind a LastMapBlockController like the Anemone's): asleep and not
     /// to be hit until the player walks into its blocks; then its two volleys (the converging shots
-    /// and the rain, AniCtrlScriptSmallBlasphmr's AtckNumber 1 and 2). Its list holds the rain twice:
-    /// the chooser needs a full tree, and two patterns leave a child slot empty.
+    /// and the rain, AniCtrlScriptSmallBlasphmr's AtckNumber 1 and 2), under a closed loop block (the
+    /// chooser's tree needs both child slots of its root filled).
     /// </summary>
     private static void SmallBlasphemer()
     {
@@ -1037,7 +1037,7 @@ public static partial class Layouts
         }
         GameObject blasphemer = BossBody("SmallBlasphemer", null, 1012, (int)MonsterStatBaseType.SMALL_BLASPHEMER, "1100",
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(2f, 3f), clips,
-            16101201, 16101202, 16101202);
+            (int)MobHitRelatedPatternType.HitClose, 16101201, 16101202);
         blasphemer.transform.position = new Vector3(-17f, 2f, 0f);
         blasphemer.AddComponent<AniCtrlScriptSmallBlasphmr>()
             .Set("mobCtrlr", blasphemer.GetComponent<MonsterController>())
