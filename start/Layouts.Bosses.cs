@@ -831,8 +831,11 @@ public static partial class Layouts
 
     /// <summary>
     /// The second phase's objects in "BulletPannelForBoss": the time-stop field template (its own
-    /// copies are made by phase 2), the chop box, the burst laser and its pull, the crack centre with
-    /// the sixteen points its shock rays aim at.
+    /// copies are made by phase 2), the chop box under the boss, the burst laser through it and the
+    /// black hole on the floor below it that pulls the player in, the gather's thunders (the main
+    /// strike under the boss; the left, centre and right ticking ones) and its two lasers along the
+    /// floor either side of the boss, the three wreckage templates the shake's rain is copied from,
+    /// the crack centre with the sixteen points its shock rays aim at.
     /// </summary>
     private static void BlasphemerSecondPanel(BulletPannelBlasp _bullets)
     {
@@ -841,9 +844,48 @@ public static partial class Layouts
         ParticleSystem.MainModule stopMain = timeStop.AddComponent<ParticleSystem>().main;
         stopMain.loop = false;
         _bullets.objectTimeStop = timeStop;
-        _bullets.chopObject = DamageBox<DmgBoxBlaspChop>("Chop", panel);
-        _bullets.burstLaser = DamageBox<DmgBoxBlaspBurstLaser>("BurstLaser", panel);
-        _bullets.grabBlackHall = DamageBox<DmgBoxBlaspGrabBckHall>("GrabBlackHole", panel);
+        _bullets.chopObject = BlasphemerBox<DmgBoxBlaspChop>("Chop", panel, new Vector2(BossPoint.x, 1.5f), new Vector2(12f, 3f));
+        _bullets.burstLaser = BlasphemerBox<DmgBoxBlaspBurstLaser>("BurstLaser", panel, new Vector2(BossPoint.x, 3f), new Vector2(3f, 6f));
+        _bullets.grabBlackHall = BlasphemerBox<DmgBoxBlaspGrabBckHall>("GrabBlackHole", panel, new Vector2(BossPoint.x, 1f), Vector2.one);
+
+        // The main strike hits while its particle plays (a few strikes); the others tick.
+        _bullets.groundThunder = BlasphemerBox<DmgBoxBlaspGrdThunder>("GroundThunder", panel, new Vector2(BossPoint.x, 1f), new Vector2(4f, 2f));
+        ParticleSystem strike = _bullets.groundThunder.AddComponent<ParticleSystem>();
+        ParticleSystem.MainModule strikeMain = strike.main;
+        strikeMain.loop = false;
+        strikeMain.duration = 0.3f;
+        _bullets.groundThunder.GetComponent<DmgBoxBlaspGrdThunder>().Set("particle", strike);
+        _bullets.grndLeftThunder = BlasphemerBox<DmgBoxBlaspUnionTick>("GroundThunderLeft", panel, new Vector2(BossPoint.x - 8f, 1f), new Vector2(3f, 2f));
+        _bullets.grndCenterThunder = BlasphemerBox<DmgBoxBlaspUnionTick>("GroundThunderCenter", panel, new Vector2(BossPoint.x, 1f), new Vector2(3f, 2f));
+        _bullets.grndRightThunder = BlasphemerBox<DmgBoxBlaspUnionTick>("GroundThunderRight", panel, new Vector2(BossPoint.x + 8f, 1f), new Vector2(3f, 2f));
+        _bullets.objsForLaser = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            DmgBoxBlaspLaser laser = BlasphemerBox<DmgBoxBlaspLaser>("Laser" + i, panel, new Vector2(BossPoint.x, 0f), Vector2.one)
+                .GetComponent<DmgBoxBlaspLaser>();
+            float from = i == 0 ? -20f : 0f;
+            laser.pointEdgeTp1 = new Vector2(from, 0f);
+            laser.pointEdgeTp2 = new Vector2(from + 20f, 0f);
+            laser.pointEdgeTp3 = new Vector2(from, 1.5f);
+            laser.pointEdgeTp4 = new Vector2(from + 20f, 1.5f);
+            _bullets.objsForLaser[i] = laser.gameObject;
+        }
+
+        // The shake copies twelve pieces from these; each copy takes its own burst effect along.
+        _bullets.cloneWreckages = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject wreckage = BlasphemerBox<BulletBoxBlaspWreckage>("Wreckage" + i, panel, Vector2.zero, Vector2.one * (1f + 0.5f * i));
+            wreckage.AddComponent<Rigidbody2D>().gravityScale = 0f;
+            GameObject effect = Object("WreckageEffect", wreckage.transform);
+            ParticleSystem.MainModule effectMain = effect.AddComponent<ParticleSystem>().main;
+            effectMain.loop = false;
+            effectMain.playOnAwake = false;
+            effect.SetActive(true);
+            wreckage.GetComponent<BulletBoxBlaspWreckage>().EffectWreckagePrefab = effect;
+            _bullets.cloneWreckages[i] = wreckage;
+        }
+
         GameObject crack = Point("Crack", panel, new Vector2(BossPoint.x, 4f));
         _bullets.crackObjParent = crack;
         _bullets.objsCrack = new GameObject[16];
@@ -854,11 +896,26 @@ public static partial class Layouts
         }
     }
 
+    /// <summary>A second-phase damage box (hidden until its clip shows it) of the given size, centred at a point of the arena.</summary>
+    private static GameObject BlasphemerBox<T>(string _name, Transform _panel, Vector2 _at, Vector2 _size) where T : Component
+    {
+        GameObject box = DamageBox<T>(_name, _panel);
+        box.transform.position = _at;
+        box.GetComponent<BoxCollider2D>().size = _size;
+        return box;
+    }
+
     /// <summary>
     /// Boss 5's second phase (breed 1004, hidden until phase 1 ends): its intro clip (the bar at
-    /// full health again, the light on), idle, death, and its patterns (MonsterController's tree):
-    /// the shock at the root (sixteen rays from the crack centre, and six time-stop fields sown over
-    /// the arena as it starts), under it the burst (once, below 40% health) and the chop.
+    /// full health again, the light on), idle, death, and its patterns (MonsterController's tree,
+    /// which goes down to the first child whose condition holds): the shake at the root (whenever
+    /// nothing else is due, a second after its last: one or two waves of falling wreckage); under
+    /// it the shock (every ten seconds: sixteen rays from the crack centre, and six time-stop
+    /// fields sown over the arena as it starts) and the burst (once, below 40% health: the black
+    /// hole pulls the player into the killing laser); under the shock, taken in its place when
+    /// they are due too, the gather (every fifteen seconds: the main strike, the three ground
+    /// thunders or the lasers) and the chop (every eighteen). The clips show the panel's boxes,
+    /// and hide them before they end, through ObjOnOffTest's events.
     /// </summary>
     private static GameObject BlasphemerSecondPhase(GameObject _healthBar)
     {
@@ -875,17 +932,36 @@ public static partial class Layouts
             "ClipBlaspGather_1", "ClipBlaspGather_2", "ClipBlaspGather_3", "ClipBlaspChop_1", "ClipBlaspChop_2" };
         for (int number = 1; number < attacks.Length; number++)
         {
-            clips.AddState(attacks[number], 1.5f)
+            clips.AddState(attacks[number], attacks[number] == "ClipBlaspBurst" ? 3f : 1.5f)
                 .AddTransition(idle, attacks[number], -1f, When.When("readyForAttack", Mode.If), When.When("AttackNumber", Mode.Equals, number))
                 .AddTransition(attacks[number], idle, 1f, When.When("readyForAttack", Mode.IfNot));
         }
         clips.AddEvent("ClipBlaspShock_1", 0.2f, "FuncEventGnrationTimeStop")
             .AddEvent("ClipBlaspShock_1", 0.5f, "FuncEventShockAttackTp1")
-            .AddEvent("ClipBlaspShock_1", 0.7f, "FuncEventShockAttackTp2");
+            .AddEvent("ClipBlaspShock_1", 0.7f, "FuncEventShockAttackTp2")
+            .AddEvent("ClipBlaspShake_1", 0.5f, "FuncEventDropWrkgsWave")
+            .AddEvent("ClipBlaspShake_2", 0.3f, "FuncEventDropWrkgsWave")
+            .AddEvent("ClipBlaspShake_2", 0.7f, "FuncEventDropWrkgsWave");
+
+        // The panel's boxes by ObjOnOffTest's index, and when each clip shows them.
+        BulletPannelBlasp bullets = GameObject.Find(BulletPannelBlasp.panelObjectName).GetComponent<BulletPannelBlasp>();
+        GameObject[] boxes = { bullets.chopObject, bullets.burstLaser, bullets.grabBlackHall, bullets.groundThunder,
+            bullets.grndLeftThunder, bullets.grndCenterThunder, bullets.grndRightThunder, bullets.objsForLaser[0], bullets.objsForLaser[1] };
+        (string clip, float at, int[] boxes)[] shows =
+        {
+            ("ClipBlaspBurst", 0.1f, new[] { 2 }), ("ClipBlaspBurst", 0.5f, new[] { 1 }),
+            ("ClipBlaspGather_1", 0.3f, new[] { 3 }), ("ClipBlaspGather_2", 0.3f, new[] { 4, 5, 6 }), ("ClipBlaspGather_3", 0.3f, new[] { 7, 8 }),
+            ("ClipBlaspChop_1", 0.4f, new[] { 0 }), ("ClipBlaspChop_2", 0.6f, new[] { 0 })
+        };
+        foreach ((string clip, float at, int[] shown) in shows)
+        {
+            foreach (int box in shown)
+                clips.AddEvent(clip, at, "ObjOn", box).AddEvent(clip, 0.95f, "ObjOff", box);
+        }
 
         GameObject second = BossBody("BlasphemerPhase2", null, 1004, (int)MonsterStatBaseType.BOSS_BLASP_2ST, "1100",
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 4f), clips,
-            16100401, 16100402, 16100405);
+            16100403, 16100401, 16100402, 16100404, 16100405);
         second.transform.position = new Vector3(BossPoint.x, 5f, 0f);
         GameObject light = Point("Light", second.transform, Vector2.zero);
         light.SetActive(false);
@@ -895,6 +971,7 @@ public static partial class Layouts
             .Set("objForLight", light)
             .Set("mainBGM", new AssetReference(BossFightBgmKey))
             .Set("environmentBGM", new AssetReference());
+        second.AddComponent<ObjOnOffTest>().Set("targetObj", boxes);
         return second;
     }
 

@@ -369,6 +369,98 @@ public class BossTests : World
         Assert.Equal(Layouts.FinalMapIndex, exit.SceneIndex);
     }
 
+    /// <summary>Boss 5's scene with phase 1 shot down at once: phase 2 as its intro shows the bar.</summary>
+    private MonsterController WakeTheSecondPhase()
+    {
+        LoadBoss(5);
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
+        Sensor(Boss("Blasphemer")).Hit(100000f);
+        MonsterController second = Script.Find("BlasphemerPhase2").GetComponent<MonsterController>();
+        Flow.RunUntil(() => second.gameObject.activeSelf, 900);
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 300);
+        return second;
+    }
+
+    /// <summary>Runs until phase 2 next goes from idle into a pattern; its clip.</summary>
+    private static string NextPattern(Animator _animator)
+    {
+        Flow.RunUntil(() => Current(_animator) == "Pase_2_Idle", 300);
+        Flow.RunUntil(() => Current(_animator) != "Pase_2_Idle", 900);
+        return Current(_animator);
+    }
+
+    /// <summary>Runs past phase 2's shakes until its next other pattern; its clip.</summary>
+    private static string NextPatternPastShakes(Animator _animator)
+    {
+        string next = NextPattern(_animator);
+        while (next.StartsWith("ClipBlaspShake"))
+            next = NextPattern(_animator);
+        return next;
+    }
+
+    /// <summary>
+    /// Boss 5's phase 2 by its tree: it shakes wreckage down over the arena's middle until its shock
+    /// is due (ten seconds); the gather and the chop (due at fifteen and eighteen) wait under the
+    /// shock and come in its place when it is due again, one after the other, then the shock. The
+    /// gather strikes the player below the boss; the chop hits them there and throws them up.
+    /// </summary>
+    [Fact]
+    public void TheBlasphemersSecondPhaseShakesUntilItsShockIsDueThenGathersAndChopsInItsPlace()
+    {
+        Animator animator = WakeTheSecondPhase().GetComponent<Animator>();
+        // Out of the wreckage's way (it falls over the arena's middle), the player sees it fall.
+        player.transform.position = new Vector3(-15f, 0.5f, 0f);
+        Assert.StartsWith("ClipBlaspShake", NextPattern(animator));
+        Flow.RunUntil(() => Host.All<BulletBoxBlaspWreckage>().Any(), 90);
+        Transform piece = Host.All<BulletBoxBlaspWreckage>().First().transform;
+        float height = piece.position.y;
+        Frames(5);
+        Assert.InRange(piece.position.y, 5f, height - 0.5f);
+
+        // The shock at ten seconds; the gather, due at fifteen, only when the shock is due again.
+        Assert.Equal("ClipBlaspShock_1", NextPatternPastShakes(animator));
+        Flow.RunUntil(() => Current(animator) == "Pase_2_Idle", 300);
+        int shockOver = Host.Frame;
+        Assert.StartsWith("ClipBlaspGather", NextPatternPastShakes(animator));
+        Assert.True(Host.Frame - shockOver >= 590, "the gather came before the shock was due");
+
+        // Below the boss, whichever of its clips the gather plays strikes the player; then the chop.
+        player.transform.position = new Vector3(Layouts.BossPoint.x, 0.5f, 0f);
+        player.Health = player.MaxHealth;
+        Flow.RunUntil(() => player.Health < player.MaxHealth, 90);
+        Assert.StartsWith("ClipBlaspChop", NextPattern(animator));
+        player.Health = player.MaxHealth;
+        Flow.RunUntil(() => player.Health < player.MaxHealth - 50f, 60);
+        Flow.RunUntil(() => player.transform.position.y > 1f, 10);
+        Assert.Equal("ClipBlaspShock_1", NextPattern(animator));
+    }
+
+    /// <summary>
+    /// Boss 5's phase 2 bursts once, and only below 40% of its health: at 40% it shakes; below, its
+    /// next pattern is the burst, whose black hole pulls the player in and whose laser kills them;
+    /// after it, still below, it shakes again.
+    /// </summary>
+    [Fact]
+    public void TheBlasphemersSecondPhaseBurstsOnceOnlyBelowFortyPercentOfItsHealth()
+    {
+        MonsterController second = WakeTheSecondPhase();
+        Animator animator = second.GetComponent<Animator>();
+        player.transform.position = new Vector3(-15f, 0.5f, 0f);
+        // At 40% (2200 of 5500) it shakes; the shock is not due yet, so the burst would come first.
+        second.mobLevelStat.curHp = 2200f;
+        Assert.StartsWith("ClipBlaspShake", NextPattern(animator));
+
+        // Below it, the burst: pulled toward the black hole; in the laser, dead.
+        second.mobLevelStat.curHp = 2199f;
+        Assert.Equal("ClipBlaspBurst", NextPattern(animator));
+        Flow.RunUntil(() => player.transform.position.x > -14.5f, 120);
+        Assert.True(Flow.Active("BulletPannelForBoss/BurstLaser"));
+        player.transform.position = new Vector3(Layouts.BossPoint.x, 0.5f, 0f);
+        Flow.RunUntil(() => player.IsDeath, 10);
+
+        Assert.StartsWith("ClipBlaspShake", NextPattern(animator));
+    }
+
     private static string Current(Animator _animator)
     {
         foreach (var state in _animator.runtimeAnimatorController.states)
