@@ -217,9 +217,12 @@ public static partial class Layouts
             Prefab(TableKey<BossProjectileUnitPrefab>("prjcScrapTumorTp1"), TumorHand());
             Prefab(TableKey<BossProjectileUnitPrefab>("prjcScrapTumorTp2"),
                 Projectile<PrjctSmallScrapTumorTp1>("TumorSpit", 0.15f, (_handler, _body) => { }));
-            // The Blasphemer's wreckage (the rain of wreckage fires types 1 to 3; the main shot, which
-            // nothing fires, is a plain wreckage too).
-            foreach (string key in new[] { "prjcBlasphemerTp1", "prjcBlasphemerWrckageTp1", "prjcBlasphemerWrckageTp2", "prjcBlasphemerWrckageTp3" })
+            // The Blasphemer's wreckage (the rain of wreckage fires types 1 to 3) and its main shot, the
+            // black hole's bullet (its hole shot fires it, code 16100301).
+            Prefab(TableKey<BossProjectileUnitPrefab>("prjcBlasphemerTp1"),
+                Projectile<BulletBoxBlaspHole>("BlackHoleBullet", 0.3f, (_handler, _body) => _handler.Set("rigid", _body)
+                    .Set("_col", _handler.GetComponent<Collider2D>()).Set("particle", _handler.gameObject.AddComponent<ParticleSystem>())));
+            foreach (string key in new[] { "prjcBlasphemerWrckageTp1", "prjcBlasphemerWrckageTp2", "prjcBlasphemerWrckageTp3" })
             {
                 int type = key.EndsWith("Tp3") ? 3 : key.EndsWith("Tp2") ? 2 : 1;
                 Prefab(TableKey<BossProjectileUnitPrefab>(key), Projectile<PrjcBlaspWreckage>(key, 0.3f, (_handler, _body) => _handler.type = type));
@@ -728,12 +731,19 @@ public static partial class Layouts
 
     /// <summary>
     /// Boss 5: the Blasphemer's first phase (breed 1004): its intro clip (whose end shows the bar),
-    /// its right and left stances (each held five seconds, then it turns), the time-slow fields it
-    /// sows over the arena three seconds into its right stance and the blocking forms three seconds
-    /// into its left one, its thunder (by the player's angle), and "BulletPannelForBoss" with the
-    /// objects the first phase finds there (thunders, their vanishing effect, the field and form
-    /// templates, the path box the fields are placed in, and the second phase's). Its death clip's
-    /// end wakes the second phase (BlasphemerSecondPhase), which holds the rewards and the exit.
+    /// its right and left stances (each held five seconds of idle, then it turns), the time-slow fields
+    /// it sows over the arena three seconds into its right stance and the blocking forms three seconds
+    /// into its left one, and "BulletPannelForBoss" with the objects the first phase finds there
+    /// (thunders, their vanishing effect, the field and form templates, the path box the fields are
+    /// placed in, BlasphemerAttackObjects, and the second phase's). Its patterns (MonsterController's
+    /// tree, each node's children before itself; a right stance's pattern runs only in that stance, a
+    /// left one's only in that one): the time thunder at the root (right, while the thunder cools),
+    /// under it the thunder (right, by the player's side) and the hole shot (left); under the thunder,
+    /// which they replace when ready, the great wreckage (the player left of the boss) and the wreckage
+    /// rain (the player under it); under the hole shot the crack lasers and the vertical lasers (the
+    /// camera steal stays out: an eighth pattern would leave a child slot empty, which the chooser does
+    /// not take). Its death clip's end wakes the second phase (BlasphemerSecondPhase), which holds the
+    /// rewards and the exit.
     /// </summary>
     private static void BlasphemerScene()
     {
@@ -744,11 +754,15 @@ public static partial class Layouts
         GameObject disappear = Object("ThunderDisappear", panel.transform);
         ParticleSystem.MainModule disappearMain = disappear.AddComponent<ParticleSystem>().main;
         disappearMain.loop = false;
+        // The thunders, the arena's height: right of the boss, left of it, under it.
+        float[] thunderX = { BossPoint.x + 8f, BossPoint.x - 12f, BossPoint.x };
+        float[] thunderWidth = { 10f, 14f, 4.8f };
         var thunders = new GameObject[3];
         for (int i = 0; i < thunders.Length; i++)
         {
             thunders[i] = DamageBox<BulletBoxBlaspThunder>("Thunder" + i, panel.transform);
-            thunders[i].transform.position = new Vector3(-6f + 6f * i, 3f, 0f);
+            thunders[i].transform.position = new Vector3(thunderX[i], 5f, 0f);
+            thunders[i].GetComponent<BoxCollider2D>().size = new Vector2(thunderWidth[i], 10f);
         }
         GameObject timeSlow = DamageBox<DmgBoxBlaspTimeSlow>("TimeSlow", panel.transform);
         ParticleSystem.MainModule slowMain = timeSlow.AddComponent<ParticleSystem>().main;
@@ -761,9 +775,6 @@ public static partial class Layouts
         panel.AddComponent<BulletPannelBlasp>();
         BulletPannelBlasp bullets = panel.GetComponent<BulletPannelBlasp>();
         bullets.thunders = thunders;
-        bullets.wreckages = new GameObject[0];
-        bullets.laserCrack = new GameObject[0];
-        bullets.vtcLaser = new GameObject[0];
         bullets.bulletBlackHall = new GameObject[0];
         bullets.cloneWreckages = new GameObject[0];
         bullets.objsCrack = new GameObject[0];
@@ -772,6 +783,7 @@ public static partial class Layouts
         bullets.objectTimeSlow = timeSlow;
         bullets.objectBlockBullet = blockForm;
         bullets.pathBox = pathBox;
+        BlasphemerAttackObjects(bullets, disappear);
         BlasphemerSecondPanel(bullets);
         panel.SetActive(true);
 
@@ -785,23 +797,71 @@ public static partial class Layouts
             .AddState("ClipBlaspPaseFstOver", 2f)
             .AddEvent("ClipBlaspPaseFstOver", 0.95f, "NextPase")
             .AddTransition(null, "ClipBlaspPaseFstOver", -1f, When.When("readyForDeath", Mode.If))
-            .AddTransition("Intro", "Right_Idle", 1f)
-            .AddTransition("Right_Idle", "RightToLeft", -1f, When.When("AnimNumber", Mode.Equals, 1))
+            .AddTransition("Intro", "Right_Idle", 1f);
+        // The attacks by AttackNumber, each from its stance's idle and back to it; checked before the
+        // turns, so an attack asked for as its stance ends still plays.
+        (int number, string clip, string idle, float length)[] attacks =
+        {
+            (1, "ClipBlaspThunderTime_1", "Right_Idle", 1.5f), (2, "ClipBlaspThunderTime_2", "Right_Idle", 1.5f),
+            (3, "ClipBlaspThunderTime_3", "Right_Idle", 1.5f),
+            (4, "ClipBlaspGreatWreckage", "Right_Idle", 1.5f), (5, "ClipBlaspThunder_1", "Right_Idle", 1.5f),
+            (6, "ClipBlaspThunder_2", "Right_Idle", 1.5f), (7, "ClipBlaspThunder_3", "Right_Idle", 1.5f),
+            (8, "ClipBlaspWreckage_1", "Right_Idle", 2f), (9, "ClipBlaspWreckage_2", "Right_Idle", 2f),
+            (10, "ClipBlaspShotRay_1", "Left_Idle", 1.5f), (11, "ClipBlaspShotRay_2", "Left_Idle", 1.5f),
+            (12, "ClipBlaspCreateHole_1", "Left_Idle", 3f), (13, "ClipBlaspCreateHole_2", "Left_Idle", 3f),
+            (16, "ClipBlaspVtcalLazer", "Left_Idle", 2f),
+        };
+        foreach ((int number, string clip, string idle, float length) in attacks)
+        {
+            clips.AddState(clip, length)
+                .AddTransition(idle, clip, -1f, When.When("readyForAttack", Mode.If), When.When("AttackNumber", Mode.Equals, number))
+                .AddTransition(clip, idle, 1f, When.When("readyForAttack", Mode.IfNot));
+        }
+        clips.AddTransition("Right_Idle", "RightToLeft", -1f, When.When("AnimNumber", Mode.Equals, 1))
             .AddTransition("RightToLeft", "Left_Idle", 1f)
             .AddTransition("Left_Idle", "LeftToRight", -1f, When.When("AnimNumber", Mode.Equals, 0))
             .AddTransition("LeftToRight", "Right_Idle", 1f);
-        foreach ((int number, string clip) in new[] { (5, "ClipBlaspThunder_1"), (6, "ClipBlaspThunder_2"), (7, "ClipBlaspThunder_3") })
+        // What the clips do: each thunder clip strikes its thunder (right of the boss, left, under) and
+        // puts it out, the time thunder's after stopping the player for a second; the great wreckage
+        // falls; the wreckage drops (and in the second clip rises again); the rays cross the arena low
+        // or high; the holes draw the ring of bullets in or send its thirds out; the vertical lasers stand.
+        for (int i = 0; i < bullets.thunders.Length; i++)
         {
-            clips.AddState(clip, 1.5f)
-                .AddTransition("Right_Idle", clip, -1f, When.When("readyForAttack", Mode.If), When.When("AttackNumber", Mode.Equals, number))
-                .AddTransition(clip, "Right_Idle", 1f, When.When("readyForAttack", Mode.IfNot));
-            for (int i = 0; i < 3; i++)
-                clips.AddEvent(clip, 0.9f, "FuncEventDisableThunder", i);
+            string clip = "ClipBlaspThunder_" + (i + 1), timeClip = "ClipBlaspThunderTime_" + (i + 1);
+            clips.AddActive(clip, 0.3f, bullets.thunders[i], true)
+                .AddEvent(clip, 0.9f, "FuncEventDisableThunder", i)
+                .AddActive(clip, 0.95f, bullets.thunders[i], false)
+                .AddEvent(timeClip, 0.1f, "FuncEventStopPlayer")
+                .AddActive(timeClip, 0.3f, bullets.thunders[i], true)
+                .AddEvent(timeClip, 0.9f, "FuncEventDisableThunderTimeStop", i)
+                .AddActive(timeClip, 0.95f, bullets.thunders[i], false);
         }
+        clips.AddActive("ClipBlaspGreatWreckage", 0.4f, bullets.greatWrkg, true)
+            .AddActive("ClipBlaspGreatWreckage", 0.9f, bullets.greatWrkg, false)
+            .AddEvent("ClipBlaspWreckage_1", 0.1f, "FuncEventDropWreckages")
+            .AddEvent("ClipBlaspWreckage_2", 0.1f, "FuncEventDropWreckages")
+            .AddEvent("ClipBlaspWreckage_2", 0.8f, "FuncEventRiseWreckages")
+            .AddEvent("ClipBlaspCreateHole_1", 0.1f, "FuncEventEnableBckhBullet")
+            .AddEvent("ClipBlaspCreateHole_1", 0.95f, "FuncEventDisableBckhBullet")
+            .AddEvent("ClipBlaspCreateHole_2", 0.1f, "FuncEventEnablePartBckhBullet", 1)
+            .AddEvent("ClipBlaspCreateHole_2", 0.3f, "FuncEventEnablePartBckhBullet", 2)
+            .AddEvent("ClipBlaspCreateHole_2", 0.5f, "FuncEventEnablePartBckhBullet", 3)
+            .AddEvent("ClipBlaspCreateHole_2", 0.95f, "FuncEventDisableBckhBullet");
+        for (int i = 0; i < bullets.laserCrack.Length; i++)
+        {
+            string clip = i < 2 ? "ClipBlaspShotRay_1" : "ClipBlaspShotRay_2";
+            clips.AddActive(clip, 0.3f, bullets.laserCrack[i], true).AddActive(clip, 0.9f, bullets.laserCrack[i], false);
+        }
+        foreach (GameObject laser in bullets.vtcLaser)
+            clips.AddActive("ClipBlaspVtcalLazer", 0.3f, laser, true).AddActive("ClipBlaspVtcalLazer", 0.9f, laser, false);
 
         GameObject blasphemer = BossBody("Blasphemer", null, 1004, (int)MonsterStatBaseType.BOSS_BLASP_1ST, "1100",
-            new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 4f), clips, 16100302);
+            new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 4f), clips,
+            16100301, 16100302, 16100306, 16100303, 16100304, 16100305, 16100308);
         blasphemer.transform.position = new Vector3(BossPoint.x, 5f, 0f);
+        // It sees the whole arena (a half-turn cone from its left to its right), so its thunder and
+        // drops go by the player's place.
+        blasphemer.GetComponent<MonsterSight>().Set("sightRange", 40f).Set("angleA", 180f).Set("angleB", 360f);
         GameObject platforms = Object("Platforms");
         platforms.SetActive(true);
         blasphemer.AddComponent<AniCtrlScriptBlasp1st>()
@@ -810,7 +870,7 @@ public static partial class Layouts
             .Set("mainLBodyAnimtor", PartAnimator("LeftBody", blasphemer.transform))
             .Set("mainRBodyObject", Point("RightBodyPoint", blasphemer.transform, new Vector2(2f, 0f)))
             .Set("mainLBodyObject", Point("LeftBodyPoint", blasphemer.transform, new Vector2(-2f, 0f)))
-            .Set("BulletsWreckage", new GameObject[0])
+            .Set("BulletsWreckage", bullets.wreckages)
             .Set("objForHeathUI", healthBar)
             .Set("objForPlatForms", platforms)
             .Set("mainBGM", new AssetReference(BossFightBgmKey))
@@ -827,6 +887,55 @@ public static partial class Layouts
         MonsterController boss = second.GetComponent<MonsterController>();
         BossRewards(boss);
         BossExit(5, boss);
+    }
+
+    /// <summary>
+    /// The first phase's attack objects in "BulletPannelForBoss" (each hidden until its clip shows it):
+    /// the great wreckage (the arena left of the boss); the six pieces of the wreckage rain, falling
+    /// from above the boss (their breaking effect as the thunder's vanishing one); the four crack lasers
+    /// (low and high, each over half of the arena) and the four vertical lasers.
+    /// </summary>
+    private static void BlasphemerAttackObjects(BulletPannelBlasp _bullets, GameObject _effect)
+    {
+        Transform panel = _bullets.transform;
+        _bullets.greatWrkg = DamageBox<BulletBoxBlaspGreatWrkg>("GreatWreckage", panel);
+        _bullets.greatWrkg.transform.position = new Vector3(-8f, 1f, 0f);
+        _bullets.greatWrkg.GetComponent<BoxCollider2D>().size = new Vector2(20f, 2f);
+        // The pieces place themselves over their parent (10 either side, 11 to 12.5 up) as they are shown.
+        GameObject rain = Point("Wreckages", panel, new Vector2(BossPoint.x, -1f));
+        _bullets.wreckages = new GameObject[6];
+        for (int i = 0; i < _bullets.wreckages.Length; i++)
+        {
+            _bullets.wreckages[i] = DamageBox<BulletBoxBlaspWreckage>("Wreckage" + i, rain.transform);
+            _bullets.wreckages[i].AddComponent<Rigidbody2D>().gravityScale = 0f;
+            _bullets.wreckages[i].GetComponent<BulletBoxBlaspWreckage>().EffectWreckagePrefab = _effect;
+        }
+        _bullets.laserCrack = new[]
+        {
+            BlasphemerLaser("CrackLowLeft", panel, new Vector2(-10f, 0.6f), new Vector2(20f, 1.2f)),
+            BlasphemerLaser("CrackLowRight", panel, new Vector2(10f, 0.6f), new Vector2(20f, 1.2f)),
+            BlasphemerLaser("CrackHighLeft", panel, new Vector2(-10f, 2.6f), new Vector2(20f, 1.2f)),
+            BlasphemerLaser("CrackHighRight", panel, new Vector2(10f, 2.6f), new Vector2(20f, 1.2f)),
+        };
+        _bullets.vtcLaser = new GameObject[4];
+        for (int i = 0; i < _bullets.vtcLaser.Length; i++)
+            _bullets.vtcLaser[i] = BlasphemerLaser("VerticalLaser" + i, panel, new Vector2(-12f + 8f * i, 6f), new Vector2(1.5f, 12f));
+    }
+
+    /// <summary>
+    /// A laser of the Blasphemer (hidden until its clip shows it): DmgBoxBlaspLaser with the corners of
+    /// a box of _size around _position, which it checks the player against.
+    /// </summary>
+    private static GameObject BlasphemerLaser(string _name, Transform _parent, Vector2 _position, Vector2 _size)
+    {
+        GameObject laser = Object(_name, _parent);
+        laser.transform.position = _position;
+        DmgBoxBlaspLaser box = laser.AddComponent<DmgBoxBlaspLaser>();
+        box.pointEdgeTp1 = new Vector2(-_size.x, -_size.y) * 0.5f;
+        box.pointEdgeTp2 = new Vector2(_size.x, -_size.y) * 0.5f;
+        box.pointEdgeTp3 = new Vector2(-_size.x, _size.y) * 0.5f;
+        box.pointEdgeTp4 = new Vector2(_size.x, _size.y) * 0.5f;
+        return laser;
     }
 
     /// <summary>

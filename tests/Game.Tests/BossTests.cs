@@ -369,6 +369,79 @@ public class BossTests : World
         Assert.Equal(Layouts.FinalMapIndex, exit.SceneIndex);
     }
 
+    [Fact]
+    public void TheBlasphemersFirstPhaseStrikesShootsLasersAndHolesAndDropsWreckage()
+    {
+        LoadBoss(5);
+        Animator animator = Boss("Blasphemer").GetComponent<Animator>();
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
+
+        // Its right stance, the player left of it: the thunder of the left strikes the player.
+        Flow.RunUntil(() => Current(animator) == "ClipBlaspThunder_2", 300);
+        Flow.RunUntil(() => player.Health < 100f, 60);
+        Assert.True(Flow.Active("BulletPannelForBoss/Thunder1"));
+
+        // Its left stance: a crack laser, then the vertical lasers, each hurting the player put in it;
+        // then the hole shot's bullets.
+        StandInLaser("Crack");
+        StandInLaser("VerticalLaser");
+        Flow.RunUntil(() => Host.All<BulletBoxBlaspHole>().Any(), 200);
+
+        // Its next right stance (the player out of harm until then; the time thunder, ready since its
+        // 10 seconds, is a right stance's pattern and waits), the thunder ready: the player left of
+        // it, the great wreckage falls on the player; under it, the wreckage rains; then the thunder,
+        // and while it cools the time thunder stops the player.
+        player.IsInvincibility = true;
+        player.transform.position = new Vector3(Layouts.BossArenaStart.x, 0.5f, 0f);
+        Flow.RunUntil(() =>
+        {
+            Assert.False(Current(animator).StartsWith("ClipBlaspThunderTime_"));
+            return Current(animator) == "ClipBlaspGreatWreckage";
+        }, 1500);
+        player.IsInvincibility = false;
+        player.Health = 100f;
+        Flow.RunUntil(() => player.Health < 100f, 60);
+        Assert.True(Flow.Active("BulletPannelForBoss/GreatWreckage"));
+        player.Health = 100f;
+        player.transform.position = new Vector3(Layouts.BossPoint.x, 0.5f, 0f);
+        Flow.RunUntil(() => Host.All<BulletBoxBlaspWreckage>().Count() == 6, 200);
+        Flow.RunUntil(() => Current(animator).StartsWith("ClipBlaspThunderTime_"), 400);
+        Flow.RunUntil(() => Flow.Active("Player/DebuffEffects/TimeStop"), 30);
+    }
+
+    /// <summary>Runs until a laser named _kind* shows, puts the player in it and sees it hurt.</summary>
+    private void StandInLaser(string _kind)
+    {
+        Flow.RunUntil(() => Host.All<DmgBoxBlaspLaser>().Any(l => l.name.StartsWith(_kind)), 600);
+        player.transform.position = Host.All<DmgBoxBlaspLaser>().First(l => l.name.StartsWith(_kind)).transform.position;
+        float health = player.Health;
+        Flow.RunUntil(() => player.Health < health, 10);
+    }
+
+    [Fact]
+    public void TheBlasphemersThunderGoesByThePlayersSideAndItsDropsOnlyTakeTheTurnOfAReadyThunder()
+    {
+        // The player right of it or under it: its first attack is that side's thunder (the drops'
+        // cooldowns, 10 and 6 seconds, have not run yet).
+        Animator animator = null;
+        foreach ((float x, string clip) in new[] { (10f, "ClipBlaspThunder_1"), (Layouts.BossPoint.x, "ClipBlaspThunder_3") })
+        {
+            LoadBoss(5);
+            animator = Boss("Blasphemer").GetComponent<Animator>();
+            player.transform.position = new Vector3(x, 0.5f, 0f);
+            Flow.RunUntil(() => Current(animator).StartsWith("ClipBlasp"), 500);
+            Assert.Equal(clip, Current(animator));
+        }
+
+        // Under it, the wreckage rain's cooldown runs out in this stance, but the rain only takes the
+        // turn of a ready thunder (its 4 seconds not run again before the stance ends): no rain.
+        Flow.RunUntil(() =>
+        {
+            Assert.False(Current(animator).StartsWith("ClipBlaspWreckage"));
+            return Current(animator) == "RightToLeft";
+        }, 400);
+    }
+
     private static string Current(Animator _animator)
     {
         foreach (var state in _animator.runtimeAnimatorController.states)

@@ -5,7 +5,7 @@
 // is a blank placeholder unless the start gives it states (with lengths) and transitions on parameter
 // conditions, which are then checked each frame, and animation events (a state's normalized time and a
 // method name, sent to the animator's object each time the state's time passes it, as a clip's events
-// are).
+// are; or an object shown or hidden then, as a clip's curve on its active flag).
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -43,6 +43,7 @@ namespace UnityEngine
             public float time;
             public string function;
             public object parameter;
+            public GameObject target;
         }
 
         [Serializable]
@@ -95,6 +96,13 @@ namespace UnityEngine
         public RuntimeAnimatorController AddEvent(string state, float time, string function, object parameter = null)
         {
             states.Find(s => s.name == state).events.Add(new Event { time = time, function = function, parameter = parameter });
+            return this;
+        }
+
+        // A clip's curve on an object's active flag: at normalized time _time of each loop the object is shown or hidden.
+        public RuntimeAnimatorController AddActive(string state, float time, GameObject target, bool active)
+        {
+            states.Find(s => s.name == state).events.Add(new Event { time = time, target = target, parameter = active });
             return this;
         }
 
@@ -372,7 +380,11 @@ namespace UnityEngine
             foreach (RuntimeAnimatorController.Event e in state.events.ToArray())
             {
                 float loop = Mathf.Floor(after - e.time);
-                if (loop >= 0f && e.time + loop > before)
+                if (loop >= 0f && e.time + loop > before && e.target != null)
+                {
+                    e.target.SetActive((bool)e.parameter);
+                }
+                else if (loop >= 0f && e.time + loop > before)
                 {
                     Host.Send(gameObject, e.function, e.parameter);
                     if (m_Entries != entries || m_Controller == null)
