@@ -740,13 +740,14 @@ public static partial class Layouts
     /// left one's only in that one): the time thunder at the root (right, while the thunder cools),
     /// under it the thunder (right, by the player's side) and the hole shot (left); under the thunder,
     /// which they replace when ready, the great wreckage (the player left of the boss) and the wreckage
-    /// rain (the player under it); under the hole shot the crack lasers and the vertical lasers (the
-    /// camera steal stays out: an eighth pattern would leave a child slot empty, which the chooser does
-    /// not take). Its death clip's end wakes the second phase (BlasphemerSecondPhase), which holds the
-    /// rewards and the exit.
+    /// rain (the player under it); under the hole shot the crack lasers and the vertical lasers; under
+    /// the crack lasers, which it replaces when ready, the camera steal (left: the player stopped at the
+    /// arena's centre); closed loop blocks fill the tree's other slots. Its death clip's end wakes the
+    /// second phase (BlasphemerSecondPhase), which holds the rewards and the exit.
     /// </summary>
     private static void BlasphemerScene()
     {
+        const int close = (int)MobHitRelatedPatternType.HitClose;
         Arena();
         GameObject healthBar = BossHealthBar();
 
@@ -809,6 +810,7 @@ public static partial class Layouts
             (8, "ClipBlaspWreckage_1", "Right_Idle", 2f), (9, "ClipBlaspWreckage_2", "Right_Idle", 2f),
             (10, "ClipBlaspShotRay_1", "Left_Idle", 1.5f), (11, "ClipBlaspShotRay_2", "Left_Idle", 1.5f),
             (12, "ClipBlaspCreateHole_1", "Left_Idle", 3f), (13, "ClipBlaspCreateHole_2", "Left_Idle", 3f),
+            (14, "ClipBlaspStealCam_1", "Left_Idle", 1.5f), (15, "ClipBlaspStealCam_2", "Left_Idle", 1.5f),
             (16, "ClipBlaspVtcalLazer", "Left_Idle", 2f),
         };
         foreach ((int number, string clip, string idle, float length) in attacks)
@@ -852,12 +854,14 @@ public static partial class Layouts
             string clip = i < 2 ? "ClipBlaspShotRay_1" : "ClipBlaspShotRay_2";
             clips.AddActive(clip, 0.3f, bullets.laserCrack[i], true).AddActive(clip, 0.9f, bullets.laserCrack[i], false);
         }
+        clips.AddEvent("ClipBlaspStealCam_1", 0.5f, "FuncFixedPositionPlayer")
+            .AddEvent("ClipBlaspStealCam_2", 0.5f, "FuncFixedPositionPlayer");
         foreach (GameObject laser in bullets.vtcLaser)
             clips.AddActive("ClipBlaspVtcalLazer", 0.3f, laser, true).AddActive("ClipBlaspVtcalLazer", 0.9f, laser, false);
 
         GameObject blasphemer = BossBody("Blasphemer", null, 1004, (int)MonsterStatBaseType.BOSS_BLASP_1ST, "1100",
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 4f), clips,
-            16100301, 16100302, 16100306, 16100303, 16100304, 16100305, 16100308);
+            16100301, 16100302, 16100306, 16100303, 16100304, 16100305, 16100308, close, close, close, close, 16100307, close);
         blasphemer.transform.position = new Vector3(BossPoint.x, 5f, 0f);
         // It sees the whole arena (a half-turn cone from its left to its right), so its thunder and
         // drops go by the player's place.

@@ -412,8 +412,14 @@ public class BossTests : World
         Flow.RunUntil(() => player.Health < 100f, 60);
         Assert.True(Flow.Active("BulletPannelForBoss/Thunder1"));
 
-        // Its left stance: a crack laser, then the vertical lasers, each hurting the player put in it;
+        // Its left stance: the camera steal (in the crack lasers' turn) stops the player at the
+        // arena's centre; a crack laser, then the vertical lasers, each hurting the player put in it;
         // then the hole shot's bullets.
+        Flow.RunUntil(() => Current(animator).StartsWith("ClipBlaspStealCam_"), 900);
+        Flow.RunUntil(() => Flow.Active("Player/DebuffEffects/TimeStop"), 60);
+        Assert.Equal(Vector2.zero, (Vector2)player.transform.position);
+        player.GetComponent<DebuffController>().StartTimeStop(0f);
+        Frames(2);
         StandInLaser("Crack");
         StandInLaser("VerticalLaser");
         Flow.RunUntil(() => Host.All<BulletBoxBlaspHole>().Any(), 200);
