@@ -543,8 +543,10 @@ public static partial class Layouts
     /// Boss 3: the Transporter (breed 1005), hanging over the arena: its intro (IntroHndlrTranspotor
     /// above the player turns its animator to the intro, whose events grab the player, then show the
     /// health bar), its muzzles, the block that closes behind the intro, the platform, the grid, the
-    /// laser box; its patterns (MonsterController's tree): non-stop volleys at the root, under it the
-    /// derailment (laser) and the rage (once, at 2000 health).
+    /// laser box; its patterns (MonsterController's tree): non-stop volleys at the root (when nothing
+    /// else is ready), under it the jam (every 5 s) and the rage (once, at 2000 health, whenever the jam
+    /// is not ready); under the jam the arrival and the derailment (laser), which come first when the
+    /// jam is ready and they are too.
     /// </summary>
     private static void TransporterScene()
     {
@@ -580,12 +582,32 @@ public static partial class Layouts
                 .AddTransition(clip, AniCtrlScriptTransptr.CLIP_IDLE, -1f, When.When("AttackNumber", Mode.Equals, 0));
             if (code <= 8)
                 clips.AddEvent(clip, 0.5f, "FuncEventShotAtckTp1");
+            else if (code <= 16)
+            {
+                // The arrival's five muzzles come out one after another (each fires once), and go in.
+                for (int muzzle = 0; muzzle < 5; muzzle++)
+                    clips.AddEvent(clip, 0.2f + 0.1f * muzzle, "ObjOn", muzzle).AddEvent(clip, 0.95f, "ObjOff", muzzle);
+            }
+            else if (code <= 24)
+            {
+                // The jam's muzzle is out (firing every 0.15 s) from 0.2 to 0.8 of the clip.
+                clips.AddEvent(clip, 0.2f, "ObjOn", 5).AddEvent(clip, 0.8f, "ObjOff", 5);
+            }
         }
 
         GameObject transporter = BossBody("Transporter", null, 1005, (int)MonsterStatBaseType.BOSS_TRANSPRT, "1100",
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(6f, 2f), clips,
-            16100501, 16100504, 16100505);
+            16100501, 16100503, 16100505, 16100502, 16100504);
         transporter.transform.position = new Vector3(BossPoint.x, 4f, 0f);
+        // The clips' muzzles, hidden until a clip brings them out (ObjOnOffTest's ObjOn/ObjOff
+        // events): the arrival's five spread over the arena (each fires up and down), the jam's.
+        var muzzles = new GameObject[6];
+        for (int i = 0; i < 5; i++)
+            muzzles[i] = Point("ArrivalMuzzle" + i, transporter.transform, new Vector2(-12f + 4f * i, -1f));
+        muzzles[5] = Point("JamMuzzle", transporter.transform, new Vector2(-2f, -1f));
+        foreach (GameObject muzzle in muzzles)
+            muzzle.SetActive(false);
+        transporter.AddComponent<ObjOnOffTest>().Set("targetObj", muzzles);
 
         GameObject intro = Object("IntroArea");
         intro.transform.position = new Vector3(BossArenaStart.x, TransporterIntroY, 0f);
@@ -608,8 +630,8 @@ public static partial class Layouts
             .Set("mobCtrlr", transporter.GetComponent<MonsterController>())
             .Set("bodyObject", transporter)
             .Set("endPointMuzzle", Point("EndMuzzle", transporter.transform, new Vector2(-3f, -1f)))
-            .Set("ArrivalAtckMuzzles", new[] { Point("ArrivalMuzzle0", transporter.transform, new Vector2(-2f, -1f)), Point("ArrivalMuzzle1", transporter.transform, new Vector2(2f, -1f)) })
-            .Set("jamAtckMuzzle", Point("JamMuzzle", transporter.transform, new Vector2(0f, -1f)))
+            .Set("ArrivalAtckMuzzles", muzzles[..5])
+            .Set("jamAtckMuzzle", muzzles[5])
             .Set("blockObject", block)
             .Set("platform", platform)
             .Set("ObjectsForSprite", new[] { transporter })

@@ -190,6 +190,106 @@ public class BossTests : World
     }
 
     [Fact]
+    public void TheTransportersJamAndArrivalFireFromTheirMuzzlesAndHitThePlayer()
+    {
+        LoadBoss(3);
+        MonsterController transporter = Boss("Transporter");
+        Animator animator = transporter.GetComponent<Animator>();
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 400);
+
+        // The jam alone ready: its muzzle comes out and fires volleys of shells down to the left,
+        // onto the player.
+        player.transform.position = new Vector3(-3f, 0.5f, 0f);
+        Flow.RunUntil(() => Holding(transporter, 0f, 5f, 0f, 0f) && Current(animator).Contains("Jam"), 300);
+        var shells = new System.Collections.Generic.HashSet<PrjctBossTransprtrTp2>();
+        Flow.RunUntil(() =>
+        {
+            shells.UnionWith(Host.All<PrjctBossTransprtrTp2>());
+            return Current(animator) == AniCtrlScriptTransptr.CLIP_IDLE;
+        }, 120);
+        Assert.True(shells.Count > 11);
+        Assert.True(player.Health < 100f);
+
+        // The jam and the arrival ready: the arrival. Its five muzzles come out in turn, each firing
+        // once up and down (the straight-up shots still rise over them); the player under the last
+        // is hit.
+        player.transform.position = new Vector3(8f, 0.5f, 0f);
+        Flow.RunUntil(() => Holding(transporter, 0f, 5f, 8f, 0f) && Current(animator).Contains("Arrival"), 300);
+        float health = player.Health;
+        Flow.RunUntil(() => Current(animator) == AniCtrlScriptTransptr.CLIP_IDLE, 120);
+        foreach (float x in new[] { -8f, -4f, 0f, 4f, 8f })
+            Assert.Contains(Host.All<PrjctBossTransprtrTp1>(), s => s.transform.position.x == x && s.transform.position.y > 3f);
+        Assert.True(player.Health < health);
+    }
+
+    /// <summary>Holds the Transporter's cooldowns counted so far (non-stop 3, jam 5, arrival 8, derailment 9 make each ready).</summary>
+    private static bool Holding(MonsterController _transporter, float _nonStop, float _jam, float _arrival, float _derailment)
+    {
+        Cooldown(_transporter, "HitBossTransprtNonStop", _nonStop);
+        Cooldown(_transporter, "HitBossTransprtJam", _jam);
+        Cooldown(_transporter, "HitBossTransprtArrival", _arrival);
+        Cooldown(_transporter, "HitBossTransprtDetrailment", _derailment);
+        return true;
+    }
+
+    [Fact]
+    public void TheTransportersPatternsWaitForTheirCooldownsTheHeavyOnesForTheJamsAndItRagesOnceAtTwoThousand()
+    {
+        LoadBoss(3);
+        MonsterController transporter = Boss("Transporter");
+        Animator animator = transporter.GetComponent<Animator>();
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 400);
+        player.transform.position = new Vector3(14f, 0.5f, 0f);
+        bool Idle() => Current(animator) == AniCtrlScriptTransptr.CLIP_IDLE;
+        void Stays(float _nonStop, float _jam, float _arrival, float _derailment)
+        {
+            for (int i = 0; i < 30; i++)
+            {
+                Holding(transporter, _nonStop, _jam, _arrival, _derailment);
+                Frames(1);
+                Assert.True(Idle(), Current(animator));
+            }
+        }
+
+        // (After its first pattern,) nothing ready: it waits. The arrival and the derailment ready,
+        // the jam not: it waits still (they hang under the jam). The jam ready too: the arrival,
+        // else the derailment.
+        Flow.RunUntil(Idle, 30);
+        Flow.RunUntil(() => !Idle(), 300);
+        Flow.RunUntil(() => Holding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
+        Stays(0f, 0f, 0f, 0f);
+        Stays(0f, 0f, 8f, 9f);
+        Flow.RunUntil(() => Holding(transporter, 0f, 5f, 8f, 9f) && !Idle(), 10);
+        Assert.Contains("Arrival", Current(animator));
+        Flow.RunUntil(() => Holding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
+        Flow.RunUntil(() => Holding(transporter, 0f, 5f, 0f, 9f) && !Idle(), 10);
+        Assert.Contains("Detrailment", Current(animator));
+
+        // Above 2000 health the non-stop volley; at 2000 the rage (before it), which burns the grid
+        // and lowers its resistance by 0.5; then, still at 2000, the non-stop again, never the rage.
+        transporter.mobLevelStat.curHp = 2001f;
+        Flow.RunUntil(() => Holding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
+        Flow.RunUntil(() => Holding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
+        Assert.Contains("NonStop", Current(animator));
+        transporter.mobLevelStat.curHp = 2000f;
+        float resistance = transporter.mobLevelStat.curResistance;
+        Flow.RunUntil(() => Holding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
+        Flow.RunUntil(() => Holding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
+        Assert.Equal(AniCtrlScriptTransptr.CLIP_Rage, Current(animator));
+        Flow.RunUntil(Idle, 200);
+        Assert.True(GameObject.Find("Grid").GetComponent<Animator>().GetBool("startBurn"));
+        Assert.Equal(resistance - 0.5f, transporter.mobLevelStat.curResistance, 3);
+        Flow.RunUntil(() => Holding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
+        Assert.Contains("NonStop", Current(animator));
+    }
+
+    /// <summary>Sets the cooldown counted so far of the boss's pattern of that class.</summary>
+    private static void Cooldown(MonsterController _boss, string _pattern, float _seconds)
+    {
+        _boss.mobActions.Single(a => a.GetType().Name == _pattern).Set("curCooltime", _seconds);
+    }
+
+    [Fact]
     public void TheScrapTumorRisesSpitsRaisesHandsAndDiesIntoTheExit()
     {
         LoadBoss(0);
