@@ -244,8 +244,10 @@ public static partial class Layouts
     /// Boss 0: the Scrap Tumor (breed 1006), a mass on the arena's right: its intro clip (its end
     /// shows the health bar), its three mouths, the path-find box where its hands come up every two
     /// seconds; its patterns (MonsterController's tree): the spit volley from mouth 2 at the root, under
-    /// it the spit volley from mouth 3 and the scrap call (scream 1); its idle clip lets it die at its
-    /// last 0.1.
+    /// it the scrap call (scream 1) and the spit volley from mouth 3; under the scrap call the cell
+    /// dust call (scream 2) and the great dust call (scream 3). Each call is one of the three scream
+    /// clips, which the spit volleys play too (volley 2 and 3); listed after the volleys, the calls'
+    /// summons are what those clips' events bring. Its idle clip lets it die at its last 0.1.
     /// </summary>
     private static void ScrapTumorScene()
     {
@@ -271,7 +273,7 @@ public static partial class Layouts
 
         GameObject tumor = BossBody("ScrapTumor", null, 1006, (int)MonsterStatBaseType.BOSS_SCRAP_TUMOR, "1100",
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 6f), clips,
-            16100604, 16100605, 16100601);
+            16100604, 16100601, 16100605, 16100602, 16100603);
         tumor.transform.position = new Vector3(10f, 3f, 0f);
         tumor.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
         tumor.GetComponent<MonsterSight>().Set("sightRange", 40f);

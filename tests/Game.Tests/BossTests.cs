@@ -200,7 +200,7 @@ public class BossTests : World
         // The jam alone ready: its muzzle comes out and fires volleys of shells down to the left,
         // onto the player.
         player.transform.position = new Vector3(-3f, 0.5f, 0f);
-        Flow.RunUntil(() => Holding(transporter, 0f, 5f, 0f, 0f) && Current(animator).Contains("Jam"), 300);
+        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 5f, 0f, 0f) && Current(animator).Contains("Jam"), 300);
         var shells = new System.Collections.Generic.HashSet<PrjctBossTransprtrTp2>();
         Flow.RunUntil(() =>
         {
@@ -214,7 +214,7 @@ public class BossTests : World
         // once up and down (the straight-up shots still rise over them); the player under the last
         // is hit.
         player.transform.position = new Vector3(8f, 0.5f, 0f);
-        Flow.RunUntil(() => Holding(transporter, 0f, 5f, 8f, 0f) && Current(animator).Contains("Arrival"), 300);
+        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 5f, 8f, 0f) && Current(animator).Contains("Arrival"), 300);
         float health = player.Health;
         Flow.RunUntil(() => Current(animator) == AniCtrlScriptTransptr.CLIP_IDLE, 120);
         foreach (float x in new[] { -8f, -4f, 0f, 4f, 8f })
@@ -223,12 +223,12 @@ public class BossTests : World
     }
 
     /// <summary>Holds the Transporter's cooldowns counted so far (non-stop 3, jam 5, arrival 8, derailment 9 make each ready).</summary>
-    private static bool Holding(MonsterController _transporter, float _nonStop, float _jam, float _arrival, float _derailment)
+    private static bool TransporterHolding(MonsterController _transporter, float _nonStop, float _jam, float _arrival, float _derailment)
     {
-        Cooldown(_transporter, "HitBossTransprtNonStop", _nonStop);
-        Cooldown(_transporter, "HitBossTransprtJam", _jam);
-        Cooldown(_transporter, "HitBossTransprtArrival", _arrival);
-        Cooldown(_transporter, "HitBossTransprtDetrailment", _derailment);
+        PatternCooldown(_transporter, "HitBossTransprtNonStop", _nonStop);
+        PatternCooldown(_transporter, "HitBossTransprtJam", _jam);
+        PatternCooldown(_transporter, "HitBossTransprtArrival", _arrival);
+        PatternCooldown(_transporter, "HitBossTransprtDetrailment", _derailment);
         return true;
     }
 
@@ -245,46 +245,46 @@ public class BossTests : World
         {
             for (int i = 0; i < 30; i++)
             {
-                Holding(transporter, _nonStop, _jam, _arrival, _derailment);
+                TransporterHolding(transporter, _nonStop, _jam, _arrival, _derailment);
                 Frames(1);
                 Assert.True(Idle(), Current(animator));
             }
         }
 
-        // (After its first pattern,) nothing ready: it waits. The arrival and the derailment ready,
-        // the jam not: it waits still (they hang under the jam). The jam ready too: the arrival,
-        // else the derailment.
+        // Once its first pattern is over, nothing ready: it waits. The arrival and the derailment
+        // ready, the jam not: it waits still (they hang under the jam). The jam ready too: the
+        // arrival, else the derailment.
         Flow.RunUntil(Idle, 30);
         Flow.RunUntil(() => !Idle(), 300);
-        Flow.RunUntil(() => Holding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
+        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
         Stays(0f, 0f, 0f, 0f);
         Stays(0f, 0f, 8f, 9f);
-        Flow.RunUntil(() => Holding(transporter, 0f, 5f, 8f, 9f) && !Idle(), 10);
+        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 5f, 8f, 9f) && !Idle(), 10);
         Assert.Contains("Arrival", Current(animator));
-        Flow.RunUntil(() => Holding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
-        Flow.RunUntil(() => Holding(transporter, 0f, 5f, 0f, 9f) && !Idle(), 10);
+        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
+        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 5f, 0f, 9f) && !Idle(), 10);
         Assert.Contains("Detrailment", Current(animator));
 
         // Above 2000 health the non-stop volley; at 2000 the rage (before it), which burns the grid
         // and lowers its resistance by 0.5; then, still at 2000, the non-stop again, never the rage.
         transporter.mobLevelStat.curHp = 2001f;
-        Flow.RunUntil(() => Holding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
-        Flow.RunUntil(() => Holding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
+        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
+        Flow.RunUntil(() => TransporterHolding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
         Assert.Contains("NonStop", Current(animator));
         transporter.mobLevelStat.curHp = 2000f;
         float resistance = transporter.mobLevelStat.curResistance;
-        Flow.RunUntil(() => Holding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
-        Flow.RunUntil(() => Holding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
+        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
+        Flow.RunUntil(() => TransporterHolding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
         Assert.Equal(AniCtrlScriptTransptr.CLIP_Rage, Current(animator));
         Flow.RunUntil(Idle, 200);
         Assert.True(GameObject.Find("Grid").GetComponent<Animator>().GetBool("startBurn"));
         Assert.Equal(resistance - 0.5f, transporter.mobLevelStat.curResistance, 3);
-        Flow.RunUntil(() => Holding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
+        Flow.RunUntil(() => TransporterHolding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
         Assert.Contains("NonStop", Current(animator));
     }
 
     /// <summary>Sets the cooldown counted so far of the boss's pattern of that class.</summary>
-    private static void Cooldown(MonsterController _boss, string _pattern, float _seconds)
+    private static void PatternCooldown(MonsterController _boss, string _pattern, float _seconds)
     {
         _boss.mobActions.Single(a => a.GetType().Name == _pattern).Set("curCooltime", _seconds);
     }
@@ -309,6 +309,81 @@ public class BossTests : World
         Flow.RunUntil(() => GameObject.Find("ExitDoor") != null, 600);
         Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Boss, 0));
         Assert.Empty(Host.All<PrjctBossScrapTumor>());
+    }
+
+    [Fact]
+    public void TheScrapTumorsSecondScreamCallsFiveCellDustsAndItsThirdAGreatDust()
+    {
+        LoadBoss(0);
+        MonsterController tumor = Boss("ScrapTumor");
+        Animator animator = tumor.GetComponent<Animator>();
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
+        MonsterController[] Called(int _breed) => Host.All<MonsterController>().Where(m => m.mobIdentity.selectForBreed == _breed).ToArray();
+
+        // Scream 2 (with scream 1 ready, over it): five cell dusts out of mouth 2, blind until the
+        // scream ends, then all at once on the player.
+        Flow.RunUntil(() => TumorHolding(tumor, 0f, 13f, 0f, 10f, 0f) && Current(animator) == AnimCtrlrScrapTumor.CLIP_SCREAM_TP2, 300);
+        Flow.RunUntil(() => Called(4).Length == 5, 120);
+        Vector3 mouth2 = Script.Find("ScrapTumor/Mouth2").transform.position;
+        Assert.All(Called(4), m => Assert.InRange(Vector3.Distance(mouth2, m.transform.position), 0f, 0.5f));
+        Assert.All(Called(4), m => Assert.False(m.isPlayerInSight));
+        Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_IDLE, 120);
+        Assert.All(Called(4), m => Assert.True(m.isPlayerInSight));
+
+        // Scream 3: a great dust (tracking, held until the scream ends) and two more cell dusts, 5
+        // to one side of mouth 3 and 1 below.
+        Flow.RunUntil(() => TumorHolding(tumor, 0f, 13f, 0f, 0f, 30f) && Current(animator) == AnimCtrlrScrapTumor.CLIP_SCREAM_TP3, 300);
+        Flow.RunUntil(() => Called(6).Length == 1, 120);
+        MonsterController great = Called(6)[0];
+        Vector3 mouth3 = Script.Find("ScrapTumor/Mouth3").transform.position;
+        Assert.Equal(5f, Mathf.Abs(great.transform.position.x - mouth3.x), 3);
+        Assert.Equal(MobMoveStateGroup.Track, great.refCollector.p_moveState);
+        Assert.Equal(7, Called(4).Length);
+        Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_IDLE, 120);
+        Assert.True(great.isPlayerInSight);
+        Assert.Equal(MobMoveStateGroup.General, great.refCollector.p_moveState);
+    }
+
+    /// <summary>Holds the Scrap Tumor's cooldowns counted so far (8, 13, 14, 10, 30 make each ready).</summary>
+    private static bool TumorHolding(MonsterController _tumor, float _shot1, float _scream1, float _shot2, float _scream2, float _scream3)
+    {
+        PatternCooldown(_tumor, "HitBossScrapTumorShotTp1", _shot1);
+        PatternCooldown(_tumor, "HitBossScrapTumorScreamTp1", _scream1);
+        PatternCooldown(_tumor, "HitBossScrapTumorShotTp2", _shot2);
+        PatternCooldown(_tumor, "HitBossScrapTumorScreamTp2", _scream2);
+        PatternCooldown(_tumor, "HitBossScrapTumorScreamTp3", _scream3);
+        return true;
+    }
+
+    [Fact]
+    public void TheScrapTumorsScreamsWaitForTheirCooldownsTheLaterOnesForTheFirstAndForRoomForTheirCalls()
+    {
+        LoadBoss(0);
+        MonsterController tumor = Boss("ScrapTumor");
+        Animator animator = tumor.GetComponent<Animator>();
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
+        bool Idle() => Current(animator) == AnimCtrlrScrapTumor.CLIP_IDLE;
+        void Stays(float _shot1, float _scream1, float _shot2, float _scream2, float _scream3)
+        {
+            for (int i = 0; i < 30; i++)
+            {
+                TumorHolding(tumor, _shot1, _scream1, _shot2, _scream2, _scream3);
+                Frames(1);
+                Assert.True(Idle(), Current(animator));
+            }
+        }
+
+        // Nothing ready: it waits. Screams 2 and 3 ready, scream 1 not: it waits still (they hang
+        // under scream 1).
+        Flow.RunUntil(() => TumorHolding(tumor, 0f, 0f, 0f, 0f, 0f) && Idle(), 200);
+        Stays(0f, 0f, 0f, 0f, 0f);
+        Stays(0f, 0f, 0f, 10f, 30f);
+
+        // Scream 1 ready too, but seven cell dusts out (scream 2's limit): scream 1, not scream 2.
+        for (int i = 0; i < 7; i++)
+            MonsterCreatureManager.Spawn(4, new Vector2(0f, 3f));
+        Flow.RunUntil(() => TumorHolding(tumor, 0f, 13f, 0f, 10f, 0f) && !Idle(), 10);
+        Assert.Equal(AnimCtrlrScrapTumor.CLIP_SCREAM_TP1, Current(animator));
     }
 
     [Fact]
