@@ -245,9 +245,9 @@ public static partial class Layouts
     /// shows the health bar), its three mouths, the path-find box where its hands come up every two
     /// seconds; its patterns (MonsterController's tree): the spit volley from mouth 2 at the root, under
     /// it the scrap call (scream 1) and the spit volley from mouth 3; under the scrap call the cell
-    /// dust call (scream 2) and the great dust call (scream 3). Each call is one of the three scream
-    /// clips, which the spit volleys play too (volley 2 and 3); listed after the volleys, the calls'
-    /// summons are what those clips' events bring. Its idle clip lets it die at its last 0.1.
+    /// dust call (scream 2) and the great dust call (scream 3). The spit volleys play scream clips 2
+    /// and 3 too; the calls, listed after them, are what those clips' events bring (the tumor's script
+    /// wires the last listed). Its idle clip lets it die at its last 0.1.
     /// </summary>
     private static void ScrapTumorScene()
     {
