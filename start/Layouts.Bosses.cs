@@ -247,8 +247,10 @@ public static partial class Layouts
     /// Boss 0: the Scrap Tumor (breed 1006), a mass on the arena's right: its intro clip (its end
     /// shows the health bar), its three mouths, the path-find box where its hands come up every two
     /// seconds; its patterns (MonsterController's tree): the spit volley from mouth 2 at the root, under
-    /// it the spit volley from mouth 3 and the scrap call (scream 1); its idle clip lets it die at its
-    /// last 0.1.
+    /// it the scrap call (scream 1) and the spit volley from mouth 3; under the scrap call the cell
+    /// dust call (scream 2) and the great dust call (scream 3). The spit volleys play scream clips 2
+    /// and 3 too; the calls, listed after them, are what those clips' events bring (the tumor's script
+    /// wires the last listed). Its idle clip lets it die at its last 0.1.
     /// </summary>
     private static void ScrapTumorScene()
     {
@@ -274,7 +276,7 @@ public static partial class Layouts
 
         GameObject tumor = BossBody("ScrapTumor", null, 1006, (int)MonsterStatBaseType.BOSS_SCRAP_TUMOR, "1100",
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 6f), clips,
-            16100604, 16100605, 16100601);
+            16100604, 16100601, 16100605, 16100602, 16100603);
         tumor.transform.position = new Vector3(10f, 3f, 0f);
         tumor.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
         tumor.GetComponent<MonsterSight>().Set("sightRange", 40f);
@@ -546,8 +548,10 @@ public static partial class Layouts
     /// Boss 3: the Transporter (breed 1005), hanging over the arena: its intro (IntroHndlrTranspotor
     /// above the player turns its animator to the intro, whose events grab the player, then show the
     /// health bar), its muzzles, the block that closes behind the intro, the platform, the grid, the
-    /// laser box; its patterns (MonsterController's tree): non-stop volleys at the root, under it the
-    /// derailment (laser) and the rage (once, at 2000 health).
+    /// laser box; its patterns (MonsterController's tree): non-stop volleys at the root (when nothing
+    /// else is ready), under it the jam (every 5 s) and the rage (once, at 2000 health, whenever the jam
+    /// is not ready); under the jam the arrival and the derailment (laser), which come first when the
+    /// jam is ready and they are too.
     /// </summary>
     private static void TransporterScene()
     {
@@ -583,12 +587,32 @@ public static partial class Layouts
                 .AddTransition(clip, AniCtrlScriptTransptr.CLIP_IDLE, -1f, When.When("AttackNumber", Mode.Equals, 0));
             if (code <= 8)
                 clips.AddEvent(clip, 0.5f, "FuncEventShotAtckTp1");
+            else if (code <= 16)
+            {
+                // The arrival's five muzzles come out one after another (each fires once), and go in.
+                for (int muzzle = 0; muzzle < 5; muzzle++)
+                    clips.AddEvent(clip, 0.2f + 0.1f * muzzle, "ObjOn", muzzle).AddEvent(clip, 0.95f, "ObjOff", muzzle);
+            }
+            else if (code <= 24)
+            {
+                // The jam's muzzle is out (firing every 0.15 s) from 0.2 to 0.8 of the clip.
+                clips.AddEvent(clip, 0.2f, "ObjOn", 5).AddEvent(clip, 0.8f, "ObjOff", 5);
+            }
         }
 
         GameObject transporter = BossBody("Transporter", null, 1005, (int)MonsterStatBaseType.BOSS_TRANSPRT, "1100",
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(6f, 2f), clips,
-            16100501, 16100504, 16100505);
+            16100501, 16100503, 16100505, 16100502, 16100504);
         transporter.transform.position = new Vector3(BossPoint.x, 4f, 0f);
+        // The clips' muzzles, hidden until a clip brings them out (ObjOnOffTest's ObjOn/ObjOff
+        // events): the arrival's five spread over the arena (each fires up and down), the jam's.
+        var muzzles = new GameObject[6];
+        for (int i = 0; i < 5; i++)
+            muzzles[i] = Point("ArrivalMuzzle" + i, transporter.transform, new Vector2(-12f + 4f * i, -1f));
+        muzzles[5] = Point("JamMuzzle", transporter.transform, new Vector2(-2f, -1f));
+        foreach (GameObject muzzle in muzzles)
+            muzzle.SetActive(false);
+        transporter.AddComponent<ObjOnOffTest>().Set("targetObj", muzzles);
 
         GameObject intro = Object("IntroArea");
         intro.transform.position = new Vector3(BossArenaStart.x, TransporterIntroY, 0f);
@@ -611,8 +635,8 @@ public static partial class Layouts
             .Set("mobCtrlr", transporter.GetComponent<MonsterController>())
             .Set("bodyObject", transporter)
             .Set("endPointMuzzle", Point("EndMuzzle", transporter.transform, new Vector2(-3f, -1f)))
-            .Set("ArrivalAtckMuzzles", new[] { Point("ArrivalMuzzle0", transporter.transform, new Vector2(-2f, -1f)), Point("ArrivalMuzzle1", transporter.transform, new Vector2(2f, -1f)) })
-            .Set("jamAtckMuzzle", Point("JamMuzzle", transporter.transform, new Vector2(0f, -1f)))
+            .Set("ArrivalAtckMuzzles", muzzles[..5])
+            .Set("jamAtckMuzzle", muzzles[5])
             .Set("blockObject", block)
             .Set("platform", platform)
             .Set("ObjectsForSprite", new[] { transporter })
