@@ -376,15 +376,19 @@ public static partial class Layouts
 
         // Phase 1, its patterns as MonsterController's tree checks them (each node's children before
         // itself): the rest at the root (the only one at the health floor), under it the drop (by
-        // side, whenever above the floor) and the laser; under the drop the shot (near) and the burst (far).
+        // side, whenever above the floor) and the burst; under the drop the shot (near) and the laser
+        // (far). The drop holds whenever anything but the rest could, so the burst beside it is never
+        // reached: of the two far patterns the laser, which has a damage area, takes the place under it.
         GameObject first = BossBody("ResearcherPhase1", researcher.transform, 1002, (int)MonsterStatBaseType.BOSS_FP_RESEARCHER, "1100",
             new[] { SituationStateSelected.CustomState, SituationStateSelected.General }, new Vector2(2f, 2f), ResearcherAnimator(false),
-            16100106, 16100101, 16100103, 16100104, 16100102);
+            16100106, 16100101, 16100102, 16100104, 16100103);
         // Phase 2 (woken when phase 1's death clip ends): drop, laser, burst.
         GameObject second = BossBody("ResearcherPhase2", researcher.transform, 1002, (int)MonsterStatBaseType.BOSS_SP_RESEARCHER, "1100",
             new[] { SituationStateSelected.CustomState, SituationStateSelected.General }, new Vector2(2f, 2f), ResearcherAnimator(true),
             16100201, 16100202, 16100203);
 
+        ResearcherLaser(first.transform);
+        ResearcherLaser(second.transform);
         Animator mainBody = PartAnimator("MainBody", researcher.transform);
         Animator groundPart = PartAnimator("GroundPart", researcher.transform);
         first.AddComponent<AniCtrlScriptRsrch1st>()
@@ -419,9 +423,24 @@ public static partial class Layouts
     }
 
     /// <summary>
+    /// A Researcher phase's laser (hidden but while its laser clip shows it): a damage area
+    /// (DmgAreaCombineHandler) sweeping the floor across the arena under it, 15 a quarter second.
+    /// </summary>
+    private static void ResearcherLaser(Transform _phase)
+    {
+        GameObject laser = Object("Laser", _phase);
+        laser.transform.localPosition = Vector3.zero;
+        laser.AddComponent<DmgAreaCombineHandler>()
+            .Set("standardPoints", new[] { new Vector2(-24f, -2f), new Vector2(24f, -2f), new Vector2(24f, -0.5f), new Vector2(-24f, -0.5f) })
+            .Set("damageFigure", 15f)
+            .Set("delayFigure", 0.25f);
+    }
+
+    /// <summary>
     /// The Researcher's clips: waiting for its intro, idle (it may attack from mid-clip, surely at
     /// its end), the attacks by AnimNumber (1, 2, 7 drops, 3 laser, 4 burst, 5 shot, 6 rest), each
-    /// played through before idle comes back, and death.
+    /// played through before idle comes back (once the number is another: the drop's check sets its
+    /// own before a pattern under it is chosen), and death. The laser clip shows the phase's laser.
     /// </summary>
     private static RuntimeAnimatorController ResearcherAnimator(bool _second)
     {
@@ -443,8 +462,9 @@ public static partial class Layouts
             string clip = "ClipAttackType0" + (number == 7 ? 6 : number);
             animator.AddState(clip, 0.6f)
                 .AddTransition("ClipIdle", clip, -1f, When.When("AnimNumber", Mode.Equals, number))
-                .AddTransition(clip, "ClipIdle", 1f, When.When("AnimNumber", Mode.Equals, 0));
+                .AddTransition(clip, "ClipIdle", 1f, When.When("AnimNumber", Mode.NotEqual, number));
         }
+        animator.AddActive("ClipAttackType03", "Laser", 0.2f, 0.9f);
         if (!_second)
         {
             // The rest heals by its punch (CURE_PER_ACTION over the rests so far).
@@ -497,6 +517,7 @@ public static partial class Layouts
         warder.transform.GetChild(warder.transform.childCount - 1).GetComponent<ConsumableSpawner>().Set("deactiveSpawn", true);
 
         GameObject body = Object("Body", warder.transform);
+        body.transform.localPosition = Vector3.zero;
         body.AddComponent<SpriteRenderer>();
         body.AddComponent<Animator>().runtimeAnimatorController = EliteAnimator("ClipEliteTrafficWrder", "AtckNumber",
             (1, "AtckTp1"), (2, "AtckTp2"), (3, "AtckTp3"), (4, "AtckTp4rby"), (5, "AtckTp4r"), (6, "AtckTp4b"), (7, "AtckTp4y"), (8, "AtckTp5"))
@@ -630,7 +651,9 @@ public static partial class Layouts
     /// <summary>
     /// Boss 4: the Guardian (elite, breed 1101), built as the Traffic Warder: a walking body whose
     /// child "Body" carries the animation script and its animator; its gun, hands and muzzles; its
-    /// patterns: drill (machine gun), walk (stomp shots), spread, catch (gravity grab), shock.
+    /// patterns: drill (machine gun), walk (stomp shots), spread, catch (gravity grab), shock. The
+    /// muzzle flashes the drill and the spread fire on, and the grabbing hand the catch waits for,
+    /// are hidden but while their clips show them.
     /// </summary>
     private static void GuardianScene()
     {
@@ -639,10 +662,13 @@ public static partial class Layouts
         GameObject guardian = Monster("Guardian", Identity(1101, (int)MonsterStatBaseType.ELITE_GUARDIAN, (int)MonsterMovementType.eliteGuardianMove,
             MonsterTrackGroup.nullAdd, 16110101, 16110102, 16110103, 16110104, 16110105), GroundCode, GroundStates, 4f, new Vector2(2f, 3f), Blank(), 1f);
         guardian.transform.position = new Vector3(BossPoint.x, 1.5f, 0f);
+        // A heavy body: its turn's push (MotionEliteGuardian.FlyDuringTurn) is a short hop back.
+        guardian.GetComponent<Rigidbody2D>().mass = 6f;
         guardian.GetComponent<MonsterSight>().Set("sightRange", 30f);
         guardian.transform.GetChild(guardian.transform.childCount - 1).GetComponent<ConsumableSpawner>().Set("deactiveSpawn", true);
 
         GameObject body = Object("Body", guardian.transform);
+        body.transform.localPosition = Vector3.zero;
         body.AddComponent<SpriteRenderer>();
         body.AddComponent<Animator>().runtimeAnimatorController = EliteAnimator("ClipEliteGuardian", "AttackNumber",
             (1, "AtckTp1"), (2, "AtckTp2"), (3, "AtckTp3"), (4, "AtckTp4"), (5, "AtckTp5"))
@@ -651,7 +677,12 @@ public static partial class Layouts
             .AddEvent("ClipEliteGuardianAtckTp5", 0.5f, "FuncEventAtckTp5Anim")
             .AddEvent("ClipEliteGuardianTurn", 0.5f, "FuncEventTurnAnim")
             .AddEvent("ClipEliteGuardianTurn", 0.9f, "FuncEventTurnAnimEnd")
-            .AddEvent("ClipEliteGuardianDeath", 0.5f, "FuncEventExplosionForItemDrop");
+            .AddEvent("ClipEliteGuardianDeath", 0.5f, "FuncEventExplosionForItemDrop")
+            .AddActive("ClipEliteGuardianAtckTp1", "Gun/MuzzleTp1", 0.2f, 0.3f)
+            .AddActive("ClipEliteGuardianAtckTp1", "Gun/MuzzleTp1", 0.45f, 0.55f)
+            .AddActive("ClipEliteGuardianAtckTp1", "Gun/MuzzleTp1", 0.7f, 0.8f)
+            .AddActive("ClipEliteGuardianAtckTp3", "Hand/MuzzleTp3", 0.3f, 0.8f)
+            .AddActive("ClipEliteGuardianAtckTp4", "HandTp4", 0.4f, 1f);
         GameObject gun = Point("Gun", body.transform, new Vector2(-1f, 1f));
         GameObject hand = Point("Hand", body.transform, new Vector2(-1f, 0.5f));
         GameObject handTp4 = Point("HandTp4", body.transform, new Vector2(-1.5f, 0.5f));
@@ -669,6 +700,9 @@ public static partial class Layouts
             .Set("objForHeathUI", healthBar)
             .Set("mainBGM", new AssetReference(BossFightBgmKey))
             .Set("environmentBGM", new AssetReference());
+        gun.transform.GetChild(0).gameObject.SetActive(false);
+        hand.transform.GetChild(0).gameObject.SetActive(false);
+        handTp4.SetActive(false);
         body.SetActive(true);
         WakeBodyFirst(guardian);
 
@@ -696,8 +730,8 @@ public static partial class Layouts
     /// <summary>
     /// An elite's clips (prefix + Idle, Walk, Turn, Death and the attacks): walk while AnimNumber is 0
     /// and idle while 1 (the motion's choice), the attack _attacks[i] while readyForAttack and the
-    /// attack number match (played through, then idle when the script lets go), the turn while
-    /// readyForTurn, death on readyForDeath.
+    /// attack number match (played through, then idle once the script lets go or asks for another),
+    /// the turn while readyForTurn, death on readyForDeath.
     /// </summary>
     private static RuntimeAnimatorController EliteAnimator(string _prefix, string _attackParameter, params (int number, string clip)[] _attacks)
     {
@@ -719,7 +753,7 @@ public static partial class Layouts
             animator.AddState(state, 1f)
                 .AddTransition(idle, state, -1f, When.When("readyForAttack", Mode.If), When.When(_attackParameter, Mode.Equals, number))
                 .AddTransition(walk, state, -1f, When.When("readyForAttack", Mode.If), When.When(_attackParameter, Mode.Equals, number))
-                .AddTransition(state, idle, 1f, When.When("readyForAttack", Mode.IfNot));
+                .AddTransition(state, idle, 1f, When.When(_attackParameter, Mode.NotEqual, number));
         }
         return animator;
     }
@@ -915,7 +949,9 @@ public static partial class Layouts
     /// (LastMapEndingController: with skill 11 it plays the boss intro, whose end brings the player
     /// in a white fade to the Anemone's arena and starts its intro; its death brings the player
     /// back); the arena's blocks (LastMapBlockController) and the Anemone (breed 1009): chop (by side),
-    /// spray, laser.
+    /// spray, laser. Its six damage areas are hidden but while their clips show them: the chop's
+    /// (one hit and a push up) on the side its clip faces, both sprays' (a hit a second), and a
+    /// fog's (ticking) with each laser.
     /// </summary>
     private static void FinalMapScene()
     {
@@ -945,6 +981,12 @@ public static partial class Layouts
                 .AddTransition(AnimCtrlrAnemone.CLIP_IDLE, attackClips[number], -1f, When.When("readyForAtck", Mode.If), When.When("AttackNumber", Mode.Equals, number))
                 .AddTransition(attackClips[number], AnimCtrlrAnemone.CLIP_IDLE, 1f, When.When("readyForAtck", Mode.IfNot));
         }
+        clips.AddActive(AnimCtrlrAnemone.CLIP_Attack_TP1, "ChopLeft", 0.4f, 0.7f)
+            .AddActive(AnimCtrlrAnemone.CLIP_Attack_TP2, "ChopRight", 0.4f, 0.7f)
+            .AddActive(AnimCtrlrAnemone.CLIP_Attack_TP3, "SprayLeft", 0.3f, 0.9f)
+            .AddActive(AnimCtrlrAnemone.CLIP_Attack_TP3, "SprayRight", 0.3f, 0.9f)
+            .AddActive(AnimCtrlrAnemone.CLIP_Attack_TP4, "Fog1", 0.3f, 0.9f)
+            .AddActive(AnimCtrlrAnemone.CLIP_Attack_TP5, "Fog2", 0.3f, 0.9f);
         // The animation script and its animator (off until the intro) on "Anemone", its body
         // (MonsterController, hidden until the intro) a child.
         GameObject anemone = Object("Anemone");
@@ -960,12 +1002,12 @@ public static partial class Layouts
         anemone.AddComponent<AnimCtrlrAnemone>()
             .Set("mobCtrlr", body.GetComponent<MonsterController>())
             .Set("objForHeathUI", healthBar)
-            .Set("objTp1ForSprayAtck", DamageBox<DmgBoxAnemoneTp2>("SprayLeft", anemone.transform))
-            .Set("objTp2ForSprayAtck", DamageBox<DmgBoxAnemoneTp2>("SprayRight", anemone.transform))
-            .Set("objTp1ForChopAtck", DamageBox<DmgBoxAnemoneTp1>("ChopLeft", anemone.transform))
-            .Set("objTp2ForChopAtck", DamageBox<DmgBoxAnemoneTp1>("ChopRight", anemone.transform))
-            .Set("objTp1ForFog", DamageBox<DmgBoxAnemoneTp2>("FogLeft", anemone.transform))
-            .Set("objTp2ForFog", DamageBox<DmgBoxAnemoneTp2>("FogRight", anemone.transform))
+            .Set("objTp1ForSprayAtck", AnemoneArea<DmgBoxAnemoneTp1>("SprayLeft", anemone.transform, new Vector2(-12f, -3f), new Vector2(-2f, 1f)))
+            .Set("objTp2ForSprayAtck", AnemoneArea<DmgBoxAnemoneTp1>("SprayRight", anemone.transform, new Vector2(2f, -3f), new Vector2(12f, 1f)))
+            .Set("objTp1ForChopAtck", AnemoneArea<DmgBoxAnemoneTp2>("ChopLeft", anemone.transform, new Vector2(-9f, -3f), new Vector2(-2f, 0f)))
+            .Set("objTp2ForChopAtck", AnemoneArea<DmgBoxAnemoneTp2>("ChopRight", anemone.transform, new Vector2(2f, -3f), new Vector2(9f, 0f)))
+            .Set("objTp1ForFog", AnemoneArea<DmgBoxAnemoneTp1>("Fog1", anemone.transform, new Vector2(-22f, -3f), new Vector2(-2f, -1.5f)))
+            .Set("objTp2ForFog", AnemoneArea<DmgBoxAnemoneTp1>("Fog2", anemone.transform, new Vector2(-22f, -1.5f), new Vector2(-2f, 0f)))
             .Set("objForBodies", bodies)
             .Set("mainBGM", new AssetReference(BossFightBgmKey))
             .Set("environmentBGM", new AssetReference());
@@ -1009,6 +1051,22 @@ public static partial class Layouts
         endingBox.isTrigger = true;
         endingTrigger.AddComponent<LastMapLoadEndingScene>();
         endingTrigger.SetActive(true);
+    }
+
+    /// <summary>
+    /// One of the Anemone's damage areas (hidden until its clip shows it): its script's four corners,
+    /// from the lower left round to the upper left, around the Anemone.
+    /// </summary>
+    private static GameObject AnemoneArea<T>(string _name, Transform _parent, Vector2 _min, Vector2 _max) where T : Component
+    {
+        GameObject area = DamageBox<T>(_name, _parent);
+        area.transform.localPosition = Vector3.zero;
+        area.GetComponent<T>()
+            .Set("pointEdgeTp1", _min)
+            .Set("pointEdgeTp2", new Vector2(_max.x, _min.y))
+            .Set("pointEdgeTp3", _max)
+            .Set("pointEdgeTp4", new Vector2(_min.x, _max.y));
+        return area;
     }
 
     /// <summary>A boss's damage box (hidden until its clip shows it): a trigger with the box's script.</summary>

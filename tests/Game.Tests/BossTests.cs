@@ -84,6 +84,13 @@ public class BossTests : World
         Assert.Equal(1100f, second.mobLevelStat.curHp);
         Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Boss, 1));
 
+        // Far from it, once its 17 s are up, phase 2 sweeps the floor with its laser too.
+        float health = player.Health;
+        Flow.RunUntil(() => Flow.Active("Researcher/ResearcherPhase2/Laser"), 1500);
+        Assert.Equal("ClipAttackType03", Current(second.GetComponent<Animator>()));
+        Flow.RunUntil(() => player.Health < health, 30);
+        Flow.RunUntil(() => Current(second.GetComponent<Animator>()) == "ClipIdle", 120);
+
         // Phase 2 at its last 0.1 dies from idle: its death effect, the four rewards, the exit door.
         Assert.Null(GameObject.Find("ExitDoor"));
         Sensor(second).Hit(10000f);
@@ -144,6 +151,37 @@ public class BossTests : World
     }
 
     [Fact]
+    public void NearTheTrafficWarderSwingsLeapsBansAndFallsAsTheirCooldownsEndAndFromAfarItRoars()
+    {
+        LoadBoss(2);
+        GameObject warder = GameObject.Find("TrafficWarder");
+        Animator animator = Script.Find("TrafficWarder/Body").GetComponent<Animator>();
+
+        // The player within 5: the swing first (the shortest cooldown), the leap while it cools
+        // down, a ban once the 6 s of the bans are up, the fall after its 8.5 s; never the roar.
+        Flow.RunUntil(() => Current(animator).Contains("Atck"), 300);
+        Assert.Equal("ClipEliteTrafficWrderAtckTp2", Current(animator));
+        var seen = new System.Collections.Generic.HashSet<string>();
+        for (int i = 0; i < 900 && !seen.Contains("ClipEliteTrafficWrderAtckTp5"); i++)
+        {
+            Frames(1);
+            seen.Add(Current(animator));
+        }
+        Assert.Contains("ClipEliteTrafficWrderAtckTp1", seen);
+        Assert.Contains(seen, s => s.StartsWith("ClipEliteTrafficWrderAtckTp4"));
+        Assert.Contains("ClipEliteTrafficWrderAtckTp5", seen);
+        Assert.DoesNotContain("ClipEliteTrafficWrderAtckTp3", seen);
+        Assert.Empty(Host.All<PrjctEliteTrfcWrdrTp1>());
+
+        // Over 5 away, its 8 s up: the roar, its shots flying.
+        Flow.RunUntil(() => Current(animator) == "ClipEliteTrafficWrderIdle", 120);
+        player.transform.position = new Vector3(warder.transform.position.x + (warder.transform.position.x < 0f ? 12f : -12f), 0.5f, 0f);
+        Flow.RunUntil(() => Current(animator).Contains("Atck"), 120);
+        Assert.Equal("ClipEliteTrafficWrderAtckTp3", Current(animator));
+        Flow.RunUntil(() => Host.All<PrjctEliteTrfcWrdrTp1>().Any(), 90);
+    }
+
+    [Fact]
     public void TheGuardianFiresItsPatternsAndDiesIntoTheCollectionAndTheExit()
     {
         LoadBoss(4);
@@ -161,6 +199,45 @@ public class BossTests : World
         Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Boss, 4));
         Frames(2);
         Assert.Equal(4, Host.All<ItemRegistration>().Count());
+    }
+
+    [Fact]
+    public void TheGuardianSpraysNearCatchesAndShocksWalkingUpAndDrillsFromAStandstillAfar()
+    {
+        LoadBoss(4);
+        GameObject guardian = GameObject.Find("Guardian");
+        Animator animator = Script.Find("Guardian/Body").GetComponent<Animator>();
+
+        // Standing by the player (within 3.5): the spread, its shots out while its muzzle flash shows.
+        Flow.RunUntil(() => Current(animator).Contains("Atck"), 600);
+        Assert.Equal("ClipEliteGuardianAtckTp3", Current(animator));
+        Assert.False(Flow.Active("Guardian/Body/Hand/MuzzleTp3"));
+        Flow.RunUntil(() => Host.All<PrjctEliteGuardianTp3>().Any(), 60);
+        Assert.True(Flow.Active("Guardian/Body/Hand/MuzzleTp3"));
+        Flow.RunUntil(() => Current(animator) == "ClipEliteGuardianIdle", 120);
+
+        // Walking up to the player (within 5): the catch, its box at the hand once the hand shows;
+        // then, within 2.5, the shock throws the player back.
+        player.transform.position = new Vector3(guardian.transform.position.x - 2.4f, 0.5f, 0f);
+        Flow.RunUntil(() => Current(animator).Contains("Atck"), 60);
+        Assert.Equal("ClipEliteGuardianAtckTp4", Current(animator));
+        Assert.Empty(Host.All<DmgBoxHndlrGuardianTp1>());
+        Flow.RunUntil(() => Host.All<DmgBoxHndlrGuardianTp1>().Any(), 60);
+        Assert.True(Flow.Active("Guardian/Body/HandTp4"));
+        Frames(2);
+        Assert.Equal(Script.Find("Guardian/Body/HandTp4").transform.position.x, Host.All<DmgBoxHndlrGuardianTp1>().Single().transform.position.x, 2);
+        float x = player.transform.position.x;
+        Flow.RunUntil(() => Current(animator) == "ClipEliteGuardianAtckTp5", 120);
+        Flow.RunUntil(() => player.transform.position.x < x - 1f, 60);
+        Flow.RunUntil(() => Current(animator) == "ClipEliteGuardianIdle", 120);
+
+        // Over 4 away, from a standstill: the drill, a bullet as its muzzle flashes.
+        player.transform.position = new Vector3(guardian.transform.position.x - 4.2f, 0.5f, 0f);
+        Flow.RunUntil(() => Current(animator).Contains("Atck"), 60);
+        Assert.Equal("ClipEliteGuardianAtckTp1", Current(animator));
+        Assert.Empty(Host.All<PrjctEliteGuardianTp1>());
+        Flow.RunUntil(() => Flow.Active("Guardian/Body/Gun/MuzzleTp1"), 60);
+        Flow.RunUntil(() => Host.All<PrjctEliteGuardianTp1>().Any(), 3);
     }
 
     [Fact]
@@ -240,10 +317,10 @@ public class BossTests : World
     }
 
     [Fact]
-    public void TheResearcherDropsOnThePlayersSideOrCentreAndRestsOnlyAtItsHealthFloor()
+    public void TheResearcherDropsOnThePlayersSideOrCentreLasersFromAfarAndRestsOnlyAtItsHealthFloor()
     {
         // The player right of it, left of it, under it: its first pattern is the drop of that side.
-        foreach ((float x, string clip) in new[] { (9f, "ClipAttackType02"), (-1f, "ClipAttackType01"), (4.5f, "ClipAttackType06") })
+        foreach ((float x, string clip, bool far) in new[] { (9f, "ClipAttackType02", true), (-1f, "ClipAttackType01", true), (4.5f, "ClipAttackType06", false) })
         {
             LoadResearcherMet();
             MonsterController first = Boss("ResearcherPhase1");
@@ -251,6 +328,15 @@ public class BossTests : World
             player.transform.position = new Vector3(x, 0.5f, 0f);
             Flow.RunUntil(() => Current(animator) != "ClipWait" && Current(animator) != "ClipIdle", 300);
             Assert.Equal(clip, Current(animator));
+
+            // Over 2 away, once its 4 s are up, its laser sweeps the floor and hits the player; never
+            // with the player under it.
+            float health = player.Health;
+            for (int i = 0; i < 300 && !Flow.Active("Researcher/ResearcherPhase1/Laser"); i++)
+                Frames(1);
+            Assert.Equal(far, Flow.Active("Researcher/ResearcherPhase1/Laser"));
+            if (far)
+                Flow.RunUntil(() => player.Health < health, 30);
 
             // At its floor it rests instead, whatever the side.
             Flow.RunUntil(() => Current(animator) == "ClipIdle", 300);
@@ -305,6 +391,46 @@ public class BossTests : World
         Keyboard.current.SetKey("D", true);
         Flow.RunUntil(_until, 900);
         Keyboard.current.SetKey("D", false);
+    }
+
+    [Fact]
+    public void TheAnemoneChopsOnThePlayersSideSpraysBothSidesAndLasersAsTheirCooldownsCome()
+    {
+        // With skill 11, from beside the hidden trigger to the Anemone's arena.
+        LoadBoss(Layouts.FinalMapIndex);
+        player.transform.GetChild(3).GetComponent<EquipmentSkill>().SelectSkill(11);
+        player.transform.position = new Vector3(Layouts.AnemoneTriggerX - 1f, 1f, 0f);
+        Walk(() => Flow.Active("BossIntro"));
+        Flow.RunUntil(() => player.transform.position.x > 200f, 600);
+        GameObject anemone = GameObject.Find("Anemone");
+        Animator animator = anemone.GetComponent<Animator>();
+        string[] areas = { "ChopLeft", "ChopRight", "SprayLeft", "SprayRight", "Fog1", "Fog2" };
+        System.Func<string[]> shown = () => areas.Where(a => Flow.Active("Anemone/" + a)).ToArray();
+
+        // The player far on its left: first (6 s) the chop of that side, then (7 s) the spray on
+        // both sides, then (9 s) the laser with its fog; each area only while its clip shows it.
+        player.transform.position = new Vector3(anemone.transform.position.x - 14f, 110f, 0f);
+        Flow.RunUntil(() => Current(animator).Contains("Chop") || Current(animator).Contains("Spray") || Current(animator).Contains("Laser"), 600);
+        Assert.Equal("ClipAnemoneChopTp1", Current(animator));
+        Assert.Empty(shown());
+        Flow.RunUntil(() => shown().Any(), 90);
+        Assert.Equal(new[] { "ChopLeft" }, shown());
+        Flow.RunUntil(() => Current(animator) == "ClipAnemoneSpray", 300);
+        Flow.RunUntil(() => shown().Any(), 90);
+        Assert.Equal(new[] { "SprayLeft", "SprayRight" }, shown());
+        Flow.RunUntil(() => Current(animator).Contains("Laser"), 300);
+        Flow.RunUntil(() => shown().Any(), 90);
+        Assert.StartsWith("Fog", Assert.Single(shown()));
+        Flow.RunUntil(() => Current(animator) == "ClipAnemoneIdle", 120);
+        Assert.Empty(shown());
+
+        // The player on its right, within reach: the next chop is the right one, and it hits.
+        player.transform.position = new Vector3(anemone.transform.position.x + 4f, 110f, 0f);
+        Flow.RunUntil(() => Current(animator).Contains("Chop"), 600);
+        Assert.Equal("ClipAnemoneChopTp2", Current(animator));
+        float health = player.Health;
+        Flow.RunUntil(() => Flow.Active("Anemone/ChopRight"), 90);
+        Flow.RunUntil(() => player.Health < health, 5);
     }
 
     [Fact]

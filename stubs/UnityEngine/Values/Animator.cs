@@ -5,7 +5,7 @@
 // is a blank placeholder unless the start gives it states (with lengths) and transitions on parameter
 // conditions, which are then checked each frame, and animation events (a state's normalized time and a
 // method name, sent to the animator's object each time the state's time passes it, as a clip's events
-// are).
+// are), and animated active flags of the animator's children (a clip's IsActive curve).
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -67,6 +67,8 @@ namespace UnityEngine
         // The first state is the default one.
         public List<State> states = new List<State>();
         public List<Transition> transitions = new List<Transition>();
+        // Animated active flags: (state, child path, from, to).
+        public List<(string state, string path, float from, float to)> actives = new List<(string, string, float, float)>();
 
         // Bool parameters whose default value (the controller asset's) is not false.
         public Dictionary<string, bool> boolDefaults = new Dictionary<string, bool>();
@@ -95,6 +97,15 @@ namespace UnityEngine
         public RuntimeAnimatorController AddEvent(string state, float time, string function, object parameter = null)
         {
             states.Find(s => s.name == state).events.Add(new Event { time = time, function = function, parameter = parameter });
+            return this;
+        }
+
+        // A child's animated active flag: the child at _path ("/"-separated names below the animator's
+        // object) is on while the state plays between normalized times _from and _to of each loop, off
+        // at other times and in other states (its default, as the start builds it: inactive).
+        public RuntimeAnimatorController AddActive(string state, string path, float from = 0f, float to = 1f)
+        {
+            actives.Add((state, path, from, to));
             return this;
         }
 
@@ -307,6 +318,7 @@ namespace UnityEngine
                 if (a.enabled && a.m_Controller != null)
                 {
                     a.Tick(dt);
+                    a.ApplyActives();
                 }
             }
         }
@@ -350,6 +362,25 @@ namespace UnityEngine
                 m_NormalizedTime = 0f;
                 Entered();
                 break;
+            }
+        }
+
+        private void ApplyActives()
+        {
+            if (m_Controller == null)
+            {
+                return;
+            }
+            float t = m_NormalizedTime - Mathf.Floor(m_NormalizedTime);
+            foreach (var part in m_Controller.actives)
+            {
+                bool on = m_Controller.actives.Exists(a => a.path == part.path && a.state == m_State && t >= a.from && t < a.to);
+                Transform child = transform;
+                foreach (string name in part.path.Split('/'))
+                {
+                    child = child?.children.Find(c => c.gameObject.name == name);
+                }
+                child?.gameObject.SetActive(on);
             }
         }
 
