@@ -381,12 +381,13 @@ public static partial class Layouts
 
         // Phase 1, its patterns as MonsterController's tree checks them (each node's children before
         // itself): the rest at the root (the only one at the health floor), under it the drop (by
-        // side, whenever above the floor) and the burst; under the drop the shot (near) and the laser
-        // (far). The drop holds whenever anything but the rest could, so the burst beside it is never
-        // reached: of the two far patterns the laser, which has a damage area, takes the place under it.
+        // side, whenever above the floor); under the drop the shot (near) and the laser (far); under
+        // the laser, which it replaces when ready, the burst (far). The drop holds whenever anything
+        // but the rest could, so closed loop blocks fill the other slots.
+        const int close = (int)MobHitRelatedPatternType.HitClose;
         GameObject first = BossBody("ResearcherPhase1", researcher.transform, 1002, (int)MonsterStatBaseType.BOSS_FP_RESEARCHER, "1100",
             new[] { SituationStateSelected.CustomState, SituationStateSelected.General }, new Vector2(2f, 2f), ResearcherAnimator(false),
-            16100106, 16100101, 16100102, 16100104, 16100103);
+            16100106, 16100101, close, 16100104, 16100103, close, close, close, close, 16100102, close);
         // Phase 2 (woken when phase 1's death clip ends): drop, laser, burst.
         GameObject second = BossBody("ResearcherPhase2", researcher.transform, 1002, (int)MonsterStatBaseType.BOSS_SP_RESEARCHER, "1100",
             new[] { SituationStateSelected.CustomState, SituationStateSelected.General }, new Vector2(2f, 2f), ResearcherAnimator(true),

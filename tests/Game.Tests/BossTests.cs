@@ -504,14 +504,19 @@ public class BossTests : World
             Flow.RunUntil(() => Current(animator) != "ClipWait" && Current(animator) != "ClipIdle", 300);
             Assert.Equal(clip, Current(animator));
 
-            // Over 2 away, once its 4 s are up, its laser sweeps the floor and hits the player; never
-            // with the player under it.
+            // Over 2 away, once its 4 s are up, its laser sweeps the floor and hits the player, and
+            // its burst (6.5 s) takes the laser's next turn; never with the player under it.
             float health = player.Health;
             for (int i = 0; i < 300 && !Flow.Active("Researcher/ResearcherPhase1/Laser"); i++)
                 Frames(1);
             Assert.Equal(far, Flow.Active("Researcher/ResearcherPhase1/Laser"));
             if (far)
+            {
                 Flow.RunUntil(() => player.Health < health, 30);
+                Flow.RunUntil(() => Current(animator) != "ClipAttackType03", 100);
+                Flow.RunUntil(() => Current(animator) == "ClipAttackType04" || Current(animator) == "ClipAttackType03", 400);
+                Assert.Equal("ClipAttackType04", Current(animator));
+            }
 
             // At its floor it rests instead, whatever the side.
             Flow.RunUntil(() => Current(animator) == "ClipIdle", 300);
