@@ -539,10 +539,12 @@ public static partial class Layouts
             .AddEvent("ClipEliteTrafficWrderAtckTp5", 0.2f, "FuncEventFallStart")
             .AddEvent("ClipEliteTrafficWrderAtckTp5", 0.7f, "FuncEventFallEnd")
             .AddEvent("ClipEliteTrafficWrderTurn", 0.9f, "FuncEventTurnAnimEnd")
-            .AddEvent("ClipEliteTrafficWrderDeath", 0.5f, "FuncEventExplosionForItemDrop");
+            .AddEvent("ClipEliteTrafficWrderDeath", 0.5f, "FuncEventExplosionForItemDrop")
+            .AddField("ClipEliteTrafficWrderAtckTp2", "Stick", "EnableCol", true, 0.3f, 0.6f)
+            .AddField("ClipEliteTrafficWrderAtckTp2", "Stick", "velocityFigures", 20f, 0.3f, 0.6f);
         GameObject stick = Object("Stick", body.transform);
         stick.AddComponent<EliteTrfcWrdrStickScript>()
-            .Set("twoPoints", new[] { Point("StickA", stick.transform, new Vector2(-0.5f, 0.5f)), Point("StickB", stick.transform, new Vector2(-2f, 0.5f)) });
+            .Set("twoPoints", new[] { Point("StickA", stick.transform, new Vector2(0.5f, 0.5f)), Point("StickB", stick.transform, new Vector2(2.5f, 0.5f)) });
         stick.SetActive(true);
         body.AddComponent<mAnimScriptEliteTrfcWrder>()
             .Set("valueForMoveSpeed", 2f)

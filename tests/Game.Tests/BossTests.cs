@@ -111,9 +111,10 @@ public class BossTests : World
         Assert.True(Flow.Active("BossUI/Bar"));
         Assert.Equal(3300f, warder.mobLevelStat.curHp);
 
-        // It walks up to the player and strikes.
+        // It walks up to the player and strikes: its swing's stick hits.
         Flow.RunUntil(() => Current(animator).Contains("Atck"), 300);
         Assert.True(warder.transform.position.x < Layouts.BossPoint.x - 4f);
+        Flow.RunUntil(() => player.Health < 100f, 60);
 
         // Shot down: its death clip, the four rewards, the boss collection's entry 2, the exit door.
         Sensor(warder).Hit(10000f);

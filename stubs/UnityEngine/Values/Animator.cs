@@ -5,7 +5,7 @@
 // is a blank placeholder unless the start gives it states (with lengths) and transitions on parameter
 // conditions, which are then checked each frame, and animation events (a state's normalized time and a
 // method name, sent to the animator's object each time the state's time passes it, as a clip's events
-// are), and animated active flags of the animator's children (a clip's IsActive curve).
+// are), and animated active flags and fields of the animator's children (a clip's curves).
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -68,7 +68,7 @@ namespace UnityEngine
         public List<State> states = new List<State>();
         public List<Transition> transitions = new List<Transition>();
         // Animated active flags: (state, child path, from, to).
-        public List<(string state, string path, float from, float to)> actives = new List<(string, string, float, float)>();
+        public List<(string state, string path, string field, object value, float from, float to)> actives = new List<(string, string, string, object, float, float)>();
 
         // Bool parameters whose default value (the controller asset's) is not false.
         public Dictionary<string, bool> boolDefaults = new Dictionary<string, bool>();
@@ -105,7 +105,15 @@ namespace UnityEngine
         // at other times and in other states (its default, as the start builds it: inactive).
         public RuntimeAnimatorController AddActive(string state, string path, float from = 0f, float to = 1f)
         {
-            actives.Add((state, path, from, to));
+            actives.Add((state, path, null, true, from, to));
+            return this;
+        }
+
+        // A child's animated field (public, of one of its components): _value while the state plays
+        // between _from and _to, the field type's default at other times.
+        public RuntimeAnimatorController AddField(string state, string path, string field, object value, float from = 0f, float to = 1f)
+        {
+            actives.Add((state, path, field, value, from, to));
             return this;
         }
 
@@ -374,13 +382,26 @@ namespace UnityEngine
             float t = m_NormalizedTime - Mathf.Floor(m_NormalizedTime);
             foreach (var part in m_Controller.actives)
             {
-                bool on = m_Controller.actives.Exists(a => a.path == part.path && a.state == m_State && t >= a.from && t < a.to);
+                bool on = m_Controller.actives.Exists(a => a.path == part.path && a.field == part.field && a.state == m_State && t >= a.from && t < a.to);
                 Transform child = transform;
                 foreach (string name in part.path.Split('/'))
                 {
                     child = child?.children.Find(c => c.gameObject.name == name);
                 }
-                child?.gameObject.SetActive(on);
+                if (child == null)
+                {
+                    continue;
+                }
+                if (part.field == null)
+                {
+                    child.gameObject.SetActive(on);
+                    continue;
+                }
+                foreach (Component component in child.gameObject.components)
+                {
+                    System.Reflection.FieldInfo field = component.GetType().GetField(part.field);
+                    field?.SetValue(component, on ? part.value : Activator.CreateInstance(field.FieldType));
+                }
             }
         }
 
