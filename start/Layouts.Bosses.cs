@@ -1139,7 +1139,7 @@ public static partial class Layouts
         }
 
         GameObject second = BossBody("BlasphemerPhase2", null, 1004, (int)MonsterStatBaseType.BOSS_BLASP_2ST, "1100",
-            new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 4f), clips,
+            new[] { SituationStateSelected.CustomState, SituationStateSelected.General }, new Vector2(4f, 4f), clips,
             16100403, 16100401, 16100402, 16100404, 16100405);
         second.transform.position = new Vector3(BossPoint.x, 5f, 0f);
         GameObject light = Point("Light", second.transform, Vector2.zero);

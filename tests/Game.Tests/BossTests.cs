@@ -688,6 +688,9 @@ public class BossTests : World
         Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
         Assert.Equal(5500f, _second.mobLevelStat.curHp);
         Assert.True(Flow.Active("BlasphemerPhase2/Light"));
+        // It bleeds 5 a second.
+        Frames(125);
+        Assert.Equal(5490f, _second.mobLevelStat.curHp);
 
         Flow.RunUntil(() => Host.All<DmgBoxBlaspTimeStop>().Count() == 6, 900);
         Assert.Equal("ClipBlaspShock_1", Current(animator));
