@@ -106,7 +106,8 @@ public static partial class Layouts
     private static readonly (string field, int breed, MonsterStatBaseType stat, MonsterMovementType move, int[] attacks, Type script, bool onBody, Stand stand, float size)[] PlainKinds =
     {
         ("robotGeneralClone", 7, MonsterStatBaseType.ROBOT_GENERAL, MonsterMovementType.robotGeneralMove, new[] { 1102101 }, typeof(mAnimScriptRobotGeneral), true, Stand.Walk, 1f),
-        ("robotGiantClone", 8, MonsterStatBaseType.ROBOT_GIANT, MonsterMovementType.robotGiantMove, new[] { 1102201, 1102202, 1102203 }, typeof(mAnimScriptRobotGiant), true, Stand.Walk, 1.6f),
+        // The giant robot's chop (1102202) first: its shield, the third under the first, wants the player over 3 units away, out of its trample's reach.
+        ("robotGiantClone", 8, MonsterStatBaseType.ROBOT_GIANT, MonsterMovementType.robotGiantMove, new[] { 1102202, 1102201, 1102203 }, typeof(mAnimScriptRobotGiant), true, Stand.Walk, 1.6f),
         ("robotSuicideClone", 10, MonsterStatBaseType.ROBOT_SUICIDE, MonsterMovementType.robotSuicideMove, new[] { 1102301 }, typeof(mAnimScriptRobotSuicide), true, Stand.Walk, 0.8f),
         ("robotAssaultClone", 11, MonsterStatBaseType.ROBOT_ASSAULT, MonsterMovementType.robotAssaultMove, new[] { 1102401 }, typeof(mAnimScriptRobotAssault), true, Stand.Walk, 1f),
         ("robotGuardClone", 12, MonsterStatBaseType.ROBOT_GUARD, MonsterMovementType.robotGuardMove, new[] { 1102501, 1102502 }, typeof(mAnimScriptRobotGuard), true, Stand.Walk, 1.2f),
@@ -133,7 +134,7 @@ public static partial class Layouts
         ("statueSpaceClone", 38, MonsterStatBaseType.STATUE_SPACE, MonsterMovementType.noneMove, new[] { 1108801, 1108802 }, typeof(mAnimScriptStatueSpace), false, Stand.Fixed, 1f),
         ("statueTimeClone", 39, MonsterStatBaseType.STATUE_TIME, MonsterMovementType.noneMove, new[] { 1108901, 1108902, 1108903 }, typeof(mAnimScriptStatueTime), false, Stand.Fixed, 1f),
         ("statueWingClone", 40, MonsterStatBaseType.STATUE_WING, MonsterMovementType.noneMove, new[] { 1109001 }, typeof(mAnimScriptStatueWing), false, Stand.Fixed, 1f),
-        ("statueArmClone", 42, MonsterStatBaseType.STATUE_ARM, MonsterMovementType.statueArmMove, new[] { 1109201 }, typeof(mAnimScriptStatueArm), false, Stand.Walk, 1f),
+        ("statueArmClone", 42, MonsterStatBaseType.STATUE_ARM, MonsterMovementType.statueArmMove, new[] { 1109201 }, typeof(mAnimScriptStatueArm), false, Stand.Fly, 1f),
         ("StatueGazerClone", 43, MonsterStatBaseType.STATUE_GAZER, MonsterMovementType.statueGazerMove, new[] { 1109301 }, typeof(mAnimScriptStatueGazer), false, Stand.Walk, 1f),
         ("statueSonClone", 45, MonsterStatBaseType.STATUE_SON, MonsterMovementType.noneMove, new int[0], typeof(mAnimScriptStatueSon), false, Stand.Fixed, 1f),
         ("ghostPhantomClone", 41, MonsterStatBaseType.GHOST_PHANTOM, MonsterMovementType.statuePhantomMove, new[] { 1109101 }, typeof(mAnimScriptGhostPhantom), true, Stand.Fly, 1f),
@@ -164,7 +165,17 @@ public static partial class Layouts
             // The three small scraps that the heavy scrap's third attack raises (MonsterCreatureManager key 100).
             Prefab(TableKey<MobCreationUnitPrefabs>("ScrapHeavyType_1"), ScrapLight());
             foreach ((string key, Type handler, bool projectile) in Shots)
-                Prefab(key, Shot(key.Substring(key.IndexOf('/') + 1), handler, projectile));
+            {
+                GameObject shot = Shot(key.Substring(key.IndexOf('/') + 1), handler, projectile);
+                if (handler == typeof(ProjectileHndlrStatueCrack))
+                    // The crack statue's shot, which its attack waits out: a speed of its own (the blank 1 takes seconds a leg).
+                    shot.GetComponent<ProjectileHndlrStatueCrack>().speed = 6f;
+                if (handler == typeof(DmgBoxHndlrStatueDevot))
+                    // The devot statue's curse: its effect clip hurts the player halfway, and its end ends the attack.
+                    shot.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
+                        .AddState("Curse", 1.5f).AddEvent("Curse", 0.5f, "FuncEventHurtPlayer");
+                Prefab(key, shot);
+            }
             foreach (var kind in PlainKinds)
             {
                 GameObject mob = Kind(kind.field, kind.breed, kind.stat, kind.move, kind.attacks, kind.script, kind.onBody, kind.stand, kind.size, out MonoBehaviour script);
@@ -193,16 +204,13 @@ public static partial class Layouts
     }
 
     /// <summary>
-    /// A walking kind whose animation script sits on its child "Body" (with the body's animator): the
+    /// A walking kind whose animation script sits on its first child "Body" (with the body's animator): the
     /// script finds the MonsterController on its parent and turns the parent.
     /// </summary>
     private static GameObject BodyKind(string _name, MonsterIdentity _identity, float _speed, Vector2 _size, RuntimeAnimatorController _clips, out GameObject _body)
     {
-        GameObject mob = Monster(_name, _identity, GroundCode, GroundStates, _speed, _size, Blank());
-        _body = Object("Body", mob.transform);
-        _body.AddComponent<SpriteRenderer>();
-        _body.AddComponent<Animator>().runtimeAnimatorController = _clips;
-        _body.SetActive(true);
+        GameObject mob = Monster(_name, _identity, GroundCode, GroundStates, _speed, _size, _clips, 1f, true);
+        _body = mob.transform.GetChild(0).gameObject;
         return mob;
     }
 
@@ -229,6 +237,10 @@ public static partial class Layouts
             .AddTransition("PlainScrapsAirClip", "PlainScrapsIdleClip", -1f, When.When("AnimNumber", Mode.NotEqual, 2));
         GameObject mob = BodyKind("ScrapPlain", Identity(2, (int)MonsterStatBaseType.SCRAP_PLAIN, (int)MonsterMovementType.scrapPlainMove,
             MonsterTrackGroup.nullAdd, 1100201), 2f, new Vector2(0.9f, 1f), clips, out GameObject body);
+        // Its turn clip's end turns it from the old direction (TurnsAtClipEnd): it starts unrotated.
+        mob.transform.rotation = Quaternion.identity;
+        // Its damage box, the body's first child, where its attack takes it from.
+        Object("DamageBox", body.transform).AddComponent<DmgBoxHandlerUniver>();
         body.AddComponent<mAnimScriptScrapPlain>().Set("mobController", mob.GetComponent<MonsterController>());
         return mob;
     }
@@ -296,7 +308,8 @@ public static partial class Layouts
     /// <summary>
     /// A kind from the plain recipe: the monster's body (Monster), its animation script on it or on its
     /// child "Body", each object the script's inspector shows filled with a blank one of its type
-    /// (FillInspector), and the animator states its script names (ClipsOf). Its attacks fill
+    /// (FillInspector), and the animator states its script names (ClipsOf); unrotated if it turns at
+    /// its turn clip's end (TurnsAtClipEnd). Its attacks fill
     /// MonsterController's tree (each node's children are tried in order, a node with children needs
     /// both): one at the root; two under a closed loop block; three as the two, the third under the
     /// first beside a closed block (tried once the first's condition holds).
@@ -317,15 +330,23 @@ public static partial class Layouts
         _made = (MonoBehaviour)holder.AddComponent(_script);
         FillInspector(_made, mob);
         holder.GetComponent<Animator>().runtimeAnimatorController = ClipsOf(_made);
+        if (TurnsAtClipEnd(_script))
+            mob.transform.rotation = Quaternion.identity;
         return mob;
     }
 
     /// <summary>
     /// The animator a kind's art would give, in blank, from the clip and parameter names its script
     /// declares: its idle clip (CLIP_IDLE, else "Idle") first; its death clip (CLIP_DEATH), entered
-    /// from any state while its death flag (the bool parameter naming death) is on; its one attack
-    /// clip (CLIP_ATTACK), while its attack flag (readyFor...Attack/Atck) is on, back to idle when it
-    /// is off, with the script's clip-event methods (FuncEvent..., no turn or death ones) halfway.
+    /// from any state while its death flag (the bool parameter naming death) is on; its turn clip
+    /// (CLIP_TURN, else "Turn" if it has a turn-end event) while its turn flag is on, with its
+    /// turn-end event (FuncEvent...Turn...) near the end; its attack clips: with an attack number (an
+    /// int parameter naming the attack) the n-th CLIP_ATTACK.../CLIP_ATCK... clip while the number is
+    /// n, else its one attack clip (CLIP_ATTACK/CLIP_ATCK) while its attack flag (readyFor...Attack/Atck)
+    /// is on, back to idle when it is off, with the script's clip-event methods (FuncEvent..., no turn
+    /// or death ones; of several clips, the one whose name ends as the clip's: Tp1, Tp2) halfway; then
+    /// the kind's lines in MoreClips. Attack clips play once (their events on the first pass), but
+    /// those named as loops (Loop, Roop) or walks.
     /// </summary>
     private static RuntimeAnimatorController ClipsOf(MonoBehaviour _script)
     {
@@ -339,25 +360,108 @@ public static partial class Layouts
         string idle = Value((k, v) => k == "CLIP_IDLE") ?? "Idle";
         string death = Value((k, v) => k == "CLIP_DEATH");
         string deathFlag = Value((k, v) => k.Contains("BOOL") && (v.Contains("death") || v.Contains("die") || v.Contains("destroy")));
-        string[] attacks = names.Where(p => p.Key == "CLIP_ATTACK" || p.Key == "CLIP_ATCK").Select(p => p.Value).ToArray();
+        string[] attacks = names.Keys.Where(k => k.StartsWith("CLIP_ATTACK") || k.StartsWith("CLIP_ATCK")).ToArray();
         string attackFlag = Value((k, v) => k.Contains("BOOL") && v.StartsWith("readyfor") && (v.Contains("attack") || v.Contains("atck")));
+        string attackNumber = Value((k, v) => k.Contains("INTTYPE") && (v.Contains("attack") || v.Contains("atck")));
+        string turn = Value((k, v) => k.StartsWith("CLIP") && k.Contains("TURN")) ?? (Events(_script, "Turn").Length > 0 ? "Turn" : null);
+        string turnFlag = Value((k, v) => k.Contains("BOOL") && v.Contains("turn"));
+        bool Loops(string _clip) => _clip.Contains("Loop") || _clip.Contains("Roop") || _clip.Contains("Walk");
 
         var clips = new RuntimeAnimatorController().AddState(idle, 1f);
         if (death != null && death != idle && deathFlag != null)
             clips.AddState(death, 0.6f).AddTransition(null, death, -1f, When.When(deathFlag, Mode.If));
-        if (attacks.Length == 1 && attackFlag != null)
+        if (turn != null && turnFlag != null)
         {
-            clips.AddState(attacks[0], 0.8f)
-                .AddTransition(idle, attacks[0], -1f, When.When(attackFlag, Mode.If))
-                .AddTransition(attacks[0], idle, -1f, When.When(attackFlag, Mode.IfNot));
-            foreach (MethodInfo method in _script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (method.Name.StartsWith("FuncEvent") && method.GetParameters().Length == 0
-                    && !method.Name.Contains("Turn") && !method.Name.Contains("Death") && !method.Name.Contains("Die"))
-                    clips.AddEvent(attacks[0], 0.5f, method.Name);
-            }
+            clips.AddState(turn, 0.4f)
+                .AddTransition(idle, turn, -1f, When.When(turnFlag, Mode.If))
+                .AddTransition(turn, idle, -1f, When.When(turnFlag, Mode.IfNot));
+            foreach (string method in Events(_script, "Turn"))
+                clips.AddEvent(turn, 0.9f, method);
+        }
+        for (int i = 0; i < attacks.Length; i++)
+        {
+            RuntimeAnimatorController.Condition on = attackNumber != null ? When.When(attackNumber, Mode.Equals, i + 1)
+                : attackFlag != null && attacks.Length == 1 ? When.When(attackFlag, Mode.If) : null;
+            if (on == null)
+                continue;
+            string clip = names[attacks[i]];
+            clips.AddState(clip, 0.8f, Loops(clip))
+                .AddTransition(idle, clip, -1f, on)
+                .AddTransition(clip, idle, -1f, When.When(on.parameter, on.mode == Mode.If ? Mode.IfNot : Mode.NotEqual, on.threshold));
+            string end = attacks[i].Substring(attacks[i].LastIndexOf('_') + 1);
+            foreach (string method in Events(_script, null).Where(m => attacks.Length == 1 || m.ToUpperInvariant().EndsWith(end)))
+                clips.AddEvent(clip, 0.5f, method);
+        }
+        foreach (var line in MoreClips.Where(l => l.script == _script.GetType()))
+        {
+            string from = line.from != null ? names[line.from.ToUpperInvariant()] : idle;
+            string clip = names.TryGetValue(line.clip.ToUpperInvariant(), out string named) ? named : line.clip;
+            RuntimeAnimatorController.Condition[] when = line.when.Split(' ').Select(c => c.StartsWith("!")
+                ? When.When(names[c.Substring(1).ToUpperInvariant()], Mode.IfNot)
+                : c.Contains('=') ? When.When(names[c.Split('=')[0].ToUpperInvariant()], Mode.Equals, int.Parse(c.Split('=')[1]))
+                : When.When(names[c.ToUpperInvariant()], Mode.If)).ToArray();
+            clips.AddState(clip, 0.8f, Loops(clip)).AddTransition(from, clip, line.from != null ? 1f : -1f, when);
+            // Back to idle as soon as one of its conditions fails (but a trigger, which entering spends).
+            foreach (var c in when.Where((c, i) => !line.when.Split(' ')[i].Contains("TRIGGER")))
+                clips.AddTransition(clip, idle, -1f, When.When(c.parameter, c.mode == Mode.If ? Mode.IfNot : c.mode == Mode.IfNot ? Mode.If : Mode.NotEqual, c.threshold));
+            foreach (string method in line.events.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+                clips.AddEvent(clip, 0.5f, method);
         }
         return clips;
+    }
+
+    /// <summary>
+    /// The clips some kinds' scripts wait on beyond ClipsOf's rules, by the script's own constant
+    /// names: the clip it comes from (null: idle; else at that clip's end), the clip (or its name), the conditions
+    /// that enter it (a bool on, !bool off, int=value) and the clip-event methods played halfway.
+    /// </summary>
+    private static readonly (Type script, string from, string clip, string when, string events)[] MoreClips =
+    {
+        (typeof(mAnimScriptRobotGeneral), null, "Clip_Attack", "PARAMETER_BOOLTYPE_05", "FuncEventShotProjectiles"),
+        (typeof(mAnimScriptRobotGeneral), null, "Clip_AngleAttack", "PARAMETER_BOOLTYPE_06", "FuncEventShotProjectiles"),
+        (typeof(mAnimScriptRobotAssault), null, "Clip_Attack", "PARAMETER_BOOLTYPE_04 PARAMETER_INTTYPE_02=0", "FuncEventDefaultAttackAnim"),
+        (typeof(mAnimScriptRobotAssault), null, "Clip_AngleAttack", "PARAMETER_BOOLTYPE_04 PARAMETER_INTTYPE_02=1", "FuncEventAngleAttackAnim"),
+        (typeof(mAnimScriptRobotGuard), null, "Clip_Attack", "PARAMETER_BOOLTYPE_09 PARAMETER_INTTYPE_02=0", "FuncEventPushAttackAnim"),
+        (typeof(mAnimScriptRobotGuard), null, "Clip_AngleAttack", "PARAMETER_BOOLTYPE_09 PARAMETER_INTTYPE_02=1", "FuncEventPushAngleAttackAnim"),
+        (typeof(mAnimScriptRobotGuard), null, "Clip_ShieldWall", "PARAMETER_BOOLTYPE_04 PARAMETER_INTTYPE_02=2", "FuncEventPlaceShield"),
+        (typeof(mAnimScriptRobotGiant), null, "Clip_Attack", "PARAMETER_BOOLTYPE_05", "FuncEventPlaceGrabOB"),
+        (typeof(mAnimScriptRobotGiant), "Clip_Attack", "CLIP_CHOP", "PARAMETER_BOOLTYPE_05", "FuncEventPlaceDmgBoxTp2"),
+        (typeof(mAnimScriptRobotGiant), null, "CLIP_TRAMPLE", "PARAMETER_BOOLTYPE_06", "FuncEventPlaceDmgBoxTp1"),
+        // Its shield clip (no constant: named here).
+        (typeof(mAnimScriptRobotGiant), null, "GiantRobotShieldClip", "PARAMETER_BOOLTYPE_09", "FuncEventPlaceShield"),
+        (typeof(mAnimScriptRobotBGiant), null, "Clip_Charge", "PARAMETER_BOOLTYPE_04 PARAMETER_INTTYPE_02=1", "FuncEventFireBullet"),
+        (typeof(mAnimScriptRobotBGiant), null, "Clip_Chop", "PARAMETER_BOOLTYPE_04 PARAMETER_INTTYPE_02=2", ""),
+        (typeof(mAnimScriptScrapHeavy), null, "CLIP_ATTACK", "PARAMETER_BOOLTYPE_01", "FuncEventPlaceDamageBox"),
+        (typeof(mAnimScriptScrapHeavy), null, "CLIP_ROAR", "PARAMETER_BOOLTYPE_02", ""),
+        (typeof(mAnimScriptScrapHeavy), null, "CLIP_JUMP_START", "PARAMETER_BOOLTYPE_03", ""),
+        (typeof(mAnimScriptScrapHeavy), "CLIP_JUMP_START", "CLIP_JUMP_END", "PARAMETER_BOOLTYPE_03 PARAMETER_TRIGGER", "FuncEventPlaceLandDmgBox"),
+        (typeof(mAnimScriptScrapPrick), null, "CLIP_WALK", "PARAMETER_INTTYPE=1 !PARAMETER_BOOLTYPE_01 !PARAMETER_BOOLTYPE_03", ""),
+        (typeof(mAnimScriptScrapTransmog), null, "Clip_Convert_Mid", "PARAMETER_BOOLTYPE_01", ""),
+        (typeof(mAnimScriptScrapReckless), null, "CLIP_RUSH", "PARAMETER_INTTYPE_02=2", ""),
+        (typeof(mAnimScriptStatueDevot), null, "CLIP_ATTACK_Start", "PARAMETER_BOOLTYPE_02", ""),
+        (typeof(mAnimScriptStatueDevot), "CLIP_ATTACK_Start", "CLIP_ATTACK_Loop", "PARAMETER_BOOLTYPE_02", "FuncEventLoopOverAtck"),
+    };
+
+    /// <summary>
+    /// A script's clip-event methods (FuncEvent..., no parameters): those whose name holds the word
+    /// given, or with none given every one but its turn and death ones.
+    /// </summary>
+    private static string[] Events(MonoBehaviour _script, string _word)
+    {
+        return _script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+            .Where(m => m.GetParameters().Length == 0).Select(m => m.Name)
+            .Where(n => n.StartsWith("FuncEvent") && (_word != null ? n.Contains(_word) : !n.Contains("Turn") && !n.Contains("Death") && !n.Contains("Die")))
+            .ToArray();
+    }
+
+    /// <summary>
+    /// Whether a kind's script turns its parent at its turn clip's end (FuncEvent...Turn...): it
+    /// gives SetDirView the old direction, so its art faces left unrotated and its prefab starts so.
+    /// </summary>
+    private static bool TurnsAtClipEnd(Type _script)
+    {
+        return _script.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly)
+            .Any(m => m.Name.StartsWith("FuncEventTurn"));
     }
 
     /// <summary>

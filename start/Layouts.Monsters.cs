@@ -311,6 +311,7 @@ public static partial class Layouts
         var animator = new RuntimeAnimatorController()
             .AddState(mAnimScriptDustGreat.CLIP_IDLE, 1f)
             .AddState(mAnimScriptDustGreat.CLIP_TURN, 0.3f)
+            .AddEvent(mAnimScriptDustGreat.CLIP_TURN, 0.9f, "FuncEventTurnAnimOver")
             .AddState(mAnimScriptDustGreat.CLIP_DASH_START, 0.4f)
             .AddState("GreatDustDashClip", 1f)
             .AddState(mAnimScriptDustGreat.CLIP_DASH_END, 0.4f)
@@ -325,6 +326,8 @@ public static partial class Layouts
         GameObject mob = Monster("DustGreat", Identity(6, (int)MonsterStatBaseType.DUST_GREAT, (int)MonsterMovementType.dustGreatMove,
             MonsterTrackGroup.nullAdd, (int)MobHitRelatedPatternType.HitClose, 1101301, 1101302), "1111", new[] { SituationStateSelected.DistanceDetect, SituationStateSelected.General },
             2f, new Vector2(1.2f, 1.2f), animator, 0f, true);
+        // Its turn clip's end turns it from the old direction (TurnsAtClipEnd): it starts unrotated.
+        mob.transform.rotation = Quaternion.identity;
         GameObject body = null;
         for (int i = 0; i < mob.transform.childCount; i++)
         {

@@ -8,12 +8,19 @@ using Xunit;
 /// <summary>
 /// Issue 10, job 1: every monster kind built so far spawns as the game spawns it (by breed, through
 /// MonsterCreatureManager from UnionFactorRead's table), initialises its classes, runs its first routine,
-/// and, killed, dies back into its pool. One failing kind does not hide the others: all are listed.
+/// with the player in its reach turns to it, chooses an attack and ends it, and, killed, dies back into its pool.
+/// One failing kind does not hide the others: all are listed.
 /// </summary>
 public class MonsterKindsTests : World
 {
+    /// <summary>
+    /// Kinds whose attack lasts while the player stays in its reach: the fire-fighting drone (17)
+    /// fires its stream until the player is 8 units away (HitPatternDroneFirefight), so the player steps away.
+    /// </summary>
+    private static readonly int[] LastWhileInReach = { 17 };
+
     [Fact]
-    public void EveryBuiltKindSpawnsInitialisesAndRunsItsFirstRoutine()
+    public void EveryBuiltKindSpawnsInitialisesAttacksAndDies()
     {
         GameObject player = ToLobby();
         GraphPathFindObjectController pathBox = PathBox(player);
@@ -28,7 +35,8 @@ public class MonsterKindsTests : World
         {
             try
             {
-                MonsterController mob = MonsterCreatureManager.Spawn(breed, (Vector2)player.transform.position + new Vector2(5f, 1f)).GetComponent<MonsterController>();
+                // On the player's left, facing left (away): the kinds that turn turn first.
+                MonsterController mob = MonsterCreatureManager.Spawn(breed, (Vector2)player.transform.position + new Vector2(-3f, 1f)).GetComponent<MonsterController>();
                 // As a room's spawner does: the room's path box (only its extent is read here).
                 mob.refCollector.connectedPathFindScript = pathBox;
                 Frames(30);
@@ -42,6 +50,15 @@ public class MonsterKindsTests : World
                 Assert.NotEmpty(mob.mobRoutineList);
                 Frames(30);
                 Assert.True(mob.gameObject.activeSelf, "went inactive");
+                // A kind with attack patterns (not only the loop blocks) chooses one (its routine, 2 and up,
+                // runs) and ends it (back to the main routine 0): its turn, attack clips and their events came.
+                if (mob.mobIdentity.selectForAttackPattern.Any(c => c > (int)MobHitRelatedPatternType.HitOpen))
+                {
+                    Assert.True(Until(() => mob.refCollector.p_mainRoutineCode >= 2, 600), "chose no attack");
+                    if (LastWhileInReach.Contains(breed))
+                        player.GetComponent<Rigidbody2D>().position += new Vector2(12f, 0f);
+                    Assert.True(Until(() => mob.refCollector.p_mainRoutineCode == 0, 600), "did not end attack " + mob.refCollector.p_mainRoutineCode);
+                }
                 // Killed, it plays its death clip to the end and goes back to its pool.
                 MobLevelStatCollect.RemoveMob(mob.gameObject);
                 Flow.RunUntil(() => mob.gameObject.activeSelf == false, 300);
@@ -55,6 +72,14 @@ public class MonsterKindsTests : World
             }
         }
         Assert.True(failures.Count == 0, string.Join("\n", failures));
+    }
+
+    /// <summary>Runs frames until the condition holds, at most the given count; whether it holds.</summary>
+    private static bool Until(Func<bool> _condition, int _most)
+    {
+        for (int i = 0; i < _most && !_condition(); i++)
+            Frames(1);
+        return _condition();
     }
 
     /// <summary>A room's path box around the lobby floor (not woken: its graph is not built).</summary>

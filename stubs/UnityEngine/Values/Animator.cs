@@ -5,7 +5,7 @@
 // is a blank placeholder unless the start gives it states (with lengths) and transitions on parameter
 // conditions, which are then checked each frame, and animation events (a state's normalized time and a
 // method name, sent to the animator's object each time the state's time passes it, as a clip's events
-// are).
+// are; only on its first pass for a state that does not loop).
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -34,6 +34,7 @@ namespace UnityEngine
         {
             public string name;
             public float length = 1f;
+            public bool loop = true;
             public List<Event> events = new List<Event>();
         }
 
@@ -77,9 +78,9 @@ namespace UnityEngine
             return this;
         }
 
-        public RuntimeAnimatorController AddState(string name, float length = 1f)
+        public RuntimeAnimatorController AddState(string name, float length = 1f, bool loop = true)
         {
-            states.Add(new State { name = name, length = length });
+            states.Add(new State { name = name, length = length, loop = loop });
             return this;
         }
 
@@ -372,7 +373,7 @@ namespace UnityEngine
             foreach (RuntimeAnimatorController.Event e in state.events.ToArray())
             {
                 float loop = Mathf.Floor(after - e.time);
-                if (loop >= 0f && e.time + loop > before)
+                if (loop >= 0f && e.time + loop > before && (state.loop || loop == 0f))
                 {
                     Host.Send(gameObject, e.function, e.parameter);
                     if (m_Entries != entries || m_Controller == null)
