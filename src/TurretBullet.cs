@@ -22,6 +22,7 @@ public class TurretBullet : MonoBehaviour
     [Header("Bullet")]
 
     BulletGroup bulletGroup;
+    float baseBulletDamage; // the group's damage before range falloff
 
     [Header("AboutTarget")]
     List<GameObject> targets;
@@ -64,6 +65,7 @@ public class TurretBullet : MonoBehaviour
     public void SetLaunchBullet(BulletGroup _bulletGroup , Vector3 _rotation)
     {
         bulletGroup = _bulletGroup;
+        baseBulletDamage = _bulletGroup.bulletDamage;
 
         transform.position = bulletGroup.bulletPosition.position;
         transform.eulerAngles = _rotation;
@@ -320,17 +322,17 @@ public class TurretBullet : MonoBehaviour
         float endPoint = bulletGroup.bulletRange * bulletGroup.endPointReduction;
         // Damage removed per unit past startPoint. Example: damage 10, rate 0.5, range 20, span
         // 0.5 gives 0.5 per unit. Equal start and end points divide by zero.
-        float precisedDecreasedDamage = bulletGroup.bulletDamage * bulletGroup.reductionRate / (bulletGroup.bulletRange * (bulletGroup.endPointReduction - bulletGroup.startPointReduction));
+        float precisedDecreasedDamage = baseBulletDamage * bulletGroup.reductionRate / (bulletGroup.bulletRange * (bulletGroup.endPointReduction - bulletGroup.startPointReduction));
 
         if(range >= startPoint && range < endPoint)
 		{
-            bulletGroup.bulletDamage = bulletGroup.bulletDamage - (precisedDecreasedDamage * (range - startPoint));
+            bulletGroup.bulletDamage = baseBulletDamage - (precisedDecreasedDamage * (range - startPoint));
             return;
         }
 
         if(range >= endPoint )
 		{
-            bulletGroup.bulletDamage = bulletGroup.bulletDamage - (precisedDecreasedDamage * (endPoint - startPoint));
+            bulletGroup.bulletDamage = baseBulletDamage - (precisedDecreasedDamage * (endPoint - startPoint));
         }
     }
 
