@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using UnityEngine.Video;
@@ -44,9 +45,9 @@ public static partial class Layouts
         GameObject credit = Ui("Credit", title.transform);
         OptionUIController options = OptionsPanel(title.transform, false);
 
-        Localized("Start", main.transform, "MainMenu", "Start").gameObject.AddComponent<Button>().onClick.AddListener(load.LoadLobbyScene);
-        Localized("Option", main.transform, "MainMenu", "Option").gameObject.AddComponent<Button>().onClick.AddListener(() => options.OnOffUI_MainMenuVersion(true));
-        Localized("Credit", main.transform, "MainMenu", "Credit").gameObject.AddComponent<Button>().onClick.AddListener(() =>
+        MainButton("Start", main.transform, load.LoadLobbyScene);
+        MainButton("Option", main.transform, () => options.OnOffUI_MainMenuVersion(true));
+        MainButton("Credit", main.transform, () =>
         {
             menu.Btn_OnOffCredit(true);
             menu.Btn_OnOffMain(false);
@@ -63,6 +64,14 @@ public static partial class Layouts
 
         menu.Set("mainUI", main).Set("creditUI", credit).Set("underLines", new GameObject[0]);
         title.SetActive(true);
+    }
+
+    /// <summary>A title menu button: its localized label, its click and MainMenuMainBtn's hover sound.</summary>
+    private static void MainButton(string _name, Transform _main, UnityAction _onClick)
+    {
+        GameObject button = Localized(_name, _main, "MainMenu", _name).gameObject;
+        button.AddComponent<Button>().onClick.AddListener(_onClick);
+        button.AddComponent<MainMenuMainBtn>().Set("audioController", UiSound("HoverSound", button.transform));
     }
 
     /// <summary>
@@ -142,6 +151,16 @@ public static partial class Layouts
                 options.Btn_QuitToMenu();
                 load.LoadMainScene();
             });
+
+            // In the game the tabs and the panel's buttons sound the UIManager's hover sound.
+            foreach (Transform parent in new[] { tabs, body })
+            {
+                for (int i = 0; i < parent.childCount; i++)
+                {
+                    if (parent.GetChild(i).GetComponent<Button>() != null)
+                        parent.GetChild(i).gameObject.AddComponent<UiPointerEnterSound>();
+                }
+            }
         }
         else
         {

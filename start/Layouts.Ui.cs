@@ -11,7 +11,7 @@ public static partial class Layouts
 {
     /// <summary>
     /// The gameplay scene's UI: the UIManager with the panels its fields and Escape handling read
-    /// (each with its child 0), the options panel, and the UI sounds.
+    /// (each with its child 0), the options panel, the broken-screen overlay, and the UI sounds.
     /// </summary>
     public static GameObject GameplayUi()
     {
@@ -44,6 +44,11 @@ public static partial class Layouts
         if (manager.dieImage == null)
             manager.dieImage = Placeholder("Die", ui.transform);
         LobbyUi(ui.transform, manager);
+
+        // The cracked-screen overlay a room's magnetic field flashes on a hit: its image hidden till then.
+        GameObject broken = Ui("BrokenScreen", ui.transform, true);
+        Image crack = Ui("Image", broken.transform).AddComponent<Image>();
+        manager.brokenScreen = broken.AddComponent<BrokenScreenUIAnim>().Set("brokenImage", crack);
 
         Transform sounds = Ui("Sounds", ui.transform, true).transform;
         foreach (string field in new[]

@@ -135,7 +135,7 @@ public static partial class Layouts
         Object("InputManager").AddComponent<InputManager>().gameObject.SetActive(true);
     }
 
-    /// <summary>The AudioManager: the mixer with its exposed volumes, its sources, each scene's music.</summary>
+    /// <summary>The AudioManager: the mixer with its exposed volumes, its sources (SetBGMMixer routes the music ones), each scene's music.</summary>
     private static void AudioManagerObject()
     {
         var mixer = new AudioMixer { name = "AudioMixer" };
@@ -146,6 +146,14 @@ public static partial class Layouts
         AudioMixerGroup combatSfx = new AudioMixerGroup { name = "CombatSFX", audioMixer = mixer };
 
         GameObject audio = Object("AudioManager");
+        // The music sources go to the BGM group through SetBGMMixer (AudioManager routes only its effect sources).
+        AudioSource[] music =
+        {
+            Source("BGM", audio.transform, null, true),
+            Source("Environment", audio.transform, null, true),
+            Source("SecondBGM", audio.transform, null, true),
+            Source("SecondEnvironment", audio.transform, null, true),
+        };
         audio.AddComponent<AudioManager>()
             .Set("mainBGM", Music(MainKey, MainSceneCount))
             .Set("stageBGM", Music(StageKey, StageSceneCount))
@@ -158,14 +166,15 @@ public static partial class Layouts
             .Set("m_BGMAudioMixer", bgm)
             .Set("m_UISFXAudioMixer", uiSfx)
             .Set("m_CombatSFXAudioMixer", combatSfx)
-            .Set("m_BGMAudioSources", Source("BGM", audio.transform, bgm, true))
-            .Set("m_EnvironmentalAudioSources", Source("Environment", audio.transform, bgm, true))
-            .Set("m_SecondBGMAudioSources", Source("SecondBGM", audio.transform, bgm, true))
-            .Set("m_SecondEnvironmentalAudioSources", Source("SecondEnvironment", audio.transform, bgm, true))
+            .Set("m_BGMAudioSources", music[0])
+            .Set("m_EnvironmentalAudioSources", music[1])
+            .Set("m_SecondBGMAudioSources", music[2])
+            .Set("m_SecondEnvironmentalAudioSources", music[3])
             .Set("m_2DSFXAudioSources", new List<AudioSource> { Source("2DSFX", audio.transform, uiSfx, false) })
             .Set("m_3DSFXAudioSources", new List<AudioSource> { Source("3DSFX", audio.transform, combatSfx, false) })
             .Set("m_2DChannelAudioSources", new List<AudioSource>())
             .Set("m_3DChannelAudioSources", new List<AudioSource>());
+        audio.AddComponent<SetBGMMixer>().Set("sources", music);
         audio.SetActive(true);
     }
 

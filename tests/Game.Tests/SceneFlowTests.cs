@@ -98,6 +98,13 @@ public class SceneFlowTests : World
         Assert.True(AudioManager.Instance.AudioMixer.GetFloat("Master", out float decibels));
         Assert.Equal(20f * Mathf.Log10(0.5f), decibels, 3);
 
+        // The music sources play through the group whose "BGM" volume the music slider sets.
+        Flow.Do("set Title/Option/OptionUI/Sound/Music 0.5");
+        Assert.True(AudioManager.Instance.AudioMixer.GetFloat("BGM", out decibels));
+        Assert.Equal(20f * Mathf.Log10(0.5f), decibels, 3);
+        Assert.Same(AudioManager.Instance.BGMMixer, Flow.Music.outputAudioMixerGroup);
+        Assert.Same(AudioManager.Instance.BGMMixer, Script.Find("AudioManager/SecondEnvironment").GetComponent<AudioSource>().outputAudioMixerGroup);
+
         Boot();
         Flow.ToTitle();
         Assert.Equal(0.5f, Script.Find("Title/Option/OptionUI/Sound/Master").GetComponent<UnityEngine.UI.Slider>().value);
@@ -162,6 +169,44 @@ public class SceneFlowTests : World
         Assert.Equal(1f, Time.timeScale);
         Assert.True(InputManager.Instance.GetInput.Player.enabled);
     }
+
+    [Fact]
+    public void TheTitleButtonsAndTheGamesOptionButtonsPlayAUiSoundOnPointerEnter()
+    {
+        Boot();
+        Flow.ToTitle();
+        int playing = UiSoundsPlaying();
+        Flow.PointerEnter("Title/Main/Start");
+        Assert.Equal(playing + 1, UiSoundsPlaying());
+
+        LoadLobby(0);
+        Flow.Press("Escape");
+        Frames(10);
+        Assert.Equal(0, UiSoundsPlaying());
+        Flow.PointerEnter("UI/Option/OptionUI/Tabs/Sound");
+        Assert.Equal(1, UiSoundsPlaying());
+    }
+
+    private static int UiSoundsPlaying()
+    {
+        return Host.All<AudioSource>().Count(s => s.isPlaying && s.outputAudioMixerGroup != null && s.outputAudioMixerGroup.name == "UISFX");
+    }
+
+    [Fact]
+    public void TheBrokenScreenShowsAtFullAndHidesAfterItsFade()
+    {
+        LoadLobby(0);
+        UnityEngine.UI.Image crack = Script.Find("UI/BrokenScreen/Image").GetComponent<UnityEngine.UI.Image>();
+        Assert.False(crack.gameObject.activeSelf);
+
+        UIManager.Instance.brokenScreen.Play();
+        Assert.True(Flow.Active("UI/BrokenScreen/Image"));
+        Assert.Equal(1f, crack.color.a);
+        Frames(30);
+        Assert.InRange(crack.color.a, 0.01f, 0.99f);
+        Frames(35);
+        Assert.False(crack.gameObject.activeSelf);
+    }
 }
 
 /// <summary>Steps through the start's scenes and input lines for the tests.</summary>
@@ -196,6 +241,12 @@ public static class Flow
         Host.RunFrame();
         UnityEngine.InputSystem.Keyboard.current.SetKey(_key, false);
         Host.RunFrame();
+    }
+
+    /// <summary>The pointer comes onto the object: its pointer-enter handler runs, as the event system's would.</summary>
+    public static void PointerEnter(string _path)
+    {
+        Script.Find(_path).GetComponent<UnityEngine.EventSystems.IPointerEnterHandler>().OnPointerEnter(new UnityEngine.EventSystems.PointerEventData());
     }
 
     public static bool Active(string _path) => Script.Find(_path).activeInHierarchy;
