@@ -180,8 +180,9 @@ public static partial class Layouts
             {
                 GameObject mob = Kind(kind.field, kind.breed, kind.stat, kind.move, kind.attacks, kind.script, kind.onBody, kind.stand, kind.size, out MonoBehaviour script);
                 if (kind.script == typeof(mAnimScriptDroneRustCleaner))
-                    // Its shields are monsters of their own (the shield kinds), not built: none.
-                    script.Set("shieldObjs", new GameObject[0]);
+                    script.Set("shieldObjs", RustShields(mob));
+                if (kind.script == typeof(mAnimScriptStatueShelf))
+                    ShelfHurtBox(mob);
                 if (kind.script == typeof(mAnimScriptStatueDevot))
                     // Its beam: the line drawn from its emitter to the player.
                     ((GameObject)Inspector.Get(script, "lineObj")).AddComponent<LineRenderer>();
@@ -192,6 +193,8 @@ public static partial class Layouts
                 }
                 Prefab(kind.breed < 0 ? TableKey<MobCreationUnitPrefabs>(kind.field) : TableKey<MonsterPrefabs>(kind.field), mob);
             }
+            // The rust-cleaning drone's warning lines (its attack's effect, code 1103301): each drawn along a laser's way.
+            Prefab(TableKey<MonsterEffectPrefabs>("DroneRustCleanerTp1"), RustWarningLine());
             Prefab(TableKey<MobProjectileUnitPrefabs>("prjcTurretEncoachedTp1"),
                 Projectile<ProjectileHandlerEncroachedTurret>("EncroachedTurretShot", 0.15f, (_handler, _body) => { }));
             Prefab(TableKey<MobProjectileUnitPrefabs>("prjcDustNormalTp1"),
@@ -201,6 +204,48 @@ public static partial class Layouts
         {
             Host.ActiveScene = previous;
         }
+    }
+
+    /// <summary>
+    /// The rust-cleaning drone's two shields, on its either side: monsters of their own (breed 0: no
+    /// routines run, they only stand and take hits) with the guard robot's shield stat, whose top
+    /// object holds their animation script; the drone removes them when it dies, waits for their
+    /// death clips, and brings them back with full health when it comes back.
+    /// </summary>
+    private static GameObject[] RustShields(GameObject _drone)
+    {
+        var shields = new GameObject[2];
+        for (int i = 0; i < shields.Length; i++)
+        {
+            shields[i] = Kind("RustShield" + i, 0, MonsterStatBaseType.SHIELD_FOR_GUARD_ROBOT, MonsterMovementType.noneMove, new int[0],
+                typeof(mAnimtrShieldForDroneRust), false, Stand.Fly, 0.5f, out _);
+            shields[i].transform.SetParent(_drone.transform);
+            shields[i].transform.localPosition = new Vector3(i == 0 ? -0.7f : 0.7f, 0f, 0f);
+            shields[i].transform.localRotation = Quaternion.identity;
+            shields[i].SetActive(true);
+        }
+        return shields;
+    }
+
+    /// <summary>
+    /// The shelf statue's hurt box (it has no attack: it hurts by touch), its child at its centre:
+    /// the player inside its top or bottom half is hit and thrown off, at most once a second.
+    /// </summary>
+    private static void ShelfHurtBox(GameObject _shelf)
+    {
+        GameObject box = Object("ShelfHurtBox", _shelf.transform);
+        box.AddComponent<DmgBoxHndlrStatueShelf>()
+            .Set("topPoints", new[] { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) })
+            .Set("btmPoints", new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0f), new Vector2(-0.5f, 0f) });
+        box.SetActive(true);
+    }
+
+    /// <summary>The rust-cleaning drone's warning line (pooled by MonsterEffectManager): a line from its point along the laser's way.</summary>
+    private static GameObject RustWarningLine()
+    {
+        GameObject warning = Object("RustCleanerWarningLine");
+        warning.AddComponent<mEfcHndlrRustCleaner>().Set("lineRenderer", warning.AddComponent<LineRenderer>());
+        return warning;
     }
 
     /// <summary>

@@ -74,6 +74,62 @@ public class MonsterKindsTests : World
         Assert.True(failures.Count == 0, string.Join("\n", failures));
     }
 
+    [Fact]
+    public void TheRustDronesShieldsDieAloneOrWithItAndComeBackWithIt()
+    {
+        GameObject player = ToLobby();
+        GameObject drone = MonsterCreatureManager.Spawn(27, (Vector2)player.transform.position + new Vector2(-3f, 2f));
+        MonsterController[] shields = Enumerable.Range(0, drone.transform.childCount)
+            .Select(i => drone.transform.GetChild(i).GetComponent<MonsterController>()).Where(c => c != null).ToArray();
+        Frames(30);
+        Assert.Equal(2, shields.Length);
+        Assert.All(shields, s => Assert.True(s.isOverValueInitialzaion));
+
+        // A shield killed dies alone; the drone killed takes the other with it, and waits for it.
+        MobLevelStatCollect.RemoveMob(shields[0].gameObject);
+        Flow.RunUntil(() => !shields[0].gameObject.activeSelf, 120);
+        Assert.True(drone.activeSelf);
+        MobLevelStatCollect.RemoveMob(drone);
+        Flow.RunUntil(() => !drone.activeSelf, 300);
+        Assert.False(shields[1].gameObject.activeSelf);
+
+        // Back from its pool, it has both again, whole.
+        Assert.Same(drone, MonsterCreatureManager.Spawn(27, (Vector2)player.transform.position + new Vector2(-3f, 2f)));
+        Frames(5);
+        Assert.All(shields, s => Assert.True(s.gameObject.activeSelf && s.mobLevelStat.curHp == StatShieldForGuardRobot.natureHP));
+    }
+
+    [Fact]
+    public void TheRustDronesAttackDrawsFourWarningLinesThatGoAfterTheirTime()
+    {
+        GameObject player = ToLobby();
+        MonsterCreatureManager.Spawn(27, (Vector2)player.transform.position + new Vector2(-3f, 1f));
+        Flow.RunUntil(() => Host.All<mEfcHndlrRustCleaner>().Any(), 600);
+        Frames(2);
+        mEfcHndlrRustCleaner[] lines = Host.All<mEfcHndlrRustCleaner>().ToArray();
+        Assert.Equal(4, lines.Length);
+        // Each drawn from the drone along its way (at most 7 units), then put away after its 0.8 s.
+        Assert.All(lines, l => Assert.InRange(l.GetComponent<LineRenderer>().GetPosition(1).x, -7f, -0.01f));
+        Flow.RunUntil(() => lines.All(l => !l.gameObject.activeSelf), 60);
+    }
+
+    [Fact]
+    public void TheShelfStatueHurtsThePlayerOnItAndThrowsItOff()
+    {
+        Player player = ToLobby().GetComponent<Player>();
+        GameObject shelf = MonsterCreatureManager.Spawn(35, (Vector2)player.transform.position + new Vector2(-3f, 0.5f));
+        shelf.GetComponent<MonsterController>().refCollector.connectedPathFindScript = PathBox(player.gameObject);
+        Frames(70);
+        float health = player.Health;
+        Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+        Flow.RunUntil(() =>
+        {
+            body.position = shelf.transform.position;
+            return player.Health < health;
+        }, 70);
+        Assert.True(body.velocity.y > 0f);
+    }
+
     /// <summary>Runs frames until the condition holds, at most the given count; whether it holds.</summary>
     private static bool Until(Func<bool> _condition, int _most)
     {
