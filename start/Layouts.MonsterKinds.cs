@@ -183,6 +183,9 @@ public static partial class Layouts
                     script.Set("shieldObjs", RustShields(mob));
                 if (kind.script == typeof(mAnimScriptStatueShelf))
                     ShelfHurtBox(mob);
+                foreach (var line in ClipBoxes.Where(l => l.script == kind.script))
+                    // Off till its attack clip turns it on.
+                    ((Component)Inspector.Get(script, line.box)).gameObject.SetActive(false);
                 if (kind.script == typeof(mAnimScriptStatueDevot))
                     // Its beam: the line drawn from its emitter to the player.
                     ((GameObject)Inspector.Get(script, "lineObj")).AddComponent<LineRenderer>();
@@ -390,7 +393,7 @@ public static partial class Layouts
     /// n, else its one attack clip (CLIP_ATTACK/CLIP_ATCK) while its attack flag (readyFor...Attack/Atck)
     /// is on, back to idle when it is off, with the script's clip-event methods (FuncEvent..., no turn
     /// or death ones; of several clips, the one whose name ends as the clip's: Tp1, Tp2) halfway; then
-    /// the kind's lines in MoreClips. Attack clips play once (their events on the first pass), but
+    /// the kind's lines in MoreClips; the attack boxes its clips turn on (ClipBoxes). Attack clips play once (their events on the first pass), but
     /// those named as loops (Loop, Roop) or walks.
     /// </summary>
     private static RuntimeAnimatorController ClipsOf(MonoBehaviour _script)
@@ -452,8 +455,23 @@ public static partial class Layouts
             foreach (string method in line.events.Split(' ', StringSplitOptions.RemoveEmptyEntries))
                 clips.AddEvent(clip, 0.5f, method);
         }
+        foreach (var line in ClipBoxes.Where(l => l.script == _script.GetType()))
+            clips.AddActive(names[line.clip.ToUpperInvariant()], line.box);
         return clips;
     }
+
+    /// <summary>
+    /// The kinds' attack boxes that their attack clips turn on (a curve on the box's active flag:
+    /// nothing in their code does, and each takes one hit a time on), by the script's constant naming
+    /// the clip and the field holding the box (FillInspector's placeholder, named so).
+    /// </summary>
+    private static readonly (Type script, string clip, string box)[] ClipBoxes =
+    {
+        (typeof(mAnimScriptScrapPrick), "CLIP_ATTACK", "scriptForAtck"),
+        (typeof(mAnimScriptScrapReckless), "CLIP_RUSH", "scriptForAtck2"),
+        (typeof(mAnimScriptScrapTransmog), "Clip_Convert_Mid", "scriptForAtck"),
+        (typeof(mAnimScriptStatueFrivo), "CLIP_ATTACK", "scriptForAtck"),
+    };
 
     /// <summary>
     /// The clips some kinds' scripts wait on beyond ClipsOf's rules, by the script's own constant

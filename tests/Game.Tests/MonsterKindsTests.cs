@@ -130,6 +130,25 @@ public class MonsterKindsTests : World
         Assert.True(body.velocity.y > 0f);
     }
 
+    [Fact]
+    public void TheFrivoStatuesBoxHurtsOnlyInItsAttack()
+    {
+        Player player = ToLobby().GetComponent<Player>();
+        GameObject frivo = MonsterCreatureManager.Spawn(31, (Vector2)player.transform.position + new Vector2(-2f, 0.5f));
+        frivo.GetComponent<MonsterController>().refCollector.connectedPathFindScript = PathBox(player.gameObject);
+        Animator clips = frivo.transform.GetChild(0).GetComponent<Animator>();
+        Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+        float health = player.Health;
+        // The player on its box: untouched till its attack clip plays, then hit.
+        Flow.RunUntil(() =>
+        {
+            body.position = frivo.transform.position;
+            Assert.Equal(health, player.Health);
+            return clips.GetCurrentAnimatorStateInfo(0).IsName("ClipAttackStatueFrivo");
+        }, 300);
+        Flow.RunUntil(() => player.Health < health, 30);
+    }
+
     /// <summary>Runs frames until the condition holds, at most the given count; whether it holds.</summary>
     private static bool Until(Func<bool> _condition, int _most)
     {
