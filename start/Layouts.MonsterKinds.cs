@@ -211,7 +211,8 @@ public static partial class Layouts
 
     /// <summary>
     /// The rust-cleaning drone's two shields, on its either side: monsters of their own (breed 0: no
-    /// routines run, they only stand and take hits) with the guard robot's shield stat, whose top
+    /// routines run, they only stand and take hits) with the guard robot's shield stat (none of their
+    /// own; the guard's shield script is the twin of their empty mpS_AnimScriptDroneRust), whose top
     /// object holds their animation script; the drone removes them when it dies, waits for their
     /// death clips, and brings them back with full health when it comes back.
     /// </summary>
@@ -393,8 +394,8 @@ public static partial class Layouts
     /// n, else its one attack clip (CLIP_ATTACK/CLIP_ATCK) while its attack flag (readyFor...Attack/Atck)
     /// is on, back to idle when it is off, with the script's clip-event methods (FuncEvent..., no turn
     /// or death ones; of several clips, the one whose name ends as the clip's: Tp1, Tp2) halfway; then
-    /// the kind's lines in MoreClips; the attack boxes its clips turn on (ClipBoxes). Attack clips play once (their events on the first pass), but
-    /// those named as loops (Loop, Roop) or walks.
+    /// the kind's lines in MoreClips; the attack boxes its clips turn on (ClipBoxes). Attack clips play
+    /// once (their events on the first pass), but those named as loops (Loop, Roop) or walks.
     /// </summary>
     private static RuntimeAnimatorController ClipsOf(MonoBehaviour _script)
     {
@@ -462,8 +463,9 @@ public static partial class Layouts
 
     /// <summary>
     /// The kinds' attack boxes that their attack clips turn on (a curve on the box's active flag:
-    /// nothing in their code does, and each takes one hit a time on), by the script's constant naming
-    /// the clip and the field holding the box (FillInspector's placeholder, named so).
+    /// nothing in their code does; the prick's, the reckless's and the frivo's hit once each time on,
+    /// the transmog's all the while), by the script's constant naming the clip and the field holding
+    /// the box (FillInspector's placeholder, named so).
     /// </summary>
     private static readonly (Type script, string clip, string box)[] ClipBoxes =
     {
