@@ -122,6 +122,7 @@ public class MonsterKindsTests : World
         Frames(70);
         float health = player.Health;
         Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+        // Its first second over, the player on it is hit and thrown up off it.
         Flow.RunUntil(() =>
         {
             body.position = shelf.transform.position;
