@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using Cinemachine;
 using StandIn;
+using TMPro;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
+using UnityEngine.UI;
 using When = UnityEngine.RuntimeAnimatorController;
 using Mode = UnityEngine.RuntimeAnimatorController.ConditionMode;
 
@@ -58,7 +60,8 @@ public static partial class Layouts
     /// <summary>
     /// A boss arena: ground 40 wide with its top at y = 0, walls at x = -20 and 20, the camera and
     /// the StageController, the Volume (MonsterManager adds the roots the bosses find by name,
-    /// "AllMobprojectiles" and "AllTemporaryMobs", after each scene load).
+    /// "AllMobprojectiles" and "AllTemporaryMobs", after each scene load); SwitchMoneyUIOnBossScene
+    /// hides the HUD's money while the scene is loaded.
     /// </summary>
     private static GameObject Arena()
     {
@@ -74,6 +77,7 @@ public static partial class Layouts
             .Set("isMovePosition", true)
             .Set("startPosition", BossArenaStart)
             .Set("cinemachine", virtualCamera);
+        arena.AddComponent<SwitchMoneyUIOnBossScene>();
         arena.SetActive(true);
         ScreenVolume();
         return arena;
@@ -153,6 +157,39 @@ public static partial class Layouts
         door.SetActive(true);
     }
 
+    // ------------------------------------------------------------------ the way to a boss for gold
+
+    /// <summary>Where the teleport NPC stands in a stage's spawn room: left of the player's start.</summary>
+    public const float BossNpcX = -5f;
+
+    /// <summary>
+    /// A stage's teleport NPC (NpcBossController) in its spawn room: talking to it opens the talk box
+    /// in teleport mode, whose last line shows the Teleport button (BossGoldButton). Called from the
+    /// stage's layout.
+    /// </summary>
+    public static void BossNpc()
+    {
+        GameObject npc = Object("BossNpc");
+        npc.transform.position = new Vector3(BossNpcX, 1f, 0f);
+        npc.AddComponent<NpcBossController>().Set("spriteRenderers", Interactable(npc));
+        npc.SetActive(true);
+    }
+
+    /// <summary>
+    /// The talk box's Teleport button as NpcBossGoldButton: its price on the button's label; a click
+    /// closes the talk and, if the player can pay, takes them to the stage's boss. Called from the
+    /// talk box's layout.
+    /// </summary>
+    public static void BossGoldButton(TalkToNpc _talk, Button _teleport, TextMeshProUGUI _price)
+    {
+        NpcBossGoldButton gold = _teleport.gameObject.AddComponent<NpcBossGoldButton>().Set("goldText", _price);
+        _teleport.onClick.AddListener(() =>
+        {
+            _talk.Btn_TurnOffUI();
+            gold.LoadBossScene();
+        });
+    }
+
     /// <summary>A boss body: MonsterController (no movement of its own, no tracking), its hit sensor, its animator.</summary>
     private static GameObject BossBody(string _name, Transform _parent, int _breed, int _stat, string _code,
         SituationStateSelected[] _states, Vector2 _size, RuntimeAnimatorController _animator, params int[] _attacks)
@@ -217,16 +254,15 @@ public static partial class Layouts
             Prefab(TableKey<BossProjectileUnitPrefab>("prjcScrapTumorTp1"), TumorHand());
             Prefab(TableKey<BossProjectileUnitPrefab>("prjcScrapTumorTp2"),
                 Projectile<PrjctSmallScrapTumorTp1>("TumorSpit", 0.15f, (_handler, _body) => { }));
-            // The Blasphemer's wreckage (the rain of wreckage fires types 1 to 3) and its main shot, the
-            // black hole's bullet (its hole shot fires it, code 16100301).
+            // The Blasphemer's wreckage (the rain of wreckage, MobAreaRainningWreckage, fires all three
+            // from its top edge; their type, hidden from the inspector, is 1 on each: they fall till they
+            // meet the ground) and its main shot, the black hole's bullet (its hole shot fires it, code
+            // 16100301).
             Prefab(TableKey<BossProjectileUnitPrefab>("prjcBlasphemerTp1"),
                 Projectile<BulletBoxBlaspHole>("BlackHoleBullet", 0.3f, (_handler, _body) => _handler.Set("rigid", _body)
                     .Set("_col", _handler.GetComponent<Collider2D>()).Set("particle", _handler.gameObject.AddComponent<ParticleSystem>())));
             foreach (string key in new[] { "prjcBlasphemerWrckageTp1", "prjcBlasphemerWrckageTp2", "prjcBlasphemerWrckageTp3" })
-            {
-                int type = key.EndsWith("Tp3") ? 3 : key.EndsWith("Tp2") ? 2 : 1;
-                Prefab(TableKey<BossProjectileUnitPrefab>(key), Projectile<PrjcBlaspWreckage>(key, 0.3f, (_handler, _body) => _handler.type = type));
-            }
+                Prefab(TableKey<BossProjectileUnitPrefab>(key), Projectile<PrjcBlaspWreckage>(key, 0.3f, (_handler, _body) => _handler.isAllowedColGround = true));
             foreach (System.Reflection.FieldInfo field in typeof(MonsterEffectPrefabs).GetFields())
             {
                 if (field.FieldType == typeof(AssetReference))
@@ -234,6 +270,7 @@ public static partial class Layouts
             }
             for (int i = 1; i <= 6; i++)
                 Prefab(TableKey<EffectBossDeath>("effectBossDeathTp" + i), Effect("BossDeath" + i));
+            Catalog.RegisterPrefab(BossSkillKey, UnlockReward<InteractorUnlockItemObject>(BossSkillKey, null, "Skill", BossSkillIndex).gameObject);
         }
         finally
         {
@@ -250,7 +287,8 @@ public static partial class Layouts
     /// it the scrap call (scream 1) and the spit volley from mouth 3; under the scrap call the cell
     /// dust call (scream 2) and the great dust call (scream 3). The spit volleys play scream clips 2
     /// and 3 too; the calls, listed after them, are what those clips' events bring (the tumor's script
-    /// wires the last listed). Its idle clip lets it die at its last 0.1.
+    /// wires the last listed). Its idle clip lets it die at its last 0.1. As the first boss, it drops
+    /// a skill (FirstBossSkill).
     /// </summary>
     private static void ScrapTumorScene()
     {
@@ -296,6 +334,30 @@ public static partial class Layouts
         MonsterController boss = tumor.GetComponent<MonsterController>();
         BossRewards(boss);
         BossExit(0, boss);
+        FirstBossSkill(boss);
+    }
+
+    /// <summary>The skill the first boss drops (the save file's skill index) and its prefab's key.</summary>
+    public const int BossSkillIndex = 1;
+    public const string BossSkillKey = "BossSkill";
+
+    /// <summary>Where the first boss's skill drops: between the rewards and the tumor, on the ground.</summary>
+    public const float BossSkillX = 7f;
+
+    /// <summary>
+    /// The first boss's skill (AddressableSkillDeathCountAndBossSpawner with the boss): as the boss's
+    /// death starts, the skill's unlock (BossSkillKey, picked up with the interaction key) drops, unless
+    /// the save file has it already.
+    /// </summary>
+    private static void FirstBossSkill(MonsterController _boss)
+    {
+        GameObject spawner = Object("BossSkillSpawner");
+        spawner.transform.position = new Vector3(BossSkillX, 0.5f, 0f);
+        spawner.AddComponent<AddressableSkillDeathCountAndBossSpawner>()
+            .Set("monsterController", _boss)
+            .Set("skillAsset", new AssetReference(BossSkillKey))
+            .Set("skillIndex", BossSkillIndex);
+        spawner.SetActive(true);
     }
 
     /// <summary>Where the Scrap Tumor's wall of scrap stands, between the player's landing and the tumor.</summary>
@@ -509,8 +571,8 @@ public static partial class Layouts
     /// <summary>
     /// Boss 2: the Traffic Warder (elite, breed 1102): a walking body (MonsterController, its motion,
     /// its sight) whose child "Body" carries the animation script and its animator (the script turns
-    /// the body through its parent); its stick, muzzle and patterns: leap, swing, roar (shots), the
-    /// debuff lights, fall.
+    /// the body through its parent); its stick, muzzle, the leap's box and patterns: leap, swing, roar
+    /// (shots), the debuff lights, fall.
     /// </summary>
     private static void TrafficWarderScene()
     {
@@ -541,7 +603,13 @@ public static partial class Layouts
             .AddEvent("ClipEliteTrafficWrderTurn", 0.9f, "FuncEventTurnAnimEnd")
             .AddEvent("ClipEliteTrafficWrderDeath", 0.5f, "FuncEventExplosionForItemDrop")
             .AddField("ClipEliteTrafficWrderAtckTp2", "Stick", "EnableCol", true, 0.3f, 0.6f)
-            .AddField("ClipEliteTrafficWrderAtckTp2", "Stick", "velocityFigures", 20f, 0.3f, 0.6f);
+            .AddField("ClipEliteTrafficWrderAtckTp2", "Stick", "velocityFigures", 20f, 0.3f, 0.6f)
+            .AddActive("ClipEliteTrafficWrderAtckTp1", "LeapBox", 0.2f, 0.7f);
+        // The leap's box, out while it leaps: the player it comes upon is hit once and thrown up.
+        GameObject leapBox = DamageBox<DmgBoxHndlrTrfcWrdrTp1>("LeapBox", body.transform);
+        leapBox.transform.localPosition = Vector3.zero;
+        leapBox.GetComponent<BoxCollider2D>().size = new Vector2(3f, 3f);
+        leapBox.GetComponent<DmgBoxHndlrTrfcWrdrTp1>().dmgFigures = 4f;
         GameObject stick = Object("Stick", body.transform);
         stick.AddComponent<EliteTrfcWrdrStickScript>()
             .Set("twoPoints", new[] { Point("StickA", stick.transform, new Vector2(0.5f, 0.5f)), Point("StickB", stick.transform, new Vector2(2.5f, 0.5f)) });
@@ -575,7 +643,7 @@ public static partial class Layouts
     /// laser box; its patterns (MonsterController's tree): non-stop volleys at the root (when nothing
     /// else is ready), under it the jam (every 5 s) and the rage (once, at 2000 health, whenever the jam
     /// is not ready); under the jam the arrival and the derailment (laser), which come first when the
-    /// jam is ready and they are too.
+    /// jam is ready and they are too. Its body's box hits the player in it by the body's speed.
     /// </summary>
     private static void TransporterScene()
     {
@@ -653,6 +721,7 @@ public static partial class Layouts
         GameObject laser = Object("Laser", transporter.transform);
         laser.AddComponent<BoxCollider2D>().isTrigger = true;
         laser.AddComponent<DmgBoxTransprtrTp2>();
+        TransporterBodyBox(transporter.transform);
 
         transporter.AddComponent<AniCtrlScriptTransptr>()
             .Set("introController", intro.GetComponent<IntroHndlrTranspotor>())
@@ -674,6 +743,23 @@ public static partial class Layouts
         MonsterController boss = transporter.GetComponent<MonsterController>();
         BossRewards(boss);
         BossExit(3, boss);
+    }
+
+    /// <summary>
+    /// The Transporter's body box (DmgBoxTransprtrTp1, its corners round the 6 by 2 body): the player
+    /// in it is hit every 0.3 s, harder and thrown further the faster the body moves (the speed that
+    /// AniCtrlScriptTransptr measures of its bodyObject for it).
+    /// </summary>
+    private static void TransporterBodyBox(Transform _transporter)
+    {
+        GameObject box = Object("BodyBox", _transporter);
+        box.transform.localPosition = Vector3.zero;
+        DmgBoxTransprtrTp1 script = box.AddComponent<DmgBoxTransprtrTp1>();
+        script.pointEdgeTp1 = new Vector2(-3f, -1f);
+        script.pointEdgeTp2 = new Vector2(3f, -1f);
+        script.pointEdgeTp3 = new Vector2(3f, 1f);
+        script.pointEdgeTp4 = new Vector2(-3f, 1f);
+        box.SetActive(true);
     }
 
     // ------------------------------------------------------------------ boss 4: the Guardian
@@ -804,7 +890,8 @@ public static partial class Layouts
     /// rain (the player under it); under the hole shot the crack lasers and the vertical lasers; under
     /// the crack lasers, which it replaces when ready, the camera steal (left: the player stopped at the
     /// arena's centre); closed loop blocks fill the tree's other slots. Its death clip's end wakes the
-    /// second phase (BlasphemerSecondPhase), which holds the rewards and the exit.
+    /// second phase (BlasphemerSecondPhase), which holds the rewards and the exit. Wreckage rains over
+    /// the arena all the while (WreckageRain).
     /// </summary>
     private static void BlasphemerScene()
     {
@@ -933,6 +1020,7 @@ public static partial class Layouts
         blasphemer.GetComponent<MonsterSight>().Set("sightRange", 40f).Set("angleA", 180f).Set("angleB", 360f);
         GameObject platforms = Object("Platforms");
         platforms.SetActive(true);
+        WreckageRain();
         blasphemer.AddComponent<AniCtrlScriptBlasp1st>()
             .Set("mobController", blasphemer.GetComponent<MonsterController>())
             .Set("mainRBodyAnimtor", PartAnimator("RightBody", blasphemer.transform))
@@ -957,6 +1045,23 @@ public static partial class Layouts
         MonsterController boss = second.GetComponent<MonsterController>();
         BossRewards(boss);
         BossExit(5, boss);
+    }
+
+    /// <summary>
+    /// The rain of wreckage over the Blasphemer's arena (MobAreaRainningWreckage, whose scale is the
+    /// area): every four seconds its three kinds of wreckage (the boss projectiles 16100302 to 16100304)
+    /// fall from random points of its top edge, 12 up; each hits the player once and stuns them.
+    /// </summary>
+    private static void WreckageRain()
+    {
+        GameObject rain = Object("WreckageRain");
+        rain.transform.position = new Vector3(0f, 6f, 0f);
+        rain.transform.localScale = new Vector3(38f, 12f, 1f);
+        MobAreaRainningWreckage area = rain.AddComponent<MobAreaRainningWreckage>();
+        area.damage = 5f;
+        area.duration = 4f;
+        area.speed = 6f;
+        rain.SetActive(true);
     }
 
     /// <summary>

@@ -321,6 +321,7 @@ public static partial class Layouts
         TextMeshProUGUI respawnMoney = Label("Money", respawn.transform);
         Button teleport = Clickable("Teleport", buttons.transform, () => { });
         TextMeshProUGUI teleportMoney = Label("Money", teleport.transform);
+        BossGoldButton(talk, teleport, teleportMoney);
         Button exit = Clickable("Exit", buttons.transform, () => talk.Btn_TurnOffUI());
         Image arrow = Picture("Arrow", box, false);
         talk.Set("ui", box.gameObject)

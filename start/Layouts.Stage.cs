@@ -45,6 +45,7 @@ public static partial class Layouts
 
         ScreenVolume();
         StageMap(_index);
+        BossNpc();
     }
 
     /// <summary>The spawn room and the MapGenerator of stage _index (its boss door leads to boss _index).</summary>

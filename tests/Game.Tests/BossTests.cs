@@ -183,6 +183,39 @@ public class BossTests : World
     }
 
     [Fact]
+    public void TheTrafficWardersLeapHitsThePlayerItComesUponOnceAndThrowsThemUp()
+    {
+        LoadBoss(2);
+        MonsterController warder = Boss("TrafficWarder");
+        Animator animator = Script.Find("TrafficWarder/Body").GetComponent<Animator>();
+
+        // The leap alone ready: while it leaps its box is out; the player in it is hit once.
+        Flow.RunUntil(() => TrafficWarderHolding(warder, 3f) && Current(animator) == "ClipEliteTrafficWrderAtckTp1", 300);
+        Assert.False(Flow.Active("TrafficWarder/Body/LeapBox"));
+        Flow.RunUntil(() => Flow.Active("TrafficWarder/Body/LeapBox"), 60);
+        float health = player.Health;
+        player.transform.position = warder.transform.position;
+        Flow.RunUntil(() => player.Health < health, 5);
+        Assert.True(player.GetComponent<Rigidbody2D>().velocity.y > 0f);
+        float hit = player.Health;
+        for (int i = 0; i < 30 && Flow.Active("TrafficWarder/Body/LeapBox"); i++)
+        {
+            player.transform.position = warder.transform.position;
+            Frames(1);
+        }
+        Assert.Equal(hit, player.Health);
+    }
+
+    /// <summary>Holds the Traffic Warder's cooldowns counted so far: the leap's as given (3 makes it ready), the others' at 0.</summary>
+    private static bool TrafficWarderHolding(MonsterController _warder, float _leap)
+    {
+        PatternCooldown(_warder, "HitEliteTrfcWrdrLeap", _leap);
+        foreach (string pattern in new[] { "HitEliteTrfcWrdrSwing", "HitEliteTrfcWrdrRoar", "HitEliteTrfcWrdrDebuff", "HitEliteTrfcWrdrFall" })
+            PatternCooldown(_warder, pattern, 0f);
+        return true;
+    }
+
+    [Fact]
     public void TheGuardianFiresItsPatternsAndDiesIntoTheCollectionAndTheExit()
     {
         LoadBoss(4);
@@ -368,6 +401,35 @@ public class BossTests : World
     }
 
     [Fact]
+    public void TheTransportersBodyHitsThePlayerInItHarderTheFasterItMoves()
+    {
+        LoadBoss(3);
+        MonsterController transporter = Boss("Transporter");
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 400);
+        Transform body = transporter.transform;
+        void Step(float _move, bool _in)
+        {
+            TransporterHolding(transporter, 0f, 0f, 0f, 0f);
+            body.position += new Vector3(_move, 0f, 0f);
+            player.transform.position = _in ? body.position : new Vector3(-15f, 0.5f, 0f);
+            Frames(1);
+        }
+
+        // Still, it barely hurts the player in it; moving (as its clips move it), its hit is heavy.
+        float health = player.Health;
+        for (int i = 0; i < 40; i++)
+            Step(0f, true);
+        Assert.InRange(player.Health, health - 1f, health);
+        Flow.RunUntil(() => !player.IsInvincibility, 300);
+        health = player.Health;
+        for (int i = 0; i < 6; i++)
+            Step(-0.5f, false);
+        for (int i = 0; i < 10 && player.Health == health; i++)
+            Step(-0.5f, true);
+        Assert.True(player.Health <= health - 5f);
+    }
+
+    [Fact]
     public void TheScrapTumorRisesSpitsRaisesHandsAndDiesIntoTheExit()
     {
         LoadBoss(0);
@@ -490,6 +552,79 @@ public class BossTests : World
         Sensor(parts[2]).Hit(1000f);
         Flow.RunUntil(() => wall.gameObject.activeSelf == false, 120);
         Assert.True(Boss("ScrapTumor").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheFirstBossDropsItsSkillAsItsDeathStartsUnlessTheSaveFileHasIt()
+    {
+        // Its death starts: the skill drops where its spawner stands; picked up, the save file has it.
+        LoadBoss(0);
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
+        Assert.Empty(Host.All<InteractorUnlockItemObject>());
+        Sensor(Boss("ScrapTumor")).Hit(10000f);
+        Flow.RunUntil(() => Host.All<InteractorUnlockItemObject>().Any(), 600);
+        InteractorUnlockItemObject skill = Host.All<InteractorUnlockItemObject>().Single();
+        Assert.Equal(Layouts.BossSkillX, skill.transform.position.x, 2);
+        player.transform.position = skill.transform.position;
+        Frames(5);
+        Press("E", 2, 3);
+        Assert.True(GameManager.Instance.LoadSkillXMLFile(Layouts.BossSkillIndex));
+
+        // The next time (the save file has it), nothing drops.
+        LoadBoss(0);
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
+        Assert.True(GameManager.Instance.LoadSkillXMLFile(Layouts.BossSkillIndex));
+        Sensor(Boss("ScrapTumor")).Hit(10000f);
+        Flow.RunUntil(() => GameObject.Find("ExitDoor") != null, 600);
+        Frames(5);
+        Assert.Empty(Host.All<InteractorUnlockItemObject>());
+    }
+
+    [Fact]
+    public void AStagesTeleportNpcTakesThePlayerWhoPaysItsPriceByLevelToTheStagesBoss()
+    {
+        LoadLobby(0);
+        GameManager.Instance.SceneLevel = 1;
+        GameManager.Instance.SceneFadeIn(SceneMode.Stage, 0);
+        Flow.RunUntil(() => Flow.Loaded(Layouts.StageKey(0)) && GameManager.Instance.IsSceneFadeIn == false, 600);
+
+        // Its talk in teleport mode: the last line shows the Teleport button with the price, 20 at
+        // level 1, 30 more a level.
+        void Talk()
+        {
+            // (Past the interaction's 0.3 s lock since the last talk.)
+            player.transform.position = new Vector3(Layouts.BossNpcX, 0.5f, 0f);
+            Frames(30);
+            Press("E", 2, 3);
+            Assert.True(UIManager.Instance.talkToNpc.UIEnabled);
+            for (int line = 0; line < 2; line++)
+            {
+                Frames(20);
+                Flow.Do("click UI/Talk/Panel/TouchPanel");
+            }
+            Frames(20);
+            Assert.True(Flow.Active("UI/Talk/Panel/Buttons/Teleport"));
+        }
+        Talk();
+        Assert.Equal("20", Flow.Text("UI/Talk/Panel/Buttons/Teleport/Money"));
+        Flow.Do("click UI/Talk/Panel/Buttons/Exit");
+        GameManager.Instance.SceneLevel = 3;
+        Talk();
+        Assert.Equal("80", Flow.Text("UI/Talk/Panel/Buttons/Teleport/Money"));
+
+        // Too poor: the talk closes, nothing else.
+        player.Gold = 50;
+        Flow.Do("click UI/Talk/Panel/Buttons/Teleport");
+        Assert.False(UIManager.Instance.talkToNpc.UIEnabled);
+        Assert.Equal(50, player.Gold);
+        Assert.False(GameManager.Instance.IsSceneFadeIn);
+
+        // Paying: to boss 0.
+        player.Gold = 100;
+        Talk();
+        Flow.Do("click UI/Talk/Panel/Buttons/Teleport");
+        Assert.Equal(20, player.Gold);
+        Flow.RunUntil(() => Flow.Loaded(Layouts.BossKey(0)) && GameManager.Instance.IsSceneFadeIn == false, 600);
     }
 
     [Fact]
@@ -643,6 +778,18 @@ public class BossTests : World
         float health = player.Health;
         Flow.RunUntil(() => Flow.Active("Anemone/ChopRight"), 90);
         Flow.RunUntil(() => player.Health < health, 5);
+    }
+
+    [Fact]
+    public void WhileABossSceneIsLoadedTheMoneyIsHiddenAndLeavingItBringsItBack()
+    {
+        // The final map: no health bar to hide it.
+        LoadBoss(Layouts.FinalMapIndex);
+        Frames(30);
+        Assert.False(Flow.Active("UI/HUD/Money/MoneyPanel"));
+        GameManager.Instance.SceneFadeIn(SceneMode.Stage, 0);
+        Flow.RunUntil(() => Flow.Loaded(Layouts.StageKey(0)) && GameManager.Instance.IsSceneFadeIn == false, 600);
+        Assert.True(Flow.Active("UI/HUD/Money/MoneyPanel"));
     }
 
     [Fact]
@@ -880,6 +1027,25 @@ public class BossTests : World
         Flow.RunUntil(() => player.IsDeath, 10);
 
         Assert.StartsWith("ClipBlaspShake", NextPattern(animator));
+    }
+
+    [Fact]
+    public void OverTheBlasphemersArenaWreckageRainsEveryFourSecondsAndStunsThePlayerItHits()
+    {
+        LoadBoss(5);
+        // Three pieces from its top edge, 12 up, falling.
+        Flow.RunUntil(() => Host.All<PrjcBlaspWreckage>().Count() == 3, 300);
+        PrjcBlaspWreckage[] pieces = Host.All<PrjcBlaspWreckage>().ToArray();
+        Assert.All(pieces, p => Assert.InRange(p.transform.position.y, 11.5f, 12f));
+        Assert.All(pieces, p => Assert.InRange(p.transform.position.x, -19f, 19f));
+        Transform piece = pieces[0].transform;
+        player.transform.position = new Vector3(piece.position.x, 0.5f, 0f);
+        float health = player.Health;
+        Flow.RunUntil(() => Flow.Active("Player/DebuffEffects/Fainting"), 180);
+        Assert.True(player.Health < health);
+        // The rest meet the ground; four seconds on, the next three.
+        Flow.RunUntil(() => Host.All<PrjcBlaspWreckage>().Count() == 0, 180);
+        Flow.RunUntil(() => Host.All<PrjcBlaspWreckage>().Count() == 3, 240);
     }
 
     private static string Current(Animator _animator)
