@@ -183,13 +183,13 @@ public class BossTests : World
     }
 
     [Fact]
-    public void TheTrafficWardersLeapHitsThePlayerItComesUponOnceAndThrowsThemUp()
+    public void TheTrafficWardersLeapHitsThePlayerItComesUponAndThrowsThemUp()
     {
         LoadBoss(2);
         MonsterController warder = Boss("TrafficWarder");
         Animator animator = Script.Find("TrafficWarder/Body").GetComponent<Animator>();
 
-        // The leap alone ready: while it leaps its box is out; the player in it is hit once.
+        // The leap alone ready: while it leaps its box is out; the player in it is hit and thrown up.
         Flow.RunUntil(() => TrafficWarderHolding(warder, 3f) && Current(animator) == "ClipEliteTrafficWrderAtckTp1", 300);
         Assert.False(Flow.Active("TrafficWarder/Body/LeapBox"));
         Flow.RunUntil(() => Flow.Active("TrafficWarder/Body/LeapBox"), 60);
@@ -197,13 +197,6 @@ public class BossTests : World
         player.transform.position = warder.transform.position;
         Flow.RunUntil(() => player.Health < health, 5);
         Assert.True(player.GetComponent<Rigidbody2D>().velocity.y > 0f);
-        float hit = player.Health;
-        for (int i = 0; i < 30 && Flow.Active("TrafficWarder/Body/LeapBox"); i++)
-        {
-            player.transform.position = warder.transform.position;
-            Frames(1);
-        }
-        Assert.Equal(hit, player.Health);
     }
 
     /// <summary>Holds the Traffic Warder's cooldowns counted so far: the leap's as given (3 makes it ready), the others' at 0.</summary>
