@@ -319,7 +319,7 @@ public static partial class Layouts
         });
         Button respawn = Clickable("Respawn", buttons.transform, () => talk.RespawnOnClick());
         TextMeshProUGUI respawnMoney = Label("Money", respawn.transform);
-        Button teleport = Clickable("Teleport", buttons.transform, () => { });
+        Button teleport = Ui("Teleport", buttons.transform, true).AddComponent<Button>();
         TextMeshProUGUI teleportMoney = Label("Money", teleport.transform);
         BossGoldButton(talk, teleport, teleportMoney);
         Button exit = Clickable("Exit", buttons.transform, () => talk.Btn_TurnOffUI());
