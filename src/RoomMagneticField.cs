@@ -137,6 +137,7 @@ public class RoomMagneticField : MonoBehaviour
             {
                 IncreaseCount();
             }
+            yield return null;
         }
     }
 
@@ -156,6 +157,7 @@ public class RoomMagneticField : MonoBehaviour
             {
                 HitPlayer();
             }
+            yield return null;
         }
     }
 }

@@ -38,7 +38,13 @@ public static partial class Layouts
         ("ShopUnlockStatus0", 50, false),
         ("ShopItem1", 40, true),
         ("ShopUnlockDash", 500, false),
+        ("ShopRandomWeapon", 60, true),
+        ("ShopStatusDamage", 60, true),
     };
+
+    /// <summary>The goods (ShopGoods indexes) of the lobby's shop NPC and of the stage shop room's.</summary>
+    public static readonly int[] LobbyShopGoods = { 0, 1, 2 };
+    public static readonly int[] StageShopGoods = { 1, 3, 4 };
 
     public static string ItemKey(int _code) => "Item" + _code;
     public static string ChangerKey(EquipmentType _type, int _code) => "Changer" + _type + _code;
@@ -60,10 +66,12 @@ public static partial class Layouts
         _manager.unlockItemUI = UnlockBanner(_ui);
         _manager.particleUI = ParticleUi(_ui);
         _manager.ingameDocuments = DocumentsUi(_ui);
+        _manager.brokenScreen = BrokenScreenUi(_ui);
         foreach (Transform panel in new[]
         {
             _manager.inventory, _manager.shopUI, _manager.talkToNpc.transform, _manager.dropItemInfoUI,
             _manager.interactionUI, _manager.unlockItemUI, _manager.particleUI, _manager.ingameDocuments.transform,
+            _manager.brokenScreen.transform,
         })
             panel.gameObject.SetActive(true);
     }
@@ -449,6 +457,15 @@ public static partial class Layouts
         return ui;
     }
 
+    /// <summary>The cracked-screen overlay a hall's magnetic field flashes when it hurts: its image, hidden.</summary>
+    private static BrokenScreenUIAnim BrokenScreenUi(Transform _ui)
+    {
+        GameObject broken = Panel("BrokenScreen", _ui);
+        return broken.AddComponent<BrokenScreenUIAnim>()
+            .Set("brokenImage", Picture("Image", broken.transform, false))
+            .Set("fadeTime", 1f);
+    }
+
     // ------------------------------------------------------------------ gameplay scene
 
     /// <summary>
@@ -584,6 +601,15 @@ public static partial class Layouts
         Catalog.RegisterPrefab(ShopGoods[0].key, UnlockReward<UnlockItemObject>(ShopGoods[0].key, null, "Status", 0).gameObject);
         Catalog.RegisterPrefab(ShopGoods[1].key, ItemPickup(ShopGoods[1].key, null, 1, MoveSpeedItem()));
         Catalog.RegisterPrefab(ShopGoods[2].key, UnlockReward<UnlockItemObject>(ShopGoods[2].key, null, "Equipment", (int)UnlockEquipment.Dash).gameObject);
+        GameObject randomWeapon = Object(ShopGoods[3].key);
+        randomWeapon.AddComponent<ShopRandomWeaponObject>().Set("m_MaxWeaponCount", 20);
+        randomWeapon.SetActive(true);
+        Catalog.RegisterPrefab(ShopGoods[3].key, randomWeapon);
+        GameObject status = Object(ShopGoods[4].key);
+        status.AddComponent<ShopStatusItemObject>().shopStatus = ShopStatusItemObject.ShopStatus.Damage;
+        status.SetActive(true);
+        Catalog.RegisterPrefab(ShopGoods[4].key, status);
+        RegisterRewardPrefabs();
 
         Host.ActiveScene = scene;
     }
@@ -817,7 +843,7 @@ public static partial class Layouts
         ConsumableLists(pickups.AddComponent<ConsumableSpawner>(), 1, 0, 0, 1);
         pickups.SetActive(true);
 
-        ShopNpc(_lobby);
+        ShopNpc(_lobby, LobbyShopX, LobbyShopGoods);
         CollectionTerminal(_lobby);
     }
 
@@ -833,12 +859,12 @@ public static partial class Layouts
         spawner.SetActive(true);
     }
 
-    /// <summary>The shop NPC with its goods (ShopGoods) and restock price.</summary>
-    private static void ShopNpc(Transform _lobby)
+    /// <summary>A shop NPC at x with its goods (indexes into ShopGoods) and restock price.</summary>
+    private static AddressableGoldNPCSpawner ShopNpc(Transform _parent, float _x, int[] _goods)
     {
-        GameObject npc = Spot("ShopNpc", _lobby, LobbyShopX, new Vector2(0.6f, 1f));
+        GameObject npc = Spot("ShopNpc", _parent, _x, new Vector2(0.6f, 1f));
         var goods = new List<GoldNPCSpawnAsset>();
-        for (int i = 0; i < ShopGoods.Length; i++)
+        foreach (int i in _goods)
         {
             goods.Add(new GoldNPCSpawnAsset
             {
@@ -846,10 +872,10 @@ public static partial class Layouts
                 assetIndex = i,
                 isMultiplyStage = ShopGoods[i].multiply,
                 gold = ShopGoods[i].gold,
-                percentage = 1f / ShopGoods.Length,
+                percentage = 1f / _goods.Length,
             });
         }
-        npc.AddComponent<AddressableGoldNPCSpawner>()
+        AddressableGoldNPCSpawner spawner = npc.AddComponent<AddressableGoldNPCSpawner>()
             .Set("spriteRenderers", SpotSprites(npc))
             .Set("goldSpawnAssets", goods)
             .Set("tempGoldSpawnAssets", new List<GoldNPCSpawnAsset>())
@@ -857,6 +883,7 @@ public static partial class Layouts
             .Set("respawnPlusGold", 50)
             .Set("spawners", new AddressableGoldSpawner[0]);
         npc.SetActive(true);
+        return spawner;
     }
 
     // ------------------------------------------------------------------ collection

@@ -21,6 +21,9 @@ public static partial class Layouts
     public const float LobbyPadX = -17f;
     public const float LobbyWallX = -18.5f;
     public const float LobbyOtherDoorX = -19.5f;
+    /// <summary>The ride's lever stands on the one-way platform (top at y 1.2), over the skill selector.</summary>
+    public const float LobbyLeverX = -6.5f;
+    public const float LobbyLeverY = 1.7f;
 
     /// <summary>
     /// The gameplay UI's notices (UIManager.notificationUI) that the shutter wall and the
@@ -88,7 +91,7 @@ public static partial class Layouts
 
         LobbyShutterWall(_lobby);
         LobbySleepZone(_lobby);
-        LobbyRide(_lobby);
+        LobbyLever(_lobby, LobbyRide(_lobby));
         LobbyPad(_lobby);
 
         foreach (Component each in new Component[] { frame, skill, npc, sign, record, door, otherDoor })
@@ -224,7 +227,7 @@ public static partial class Layouts
     /// InteractorMovingObject: a car (trigger box to interact with) on the ground with a thin
     /// one-way floor, moving between its two stops (local positions under "Ride").
     /// </summary>
-    private static void LobbyRide(Transform _lobby)
+    private static InteractorMovingObject LobbyRide(Transform _lobby)
     {
         GameObject ride = Object("Ride", _lobby);
         ride.transform.position = new Vector3(LobbyRideX, 0f, 0f);
@@ -245,7 +248,7 @@ public static partial class Layouts
         PlatformEffector2D effector = floor.AddComponent<PlatformEffector2D>();
         floor.SetActive(true);
 
-        car.AddComponent<InteractorMovingObject>()
+        InteractorMovingObject moving = car.AddComponent<InteractorMovingObject>()
             .Set("spriteRenderers", new[] { sprite })
             .Set("currentPos", 0)
             .Set("moveTime", 1f)
@@ -259,6 +262,21 @@ public static partial class Layouts
             .Set("spriteRenderer", sprite);
         car.SetActive(true);
         ride.SetActive(true);
+        return moving;
+    }
+
+    /// <summary>InteractorCallMovingObject: a lever on the one-way platform that calls the ride's car down to its first stop.</summary>
+    private static void LobbyLever(Transform _lobby, InteractorMovingObject _car)
+    {
+        GameObject lever = Spot("Lever", _lobby, LobbyLeverX, new Vector2(0.3f, 1f));
+        lever.transform.position = new Vector3(LobbyLeverX, LobbyLeverY, 0f);
+        lever.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
+            .AddState("LeverIdle").AddState("LeverAction", 0.5f);
+        lever.AddComponent<InteractorCallMovingObject>()
+            .Set("spriteRenderers", SpotSprites(lever))
+            .Set("interactorMovingObject", _car)
+            .Set("index", 0);
+        lever.SetActive(true);
     }
 
     /// <summary>TriggerJumpingObject: a pad on the ground throwing what enters it 4 units up.</summary>

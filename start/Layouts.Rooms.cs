@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
@@ -38,10 +39,10 @@ public static partial class Layouts
         try
         {
             for (int i = 0; i < RoomDecorations; i++)
-                Prefab(RoomKey(i), Room("Room" + i, i, true));
+                Prefab(RoomKey(i), HallParts(Room("Room" + i, i, true), i));
             Prefab(SpecialRoomKey(0), BossDoor());
             for (int i = 1; i <= 6; i++)
-                Prefab(SpecialRoomKey(i), SpecialRoom(SpecialRooms[i], i == 6));
+                Prefab(SpecialRoomKey(i), SpecialRoomParts(SpecialRoom(SpecialRooms[i], i == 6), i));
             GameObject sealedDoor = Object(SpecialRooms[7]);
             sealedDoor.AddComponent<SpriteRenderer>();
             Prefab(SpecialRoomKey(7), sealedDoor);
@@ -253,5 +254,251 @@ public static partial class Layouts
             doorController.Set("activateObject", waves);
         }
         return room;
+    }
+
+    // ------------------------------------------------------------------ the rooms' parts
+
+    /// <summary>Where the parts of the halls and special rooms stand (local x in their room).</summary>
+    public const float HallDeviceX = -5f;
+    public const float ShopRoomNpcX = -4f;
+    public const float ShopRoomConverterX = 2f;
+    public const float RewardX = 0f;
+    public static readonly float[] LockX = { -8f, -5.5f, -3f, -0.5f, 2f, 4.5f, 7f };
+
+    /// <summary>The health the shop room's converter takes for its gold.</summary>
+    public const float ConverterHealth = 20f;
+
+    /// <summary>The skill the middle reward room offers while it is locked.</summary>
+    public const int RewardSkillIndex = 1;
+
+    /// <summary>The reward prefabs the reward rooms spawn: the skill unlock and the potion given in its place.</summary>
+    private static void RegisterRewardPrefabs()
+    {
+        Catalog.RegisterPrefab("RewardSkill", UnlockReward<InteractorUnlockItemObject>("RewardSkill", null, "Skill", RewardSkillIndex).gameObject);
+        Catalog.RegisterPrefab("RewardPotion", ConsumablePrefab("HealthPotion"));
+    }
+
+    /// <summary>
+    /// A hall's parts: its magnetic field (RoomMagneticField, under "Fields" so that its grandparent
+    /// is the room); decoration 1 adds a moving platform up to floor two (AutomaticMovingObject),
+    /// decoration 2 a launcher that throws the player up there (InteractorJumpingObject).
+    /// </summary>
+    private static GameObject HallParts(GameObject _room, int _decoration)
+    {
+        GameObject fields = Object("Fields", _room.transform);
+        GameObject field = Object("MagneticField", fields.transform);
+        field.transform.localPosition = new Vector3(0f, 5.5f, 0f);
+        BoxCollider2D area = field.AddComponent<BoxCollider2D>();
+        area.size = new Vector2(29f, 11f);
+        area.isTrigger = true;
+        GameObject effect = Object("Effect", field.transform);
+        SpriteRenderer fog = Object("Fog", effect.transform).AddComponent<SpriteRenderer>();
+        fog.color = new Color(1f, 1f, 1f, 0f);
+        fog.gameObject.SetActive(true);
+        field.AddComponent<RoomMagneticField>()
+            .Set("effectObject", effect)
+            .Set("effectFogSprite", fog);
+        field.SetActive(true);
+        fields.SetActive(true);
+
+        if (_decoration == 1)
+            MovingPlatform(_room.transform);
+        if (_decoration == 2)
+            Launcher(_room.transform);
+        return _room;
+    }
+
+    /// <summary>
+    /// AutomaticMovingObject: a platform (a one-way floor, its top at the object's y, and a trigger
+    /// just above it) going from the ground up to floor two and back.
+    /// </summary>
+    private static void MovingPlatform(Transform _room)
+    {
+        GameObject platform = Object("MovingPlatform", _room);
+        platform.transform.localPosition = new Vector3(HallDeviceX, 0.1f, 0f);
+        BoxCollider2D above = platform.AddComponent<BoxCollider2D>();
+        above.size = new Vector2(2f, 0.3f);
+        above.offset = new Vector2(0f, 0.15f);
+        above.isTrigger = true;
+        platform.AddComponent<SpriteRenderer>();
+        GameObject floor = Ground("Floor", platform.transform, new Vector2(0f, -0.1f), new Vector2(2f, 0.2f), "PlatformGround");
+        platform.AddComponent<AutomaticMovingObject>()
+            .Set("waypoints", new[] { new Vector3(HallDeviceX, 0.1f, 0f), new Vector3(HallDeviceX, 6f, 0f) })
+            .Set("durations", new[] { 1f, 2f })
+            .Set("delayTimes", new[] { 2f, 2f })
+            .Set("objectCol2D", (Collider2D)floor.GetComponent<BoxCollider2D>());
+        platform.SetActive(true);
+    }
+
+    /// <summary>InteractorJumpingObject: a launcher on the ground throwing the player along three points up onto floor two.</summary>
+    private static void Launcher(Transform _room)
+    {
+        GameObject launcher = Object("Launcher", _room);
+        launcher.transform.localPosition = new Vector3(HallDeviceX, 0.5f, 0f);
+        SpriteRenderer[] sprites = Interactable(launcher);
+        var points = new Transform[3];
+        Vector2[] at = { new Vector2(0f, 0.5f), new Vector2(1.5f, 5f), new Vector2(3f, 6.5f) };
+        for (int i = 0; i < points.Length; i++)
+        {
+            points[i] = Object("Point" + i, launcher.transform).transform;
+            points[i].localPosition = at[i];
+            points[i].gameObject.SetActive(true);
+        }
+        launcher.AddComponent<InteractorJumpingObject>()
+            .Set("spriteRenderers", sprites)
+            .Set("ease", DG.Tweening.Ease.Linear)
+            .Set("wayPointTransform", points)
+            .Set("duration", 1f)
+            .Set("direction", 1);
+        launcher.SetActive(true);
+    }
+
+    /// <summary>
+    /// What a special room holds inside: the low reward room an item spawner (AddressableSpawner),
+    /// the middle one the skill spawner (AddressableSkillSpawner), both woken by the entrance door
+    /// when the player comes in; the high one the locked rewards (the Specific* locks); the shop its
+    /// NPC (whose first talk the entrance door starts) and the health-to-gold converter.
+    /// </summary>
+    private static GameObject SpecialRoomParts(GameObject _room, int _index)
+    {
+        Transform inside = _room.transform.GetChild(1);
+        DoorController door = _room.transform.GetChild(0).GetChild(0).GetComponent<DoorController>();
+        switch (SpecialRooms[_index])
+        {
+            case "LowReward":
+                door.Set("activateObject", RewardSpawner("Reward", inside, RewardX, false));
+                break;
+            case "MiddleReward":
+                GameObject skill = Object("SkillReward", inside);
+                skill.transform.localPosition = new Vector3(RewardX, 0.5f, 0f);
+                skill.AddComponent<AddressableSkillSpawner>()
+                    .Set("parentTransform", skill.transform)
+                    .Set("spawnPoint", skill.transform)
+                    .Set("consumableAsset", new AssetReference("RewardPotion"))
+                    .Set("skillAsset", new AssetReference("RewardSkill"))
+                    .Set("skillIndex", RewardSkillIndex);
+                door.Set("activateObject", skill);
+                break;
+            case "HighReward":
+                RewardLocks(inside);
+                break;
+            case "Shop":
+                door.Set("isShopEnter", true).Set("npcSpawner", ShopNpc(inside, ShopRoomNpcX, StageShopGoods));
+                Converter(inside);
+                break;
+        }
+        return _room;
+    }
+
+    /// <summary>The item the reward spawners put out (the item lock wants it held).</summary>
+    public const int RewardItemCode = 2;
+
+    /// <summary>An AddressableSpawner at x that spawns the reward item beside itself each time it wakes.</summary>
+    private static GameObject RewardSpawner(string _name, Transform _parent, float _x, bool _active)
+    {
+        GameObject spawner = Object(_name, _parent);
+        spawner.transform.localPosition = new Vector3(_x, 0.5f, 0f);
+        spawner.AddComponent<AddressableSpawner>()
+            .Set("parentTransform", spawner.transform)
+            .Set("spawnPoint", spawner.transform)
+            .Set("spawnAssets", new List<SpawnAsset> { new SpawnAsset { asset = new AssetReference(ItemKey(RewardItemCode)), percentage = 1f } });
+        spawner.SetActive(_active);
+        return spawner;
+    }
+
+    /// <summary>
+    /// The high reward room's locked rewards, each a lock over a hidden reward spawner: hit it
+    /// (SpecificDamageSpawner), dash through it (SpecificDashSpawner), dash with dash device 0
+    /// (SpecificDashUpwardSpawner), use it holding weapon 0 (SpecificInteractorWeaponSpawner) or
+    /// the reward item (SpecificItemSpawner) or with skill 0 chosen (SpecificSkillSpawner), shoot it with
+    /// weapon 0 (SpecificWeaponSpawner).
+    /// </summary>
+    private static void RewardLocks(Transform _inside)
+    {
+        Lock<SpecificDamageSpawner>("DamageLock", _inside, LockX[0], true).Set("health", 30f);
+        Lock<SpecificDashSpawner>("DashLock", _inside, LockX[1], false);
+        Lock<SpecificDashUpwardSpawner>("DashUpwardLock", _inside, LockX[2], false)
+            .Set("dashCode", 0)
+            .Set("upwardCode", UpwardDevices.Length);
+        SpecificInteractorWeaponSpawner weaponUse = Lock<SpecificInteractorWeaponSpawner>("WeaponUseLock", _inside, LockX[3], false)
+            .Set("weaponCode", new[] { 0 });
+        weaponUse.Set("spriteRenderers", SpotSprites(weaponUse.gameObject));
+        Lock<SpecificWeaponSpawner>("WeaponLock", _inside, LockX[6], true)
+            .Set("weaponCode", new[] { 0 })
+            .Set("health", 30f);
+
+        GameObject item = Spot("ItemLock", _inside, LockX[4], new Vector2(0.6f, 1f));
+        item.AddComponent<SpecificItemSpawner>()
+            .Set("itemCode", new[] { RewardItemCode })
+            .Set("spawner", RewardSpawner("Reward", item.transform, 0f, false))
+            .Set("spriteRenderers", SpotSprites(item));
+        item.SetActive(true);
+
+        GameObject skill = Spot("SkillLock", _inside, LockX[5], new Vector2(0.6f, 1f));
+        SpecificSkillSpawner skillLock = skill.AddComponent<SpecificSkillSpawner>()
+            .Set("skillIndex", 0)
+            .Set("spriteRenderers", SpotSprites(skill));
+        LockFaces(skillLock, "m_LockImage", "m_UnlockImage");
+        skill.SetActive(true);
+    }
+
+    /// <summary>
+    /// A lock at x: a trigger box (on the monster layer with its HitSensor when it is hit), its
+    /// shown "Locked" face and its hidden "Unlocked" one holding a reward spawner.
+    /// </summary>
+    private static T Lock<T>(string _name, Transform _inside, float _x, bool _hit) where T : MonoBehaviour
+    {
+        GameObject holder = Spot(_name, _inside, _x, new Vector2(1f, 1.5f));
+        if (_hit)
+        {
+            holder.layer = Layer("Monster");
+            holder.AddComponent<HitSensor>()
+                .Set("hitObject", holder)
+                .Set("objectType", ObjectType.Object)
+                .Set("isHit", true)
+                .Set("isKnockBack", false);
+        }
+        T component = holder.AddComponent<T>().Set("col2D", (Collider2D)holder.GetComponent<BoxCollider2D>());
+        LockFaces(component, "m_LockObject", "m_UnlockObject");
+        holder.SetActive(true);
+        return component;
+    }
+
+    private static void LockFaces(MonoBehaviour _lock, string _locked, string _unlocked)
+    {
+        GameObject locked = Object("Locked", _lock.transform);
+        locked.AddComponent<SpriteRenderer>();
+        locked.SetActive(true);
+        GameObject unlocked = Object("Unlocked", _lock.transform);
+        RewardSpawner("Reward", unlocked.transform, 0f, true);
+        _lock.Set(_locked, locked).Set(_unlocked, unlocked);
+    }
+
+    /// <summary>HealthToGoldConverter: ConverterHealth of health for money (always 2-3 small, sometimes middle or big).</summary>
+    private static void Converter(Transform _inside)
+    {
+        GameObject converter = Spot("Converter", _inside, ShopRoomConverterX, new Vector2(0.8f, 1.2f));
+        Sound(converter);
+        GameObject point = Object("SpawnPoint", converter.transform);
+        point.transform.localPosition = new Vector3(0f, 1f, 0f);
+        point.SetActive(true);
+        GameObject label = Object("Health", converter.transform);
+        TMPro.TextMeshPro text = label.AddComponent<TMPro.TextMeshPro>();
+        label.SetActive(true);
+        converter.AddComponent<HealthToGoldConverter>()
+            .Set("spawnPoint", point.transform)
+            .Set("spriteRenderers", SpotSprites(converter))
+            .Set("health", ConverterHealth)
+            .Set("healthUI", text)
+            .Set("smallPercentage", 1f)
+            .Set("smallMinCount", 2)
+            .Set("smallMaxCount", 3)
+            .Set("middlePercentage", 0.3f)
+            .Set("middleMinCount", 1)
+            .Set("middleMaxCount", 1)
+            .Set("bigPercentage", 0.05f)
+            .Set("bigMinCount", 1)
+            .Set("bigMaxCount", 1);
+        converter.SetActive(true);
     }
 }

@@ -33,6 +33,7 @@ public static partial class Layouts
         GameObject camera = Object("StageCamera");
         CinemachineVirtualCamera virtualCamera = camera.AddComponent<CinemachineVirtualCamera>();
         CinemachineFollowZoom zoom = camera.AddComponent<CinemachineFollowZoom>();
+        Object("Body", camera.transform).AddComponent<CinemachineFramingTransposer>().gameObject.SetActive(true);
         camera.SetActive(true);
 
         GameObject stage = Object("Stage");
@@ -45,6 +46,29 @@ public static partial class Layouts
 
         ScreenVolume();
         StageMap(_index);
+        if (_index == StageResearcherStage)
+            StageResearcher();
+    }
+
+    /// <summary>The stage whose start has the researcher's first talk (ConversationMode.StageTwoMode: the second stage).</summary>
+    public const int StageResearcherStage = 1;
+
+    /// <summary>Where the researcher shows for that talk: right of the player's start, in the spawn room.</summary>
+    public const float StageResearcherX = 4f;
+
+    /// <summary>
+    /// ActivateStageResearcherAI: until the save file has the stage researcher met, the researcher
+    /// (hidden) shows once the stage's fade is over, the camera frames it and its talk opens.
+    /// </summary>
+    private static void StageResearcher()
+    {
+        GameObject holder = Object("StageResearcher");
+        holder.transform.position = new Vector3(StageResearcherX, 1f, 0f);
+        GameObject researcher = Object("Researcher", holder.transform);
+        researcher.transform.localPosition = new Vector3(0f, -0.5f, 0f);
+        researcher.AddComponent<SpriteRenderer>();
+        holder.AddComponent<ActivateStageResearcherAI>().Set("researcherObject", researcher);
+        holder.SetActive(true);
     }
 
     /// <summary>The spawn room and the MapGenerator of stage _index (its boss door leads to boss _index).</summary>

@@ -205,6 +205,21 @@ public class LobbyTests : World
     }
 
     [Fact]
+    public void TheLeverOnThePlatformCallsTheRiddenCarBackDown()
+    {
+        LoadLobby(20);
+        Transform car = Script.Find("Lobby/Ride/Car").transform;
+        car.GetComponent<InteractorMovingObject>().CallObject(1);
+        Flow.RunUntil(() => car.localPosition.y > 3.99f, 120);
+
+        body.position = new Vector2(Layouts.LobbyLeverX, Layouts.LobbyLeverY);
+        Frames(30);
+        Interact();
+        Assert.True(Script.Find("Lobby/Lever").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("LeverAction"));
+        Flow.RunUntil(() => car.localPosition.y < 0.11f, 120);
+    }
+
+    [Fact]
     public void TheJumpingPadThrowsThePlayerUp()
     {
         LoadLobby(20);

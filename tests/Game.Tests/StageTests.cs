@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using StandIn;
@@ -31,8 +32,13 @@ public class StageTests : World
         Layouts.MonsterTables(factors);
         edit.SetActive(true);
         Catalog.RegisterScene(Layouts.StageKey(5), () => Layouts.StageMap(5));
+        // Without the gameplay scene, the rooms' parts that need its player, UI and equipment (the
+        // magnetic fields, the shop, the locks) log their errors as they wake; the map goes on.
+        Host.RethrowErrors = false;
         GameManager.Instance.SceneFadeIn(SceneMode.Stage, 5);
         Flow.RunUntil(() => Flow.Loaded("Stage5") && GameManager.Instance.IsSceneFadeIn == false);
+        Frames(2);
+        Host.RethrowErrors = true;
         return player;
     }
 
@@ -444,5 +450,305 @@ public class StageTests : World
         Assert.Equal(5, Breeds().Count);
         Assert.Equal(1, Breeds().Count(b => b == 6));
         Assert.False(waves.isEnd);
+    }
+
+    // ------------------------------------------------------------------ the rooms' parts
+
+    /// <summary>The entrance doors hung on the halls' and the spawn room's sockets, by name ("LowRewardDoor"...).</summary>
+    private static List<GameObject> Doors(string _name) => Host.All<RoomController>().Select(h => h.doorTransform)
+        .Where(t => t.childCount > 0 && t.GetChild(0).name == _name).Select(t => t.GetChild(0).gameObject).ToList();
+
+    /// <summary>Shows a special room's entrance door (its hall cleared), stands the player at it and
+    /// goes through (E, once the Interactor's 0.4 s between uses has run out there); returns the
+    /// room's inside once the player has arrived there.</summary>
+    private static Transform Enter(Player _player, GameObject _door)
+    {
+        _door.SetActive(true);
+        _player.transform.position = _door.transform.position;
+        Frames(30);
+        Flow.Press("E");
+        Transform spot = ((Transform)Inspector.Get(_door.GetComponent<DoorController>(), "targetDoor"));
+        Flow.RunUntil(() => Vector2.Distance(_player.transform.position, spot.position) < 1f, 120);
+        Frames(30);
+        return spot.parent;
+    }
+
+    /// <summary>Stands the player (still) at a point of a room, long enough for the Interactor's 0.4 s between uses.</summary>
+    private static void StandAt(Player _player, Vector3 _at)
+    {
+        _player.transform.position = _at;
+        _player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        Frames(30);
+    }
+
+    private static GameObject Reward(Transform _under) =>
+        Host.All<ItemRegistration>().Select(i => i.gameObject).SingleOrDefault(i => Under(i.transform, _under));
+
+    [Fact]
+    public void TheLowRewardRoomsDoorWakesItsSpawnerWhichPutsOutItsItem()
+    {
+        Player player = ToStage();
+        GameObject door = Doors("LowRewardDoor").Single();
+        Transform inside = Enter(player, door);
+        Transform spawner = Child(inside, "Reward");
+        Assert.True(spawner.gameObject.activeSelf);
+        GameObject item = Reward(inside);
+        Assert.Equal(Layouts.ItemKey(Layouts.RewardItemCode) + "(Clone)", item.name);
+        Assert.Equal((Vector2)spawner.position, (Vector2)item.transform.position);
+    }
+
+    private static TalkToNpc Talk => UIManager.Instance.talkToNpc;
+
+    /// <summary>Taps through the open talk (each line typed out first) until it closes.</summary>
+    private static void TalkThrough()
+    {
+        for (int i = 0; i < 40 && Talk.UIEnabled; i++)
+        {
+            Frames(20);
+            Flow.Do("click UI/Talk/Panel/TouchPanel");
+        }
+        Frames(2);
+        Assert.False(Talk.UIEnabled);
+    }
+
+    [Fact]
+    public void TheMiddleRewardRoomGivesItsSkillWhileLockedAndAPotionOnceItIsUnlocked()
+    {
+        Player player = ToStage();
+        List<GameObject> doors = Doors("MiddleRewardDoor");
+        Transform first = Enter(player, doors[0]);
+        GameObject skill = Host.All<InteractorUnlockItemObject>().Select(u => u.gameObject).Single(u => Under(u.transform, first));
+        Assert.Equal("RewardSkill(Clone)", skill.name);
+        StandAt(player, skill.transform.position);
+        Flow.Press("E");
+        Flow.RunUntil(() => GameManager.Instance.LoadSkillXMLFile(Layouts.RewardSkillIndex), 120);
+        // The player's get-item clip (0.5 s) holds the Interactor.
+        Frames(60);
+
+        // The next middle reward room, entered with the skill unlocked, puts out a health potion instead.
+        Transform second = Enter(player, doors[1]);
+        Assert.DoesNotContain(Host.All<InteractorUnlockItemObject>(), u => Under(u.transform, second));
+        GameObject potion = Host.All<ConsumableItemObject>().Select(c => c.transform.parent.gameObject).Single(c => Under(c.transform, second));
+        Assert.Equal("HealthPotion(Clone)", potion.name);
+        Assert.True(potion.activeInHierarchy);
+    }
+
+    /// <summary>A lock of the high reward room (entered) and whether it has opened: its locked face
+    /// gone, its unlocked face shown with the reward its spawner put out.</summary>
+    private static Transform Lock(Transform _inside, string _name) => Child(_inside, _name);
+
+    private static bool Opened(Transform _lock) =>
+        !Child(_lock, "Locked").gameObject.activeSelf && Child(_lock, "Unlocked").gameObject.activeSelf && Reward(_lock) != null;
+
+    private static void ShootAt(Transform _target, Func<bool> _until)
+    {
+        for (int i = 0; i < 600 && !_until(); i++)
+        {
+            Vector3 at = Camera.main.WorldToScreenPoint(_target.position);
+            UnityEngine.InputSystem.Mouse.current.SetPosition(new Vector2(at.x, at.y));
+            UnityEngine.InputSystem.Mouse.current.SetButton("left", true);
+            Host.RunFrame();
+        }
+        UnityEngine.InputSystem.Mouse.current.SetButton("left", false);
+        Frames(2);
+    }
+
+    [Fact]
+    public void TheHighRewardRoomsHitLocksOpenWhenShotDownAndPutOutTheirRewards()
+    {
+        Player player = ToStage();
+        Transform inside = Enter(player, Doors("HighRewardDoor").Single());
+        foreach (string name in new[] { "DamageLock", "WeaponLock" })
+        {
+            Transform target = Lock(inside, name);
+            Assert.False(Opened(target));
+            StandAt(player, target.position + new Vector3(-3f, 0f, 0f));
+            ShootAt(target, () => Opened(target));
+            Assert.True(Opened(target), name);
+            Assert.False(target.GetComponent<Collider2D>().enabled);
+        }
+    }
+
+    [Fact]
+    public void TheHighRewardRoomsDashLocksOpenOnlyToADashInsideThem()
+    {
+        Player player = ToStage();
+        Transform inside = Enter(player, Doors("HighRewardDoor").Single());
+        foreach (string name in new[] { "DashLock", "DashUpwardLock" })
+        {
+            Transform target = Lock(inside, name);
+            StandAt(player, target.position);
+            Frames(30);
+            Assert.False(Opened(target), name);
+            Flow.Press("LeftShift");
+            Frames(10);
+            Assert.True(Opened(target), name);
+            Frames(120);
+        }
+    }
+
+    [Fact]
+    public void TheHighRewardRoomsUseLocksOpenToTheRightWeaponItemOrSkill()
+    {
+        Player player = ToStage();
+        Transform inside = Enter(player, Doors("HighRewardDoor").Single());
+
+        // Weapon 0, the start's, is held: the lock opens to the Interaction key.
+        Transform weapon = Lock(inside, "WeaponUseLock");
+        StandAt(player, weapon.position);
+        Flow.Press("E");
+        Frames(5);
+        Assert.True(Opened(weapon));
+
+        // The skill lock wants skill 0 chosen.
+        Transform skill = Lock(inside, "SkillLock");
+        StandAt(player, skill.position);
+        Flow.Press("E");
+        Frames(5);
+        Assert.False(Opened(skill));
+        player.transform.GetChild(3).GetComponent<EquipmentSkill>().SelectSkill(0);
+        Frames(30);
+        Flow.Press("E");
+        Frames(5);
+        Assert.True(Opened(skill));
+
+        // The item lock wants the reward item held: the low reward room's.
+        Transform item = Lock(inside, "ItemLock");
+        GameObject spawner = Child(item, "Reward").gameObject;
+        StandAt(player, item.position);
+        Flow.Press("E");
+        Frames(5);
+        Assert.False(spawner.activeSelf);
+        Transform low = Enter(player, Doors("LowRewardDoor").Single());
+        StandAt(player, Reward(low).transform.position);
+        Flow.Press("E");
+        Flow.RunUntil(() => DropTableManager.Instance.itemDic.ContainsKey(Layouts.RewardItemCode), 120);
+        Frames(60);
+        StandAt(player, item.position);
+        Flow.Press("E");
+        Frames(5);
+        Assert.True(spawner.activeSelf);
+        Assert.NotNull(Reward(item));
+    }
+
+    [Fact]
+    public void TheShopRoomsDoorStartsItsNpcsFirstTalkAndItsNpcSellsARandomWeaponAndADamageRaise()
+    {
+        Player player = ToStage();
+        Transform inside = Enter(player, Doors("ShopDoor").First());
+        AddressableGoldNPCSpawner npc = Child(inside, "ShopNpc").GetComponent<AddressableGoldNPCSpawner>();
+        Flow.RunUntil(() => Talk.UIEnabled, 120);
+        Assert.Same(npc.transform, player.cinemachineVirtualCamera.Follow);
+        TalkThrough();
+        Assert.Equal(1, GameManager.Instance.LoadAIXMLFile(AIType.Shop));
+        Flow.RunUntil(() => player.cinemachineVirtualCamera.Follow == player.transform, 60);
+
+        player.Gold = 200;
+        float damage = player.amplifyDamage;
+        int changers = Host.All<SwitchEquipment>().Count();
+        StandAt(player, npc.transform.position);
+        Flow.Press("E");
+        Frames(20);
+        Flow.Do("click UI/Talk/Panel/Buttons/Shop");
+        for (int i = 0; i < 3; i++)
+        {
+            Flow.Do("click UI/Shop/Panel/Slot" + i);
+            Frames(5);
+        }
+        // Item 1 (40), the random weapon and the damage raise (60 each).
+        Assert.Equal(40, player.Gold);
+        Assert.Equal(damage + 0.1f, player.amplifyDamage, 3);
+        Assert.Equal(changers + 1, Host.All<SwitchEquipment>().Count());
+        Assert.Empty(Host.All<ShopStatusItemObject>());
+        Assert.Empty(Host.All<ShopRandomWeaponObject>());
+    }
+
+    [Fact]
+    public void TheShopRoomsConverterTakesHealthAndDropsMoney()
+    {
+        Player player = ToStage();
+        Transform inside = Enter(player, Doors("ShopDoor").First());
+        TalkThrough();
+        Transform converter = Child(inside, "Converter");
+        Assert.Equal(Layouts.ConverterHealth.ToString(), Child(converter, "Health").GetComponent<TMPro.TMP_Text>().text);
+        int drops = Host.All<ConsumableItemObject>().Count(c => c.gameObject.activeInHierarchy);
+        float health = player.Health;
+        StandAt(player, converter.position);
+        Flow.Press("E");
+        Frames(2);
+        Assert.Equal(health - Layouts.ConverterHealth, player.Health);
+        Assert.True(Host.All<ConsumableItemObject>().Count(c => c.gameObject.activeInHierarchy) >= drops + 2);
+    }
+
+    [Fact]
+    public void AClearedHallsMagneticFieldGrowsWhileThePlayerIsAwayAndHurtsWhenItComesBack()
+    {
+        Player player = ToStage();
+        RoomController hall = Hall(1, 0);
+        WalkRightTo(player, 31f);
+        ShootAll(hall);
+        Flow.RunUntil(() => hall.mobLocalSpawnManager.gameObject.activeSelf == false, 300);
+        Transform field = Child(Child(hall.transform, "Fields"), "MagneticField");
+        GameObject effect = Child(field, "Effect").gameObject;
+        Assert.False(effect.activeSelf);
+
+        Key("A", true);
+        Flow.RunUntil(() => player.transform.position.x < 13f, 600);
+        Key("A", false);
+        Frames(150);
+        Assert.True(effect.activeSelf);
+
+        float health = player.Health;
+        WalkRightTo(player, 18f);
+        Flow.RunUntil(() => player.Health < health, 120);
+        Assert.True(Flow.Active("UI/BrokenScreen/Image"));
+    }
+
+    [Fact]
+    public void AHallsMovingPlatformCarriesThePlayerUpToFloorTwo()
+    {
+        Player player = ToStage();
+        AutomaticMovingObject platform = Host.All<AutomaticMovingObject>().First();
+        Flow.RunUntil(() => platform.transform.localPosition.y < 0.2f, 600);
+        StandAt(player, platform.transform.position + new Vector3(0f, 0.6f, 0f));
+        Flow.RunUntil(() => player.transform.parent == platform.transform, 120);
+        Flow.RunUntil(() => platform.transform.localPosition.y > 5.9f, 600);
+        Assert.Same(platform.transform, player.transform.parent);
+        Assert.True(player.transform.position.y > platform.transform.position.y);
+    }
+
+    [Fact]
+    public void AHallsLauncherThrowsThePlayerAlongItsPointsUpToFloorTwo()
+    {
+        Player player = ToStage();
+        InteractorJumpingObject launcher = Host.All<InteractorJumpingObject>().First();
+        Transform last = Child(launcher.transform, "Point2");
+        StandAt(player, launcher.transform.position);
+        Flow.Press("E");
+        Frames(70);
+        Assert.Equal(last.position.x, player.transform.position.x, 1);
+        Assert.True(player.transform.position.y > launcher.transform.parent.position.y + 6f);
+    }
+
+    [Fact]
+    public void TheSecondStagesResearcherShowsForItsFirstTalkOnceItsFadeEnds()
+    {
+        Boot();
+        Flow.ToTitle();
+        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 1);
+        EnterLobby(() => Flow.Loaded("Main3") && GameManager.Instance.IsSceneFadeIn == false);
+        GameManager.Instance.SceneFadeIn(SceneMode.Stage, Layouts.StageResearcherStage);
+        Flow.RunUntil(() => Flow.Loaded(Layouts.StageKey(Layouts.StageResearcherStage)) && Talk.UIEnabled, 600);
+        Transform holder = Script.Find("Stage1/StageResearcher").transform;
+        Assert.True(Child(holder, "Researcher").gameObject.activeSelf);
+        Assert.Same(holder, player.cinemachineVirtualCamera.Follow);
+        Assert.Equal(0, EquipmentManager.Instance.Ability.Move.moveActivation);
+
+        TalkThrough();
+        Assert.True(GameManager.Instance.LoadResearcherXMLFile(Researcher.Stage));
+        Assert.False(Child(holder, "Researcher").gameObject.activeSelf);
+        Assert.Same(player.transform, player.cinemachineVirtualCamera.Follow);
+        Frames(130);
+        Assert.Equal(1, EquipmentManager.Instance.Ability.Move.moveActivation);
     }
 }
