@@ -56,6 +56,7 @@ public class ShieldRangeAttack : MonoBehaviour
         {
             yield return waitUntil;
             timer -= Time.deltaTime;
+            yield return null;
         }
     }
 

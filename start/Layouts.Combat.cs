@@ -7,10 +7,10 @@ using UnityEngine.AddressableAssets;
 using UnityEngine.UI;
 
 /// <summary>
-/// Combat: the default weapon and shield prefabs with their bullets and shield bodies, the pooled
-/// damage numbers and death effect, the player's hit sensor, knockback, debuffs, armour values
-/// and immunity, the crosshair and death UI, and in the lobby the DPS dummy with its switch, the
-/// weapon grade upgrader and two hazards.
+/// Combat: the default weapon and shield prefabs with their bullets, shield bodies and parts, the
+/// pooled damage numbers, death effect and dash crash, the player's hit sensor, knockback,
+/// debuffs, armour values and immunity, the crosshair and death UI, and in the lobby the DPS dummy
+/// with its switch, the weapon grade upgrader and two hazards.
 /// </summary>
 public static partial class Layouts
 {
@@ -28,9 +28,12 @@ public static partial class Layouts
 
     /// <summary>
     /// The default weapon: the template Weapon (EquipmentManager copies it onto the player's
-    /// weapon device and destroys it) with TypeOfWeapon, Reload, CombatMode, WeaponRotation and the
-    /// crosshair's MouseGUIController on the root; under it the aim (turned toward the pointer)
-    /// with the muzzle, the flip node, the gun (reload animator) and its sprite.
+    /// weapon device and destroys it) with TypeOfWeapon, Reload, CombatMode, WeaponRotation, the
+    /// crosshair's MouseGUIController, Recoil (each shot kicks the gun 0.1 back and widens the
+    /// spread up to maxAccuracy) and FireEffectController (the muzzle flash for 0.1 s a shot, the
+    /// smoke for 0.3 s after, fading 0.2 s) on the root; under it the aim (turned toward the
+    /// pointer) with the muzzle and its effects, the flip node, the gun (reload animator) and its
+    /// sprite.
     /// </summary>
     private static GameObject CombatWeaponPrefab()
     {
@@ -84,6 +87,7 @@ public static partial class Layouts
             .Set("lineRenderer", lines)
             .Set("lineTarget", targets);
         ActivateAll(weapon.transform);
+        HideWeaponEffects(weapon.transform);
         Host.ActiveScene = scene;
         return weapon;
     }
@@ -118,6 +122,7 @@ public static partial class Layouts
         bullets[0].bulletSpeed = 20f;
         bullets[0].isBulletRange = true;
         bullets[0].bulletRange = 15f;
+        bullets[0].isRecoil = true;
 
         weapon.AddComponent<Weapon>()
             .Set("bulletGroup", bullets)
@@ -143,7 +148,9 @@ public static partial class Layouts
             .Set("reloadBulletCount", 2)
             .Set("combatTime", 0f)
             .Set("combatWaitTime", 3f)
-            .Set("nonCombatTime", 1f);
+            .Set("nonCombatTime", 1f)
+            .Set("recoilPower", 0.1f)
+            .Set("recoilDelay", 0f);
         weapon.AddComponent<TypeOfWeapon>().Set("firingMode", _mode);
         weapon.AddComponent<Reload>();
         weapon.AddComponent<CombatMode>();
@@ -158,8 +165,33 @@ public static partial class Layouts
             .Set("m_MouseGUIIndex", 1)
             .Set("startColor", Color.white)
             .Set("endColor", new Color(1f, 1f, 1f, 0.3f));
+        weapon.AddComponent<Recoil>();
+        GameObject flash = Object("MuzzleFlash", muzzle.transform);
+        GameObject smoke = Object("MuzzleSmoke", muzzle.transform);
+        weapon.AddComponent<FireEffectController>()
+            .Set("momentaryEffect", flash)
+            .Set("momentTime", 0.1f)
+            .Set("enableCharging", false)
+            .Set("continuousEffect", smoke)
+            .Set("particles", new[] { smoke.AddComponent<ParticleSystem>() })
+            .Set("continuousTime", 0.3f)
+            .Set("particleTime", 0.2f);
         ActivateAll(weapon.transform);
+        HideWeaponEffects(weapon.transform);
         return weapon;
+    }
+
+    /// <summary>Hides the weapon's shot effects and markers, which its scripts show when they act.</summary>
+    private static void HideWeaponEffects(Transform _root)
+    {
+        for (int i = 0; i < _root.childCount; i++)
+        {
+            Transform child = _root.GetChild(i);
+            if (Array.IndexOf(new[] { "MuzzleFlash", "MuzzleSmoke", "ExplosionSize", "ExplosionMarker" }, child.name) >= 0)
+                child.gameObject.SetActive(false);
+            else
+                HideWeaponEffects(child);
+        }
     }
 
     /// <summary>A pooled bullet: a small trigger body that sweeps a line ahead each physics step.</summary>
@@ -280,7 +312,8 @@ public static partial class Layouts
 
     /// <summary>
     /// The scene pools' prefabs (movement's Pools asks for each key with the prefab scene active):
-    /// the damage numbers, the death effect and the curse and notice marks; then the stage's.
+    /// the damage numbers, the death effect, the dash crash and the curse and notice marks; then
+    /// the stage's.
     /// </summary>
     static partial void PoolPrefab(string _key, ref GameObject _prefab)
     {
@@ -292,9 +325,13 @@ public static partial class Layouts
                 _prefab = DamageNumberPrefab(_key);
                 break;
             case "DeathEffect":
+                _prefab = DeathEffectPrefab();
+                break;
             case "CurseBoomEffect":
-            case "DashCrash":
                 _prefab = EffectPrefab(_key, 0.5f);
+                break;
+            case "DashCrash":
+                _prefab = DashCrashPrefab();
                 break;
             case "CurseEffect":
             case "NoticeEffect":
@@ -308,6 +345,41 @@ public static partial class Layouts
 
     /// <summary>Where the stage layouts give their pools' prefabs (called after combat's).</summary>
     static partial void StagePoolPrefab(string _key, ref GameObject _prefab);
+
+    /// <summary>
+    /// The player's death effect (Player.Death puts it on the player): its clip, and a trigger of
+    /// radius 1.5 whose PlayerDeathEffect clears the ordinary monsters it touches.
+    /// </summary>
+    private static GameObject DeathEffectPrefab()
+    {
+        GameObject effect = EffectPrefab("DeathEffect", 0.5f);
+        CircleCollider2D reach = effect.AddComponent<CircleCollider2D>();
+        reach.radius = 1.5f;
+        reach.isTrigger = true;
+        effect.AddComponent<PlayerDeathEffect>();
+        return effect;
+    }
+
+    /// <summary>
+    /// The dash crash (Option_DashCrash puts it on the player): its clip, and a trigger of radius
+    /// 1.5 whose SpecificItemBullet hits each monster it meets for 20, its particles turned the
+    /// way the player faces.
+    /// </summary>
+    private static GameObject DashCrashPrefab()
+    {
+        GameObject crash = EffectPrefab("DashCrash", 0.5f);
+        CircleCollider2D reach = crash.AddComponent<CircleCollider2D>();
+        reach.radius = 1.5f;
+        reach.isTrigger = true;
+        GameObject particles = Object("Particles", crash.transform);
+        particles.AddComponent<ParticleSystem>();
+        particles.SetActive(true);
+        crash.AddComponent<SpecificItemBullet>()
+            .Set("damage", 20f)
+            .Set("layerMask", (LayerMask)Mask("Monster", "Enemy"))
+            .Set("particleGroup", new[] { particles.transform });
+        return crash;
+    }
 
     /// <summary>A floating damage number: world text that rises and fades, then returns.</summary>
     private static GameObject DamageNumberPrefab(string _name)
@@ -615,6 +687,7 @@ public static partial class Layouts
                 break;
         }
         ActivateAll(weapon.transform);
+        HideWeaponEffects(weapon.transform);
         if (chargeEffect != null)
             chargeEffect.SetActive(false);
         Host.ActiveScene = scene;
@@ -624,7 +697,9 @@ public static partial class Layouts
     /// <summary>
     /// The semi-automatic default weapon whose rounds explode where they end (in the prefab
     /// scene): 20 damage within a radius of 2, less half of it from a quarter to three quarters of
-    /// the radius.
+    /// the radius. Its ExplosionSizeController shows the blast sized by the range for 0.2 s a shot
+    /// (hidden 0.3 s later) and its ExplosionGUI the blast's area at the aim while a charge is
+    /// held (half the range).
     /// </summary>
     public static GameObject ExplosiveWeaponVariant()
     {
@@ -646,6 +721,19 @@ public static partial class Layouts
         _weapon.bulletGroup[0].reduceRate = 0.5f;
         _weapon.bulletGroup[0].startReduction = 0.25f;
         _weapon.bulletGroup[0].endReduction = 0.75f;
+
+        GameObject size = Object("ExplosionSize", _weapon.transform);
+        Object("Range", size.transform).SetActive(true);
+        _weapon.gameObject.AddComponent<ExplosionSizeController>()
+            .Set("sizeObj", size)
+            .Set("particleSystems", new[] { size.AddComponent<ParticleSystem>() })
+            .Set("playTime", 0.2f)
+            .Set("deactiveTime", 0.3f);
+        GameObject marker = Object("ExplosionMarker", _weapon.transform);
+        Object("Area", marker.transform).SetActive(true);
+        _weapon.gameObject.AddComponent<ExplosionGUI>()
+            .Set("guiObject", marker)
+            .Set("scaleRatio", 0.5f);
     }
 
     /// <summary>
@@ -694,6 +782,42 @@ public static partial class Layouts
         else
         {
             shield.Set("shieldProjectile", ShieldProjectilePrefab());
+        }
+        device.SetActive(true);
+        Host.ActiveScene = scene;
+        return device;
+    }
+
+    /// <summary>
+    /// The default shield with one more part (in the prefab scene): "RangeAttack" puts
+    /// ShieldRangeAttack beside TypeOfShield (while a shield is up, a hit on the player blasts the
+    /// monsters within 3 for twice the player's damage, then cools down for 1 s); "Magnetic" puts
+    /// ShieldMagnetic on the raised shield (every 0.25 s it hits the monsters inside its box).
+    /// </summary>
+    public static GameObject ShieldPartVariant(string _part)
+    {
+        HostScene scene = Host.ActiveScene;
+        Host.ActiveScene = Host.PrefabScene;
+        GameObject device = CombatShieldPrefab();
+        device.SetActive(false);
+        LayerMask monsters = Mask("Monster", "Enemy");
+        if (_part == "RangeAttack")
+        {
+            GameObject blast = Object("Blast", device.transform);
+            device.AddComponent<ShieldRangeAttack>()
+                .Set("layerMask", monsters)
+                .Set("radius", 3f)
+                .Set("damage", 2f)
+                .Set("coolTime", 1f)
+                .Set("particleObj", blast);
+        }
+        else
+        {
+            GameObject body = ShieldBodyPrefab();
+            body.AddComponent<ShieldMagnetic>()
+                .Set("col2D", body.GetComponent<Collider2D>())
+                .Set("layerMask", monsters);
+            device.GetComponent<Shield>().Set("shieldPrefab", body);
         }
         device.SetActive(true);
         Host.ActiveScene = scene;

@@ -31,6 +31,12 @@ public static partial class Layouts
     /// <summary>The pools whose effect the scene itself gives (the devices give the others when loaded).</summary>
     private static readonly string[] ScenePooledEffects = { "Dust", "WallJump" };
 
+    /// <summary>
+    /// The pools whose prefab looks for the player when it wakes: they start empty and make their
+    /// first object when it is asked for, once the player is there.
+    /// </summary>
+    private static readonly string[] PlayerBoundPools = { "DashCrash" };
+
     private static HostScene devicePrefabsScene;
 
     /// <summary>
@@ -122,6 +128,25 @@ public static partial class Layouts
     }
 
     /// <summary>
+    /// The default (Position) dash with RangeAttack on its trail (in the prefab scene): while the
+    /// trail is out, the path the player dashes along hits each monster on it once for 1.5 times
+    /// the player's damage, and each one hit takes a second off the dash's cooldown.
+    /// </summary>
+    public static GameObject RangeDashVariant()
+    {
+        HostScene scene = Host.ActiveScene;
+        Host.ActiveScene = Host.PrefabScene;
+        GameObject device = DashPrefab(DashType.Position);
+        device.transform.GetChild(0).gameObject.AddComponent<RangeAttack>()
+            .Set("layerMask", (LayerMask)Mask("Monster", "Enemy"))
+            .Set("damage", 1.5f)
+            .Set("radius", 0.5f)
+            .Set("isDashCoolDown", true);
+        Host.ActiveScene = scene;
+        return device;
+    }
+
+    /// <summary>
     /// Where other layouts give the prefab of a pool the scene fills from the start (built in the prefab
     /// scene; each pooled prefab carries ReturnObject).
     /// </summary>
@@ -142,7 +167,7 @@ public static partial class Layouts
             GameObject[] prefab = pooled != null ? new[] { pooled } : new GameObject[0];
             Object(key, manager.transform).AddComponent<ObjectPool>()
                 .Set("prefab", prefab)
-                .Set("prefabAmount", 1)
+                .Set("prefabAmount", Array.IndexOf(PlayerBoundPools, key) >= 0 ? 0 : 1)
                 .Set("key", key)
                 .Set("isAwake", true)
                 .gameObject.SetActive(true);

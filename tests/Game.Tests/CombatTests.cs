@@ -892,4 +892,234 @@ public class CombatTests : World
         Assert.True(shield.transform.position.y < 0.3f);
         Assert.Equal(1, ShieldDevice.shieldCount);
     }
+
+    // The parts a weapon, shield, dash or the player's death effect holds.
+
+    /// <summary>The object of that name under the root (depth first).</summary>
+    private static Transform Part(Transform _root, string _name)
+    {
+        for (int i = 0; i < _root.childCount; i++)
+        {
+            Transform child = _root.GetChild(i);
+            Transform found = child.name == _name ? child : Part(child, _name);
+            if (found != null)
+                return found;
+        }
+        return null;
+    }
+
+    /// <summary>A scrap (breed 1) spawned beside the player and let settle for the given frames.</summary>
+    private MonsterController Scrap(float _dx, int _settle = 30)
+    {
+        MonsterController mob = MonsterCreatureManager.Spawn(1, body.position + new Vector2(_dx, 0.5f)).GetComponent<MonsterController>();
+        Frames(_settle);
+        return mob;
+    }
+
+    [Fact]
+    public void TheGunKicksBackOnEachShotAndTheSpreadWidensThenNarrows()
+    {
+        LoadLobby();
+        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        WeaponDevice.maxAccuracy = 6f;
+        WeaponDevice.accuracyIncrease = 2f;
+        WeaponDevice.accuracyHoldTime = 1f;
+        WeaponDevice.accuracyTime = 1f;
+        EnterCombat();
+        Transform gun = Part(WeaponDevice.transform, "Gun");
+        float rest = gun.localPosition.x;
+
+        // The gun goes back by the recoil power and eases home; the shot widens the spread.
+        Trigger(true);
+        float least = rest;
+        for (int i = 0; i < 10; i++)
+        {
+            Frames(1);
+            least = Math.Min(least, gun.localPosition.x);
+        }
+        Trigger(false);
+        // (The way home starts in the frame the kick reaches its end.)
+        Assert.InRange(least, rest - 0.1f, rest - 0.09f);
+        Frames(20);
+        Assert.Equal(rest, gun.localPosition.x, 3);
+        Assert.Equal(2f, WeaponDevice.accuracy, 3);
+
+        // A second shot adds to it; the spread holds for a second from the first shot (the recoil
+        // takes the second shot's flag first), then narrows back in a second.
+        Shoot();
+        Assert.Equal(4f, WeaponDevice.accuracy, 3);
+        Frames(30);
+        Assert.InRange(WeaponDevice.accuracy, 0.5f, 3.5f);
+        Frames(60);
+        Assert.Equal(0f, WeaponDevice.accuracy, 3);
+    }
+
+    [Fact]
+    public void TheMuzzleFlashesOnEachShotAndTheSmokeOutlastsTheShot()
+    {
+        LoadLobby();
+        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        EnterCombat();
+        GameObject flash = Part(WeaponDevice.transform, "MuzzleFlash").gameObject;
+        GameObject smoke = Part(WeaponDevice.transform, "MuzzleSmoke").gameObject;
+        Assert.False(flash.activeSelf);
+        Assert.False(smoke.activeSelf);
+
+        Trigger(true);
+        Frames(2);
+        Assert.True(flash.activeSelf);
+        Assert.True(smoke.activeSelf);
+        Frames(10);
+        Trigger(false);
+        Assert.False(flash.activeSelf);
+        Assert.True(smoke.GetComponent<ParticleSystem>().isPlaying);
+        Frames(10);
+        Assert.True(smoke.activeSelf);
+        Assert.False(smoke.GetComponent<ParticleSystem>().isPlaying);
+        Frames(15);
+        Assert.False(smoke.activeSelf);
+    }
+
+    [Fact]
+    public void AnExplosiveShotShowsItsBlastSizedByTheRangeUntilItsTimeRunsOut()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.ExplosiveWeaponVariant());
+        EnterCombat();
+        GameObject size = Part(WeaponDevice.transform, "ExplosionSize").gameObject;
+        Assert.False(size.activeSelf);
+        EquipmentManager.Instance.Ability.Weapon.explosionRange = 0.5f;
+
+        Trigger(true);
+        Frames(2);
+        Assert.True(size.activeSelf);
+        Assert.True(size.GetComponent<ParticleSystem>().isPlaying);
+        Assert.Equal(2f * 1.5f, size.transform.GetChild(0).localScale.x, 3);
+        Frames(20);
+        Trigger(false);
+        Assert.True(size.activeSelf);
+        Assert.False(size.GetComponent<ParticleSystem>().isPlaying);
+        Frames(20);
+        Assert.False(size.activeSelf);
+    }
+
+    [Fact]
+    public void TheChargedBlastsMarkerStandsAtTheAimWhileItChargesSizedByTheRange()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.OptionWeapon("RangePerChargingGauge"));
+        GameObject marker = Part(WeaponDevice.transform, "ExplosionMarker").gameObject;
+        Assert.False(marker.activeSelf);
+
+        Trigger(true);
+        for (int i = 0; i < 60 && WeaponDevice.Gauge < 1.5f; i++)
+            Frames(1);
+        Assert.True(marker.activeSelf);
+        // The script takes the aim 17 in front of the camera, where the game's camera has the
+        // play plane.
+        Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, -17f);
+        Frames(1);
+        Assert.Equal(Layouts.DpsDummyPosition.x, marker.transform.position.x, 1);
+        Assert.Equal(Layouts.DpsDummyPosition.y, marker.transform.position.y, 1);
+        // Range 2 widened by half (a gauge unit), times the marker's ratio of a half.
+        Assert.Equal(2f * 1.5f * 0.5f, marker.transform.GetChild(0).localScale.x, 3);
+        Trigger(false);
+        Frames(5);
+        Assert.False(marker.activeSelf);
+    }
+
+    [Fact]
+    public void AHitOnThePlayerWhileTheShieldIsUpBlastsTheMonstersAroundThenCoolsDown()
+    {
+        LoadLobby();
+        Catalog.RegisterPrefab(Layouts.ShieldKey(0), Layouts.ShieldPartVariant("RangeAttack"));
+        EquipmentManager.Instance.Instantiate(0, EquipmentType.ShieldDevice);
+        Frames(5);
+        HitSensor sensor = player.GetComponent<HitSensor>();
+        RaiseShield();
+        MonsterController mob = Scrap(2.5f, 3);
+        float hp = mob.mobLevelStat.curHp;
+        sensor.Hit(5f);
+        float blasted = mob.mobLevelStat.curHp;
+        Assert.Equal(hp - 2f, blasted, 3);
+        // Within its second of cooling down (past the player's immunity), no blast; after it, one
+        // (from this hit or from the scrap's own).
+        Frames(40);
+        sensor.Hit(5f);
+        Assert.Equal(blasted, mob.mobLevelStat.curHp, 3);
+        Frames(40);
+        sensor.Hit(5f);
+        Assert.Equal(blasted - 2f, mob.mobLevelStat.curHp, 3);
+
+        // Once the shield is down, hits on the player blast nothing.
+        Frames(90);
+        Assert.False(ShieldDevice.IsShield);
+        sensor.Hit(5f);
+        Frames(60);
+        Assert.Equal(blasted - 2f, mob.mobLevelStat.curHp, 3);
+    }
+
+    [Fact]
+    public void TheMagneticShieldHitsTheMonstersInsideItEveryQuarterSecond()
+    {
+        LoadLobby();
+        Catalog.RegisterPrefab(Layouts.ShieldKey(0), Layouts.ShieldPartVariant("Magnetic"));
+        EquipmentManager.Instance.Instantiate(0, EquipmentType.ShieldDevice);
+        Frames(5);
+        RaiseShield();
+        ShieldBody shield = Host.All<ShieldBody>().Single();
+        MonsterController mob = MonsterCreatureManager.Spawn(1, shield.transform.position).GetComponent<MonsterController>();
+        Frames(2);
+        float hp = mob.mobLevelStat.curHp;
+        Frames(15);
+        Assert.Equal(hp - 3.5f, mob.mobLevelStat.curHp, 3);
+        Frames(15);
+        Assert.Equal(hp - 7f, mob.mobLevelStat.curHp, 3);
+    }
+
+    [Fact]
+    public void TheDashTrailHitsEachMonsterOnItsPathOnceAndCutsTheCooldown()
+    {
+        LoadLobby();
+        Catalog.RegisterPrefab(Layouts.DashKey(0), Layouts.RangeDashVariant());
+        EquipmentManager.Instance.Instantiate(0, EquipmentType.DashDevice);
+        Frames(5);
+        Dash dash = EquipmentManager.Instance.DashDevice;
+        MonsterController mob = Scrap(2f * player.GetDirection());
+        float hp = mob.mobLevelStat.curHp;
+
+        Press("LeftShift", 2);
+        Frames(10);
+        Assert.Equal(hp - 1.5f, mob.mobLevelStat.curHp, 3);
+        Assert.True(dash.cooldownTimer >= dash.CooldownTime - 0.2f - 0.01f);
+    }
+
+    [Fact]
+    public void TheDashCrashHitsTheMonstersAroundItForItsFixedDamageTurnedTheWayThePlayerFaces()
+    {
+        LoadLobby();
+        EquipWeapon(Layouts.OptionWeapon("DashCrash"));
+        // The crash's damage is its own, whatever the player's.
+        player.amplifyDamage = 2f;
+        MonsterController mob = Scrap(4f * player.GetDirection(), 40);
+        float hp = mob.mobLevelStat.curHp;
+        Press("LeftShift", 2);
+        Frames(12);
+        GameObject crash = Host.All<SpecificItemBullet>().Single().gameObject;
+        Assert.Equal(player.GetDirection(), crash.transform.GetChild(0).localScale.x);
+        Assert.Equal(hp - 20f, mob.mobLevelStat.curHp, 3);
+    }
+
+    [Fact]
+    public void ThePlayersDeathClearsTheOrdinaryMonstersAroundIt()
+    {
+        LoadLobby();
+        MonsterController mob = Scrap(2f);
+        Assert.True(mob.mobLevelStat.curHp > 0f);
+        player.HitDetection(1000f);
+        Frames(2);
+        Assert.Equal(-1f, mob.mobLevelStat.curHp);
+        Frames(40);
+        Assert.DoesNotContain(Host.All<PlayerDeathEffect>(), e => e.gameObject.activeInHierarchy);
+    }
 }
