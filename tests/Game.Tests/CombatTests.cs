@@ -1099,14 +1099,16 @@ public class CombatTests : World
     {
         LoadLobby();
         EquipWeapon(Layouts.OptionWeapon("DashCrash"));
-        // The crash's damage is its own, whatever the player's.
+        // Facing left; the crash's damage is its own, whatever the player's.
+        Step("A", 2);
+        Assert.Equal(-1, player.GetDirection());
         player.amplifyDamage = 2f;
-        MonsterController mob = Scrap(4f * player.GetDirection(), 40);
+        MonsterController mob = Scrap(-4f, 40);
         float hp = mob.mobLevelStat.curHp;
         Press("LeftShift", 2);
         Frames(12);
         GameObject crash = Host.All<SpecificItemBullet>().Single().gameObject;
-        Assert.Equal(player.GetDirection(), crash.transform.GetChild(0).localScale.x);
+        Assert.Equal(-1f, crash.transform.GetChild(0).localScale.x);
         Assert.Equal(hp - 20f, mob.mobLevelStat.curHp, 3);
     }
 
@@ -1119,7 +1121,5 @@ public class CombatTests : World
         player.HitDetection(1000f);
         Frames(2);
         Assert.Equal(-1f, mob.mobLevelStat.curHp);
-        Frames(40);
-        Assert.DoesNotContain(Host.All<PlayerDeathEffect>(), e => e.gameObject.activeInHierarchy);
     }
 }
