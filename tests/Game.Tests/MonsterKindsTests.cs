@@ -35,6 +35,8 @@ public class MonsterKindsTests : World
         {
             try
             {
+                // Every kind in turn attacks the same player: kept alive, so each has its target.
+                player.GetComponent<Player>().IsInvincibility = true;
                 // On the player's left, facing left (away): the kinds that turn turn first.
                 MonsterController mob = MonsterCreatureManager.Spawn(breed, (Vector2)player.transform.position + new Vector2(-3f, 1f)).GetComponent<MonsterController>();
                 // As a room's spawner does: the room's path box (only its extent is read here).
