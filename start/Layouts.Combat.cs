@@ -103,7 +103,10 @@ public static partial class Layouts
             .AddState("Idle").AddState("Reload")
             .AddTransition(null, "Reload", -1f, RuntimeAnimatorController.When("reloadOn", RuntimeAnimatorController.ConditionMode.If))
             .AddTransition(null, "Idle", -1f, RuntimeAnimatorController.When("reloadOn", RuntimeAnimatorController.ConditionMode.IfNot));
-        Object("Sprite", gun.transform).AddComponent<SpriteRenderer>();
+        GameObject sprite = Object("Sprite", gun.transform);
+        sprite.AddComponent<SpriteRenderer>();
+        // Its barrel slides back 0.05 on each shot and returns (Recoil fires it).
+        Barrel barrel = sprite.AddComponent<Barrel>().Set("barrel", sprite.transform).Set("targetLocalPos", new Vector3(-0.05f, 0f, 0f));
         GameObject muzzle = Object("Muzzle", aim.transform);
         muzzle.transform.localPosition = new Vector3(0.5f, 0f, 0f);
 
@@ -150,7 +153,10 @@ public static partial class Layouts
             .Set("combatWaitTime", 3f)
             .Set("nonCombatTime", 1f)
             .Set("recoilPower", 0.1f)
-            .Set("recoilDelay", 0f);
+            .Set("recoilDelay", 0f)
+            .Set("backTime", 0.3f)
+            .Set("frontTime", 0.7f);
+        weapon.GetComponent<Weapon>().barrelList.Add(barrel);
         weapon.AddComponent<TypeOfWeapon>().Set("firingMode", _mode);
         weapon.AddComponent<Reload>();
         weapon.AddComponent<CombatMode>();

@@ -929,19 +929,24 @@ public class CombatTests : World
         Transform gun = Part(WeaponDevice.transform, "Gun");
         float rest = gun.localPosition.x;
 
-        // The gun goes back by the recoil power and eases home; the shot widens the spread.
+        // The gun goes back by the recoil power and eases home, its barrel slides back and returns;
+        // the shot widens the spread.
+        Transform barrel = Part(gun, "Sprite");
         Trigger(true);
-        float least = rest;
+        float least = rest, barrelLeast = 0f;
         for (int i = 0; i < 10; i++)
         {
             Frames(1);
             least = Math.Min(least, gun.localPosition.x);
+            barrelLeast = Math.Min(barrelLeast, barrel.localPosition.x);
         }
+        Assert.InRange(barrelLeast, -0.05f, -0.01f);
         Trigger(false);
         // (The way home starts in the frame the kick reaches its end.)
         Assert.InRange(least, rest - 0.1f, rest - 0.09f);
         Frames(20);
         Assert.Equal(rest, gun.localPosition.x, 3);
+        Assert.InRange(barrel.localPosition.x, -0.005f, 0f);
         Assert.Equal(2f, WeaponDevice.accuracy, 3);
 
         // A second shot adds to it; the spread holds for a second from the first shot (the recoil
