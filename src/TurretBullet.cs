@@ -87,7 +87,7 @@ public class TurretBullet : MonoBehaviour
         if(rig != null && bulletGroup.isBulletRange)
             if(Vector3.Distance(transform.position, startPosition) >= bulletGroup.bulletRange)
             {
-                // Range falloff is written back into the shared bulletGroup damage.
+                // Range falloff sets this bullet's damage by the distance it flew.
                 ReducedDamagePerRange(transform.position);
                 rig.velocity = Vector2.zero;
 
@@ -202,8 +202,8 @@ public class TurretBullet : MonoBehaviour
 
                 targets.Add(hitSensor.gameObject);
 
-                // Each hit lowers bulletGroup.bulletDamage by distance-based falloff before the
-                // damage is computed, so the reductions stack across hits.
+                // Each hit sets bulletGroup.bulletDamage by distance-based falloff from the shot's
+                // own damage before the damage is computed.
                 ReducedDamagePerRange(rayHit2DCenter[i].point);
 
                 hitSensor.Hit(GetBulletDamage(hitSensor.isWeakPoint), bulletGroup.PenetratingPower , true);

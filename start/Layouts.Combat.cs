@@ -222,6 +222,25 @@ public static partial class Layouts
         return bullet;
     }
 
+    /// <summary>A hall turret's pooled bullet: a small trigger body that sweeps a line ahead each physics step.</summary>
+    private static GameObject TurretBulletPrefab()
+    {
+        GameObject bullet = Object("TurretBullet");
+        bullet.layer = Layer("PlayerBullet");
+        Rigidbody2D body = bullet.AddComponent<Rigidbody2D>();
+        body.gravityScale = 0f;
+        CircleCollider2D collider = bullet.AddComponent<CircleCollider2D>();
+        collider.radius = 0.05f;
+        collider.isTrigger = true;
+        bullet.AddComponent<TurretBullet>()
+            .Set("layerMask", (LayerMask)BulletMask)
+            .Set("returnObject", Pooled(bullet))
+            .Set("rig", body)
+            .Set("col2D", (Collider2D)collider);
+        bullet.SetActive(true);
+        return bullet;
+    }
+
     /// <summary>ReturnObject that gives the object back only when the code asks (ReturnType None).</summary>
     private static ReturnObject Pooled(GameObject _object)
     {
@@ -338,6 +357,9 @@ public static partial class Layouts
                 break;
             case "DashCrash":
                 _prefab = DashCrashPrefab();
+                break;
+            case "TurretBullet":
+                _prefab = TurretBulletPrefab();
                 break;
             case "CurseEffect":
             case "NoticeEffect":

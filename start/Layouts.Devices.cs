@@ -26,6 +26,7 @@ public static partial class Layouts
         "CriticalDamageUI", "NormalDamageUI", "TrueDamageUI", "CurseBoomEffect", "CurseEffect", "NoticeEffect",
         "DashCrash", "DashWave", "DeathEffect", "Dust", "WallJump", "Shield", "ShieldBullet", "ShieldProjectile",
         "UpwardStart", "UpwardEnd", "DamageUI", "HealthPotion", "BarrierPotion", "SmallMoney", "MiddleMoney", "BigMoney",
+        "TurretBullet",
     };
 
     /// <summary>The pools whose effect the scene itself gives (the devices give the others when loaded).</summary>

@@ -172,7 +172,8 @@ public static partial class Layouts
     private static GameObject Monster(string _name, MonsterIdentity _identity, string _code, SituationStateSelected[] _states,
         float _speed, Vector2 _size, RuntimeAnimatorController _animator, float _gravity = 1f, bool _animatorOnBody = false)
     {
-        GameObject mob = Object(_name);
+        // Tagged "Enemy", as the turret's target search asks.
+        GameObject mob = Object(_name, null, "Enemy");
         // Facing left (MonsterController starts with dirView -1, UnionFactorsEdit.SetDirView(-1)).
         mob.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
         Rigidbody2D body = mob.AddComponent<Rigidbody2D>();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using StandIn;
+using TMPro;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using When = UnityEngine.RuntimeAnimatorController;
@@ -281,7 +282,8 @@ public static partial class Layouts
     /// <summary>
     /// A hall's parts: its magnetic field (RoomMagneticField, under "Fields" so that its grandparent
     /// is the room); decoration 1 adds a moving platform up to floor two (AutomaticMovingObject),
-    /// decoration 2 a launcher that throws the player up there (InteractorJumpingObject).
+    /// decoration 2 a launcher that throws the player up there (InteractorJumpingObject), decoration 3
+    /// a turret for sale (GoldAutomaticAttackTurret).
     /// </summary>
     private static GameObject HallParts(GameObject _room, int _decoration)
     {
@@ -305,7 +307,60 @@ public static partial class Layouts
             MovingPlatform(_room.transform);
         if (_decoration == 2)
             Launcher(_room.transform);
+        if (_decoration == 3)
+            Turret(_room.transform);
         return _room;
+    }
+
+    /// <summary>The price of a hall's turret.</summary>
+    public const int TurretGold = 30;
+
+    /// <summary>
+    /// GoldAutomaticAttackTurret: a turret on the hall's ground that the player buys for TurretGold
+    /// (its price shown above it); bought, it fires at the nearest monster within 10 every half second.
+    /// </summary>
+    private static void Turret(Transform _room)
+    {
+        GameObject turret = Object("Turret", _room);
+        turret.transform.localPosition = new Vector3(HallDeviceX, 0.5f, 0f);
+        SpriteRenderer[] sprites = Interactable(turret);
+        GameObject muzzle = Object("Muzzle", turret.transform);
+        muzzle.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+        GameObject price = Object("Price", turret.transform);
+        price.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+        ShopFieldGoldUIObject priceUi = price.AddComponent<ShopFieldGoldUIObject>().Set("text", price.AddComponent<TextMeshPro>());
+        GameObject shot = Object("ShotSound", turret.transform);
+        AudioSourceController attackAudio = shot.AddComponent<AudioSourceController>()
+            .Set("audioSource", shot.AddComponent<AudioSource>())
+            .Set("audioReference", new[] { new AssetReference(UiSoundKey) })
+            .Set("volume", 1f)
+            .Set("pitch", 1f);
+        var bullets = new BulletGroup
+        {
+            bulletPosition = muzzle.transform,
+            bulletDamage = 10f,
+            defaultBulletDamage = 10f,
+            countPerAttack = 1,
+            bulletSpeed = 20f,
+            isBulletRange = true,
+            bulletRange = 10f,
+            startPointReduction = 0.5f,
+            endPointReduction = 1f,
+        };
+        Animator animator = turret.AddComponent<Animator>();
+        animator.runtimeAnimatorController = new RuntimeAnimatorController().AddState("TeamTurret_Idle").AddState("TeamTurret_TurnOn");
+        turret.AddComponent<GoldAutomaticAttackTurret>()
+            .Set("spriteRenderers", sprites)
+            .Set("gold", TurretGold)
+            .Set("shopFieldGoldUIObject", priceUi)
+            .Set("delayTime", 0.5f)
+            .Set("animator", animator)
+            .Set("layerMask", (LayerMask)LayerMask.GetMask("Monster", "Enemy"))
+            .Set("bulletGroup", bullets)
+            .Set("interactorAudio", turret.GetComponent<AudioController>())
+            .Set("attackAudio", attackAudio)
+            .Set("particle", muzzle.AddComponent<ParticleSystem>());
+        ActivateAll(turret.transform);
     }
 
     /// <summary>

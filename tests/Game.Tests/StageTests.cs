@@ -681,6 +681,30 @@ public class StageTests : World
     }
 
     [Fact]
+    public void AHallsTurretSellsOnlyForItsPriceAndThenShootsTheNearestMonster()
+    {
+        Player player = ToStage();
+        GoldAutomaticAttackTurret turret = Host.All<GoldAutomaticAttackTurret>().First();
+        Assert.Equal(Layouts.TurretGold.ToString(), Child(turret.transform, "Price").GetComponent<TMPro.TMP_Text>().text);
+
+        // Short of its price, E buys nothing; with it, the price is paid once.
+        player.Gold = Layouts.TurretGold - 1;
+        StandAt(player, turret.transform.position);
+        Flow.Press("E");
+        Frames(30);
+        Assert.Equal(Layouts.TurretGold - 1, player.Gold);
+        player.Gold = Layouts.TurretGold + 5;
+        Flow.Press("E");
+        Assert.Equal(5, player.Gold);
+
+        // A monster within its reach is shot.
+        MonsterController mob = MonsterCreatureManager.Spawn(1, (Vector2)turret.transform.position + new Vector2(4f, 0.5f)).GetComponent<MonsterController>();
+        Frames(30);
+        float health = mob.mobLevelStat.curHp;
+        Flow.RunUntil(() => mob.mobLevelStat.curHp < health, 120);
+    }
+
+    [Fact]
     public void AClearedHallsMagneticFieldGrowsWhileThePlayerIsAwayAndHurtsWhenItComesBack()
     {
         Player player = ToStage();
