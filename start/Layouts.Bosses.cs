@@ -227,9 +227,7 @@ public static partial class Layouts
     /// <summary>The bosses' projectiles and effects, registered under their table keys.</summary>
     private static void BossPrefabs()
     {
-        HostScene previous = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        try
+        InPrefabScene(() =>
         {
             GameObject shot = Projectile<PrjctBossResrcherTp1>("ResearcherShot", 0.2f, (_handler, _body) => { });
             _ = shot.GetComponent<PrjctBossResrcherTp1>().Set("objEndPoint", Point("EndPoint", shot.transform, new Vector2(0.2f, 0f)));
@@ -271,11 +269,7 @@ public static partial class Layouts
             for (int i = 1; i <= 6; i++)
                 Prefab(TableKey<EffectBossDeath>("effectBossDeathTp" + i), Effect("BossDeath" + i));
             Catalog.RegisterPrefab(BossSkillKey, UnlockReward<InteractorUnlockItemObject>(BossSkillKey, null, "Skill", BossSkillIndex).gameObject);
-        }
-        finally
-        {
-            Host.ActiveScene = previous;
-        }
+        });
     }
 
     // ------------------------------------------------------------------ boss 0: the Scrap Tumor

@@ -47,11 +47,7 @@ public static partial class Layouts
     /// </summary>
     public static GameObject WeaponVariant(FiringMode _mode, ReloadType _reload)
     {
-        HostScene scene = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        GameObject weapon = WeaponPrefab(_mode, _reload);
-        Host.ActiveScene = scene;
-        return weapon;
+        return InPrefabScene(() => WeaponPrefab(_mode, _reload));
     }
 
     /// <summary>
@@ -62,34 +58,34 @@ public static partial class Layouts
     /// </summary>
     public static GameObject OptionWeaponVariant()
     {
-        HostScene scene = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        GameObject weapon = WeaponPrefab(FiringMode.SemiAuto, ReloadType.Manual);
-        weapon.SetActive(false);
-        var option = new Option
+        return InPrefabScene(() =>
         {
-            objectType = ObjectType.RobotMonster | ObjectType.DisasterMonster | ObjectType.Object,
-            activate = Activate.Active_Weapon,
-            deactivate = Deactivate.Nothing,
-            affect = EquipAffect.AttackPower,
-            floatValue = new[] { 0.5f },
-            duplicateCount = 2,
-            isHoldTime = true,
-            holdTime = 1f,
-        };
-        weapon.AddComponent<EquipmentOptions>().Set("options", new[] { option });
-        var lines = new LineRenderer[4];
-        for (int i = 0; i < lines.Length; i++)
-            lines[i] = Object("Line" + i, weapon.transform).AddComponent<LineRenderer>();
-        var targets = new[] { Object("Target0", weapon.transform).transform, Object("Target1", weapon.transform).transform };
-        weapon.AddComponent<Option_DamageByBulletCount>()
-            .Set("ratio", 0.9f)
-            .Set("lineRenderer", lines)
-            .Set("lineTarget", targets);
-        ActivateAll(weapon.transform);
-        HideWeaponEffects(weapon.transform);
-        Host.ActiveScene = scene;
-        return weapon;
+            GameObject weapon = WeaponPrefab(FiringMode.SemiAuto, ReloadType.Manual);
+            weapon.SetActive(false);
+            var option = new Option
+            {
+                objectType = ObjectType.RobotMonster | ObjectType.DisasterMonster | ObjectType.Object,
+                activate = Activate.Active_Weapon,
+                deactivate = Deactivate.Nothing,
+                affect = EquipAffect.AttackPower,
+                floatValue = new[] { 0.5f },
+                duplicateCount = 2,
+                isHoldTime = true,
+                holdTime = 1f,
+            };
+            weapon.AddComponent<EquipmentOptions>().Set("options", new[] { option });
+            var lines = new LineRenderer[4];
+            for (int i = 0; i < lines.Length; i++)
+                lines[i] = Object("Line" + i, weapon.transform).AddComponent<LineRenderer>();
+            var targets = new[] { Object("Target0", weapon.transform).transform, Object("Target1", weapon.transform).transform };
+            weapon.AddComponent<Option_DamageByBulletCount>()
+                .Set("ratio", 0.9f)
+                .Set("lineRenderer", lines)
+                .Set("lineTarget", targets);
+            ActivateAll(weapon.transform);
+            HideWeaponEffects(weapon.transform);
+            return weapon;
+        });
     }
 
     private static GameObject WeaponPrefab(FiringMode _mode, ReloadType _reload)
@@ -337,8 +333,8 @@ public static partial class Layouts
 
     /// <summary>
     /// The scene pools' prefabs (movement's Pools asks for each key with the prefab scene active):
-    /// the damage numbers, the death effect, the dash crash and the curse and notice marks; then
-    /// the stage's.
+    /// the damage numbers, the death effect, the dash crash, the turret bullet and the curse and
+    /// notice marks; the potions' and money's (ConsumablePrefab).
     /// </summary>
     static partial void PoolPrefab(string _key, ref GameObject _prefab)
     {
@@ -368,11 +364,9 @@ public static partial class Layouts
                 _prefab.SetActive(true);
                 break;
         }
-        StagePoolPrefab(_key, ref _prefab);
+        if (_prefab == null)
+            _prefab = ConsumablePrefab(_key);
     }
-
-    /// <summary>Where the stage layouts give their pools' prefabs (called after combat's).</summary>
-    static partial void StagePoolPrefab(string _key, ref GameObject _prefab);
 
     /// <summary>
     /// The player's death effect (Player.Death puts it on the player): its clip, and a trigger of
@@ -661,65 +655,65 @@ public static partial class Layouts
     /// </summary>
     public static GameObject OptionWeapon(string _option)
     {
-        HostScene scene = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        FiringMode mode = _option == "RangePerChargingGauge" || _option == "Recycle" ? FiringMode.Charging : FiringMode.SemiAuto;
-        GameObject weapon = WeaponPrefab(mode, ReloadType.Manual);
-        weapon.SetActive(false);
-        Weapon template = weapon.GetComponent<Weapon>();
-        GameObject chargeEffect = null;
-        switch (_option)
+        return InPrefabScene(() =>
         {
-            case "BackStreet":
-                weapon.AddComponent<Option_BackStreet>();
-                break;
-            case "DashCrash":
-                weapon.AddComponent<Option_DashCrash>();
-                break;
-            case "Expert":
-                weapon.AddComponent<Option_Expert>().Set("maxAffectCount", 15).Set("damagePerCount", 1f);
-                break;
-            case "Overemission":
-                weapon.AddComponent<Option_Overemission>()
-                    .Set("absoluteBulletSpeed", 1f)
-                    .Set("bulletScale", 0.1f)
-                    .Set("explosionScale", 0.1f);
-                break;
-            case "RangePerChargingGauge":
-                Explosive(template);
-                weapon.AddComponent<Option_RangePerChargingGauge>().Set("rangeRatio", 0.5f);
-                break;
-            case "Recycle":
-                template.Set("isLimitAttack", false);
-                template.bulletGroup = new[] { template.bulletGroup[0], template.bulletGroup[0] };
-                template.bulletGroup[1].bulletPrefab = BulletPrefab();
-                weapon.AddComponent<Option_Recycle>()
-                    .Set("debuffCountPerBullet", 5f)
-                    .Set("multiplierDebuffCount", 2f);
-                break;
-            case "SevenStar":
-                Transform aim = weapon.transform.GetChild(0);
-                var stars = new Transform[2];
-                for (int i = 0; i < stars.Length; i++)
-                {
-                    stars[i] = Object("Star" + i, aim).transform;
-                    stars[i].localPosition = new Vector3(0.5f, i == 0 ? 0.15f : -0.15f, 0f);
-                }
-                weapon.AddComponent<Option_SevenStar>()
-                    .Set("defaultEffect", (chargeEffect = Object("ChargeEffect", aim)).transform)
-                    .Set("chargingEffects", stars)
-                    .Set("weaponAngle", aim);
-                break;
-            case "SoulFlame":
-                weapon.AddComponent<Option_SoulFlame>();
-                break;
-        }
-        ActivateAll(weapon.transform);
-        HideWeaponEffects(weapon.transform);
-        if (chargeEffect != null)
-            chargeEffect.SetActive(false);
-        Host.ActiveScene = scene;
-        return weapon;
+            FiringMode mode = _option == "RangePerChargingGauge" || _option == "Recycle" ? FiringMode.Charging : FiringMode.SemiAuto;
+            GameObject weapon = WeaponPrefab(mode, ReloadType.Manual);
+            weapon.SetActive(false);
+            Weapon template = weapon.GetComponent<Weapon>();
+            GameObject chargeEffect = null;
+            switch (_option)
+            {
+                case "BackStreet":
+                    weapon.AddComponent<Option_BackStreet>();
+                    break;
+                case "DashCrash":
+                    weapon.AddComponent<Option_DashCrash>();
+                    break;
+                case "Expert":
+                    weapon.AddComponent<Option_Expert>().Set("maxAffectCount", 15).Set("damagePerCount", 1f);
+                    break;
+                case "Overemission":
+                    weapon.AddComponent<Option_Overemission>()
+                        .Set("absoluteBulletSpeed", 1f)
+                        .Set("bulletScale", 0.1f)
+                        .Set("explosionScale", 0.1f);
+                    break;
+                case "RangePerChargingGauge":
+                    Explosive(template);
+                    weapon.AddComponent<Option_RangePerChargingGauge>().Set("rangeRatio", 0.5f);
+                    break;
+                case "Recycle":
+                    template.Set("isLimitAttack", false);
+                    template.bulletGroup = new[] { template.bulletGroup[0], template.bulletGroup[0] };
+                    template.bulletGroup[1].bulletPrefab = BulletPrefab();
+                    weapon.AddComponent<Option_Recycle>()
+                        .Set("debuffCountPerBullet", 5f)
+                        .Set("multiplierDebuffCount", 2f);
+                    break;
+                case "SevenStar":
+                    Transform aim = weapon.transform.GetChild(0);
+                    var stars = new Transform[2];
+                    for (int i = 0; i < stars.Length; i++)
+                    {
+                        stars[i] = Object("Star" + i, aim).transform;
+                        stars[i].localPosition = new Vector3(0.5f, i == 0 ? 0.15f : -0.15f, 0f);
+                    }
+                    weapon.AddComponent<Option_SevenStar>()
+                        .Set("defaultEffect", (chargeEffect = Object("ChargeEffect", aim)).transform)
+                        .Set("chargingEffects", stars)
+                        .Set("weaponAngle", aim);
+                    break;
+                case "SoulFlame":
+                    weapon.AddComponent<Option_SoulFlame>();
+                    break;
+            }
+            ActivateAll(weapon.transform);
+            HideWeaponEffects(weapon.transform);
+            if (chargeEffect != null)
+                chargeEffect.SetActive(false);
+            return weapon;
+        });
     }
 
     /// <summary>
@@ -731,12 +725,12 @@ public static partial class Layouts
     /// </summary>
     public static GameObject ExplosiveWeaponVariant()
     {
-        HostScene scene = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        GameObject weapon = WeaponPrefab(FiringMode.SemiAuto, ReloadType.Manual);
-        Explosive(weapon.GetComponent<Weapon>());
-        Host.ActiveScene = scene;
-        return weapon;
+        return InPrefabScene(() =>
+        {
+            GameObject weapon = WeaponPrefab(FiringMode.SemiAuto, ReloadType.Manual);
+            Explosive(weapon.GetComponent<Weapon>());
+            return weapon;
+        });
     }
 
     private static void Explosive(Weapon _weapon)
@@ -793,27 +787,27 @@ public static partial class Layouts
     /// </summary>
     public static GameObject ShieldVariant(ShieldType _type)
     {
-        HostScene scene = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        GameObject device = CombatShieldPrefab();
-        device.SetActive(false);
-        Shield shield = device.GetComponent<Shield>()
-            .Set("shieldType", _type)
-            .Set("shieldDistance", _type == ShieldType.Mount ? 4f : 5f)
-            .Set("divideDamage", _type == ShieldType.Mount ? 0.75f : 0f);
-        if (_type == ShieldType.Mount)
+        return InPrefabScene(() =>
         {
-            shield.shieldBulletActivation = true;
-            shield.shieldBulletPrefab = ShieldBulletPrefab();
-            shield.isDirectionRight = false;
-        }
-        else
-        {
-            shield.Set("shieldProjectile", ShieldProjectilePrefab());
-        }
-        device.SetActive(true);
-        Host.ActiveScene = scene;
-        return device;
+            GameObject device = CombatShieldPrefab();
+            device.SetActive(false);
+            Shield shield = device.GetComponent<Shield>()
+                .Set("shieldType", _type)
+                .Set("shieldDistance", _type == ShieldType.Mount ? 4f : 5f)
+                .Set("divideDamage", _type == ShieldType.Mount ? 0.75f : 0f);
+            if (_type == ShieldType.Mount)
+            {
+                shield.shieldBulletActivation = true;
+                shield.shieldBulletPrefab = ShieldBulletPrefab();
+                shield.isDirectionRight = false;
+            }
+            else
+            {
+                shield.Set("shieldProjectile", ShieldProjectilePrefab());
+            }
+            device.SetActive(true);
+            return device;
+        });
     }
 
     /// <summary>
@@ -824,32 +818,32 @@ public static partial class Layouts
     /// </summary>
     public static GameObject ShieldPartVariant(string _part)
     {
-        HostScene scene = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        GameObject device = CombatShieldPrefab();
-        device.SetActive(false);
-        LayerMask monsters = Mask("Monster", "Enemy");
-        if (_part == "RangeAttack")
+        return InPrefabScene(() =>
         {
-            GameObject blast = Object("Blast", device.transform);
-            device.AddComponent<ShieldRangeAttack>()
-                .Set("layerMask", monsters)
-                .Set("radius", 3f)
-                .Set("damage", 2f)
-                .Set("coolTime", 1f)
-                .Set("particleObj", blast);
-        }
-        else
-        {
-            GameObject body = ShieldBodyPrefab();
-            body.AddComponent<ShieldMagnetic>()
-                .Set("col2D", body.GetComponent<Collider2D>())
-                .Set("layerMask", monsters);
-            device.GetComponent<Shield>().Set("shieldPrefab", body);
-        }
-        device.SetActive(true);
-        Host.ActiveScene = scene;
-        return device;
+            GameObject device = CombatShieldPrefab();
+            device.SetActive(false);
+            LayerMask monsters = Mask("Monster", "Enemy");
+            if (_part == "RangeAttack")
+            {
+                GameObject blast = Object("Blast", device.transform);
+                device.AddComponent<ShieldRangeAttack>()
+                    .Set("layerMask", monsters)
+                    .Set("radius", 3f)
+                    .Set("damage", 2f)
+                    .Set("coolTime", 1f)
+                    .Set("particleObj", blast);
+            }
+            else
+            {
+                GameObject body = ShieldBodyPrefab();
+                body.AddComponent<ShieldMagnetic>()
+                    .Set("col2D", body.GetComponent<Collider2D>())
+                    .Set("layerMask", monsters);
+                device.GetComponent<Shield>().Set("shieldPrefab", body);
+            }
+            device.SetActive(true);
+            return device;
+        });
     }
 
     /// <summary>The shield's bullet: a small trigger body that flies at 10 and hits monsters.</summary>

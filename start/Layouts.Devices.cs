@@ -50,17 +50,15 @@ public static partial class Layouts
         if (devicePrefabsScene == Host.PrefabScene)
             return;
         devicePrefabsScene = Host.PrefabScene;
-        HostScene scene = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-
-        Catalog.RegisterPrefab(WeaponKey(0), CombatWeaponPrefab());
-        for (int i = 0; i < UpwardDevices.Length; i++)
-            Catalog.RegisterPrefab(UpwardKey(i), UpwardPrefab(UpwardDevices[i]));
-        for (int i = 0; i < DashDevices.Length; i++)
-            Catalog.RegisterPrefab(DashKey(i), DashPrefab(DashDevices[i]));
-        Catalog.RegisterPrefab(ShieldKey(0), CombatShieldPrefab());
-
-        Host.ActiveScene = scene;
+        InPrefabScene(() =>
+        {
+            Catalog.RegisterPrefab(WeaponKey(0), CombatWeaponPrefab());
+            for (int i = 0; i < UpwardDevices.Length; i++)
+                Catalog.RegisterPrefab(UpwardKey(i), UpwardPrefab(UpwardDevices[i]));
+            for (int i = 0; i < DashDevices.Length; i++)
+                Catalog.RegisterPrefab(DashKey(i), DashPrefab(DashDevices[i]));
+            Catalog.RegisterPrefab(ShieldKey(0), CombatShieldPrefab());
+        });
     }
 
     /// <summary>A blank pooled effect: ReturnObject gives it back once its clip has played.</summary>
@@ -135,16 +133,16 @@ public static partial class Layouts
     /// </summary>
     public static GameObject RangeDashVariant()
     {
-        HostScene scene = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        GameObject device = DashPrefab(DashType.Position);
-        device.transform.GetChild(0).gameObject.AddComponent<RangeAttack>()
-            .Set("layerMask", (LayerMask)Mask("Monster", "Enemy"))
-            .Set("damage", 1.5f)
-            .Set("radius", 0.5f)
-            .Set("isDashCoolDown", true);
-        Host.ActiveScene = scene;
-        return device;
+        return InPrefabScene(() =>
+        {
+            GameObject device = DashPrefab(DashType.Position);
+            device.transform.GetChild(0).gameObject.AddComponent<RangeAttack>()
+                .Set("layerMask", (LayerMask)Mask("Monster", "Enemy"))
+                .Set("damage", 1.5f)
+                .Set("radius", 0.5f)
+                .Set("isDashCoolDown", true);
+            return device;
+        });
     }
 
     /// <summary>
@@ -158,13 +156,14 @@ public static partial class Layouts
     {
         GameObject manager = Object("ObjectPoolManager");
         manager.AddComponent<ObjectPoolManager>();
-        HostScene scene = Host.ActiveScene;
         foreach (string key in PoolKeys)
         {
-            Host.ActiveScene = Host.PrefabScene;
-            GameObject pooled = Array.IndexOf(ScenePooledEffects, key) >= 0 ? EffectPrefab(key) : null;
-            PoolPrefab(key, ref pooled);
-            Host.ActiveScene = scene;
+            GameObject pooled = InPrefabScene(() =>
+            {
+                GameObject made = Array.IndexOf(ScenePooledEffects, key) >= 0 ? EffectPrefab(key) : null;
+                PoolPrefab(key, ref made);
+                return made;
+            });
             GameObject[] prefab = pooled != null ? new[] { pooled } : new GameObject[0];
             Object(key, manager.transform).AddComponent<ObjectPool>()
                 .Set("prefab", prefab)

@@ -471,7 +471,6 @@ public static partial class Layouts
             MakeDeviceImages();
 
         RegisterItemPrefabs();
-        FillConsumablePools();
 
         Transform inventory = manager.inventory;
         _equipment
@@ -575,33 +574,31 @@ public static partial class Layouts
     /// <summary>The item, changer, decompose-drop and shop prefabs, built in the prefab scene.</summary>
     private static void RegisterItemPrefabs()
     {
-        HostScene scene = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
+        InPrefabScene(() =>
+        {
+            for (int i = 0; i < ItemCodeCount; i++)
+                Catalog.RegisterPrefab(ItemKey(i), ItemPickup(ItemKey(i), null, i, i == 0 ? PlusHpItem() : i == 1 ? MoveSpeedItem() : DefenseItem()));
+            Catalog.RegisterPrefab(ChangerKey(EquipmentType.WeaponDevice, 0), Changer("WeaponChanger", null, EquipmentType.WeaponDevice, 0));
+            for (int i = 0; i < UpwardDevices.Length; i++)
+                Catalog.RegisterPrefab(ChangerKey(EquipmentType.UpwardDevice, i), Changer("UpwardChanger", null, EquipmentType.UpwardDevice, i));
+            for (int i = 0; i < DashDevices.Length; i++)
+                Catalog.RegisterPrefab(ChangerKey(EquipmentType.DashDevice, i), Changer("DashChanger", null, EquipmentType.DashDevice, i));
+            Catalog.RegisterPrefab(ChangerKey(EquipmentType.ShieldDevice, 0), Changer("ShieldChanger", null, EquipmentType.ShieldDevice, 0));
+            Catalog.RegisterPrefab("DecomposeDrop", DecomposeDrop());
 
-        for (int i = 0; i < ItemCodeCount; i++)
-            Catalog.RegisterPrefab(ItemKey(i), ItemPickup(ItemKey(i), null, i, i == 0 ? PlusHpItem() : i == 1 ? MoveSpeedItem() : DefenseItem()));
-        Catalog.RegisterPrefab(ChangerKey(EquipmentType.WeaponDevice, 0), Changer("WeaponChanger", null, EquipmentType.WeaponDevice, 0));
-        for (int i = 0; i < UpwardDevices.Length; i++)
-            Catalog.RegisterPrefab(ChangerKey(EquipmentType.UpwardDevice, i), Changer("UpwardChanger", null, EquipmentType.UpwardDevice, i));
-        for (int i = 0; i < DashDevices.Length; i++)
-            Catalog.RegisterPrefab(ChangerKey(EquipmentType.DashDevice, i), Changer("DashChanger", null, EquipmentType.DashDevice, i));
-        Catalog.RegisterPrefab(ChangerKey(EquipmentType.ShieldDevice, 0), Changer("ShieldChanger", null, EquipmentType.ShieldDevice, 0));
-        Catalog.RegisterPrefab("DecomposeDrop", DecomposeDrop());
-
-        Catalog.RegisterPrefab(ShopGoods[0].key, UnlockReward<UnlockItemObject>(ShopGoods[0].key, null, "Status", 0).gameObject);
-        Catalog.RegisterPrefab(ShopGoods[1].key, ItemPickup(ShopGoods[1].key, null, 1, MoveSpeedItem()));
-        Catalog.RegisterPrefab(ShopGoods[2].key, UnlockReward<UnlockItemObject>(ShopGoods[2].key, null, "Equipment", (int)UnlockEquipment.Dash).gameObject);
-        GameObject randomWeapon = Object(ShopGoods[3].key);
-        randomWeapon.AddComponent<ShopRandomWeaponObject>().Set("m_MaxWeaponCount", 20);
-        randomWeapon.SetActive(true);
-        Catalog.RegisterPrefab(ShopGoods[3].key, randomWeapon);
-        GameObject status = Object(ShopGoods[4].key);
-        status.AddComponent<ShopStatusItemObject>().shopStatus = ShopStatusItemObject.ShopStatus.Damage;
-        status.SetActive(true);
-        Catalog.RegisterPrefab(ShopGoods[4].key, status);
-        RegisterRewardPrefabs();
-
-        Host.ActiveScene = scene;
+            Catalog.RegisterPrefab(ShopGoods[0].key, UnlockReward<UnlockItemObject>(ShopGoods[0].key, null, "Status", 0).gameObject);
+            Catalog.RegisterPrefab(ShopGoods[1].key, ItemPickup(ShopGoods[1].key, null, 1, MoveSpeedItem()));
+            Catalog.RegisterPrefab(ShopGoods[2].key, UnlockReward<UnlockItemObject>(ShopGoods[2].key, null, "Equipment", (int)UnlockEquipment.Dash).gameObject);
+            GameObject randomWeapon = Object(ShopGoods[3].key);
+            randomWeapon.AddComponent<ShopRandomWeaponObject>().Set("m_MaxWeaponCount", 20);
+            randomWeapon.SetActive(true);
+            Catalog.RegisterPrefab(ShopGoods[3].key, randomWeapon);
+            GameObject status = Object(ShopGoods[4].key);
+            status.AddComponent<ShopStatusItemObject>().shopStatus = ShopStatusItemObject.ShopStatus.Damage;
+            status.SetActive(true);
+            Catalog.RegisterPrefab(ShopGoods[4].key, status);
+            RegisterRewardPrefabs();
+        });
     }
 
     /// <summary>Item 0: passive, +20 maximum health per item held.</summary>
@@ -769,30 +766,6 @@ public static partial class Layouts
         // Kept inactive, so a pooled copy wakes when first handed out (the player is found then).
         root.SetActive(false);
         return root;
-    }
-
-    /// <summary>The consumable pools without a prefab get theirs (until the pool layout gives them).</summary>
-    private static void FillConsumablePools()
-    {
-        ObjectPoolManager pools = ObjectPoolManager.Instance;
-        if (pools == null)
-            return;
-        for (int i = 0; i < pools.transform.childCount; i++)
-        {
-            ObjectPool pool = pools.transform.GetChild(i).GetComponent<ObjectPool>();
-            if (pool == null)
-                continue;
-            var prefab = (GameObject[])Inspector.Get(pool, "prefab");
-            string key = (string)Inspector.Get(pool, "key");
-            if (prefab != null && prefab.Length > 0)
-                continue;
-            HostScene scene = Host.ActiveScene;
-            Host.ActiveScene = Host.PrefabScene;
-            GameObject consumable = ConsumablePrefab(key);
-            Host.ActiveScene = scene;
-            if (consumable != null)
-                pool.SetObjectPool(consumable);
-        }
     }
 
     /// <summary>An unlock reward of a kind ("Frame", "Skill", "Equipment", "Status") and index.</summary>

@@ -153,9 +153,7 @@ public static partial class Layouts
     /// <summary>Registers the kinds' prefabs (called with the other monster registrations).</summary>
     private static void MoreMonsterKinds()
     {
-        HostScene previous = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        try
+        InPrefabScene(() =>
         {
             Prefab(TableKey<MonsterPrefabs>("scrapPlainClone"), ScrapPlain());
             Prefab(TableKey<MonsterPrefabs>("dustNormalClone"), DustNormal());
@@ -202,11 +200,7 @@ public static partial class Layouts
                 Projectile<ProjectileHandlerEncroachedTurret>("EncroachedTurretShot", 0.15f, (_handler, _body) => { }));
             Prefab(TableKey<MobProjectileUnitPrefabs>("prjcDustNormalTp1"),
                 Projectile<BulletBoxHandlerNomalDust>("DustNormalShot", 0.2f, (_handler, _body) => _handler.Set("rigid", _body)));
-        }
-        finally
-        {
-            Host.ActiveScene = previous;
-        }
+        });
     }
 
     /// <summary>

@@ -129,9 +129,7 @@ public static partial class Layouts
     /// <summary>Builds the monster kinds' prefabs (and their projectiles and effects) and registers them.</summary>
     private static void MonsterKinds()
     {
-        HostScene previous = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        try
+        InPrefabScene(() =>
         {
             Prefab(TableKey<MonsterPrefabs>("scrapLightClone"), ScrapLight());
             Prefab(TableKey<MonsterPrefabs>("droneGeneralClone"), DroneGeneral());
@@ -150,11 +148,7 @@ public static partial class Layouts
             Prefab(TableKey<MonsterEffectPrefabs>("HurtEffectTp1"), Effect("HurtEffect"));
             // The bullet-hit burst of the robots, which the drone's missile uses too (code 1102101).
             Prefab(TableKey<MonsterEffectPrefabs>("RobotGeneralTp1"), Effect("BulletHitEffect"));
-        }
-        finally
-        {
-            Host.ActiveScene = previous;
-        }
+        });
     }
 
     /// <summary>Registers a prefab built in the prefab scene; a prefab is saved active, as the engine does.</summary>
@@ -400,11 +394,11 @@ public static partial class Layouts
     /// <summary>The body left where a robot died (MonsterStiffManager's pooled copy).</summary>
     private static GameObject StiffPrefab()
     {
-        HostScene previous = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        GameObject stiff = Object("MobStiff");
-        stiff.AddComponent<SpriteRenderer>();
-        Host.ActiveScene = previous;
-        return stiff;
+        return InPrefabScene(() =>
+        {
+            GameObject stiff = Object("MobStiff");
+            stiff.AddComponent<SpriteRenderer>();
+            return stiff;
+        });
     }
 }

@@ -35,9 +35,7 @@ public static partial class Layouts
 
     private static void RegisterRooms()
     {
-        HostScene previous = Host.ActiveScene;
-        Host.ActiveScene = Host.PrefabScene;
-        try
+        InPrefabScene(() =>
         {
             for (int i = 0; i < RoomDecorations; i++)
                 Prefab(RoomKey(i), HallParts(Room("Room" + i, i, true), i));
@@ -47,11 +45,7 @@ public static partial class Layouts
             GameObject sealedDoor = Object(SpecialRooms[7]);
             sealedDoor.AddComponent<SpriteRenderer>();
             Prefab(SpecialRoomKey(7), sealedDoor);
-        }
-        finally
-        {
-            Host.ActiveScene = previous;
-        }
+        });
     }
 
     /// <summary>

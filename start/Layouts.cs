@@ -92,6 +92,30 @@ public static partial class Layouts
         return keys;
     }
 
+    /// <summary>Builds in the prefab scene (the catalog's templates), the active scene restored after.</summary>
+    public static T InPrefabScene<T>(Func<T> _build)
+    {
+        HostScene previous = Host.ActiveScene;
+        Host.ActiveScene = Host.PrefabScene;
+        try
+        {
+            return _build();
+        }
+        finally
+        {
+            Host.ActiveScene = previous;
+        }
+    }
+
+    private static void InPrefabScene(Action _build)
+    {
+        InPrefabScene(() =>
+        {
+            _build();
+            return true;
+        });
+    }
+
     /// <summary>A new object under a parent (or at the scene's root), not yet active.</summary>
     public static GameObject Object(string _name, Transform _parent = null, string _tag = null)
     {
