@@ -677,12 +677,12 @@ public static partial class Layouts
             {
                 // The arrival's five muzzles come out one after another (each fires once), and go in.
                 for (int muzzle = 0; muzzle < 5; muzzle++)
-                    clips.AddEvent(clip, 0.2f + 0.1f * muzzle, "ObjOn", muzzle).AddEvent(clip, 0.95f, "ObjOff", muzzle);
+                    clips.AddActive(clip, "ArrivalMuzzle" + muzzle, 0.2f + 0.1f * muzzle, 0.95f);
             }
             else if (code <= 24)
             {
                 // The jam's muzzle is out (firing every 0.15 s) from 0.2 to 0.8 of the clip.
-                clips.AddEvent(clip, 0.2f, "ObjOn", 5).AddEvent(clip, 0.8f, "ObjOff", 5);
+                clips.AddActive(clip, "JamMuzzle", 0.2f, 0.8f);
             }
         }
 
@@ -690,15 +690,14 @@ public static partial class Layouts
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(6f, 2f), clips,
             16100501, 16100503, 16100505, 16100502, 16100504);
         transporter.transform.position = new Vector3(BossPoint.x, 4f, 0f);
-        // The clips' muzzles, hidden until a clip brings them out (ObjOnOffTest's ObjOn/ObjOff
-        // events): the arrival's five spread over the arena (each fires up and down), the jam's.
+        // The clips' muzzles, hidden until a clip brings them out (the clips' active curves): the
+        // arrival's five spread over the arena (each fires up and down), the jam's.
         var muzzles = new GameObject[6];
         for (int i = 0; i < 5; i++)
             muzzles[i] = Point("ArrivalMuzzle" + i, transporter.transform, new Vector2(-12f + 4f * i, -1f));
         muzzles[5] = Point("JamMuzzle", transporter.transform, new Vector2(-2f, -1f));
         foreach (GameObject muzzle in muzzles)
             muzzle.SetActive(false);
-        transporter.AddComponent<ObjOnOffTest>().Set("targetObj", muzzles);
 
         GameObject intro = Object("IntroArea");
         intro.transform.position = new Vector3(BossArenaStart.x, TransporterIntroY, 0f);
@@ -969,23 +968,18 @@ public static partial class Layouts
         // puts it out, the time thunder's after stopping the player for a second; the great wreckage
         // falls; the wreckage drops (and in the second clip rises again); the rays cross the arena low
         // or high; the holes draw the ring of bullets in or send its thirds out; the vertical lasers stand.
-        // The panel's objects are shown and hidden through ObjOnOffTest's events (by their index in shown).
+        // The panel's objects are shown and hidden through ObjOnOffTest's events.
         var shown = new List<GameObject>();
-        void Show(string _clip, float _on, float _off, GameObject _object)
-        {
-            clips.AddEvent(_clip, _on, "ObjOn", shown.Count).AddEvent(_clip, _off, "ObjOff", shown.Count);
-            shown.Add(_object);
-        }
         for (int i = 0; i < bullets.thunders.Length; i++)
         {
             string clip = "ClipBlaspThunder_" + (i + 1), timeClip = "ClipBlaspThunderTime_" + (i + 1);
-            Show(clip, 0.3f, 0.95f, bullets.thunders[i]);
-            Show(timeClip, 0.3f, 0.95f, bullets.thunders[i]);
+            Show(clips, shown, clip, 0.3f, 0.95f, bullets.thunders[i]);
+            Show(clips, shown, timeClip, 0.3f, 0.95f, bullets.thunders[i]);
             clips.AddEvent(clip, 0.9f, "FuncEventDisableThunder", i)
                 .AddEvent(timeClip, 0.1f, "FuncEventStopPlayer")
                 .AddEvent(timeClip, 0.9f, "FuncEventDisableThunderTimeStop", i);
         }
-        Show("ClipBlaspGreatWreckage", 0.4f, 0.9f, bullets.greatWrkg);
+        Show(clips, shown, "ClipBlaspGreatWreckage", 0.4f, 0.9f, bullets.greatWrkg);
         clips.AddEvent("ClipBlaspWreckage_1", 0.1f, "FuncEventDropWreckages")
             .AddEvent("ClipBlaspWreckage_2", 0.1f, "FuncEventDropWreckages")
             .AddEvent("ClipBlaspWreckage_2", 0.8f, "FuncEventRiseWreckages")
@@ -998,12 +992,12 @@ public static partial class Layouts
         for (int i = 0; i < bullets.laserCrack.Length; i++)
         {
             string clip = i < 2 ? "ClipBlaspShotRay_1" : "ClipBlaspShotRay_2";
-            Show(clip, 0.3f, 0.9f, bullets.laserCrack[i]);
+            Show(clips, shown, clip, 0.3f, 0.9f, bullets.laserCrack[i]);
         }
         clips.AddEvent("ClipBlaspStealCam_1", 0.5f, "FuncFixedPositionPlayer")
             .AddEvent("ClipBlaspStealCam_2", 0.5f, "FuncFixedPositionPlayer");
         foreach (GameObject laser in bullets.vtcLaser)
-            Show("ClipBlaspVtcalLazer", 0.3f, 0.9f, laser);
+            Show(clips, shown, "ClipBlaspVtcalLazer", 0.3f, 0.9f, laser);
 
         GameObject blasphemer = BossBody("Blasphemer", null, 1004, (int)MonsterStatBaseType.BOSS_BLASP_1ST, "1100",
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 4f), clips,
@@ -1221,21 +1215,18 @@ public static partial class Layouts
             .AddEvent("ClipBlaspShake_2", 0.3f, "FuncEventDropWrkgsWave")
             .AddEvent("ClipBlaspShake_2", 0.7f, "FuncEventDropWrkgsWave");
 
-        // The panel's boxes by ObjOnOffTest's index, and when each clip shows them.
+        // The panel's boxes, shown and hidden through ObjOnOffTest's events.
         BulletPannelBlasp bullets = GameObject.Find(BulletPannelBlasp.panelObjectName).GetComponent<BulletPannelBlasp>();
-        GameObject[] boxes = { bullets.chopObject, bullets.burstLaser, bullets.grabBlackHall, bullets.groundThunder,
-            bullets.grndLeftThunder, bullets.grndCenterThunder, bullets.grndRightThunder, bullets.objsForLaser[0], bullets.objsForLaser[1] };
-        (string clip, float at, int[] boxes)[] shows =
-        {
-            ("ClipBlaspBurst", 0.1f, new[] { 2 }), ("ClipBlaspBurst", 0.5f, new[] { 1 }),
-            ("ClipBlaspGather_1", 0.3f, new[] { 3 }), ("ClipBlaspGather_2", 0.3f, new[] { 4, 5, 6 }), ("ClipBlaspGather_3", 0.3f, new[] { 7, 8 }),
-            ("ClipBlaspChop_1", 0.4f, new[] { 0 }), ("ClipBlaspChop_2", 0.6f, new[] { 0 })
-        };
-        foreach ((string clip, float at, int[] shown) in shows)
-        {
-            foreach (int box in shown)
-                clips.AddEvent(clip, at, "ObjOn", box).AddEvent(clip, 0.95f, "ObjOff", box);
-        }
+        var shown = new List<GameObject>();
+        Show(clips, shown, "ClipBlaspBurst", 0.1f, 0.95f, bullets.grabBlackHall);
+        Show(clips, shown, "ClipBlaspBurst", 0.5f, 0.95f, bullets.burstLaser);
+        Show(clips, shown, "ClipBlaspGather_1", 0.3f, 0.95f, bullets.groundThunder);
+        foreach (GameObject thunder in new[] { bullets.grndLeftThunder, bullets.grndCenterThunder, bullets.grndRightThunder })
+            Show(clips, shown, "ClipBlaspGather_2", 0.3f, 0.95f, thunder);
+        foreach (GameObject laser in bullets.objsForLaser)
+            Show(clips, shown, "ClipBlaspGather_3", 0.3f, 0.95f, laser);
+        Show(clips, shown, "ClipBlaspChop_1", 0.4f, 0.95f, bullets.chopObject);
+        Show(clips, shown, "ClipBlaspChop_2", 0.6f, 0.95f, bullets.chopObject);
 
         GameObject second = BossBody("BlasphemerPhase2", null, 1004, (int)MonsterStatBaseType.BOSS_BLASP_2ST, "1100",
             new[] { SituationStateSelected.CustomState, SituationStateSelected.General }, new Vector2(4f, 4f), clips,
@@ -1249,7 +1240,7 @@ public static partial class Layouts
             .Set("objForLight", light)
             .Set("mainBGM", new AssetReference(BossFightBgmKey))
             .Set("environmentBGM", new AssetReference());
-        second.AddComponent<ObjOnOffTest>().Set("targetObj", boxes);
+        second.AddComponent<ObjOnOffTest>().Set("targetObj", shown.ToArray());
         return second;
     }
 
@@ -1435,6 +1426,16 @@ public static partial class Layouts
             .Set("pointEdgeTp3", _max)
             .Set("pointEdgeTp4", new Vector2(_min.x, _max.y));
         return area;
+    }
+
+    /// <summary>
+    /// An object outside the animator's own parts, shown from _on to _off of a clip by the game's
+    /// ObjOnOffTest (its ObjOn/ObjOff events, by the object's index in _shown, the test's targets).
+    /// </summary>
+    private static void Show(RuntimeAnimatorController _clips, List<GameObject> _shown, string _clip, float _on, float _off, GameObject _object)
+    {
+        _clips.AddEvent(_clip, _on, "ObjOn", _shown.Count).AddEvent(_clip, _off, "ObjOff", _shown.Count);
+        _shown.Add(_object);
     }
 
     /// <summary>A boss's damage box (hidden until its clip shows it): a trigger with the box's script.</summary>
