@@ -546,6 +546,7 @@ public static partial class Layouts
         return animator;
     }
 
+    /// <summary>An AudioSourceController playing the one sound the start registers (a punch, a shot).</summary>
     private static AudioSourceController PunchSound(Transform _parent)
     {
         GameObject holder = Object("PunchSound", _parent);

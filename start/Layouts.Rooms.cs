@@ -323,12 +323,6 @@ public static partial class Layouts
         GameObject price = Object("Price", turret.transform);
         price.transform.localPosition = new Vector3(0f, 1.5f, 0f);
         ShopFieldGoldUIObject priceUi = price.AddComponent<ShopFieldGoldUIObject>().Set("text", price.AddComponent<TextMeshPro>());
-        GameObject shot = Object("ShotSound", turret.transform);
-        AudioSourceController attackAudio = shot.AddComponent<AudioSourceController>()
-            .Set("audioSource", shot.AddComponent<AudioSource>())
-            .Set("audioReference", new[] { new AssetReference(UiSoundKey) })
-            .Set("volume", 1f)
-            .Set("pitch", 1f);
         var bullets = new BulletGroup
         {
             bulletPosition = muzzle.transform,
@@ -352,7 +346,7 @@ public static partial class Layouts
             .Set("layerMask", (LayerMask)LayerMask.GetMask("Monster", "Enemy"))
             .Set("bulletGroup", bullets)
             .Set("interactorAudio", turret.GetComponent<AudioController>())
-            .Set("attackAudio", attackAudio)
+            .Set("attackAudio", PunchSound(turret.transform))
             .Set("particle", muzzle.AddComponent<ParticleSystem>());
         ActivateAll(turret.transform);
     }
