@@ -1327,11 +1327,7 @@ public static partial class Layouts
         anemone.SetActive(true);
         MonsterController boss = body.GetComponent<MonsterController>();
 
-        GameObject arenaEntry = Object("ArenaEntry", arena.transform);
-        arenaEntry.transform.position = AnemoneArena;
-        BoxCollider2D entry = arenaEntry.AddComponent<BoxCollider2D>();
-        entry.size = new Vector2(4f, 4f);
-        entry.isTrigger = true;
+        GameObject arenaEntry = Trigger("ArenaEntry", arena.transform, AnemoneArena, new Vector2(4f, 4f));
         arenaEntry.AddComponent<LastMapBlockController>()
             .Set("blockAnimators", new[] { block })
             .Set("monsterController", boss)
@@ -1340,11 +1336,7 @@ public static partial class Layouts
         arenaEntry.SetActive(true);
 
         // The map's own triggers: the hidden boss's, then the ending's.
-        GameObject bossTrigger = Object("AnemoneTrigger");
-        bossTrigger.transform.position = new Vector3(AnemoneTriggerX, 1f, 0f);
-        BoxCollider2D bossBox = bossTrigger.AddComponent<BoxCollider2D>();
-        bossBox.size = new Vector2(1f, 4f);
-        bossBox.isTrigger = true;
+        GameObject bossTrigger = Trigger("AnemoneTrigger", null, new Vector2(AnemoneTriggerX, 1f), new Vector2(1f, 4f));
         GameObject intro = Object("BossIntro");
         intro.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
             .AddState("Intro", 2f)
@@ -1357,11 +1349,7 @@ public static partial class Layouts
         intro.AddComponent<LastMapBossIntroController>().Set("endingController", ending);
         bossTrigger.SetActive(true);
 
-        GameObject endingTrigger = Object("EndingTrigger");
-        endingTrigger.transform.position = new Vector3(EndingTriggerX, 1f, 0f);
-        BoxCollider2D endingBox = endingTrigger.AddComponent<BoxCollider2D>();
-        endingBox.size = new Vector2(1f, 4f);
-        endingBox.isTrigger = true;
+        GameObject endingTrigger = Trigger("EndingTrigger", null, new Vector2(EndingTriggerX, 1f), new Vector2(1f, 4f));
         endingTrigger.AddComponent<LastMapLoadEndingScene>();
         endingTrigger.SetActive(true);
         SmallBlasphemer();
@@ -1401,11 +1389,7 @@ public static partial class Layouts
             .Set("scriptForLaserTp2", DamageBox<DmgBoxSmallBlasphrLaser>("LaserTp2", blasphemer.transform).GetComponent<DmgBoxSmallBlasphrLaser>());
         blasphemer.SetActive(true);
 
-        GameObject entry = Object("SmallBlasphemerEntry");
-        entry.transform.position = new Vector3(SmallBlasphemerEntryX, 1f, 0f);
-        BoxCollider2D box = entry.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(1f, 4f);
-        box.isTrigger = true;
+        GameObject entry = Trigger("SmallBlasphemerEntry", null, new Vector2(SmallBlasphemerEntryX, 1f), new Vector2(1f, 4f));
         entry.AddComponent<LastMapBlockController>()
             .Set("blockAnimators", new[] { PartAnimator("SmallBlasphemerBlock", entry.transform) })
             .Set("monsterController", blasphemer.GetComponent<MonsterController>())
@@ -1437,6 +1421,17 @@ public static partial class Layouts
     {
         _clips.AddEvent(_clip, _on, "ObjOn", _shown.Count).AddEvent(_clip, _off, "ObjOff", _shown.Count);
         _shown.Add(_object);
+    }
+
+    /// <summary>A trigger box of the given size at a point (not yet active), for the player to walk into.</summary>
+    private static GameObject Trigger(string _name, Transform _parent, Vector2 _at, Vector2 _size)
+    {
+        GameObject trigger = Object(_name, _parent);
+        trigger.transform.position = _at;
+        BoxCollider2D box = trigger.AddComponent<BoxCollider2D>();
+        box.size = _size;
+        box.isTrigger = true;
+        return trigger;
     }
 
     /// <summary>A boss's damage box (hidden until its clip shows it): a trigger with the box's script.</summary>
