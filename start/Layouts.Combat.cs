@@ -199,13 +199,7 @@ public static partial class Layouts
     /// <summary>A pooled bullet: a small trigger body that sweeps a line ahead each physics step.</summary>
     private static GameObject BulletPrefab()
     {
-        GameObject bullet = Object("Bullet");
-        bullet.layer = Layer("PlayerBullet");
-        Rigidbody2D body = bullet.AddComponent<Rigidbody2D>();
-        body.gravityScale = 0f;
-        CircleCollider2D collider = bullet.AddComponent<CircleCollider2D>();
-        collider.radius = 0.05f;
-        collider.isTrigger = true;
+        GameObject bullet = BulletBody("Bullet", out Rigidbody2D body, out CircleCollider2D collider);
         ReturnObject returnObject = Pooled(bullet);
         bullet.AddComponent<Bullet>()
             .Set("rayMode", Enum.Parse(Field(typeof(Bullet), "rayMode").FieldType, "SingleRay"))
@@ -218,22 +212,29 @@ public static partial class Layouts
         return bullet;
     }
 
-    /// <summary>A hall turret's pooled bullet: a small trigger body that sweeps a line ahead each physics step.</summary>
+    /// <summary>A hall turret's pooled bullet, the same body with TurretBullet.</summary>
     private static GameObject TurretBulletPrefab()
     {
-        GameObject bullet = Object("TurretBullet");
-        bullet.layer = Layer("PlayerBullet");
-        Rigidbody2D body = bullet.AddComponent<Rigidbody2D>();
-        body.gravityScale = 0f;
-        CircleCollider2D collider = bullet.AddComponent<CircleCollider2D>();
-        collider.radius = 0.05f;
-        collider.isTrigger = true;
+        GameObject bullet = BulletBody("TurretBullet", out Rigidbody2D body, out CircleCollider2D collider);
         bullet.AddComponent<TurretBullet>()
             .Set("layerMask", (LayerMask)BulletMask)
             .Set("returnObject", Pooled(bullet))
             .Set("rig", body)
             .Set("col2D", (Collider2D)collider);
         bullet.SetActive(true);
+        return bullet;
+    }
+
+    /// <summary>A bullet's body: a weightless rigidbody with a small trigger circle, on the player bullets' layer.</summary>
+    private static GameObject BulletBody(string _name, out Rigidbody2D _body, out CircleCollider2D _collider)
+    {
+        GameObject bullet = Object(_name);
+        bullet.layer = Layer("PlayerBullet");
+        _body = bullet.AddComponent<Rigidbody2D>();
+        _body.gravityScale = 0f;
+        _collider = bullet.AddComponent<CircleCollider2D>();
+        _collider.radius = 0.05f;
+        _collider.isTrigger = true;
         return bullet;
     }
 
