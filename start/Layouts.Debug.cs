@@ -119,26 +119,4 @@ public static partial class Layouts
             .Set("gagePersentImage", fills)
             .currentItemType = DropUIAnim.ItemType.weapon;
     }
-
-    /// <summary>
-    /// The test helpers no scene holds (TestController logs a line for every node of its grid): a
-    /// TestController path grid (a box _size wide at _center), TestKeySetting (sets the shared
-    /// "InteractionKey" to _key), TestOther and ObjOnOffTest (with _targets). Built in the active scene.
-    /// </summary>
-    public static GameObject TestHelpers(Vector2 _center, Vector2 _size, string _key, params GameObject[] _targets)
-    {
-        GameObject helpers = Object("TestHelpers");
-        GameObject grid = Object("PathGrid", helpers.transform);
-        grid.transform.position = _center;
-        grid.transform.localScale = new Vector3(_size.x, _size.y, 1f);
-        grid.AddComponent<TestController>();
-        grid.SetActive(true);
-        TestKeySetting keys = helpers.AddComponent<TestKeySetting>();
-        keys.variablesGroupAsset = KeyNames;
-        keys.testKey = _key;
-        helpers.AddComponent<TestOther>();
-        helpers.AddComponent<ObjOnOffTest>().Set("targetObj", _targets);
-        helpers.SetActive(true);
-        return helpers;
-    }
 }

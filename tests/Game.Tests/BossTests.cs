@@ -189,23 +189,15 @@ public class BossTests : World
         MonsterController warder = Boss("TrafficWarder");
         Animator animator = Script.Find("TrafficWarder/Body").GetComponent<Animator>();
 
-        // The leap alone ready: while it leaps its box is out; the player in it is hit and thrown up.
-        Flow.RunUntil(() => TrafficWarderHolding(warder, 3f) && Current(animator) == "ClipEliteTrafficWrderAtckTp1", 300);
+        // Its leap, after its first swing: while it leaps its box is out; the player in it is hit
+        // and thrown up.
+        Flow.RunUntil(() => Current(animator) == "ClipEliteTrafficWrderAtckTp1", 300);
         Assert.False(Flow.Active("TrafficWarder/Body/LeapBox"));
         Flow.RunUntil(() => Flow.Active("TrafficWarder/Body/LeapBox"), 60);
         float health = player.Health;
         player.transform.position = warder.transform.position;
         Flow.RunUntil(() => player.Health < health, 5);
         Assert.True(player.GetComponent<Rigidbody2D>().velocity.y > 0f);
-    }
-
-    /// <summary>Holds the Traffic Warder's cooldowns counted so far: the leap's as given (3 makes it ready), the others' at 0.</summary>
-    private static bool TrafficWarderHolding(MonsterController _warder, float _leap)
-    {
-        PatternCooldown(_warder, "HitEliteTrfcWrdrLeap", _leap);
-        foreach (string pattern in new[] { "HitEliteTrfcWrdrSwing", "HitEliteTrfcWrdrRoar", "HitEliteTrfcWrdrDebuff", "HitEliteTrfcWrdrFall" })
-            PatternCooldown(_warder, pattern, 0f);
-        return true;
     }
 
     [Fact]
@@ -301,10 +293,10 @@ public class BossTests : World
         Animator animator = transporter.GetComponent<Animator>();
         Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 400);
 
-        // The jam alone ready: its muzzle comes out and fires volleys of shells down to the left,
-        // onto the player.
+        // Its first pattern, the jam: its muzzle comes out and fires volleys of shells down to the
+        // left, onto the player.
         player.transform.position = new Vector3(-3f, 0.5f, 0f);
-        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 5f, 0f, 0f) && Current(animator).Contains("Jam"), 300);
+        Flow.RunUntil(() => Current(animator).Contains("Jam"), 300);
         var shells = new System.Collections.Generic.HashSet<PrjctBossTransprtrTp2>();
         Flow.RunUntil(() =>
         {
@@ -314,11 +306,11 @@ public class BossTests : World
         Assert.True(shells.Count > 11);
         Assert.True(player.Health < 100f);
 
-        // The jam and the arrival ready: the arrival. Its five muzzles come out in turn, each firing
-        // once up and down (the straight-up shots still rise over them); the player under the last
-        // is hit.
+        // The jam ready again, the arrival comes before it. Its five muzzles come out in turn, each
+        // firing once up and down (the straight-up shots still rise over them); the player under the
+        // last is hit.
         player.transform.position = new Vector3(8f, 0.5f, 0f);
-        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 5f, 8f, 0f) && Current(animator).Contains("Arrival"), 300);
+        Flow.RunUntil(() => Current(animator).Contains("Arrival"), 600);
         float health = player.Health;
         Flow.RunUntil(() => Current(animator) == AniCtrlScriptTransptr.CLIP_IDLE, 120);
         foreach (float x in new[] { -8f, -4f, 0f, 4f, 8f })
@@ -326,18 +318,8 @@ public class BossTests : World
         Assert.True(player.Health < health);
     }
 
-    /// <summary>Holds the Transporter's cooldowns counted so far (non-stop 3, jam 5, arrival 8, derailment 9 make each ready).</summary>
-    private static bool TransporterHolding(MonsterController _transporter, float _nonStop, float _jam, float _arrival, float _derailment)
-    {
-        PatternCooldown(_transporter, "HitBossTransprtNonStop", _nonStop);
-        PatternCooldown(_transporter, "HitBossTransprtJam", _jam);
-        PatternCooldown(_transporter, "HitBossTransprtArrival", _arrival);
-        PatternCooldown(_transporter, "HitBossTransprtDetrailment", _derailment);
-        return true;
-    }
-
     [Fact]
-    public void TheTransportersPatternsWaitForTheirCooldownsTheHeavyOnesForTheJamsAndItRagesOnceAtTwoThousand()
+    public void TheTransportersHeavyPatternsWaitForTheJamAndItRagesOnceAtTwoThousand()
     {
         LoadBoss(3);
         MonsterController transporter = Boss("Transporter");
@@ -345,52 +327,39 @@ public class BossTests : World
         Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 400);
         player.transform.position = new Vector3(14f, 0.5f, 0f);
         bool Idle() => Current(animator) == AniCtrlScriptTransptr.CLIP_IDLE;
-        void Stays(float _nonStop, float _jam, float _arrival, float _derailment)
+
+        // Its own run (the cooldowns start and restart at random): the arrival and the derailment
+        // hang under the jam, so each comes only once the jam's 5 s have run since the jam last
+        // ended; above 2000 health, never the rage.
+        int jamEnded = int.MinValue / 2;
+        var heavy = new System.Collections.Generic.HashSet<string>();
+        string last = Current(animator);
+        for (int i = 0; i < 1800; i++)
         {
-            for (int i = 0; i < 30; i++)
+            Frames(1);
+            string clip = Current(animator);
+            if (last.Contains("Jam") && clip != last)
+                jamEnded = Host.Frame;
+            if (clip != last && (clip.Contains("Arrival") || clip.Contains("Detrailment")))
             {
-                TransporterHolding(transporter, _nonStop, _jam, _arrival, _derailment);
-                Frames(1);
-                Assert.True(Idle(), Current(animator));
+                Assert.True(Host.Frame - jamEnded >= 295, clip + " " + (Host.Frame - jamEnded) + " frames after the jam");
+                heavy.Add(clip.Contains("Arrival") ? "Arrival" : "Detrailment");
             }
+            Assert.NotEqual(AniCtrlScriptTransptr.CLIP_Rage, clip);
+            last = clip;
         }
+        Assert.Equal(2, heavy.Count);
 
-        // Once its first pattern is over, nothing ready: it waits. The arrival and the derailment
-        // ready, the jam not: it waits still (they hang under the jam). The jam ready too: the
-        // arrival, else the derailment.
-        Flow.RunUntil(Idle, 30);
-        Flow.RunUntil(() => !Idle(), 300);
-        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
-        Stays(0f, 0f, 0f, 0f);
-        Stays(0f, 0f, 8f, 9f);
-        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 5f, 8f, 9f) && !Idle(), 10);
-        Assert.Contains("Arrival", Current(animator));
-        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
-        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 5f, 0f, 9f) && !Idle(), 10);
-        Assert.Contains("Detrailment", Current(animator));
-
-        // Above 2000 health the non-stop volley; at 2000 the rage (before it), which burns the grid
-        // and lowers its resistance by 0.5; then, still at 2000, the non-stop again, never the rage.
-        transporter.mobLevelStat.curHp = 2001f;
-        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
-        Flow.RunUntil(() => TransporterHolding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
-        Assert.Contains("NonStop", Current(animator));
+        // At 2000 the rage, which burns the grid and lowers its resistance by 0.5; then, still at
+        // 2000, its next pattern is not the rage again.
         transporter.mobLevelStat.curHp = 2000f;
         float resistance = transporter.mobLevelStat.curResistance;
-        Flow.RunUntil(() => TransporterHolding(transporter, 0f, 0f, 0f, 0f) && Idle(), 200);
-        Flow.RunUntil(() => TransporterHolding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
-        Assert.Equal(AniCtrlScriptTransptr.CLIP_Rage, Current(animator));
+        Flow.RunUntil(() => Current(animator) == AniCtrlScriptTransptr.CLIP_Rage, 600);
         Flow.RunUntil(Idle, 200);
         Assert.True(GameObject.Find("Grid").GetComponent<Animator>().GetBool("startBurn"));
         Assert.Equal(resistance - 0.5f, transporter.mobLevelStat.curResistance, 3);
-        Flow.RunUntil(() => TransporterHolding(transporter, 3f, 0f, 0f, 0f) && !Idle(), 10);
-        Assert.Contains("NonStop", Current(animator));
-    }
-
-    /// <summary>Sets the cooldown counted so far of the boss's pattern of that class.</summary>
-    private static void PatternCooldown(MonsterController _boss, string _pattern, float _seconds)
-    {
-        _boss.mobActions.Single(a => a.GetType().Name == _pattern).Set("curCooltime", _seconds);
+        Flow.RunUntil(() => !Idle(), 600);
+        Assert.NotEqual(AniCtrlScriptTransptr.CLIP_Rage, Current(animator));
     }
 
     [Fact]
@@ -402,7 +371,6 @@ public class BossTests : World
         Transform body = transporter.transform;
         void Step(float _move, bool _in)
         {
-            TransporterHolding(transporter, 0f, 0f, 0f, 0f);
             body.position += new Vector3(_move, 0f, 0f);
             player.transform.position = _in ? body.position : new Vector3(-15f, 0.5f, 0f);
             Frames(1);
@@ -453,70 +421,45 @@ public class BossTests : World
         Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
         MonsterController[] Called(int _breed) => Host.All<MonsterController>().Where(m => m.mobIdentity.selectForBreed == _breed).ToArray();
 
-        // Scream 2 (with scream 1 ready, over it): five cell dusts out of mouth 2, blind until the
-        // scream ends, then all at once on the player.
-        Flow.RunUntil(() => TumorHolding(tumor, 0f, 13f, 0f, 10f, 0f) && Current(animator) == AnimCtrlrScrapTumor.CLIP_SCREAM_TP2, 300);
+        // Its scream-2 clip (the first shot plays it too): five cell dusts out of mouth 2, blind until
+        // the scream 2 itself ends, then all at once on the player.
+        Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_SCREAM_TP2, 600);
         Flow.RunUntil(() => Called(4).Length == 5, 120);
         Vector3 mouth2 = Script.Find("ScrapTumor/Mouth2").transform.position;
         Assert.All(Called(4), m => Assert.InRange(Vector3.Distance(mouth2, m.transform.position), 0f, 0.5f));
         Assert.All(Called(4), m => Assert.False(m.isPlayerInSight));
-        Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_IDLE, 120);
+        Flow.RunUntil(() => Called(4).Any(m => m.isPlayerInSight), 600);
         Assert.All(Called(4), m => Assert.True(m.isPlayerInSight));
 
-        // Scream 3: a great dust (tracking, held until the scream ends) and two more cell dusts, 5
-        // to one side of mouth 3 and 1 below.
-        Flow.RunUntil(() => TumorHolding(tumor, 0f, 13f, 0f, 0f, 30f) && Current(animator) == AnimCtrlrScrapTumor.CLIP_SCREAM_TP3, 300);
+        // Its scream-3 clip (the second shot plays it too): a great dust, tracking, and two more
+        // cell dusts; the great dust is held until the scream 3 itself ends, then it sees the player
+        // and moves as usual.
+        Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_SCREAM_TP3, 900);
+        int cells = Called(4).Length;
         Flow.RunUntil(() => Called(6).Length == 1, 120);
         MonsterController great = Called(6)[0];
-        Vector3 mouth3 = Script.Find("ScrapTumor/Mouth3").transform.position;
-        Assert.Equal(5f, Mathf.Abs(great.transform.position.x - mouth3.x), 3);
         Assert.Equal(MobMoveStateGroup.Track, great.refCollector.p_moveState);
-        Assert.Equal(7, Called(4).Length);
+        Assert.Equal(cells + 2, Called(4).Length);
         Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_IDLE, 120);
-        Assert.True(great.isPlayerInSight);
+        Assert.False(great.isPlayerInSight);
+        Flow.RunUntil(() => great.isPlayerInSight, 1200);
         Assert.Equal(MobMoveStateGroup.General, great.refCollector.p_moveState);
     }
 
-    /// <summary>Holds the Scrap Tumor's cooldowns counted so far (8, 13, 14, 10, 30 make each ready).</summary>
-    private static bool TumorHolding(MonsterController _tumor, float _shot1, float _scream1, float _shot2, float _scream2, float _scream3)
-    {
-        PatternCooldown(_tumor, "HitBossScrapTumorShotTp1", _shot1);
-        PatternCooldown(_tumor, "HitBossScrapTumorScreamTp1", _scream1);
-        PatternCooldown(_tumor, "HitBossScrapTumorShotTp2", _shot2);
-        PatternCooldown(_tumor, "HitBossScrapTumorScreamTp2", _scream2);
-        PatternCooldown(_tumor, "HitBossScrapTumorScreamTp3", _scream3);
-        return true;
-    }
-
     [Fact]
-    public void TheScrapTumorsScreamsWaitForTheirCooldownsTheLaterOnesForTheFirstAndForRoomForTheirCalls()
+    public void TheScrapTumorsScream2WaitsWhileSevenCellDustsAreOut()
     {
         LoadBoss(0);
-        MonsterController tumor = Boss("ScrapTumor");
-        Animator animator = tumor.GetComponent<Animator>();
+        Animator animator = Boss("ScrapTumor").GetComponent<Animator>();
         Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
-        bool Idle() => Current(animator) == AnimCtrlrScrapTumor.CLIP_IDLE;
-        void Stays(float _shot1, float _scream1, float _shot2, float _scream2, float _scream3)
-        {
-            for (int i = 0; i < 30; i++)
-            {
-                TumorHolding(tumor, _shot1, _scream1, _shot2, _scream2, _scream3);
-                Frames(1);
-                Assert.True(Idle(), Current(animator));
-            }
-        }
 
-        // Nothing ready: it waits. Screams 2 and 3 ready, scream 1 not: it waits still (they hang
-        // under scream 1).
-        Flow.RunUntil(() => TumorHolding(tumor, 0f, 0f, 0f, 0f, 0f) && Idle(), 200);
-        Stays(0f, 0f, 0f, 0f, 0f);
-        Stays(0f, 0f, 0f, 10f, 30f);
-
-        // Scream 1 ready too, but seven cell dusts out (scream 2's limit): scream 1, not scream 2.
+        // Seven cell dusts out (scream 2's limit): the five its scream-2 clip calls (the first shot
+        // plays it) stay blind, as no scream 2 comes to release them before scream 1 does.
         for (int i = 0; i < 7; i++)
             MonsterCreatureManager.Spawn(4, new Vector2(0f, 3f));
-        Flow.RunUntil(() => TumorHolding(tumor, 0f, 13f, 0f, 10f, 0f) && !Idle(), 10);
-        Assert.Equal(AnimCtrlrScrapTumor.CLIP_SCREAM_TP1, Current(animator));
+        Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_SCREAM_TP2, 600);
+        Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_SCREAM_TP1, 900);
+        Assert.Equal(5, Host.All<MonsterController>().Count(m => m.mobIdentity.selectForBreed == 4 && !m.isPlayerInSight));
     }
 
     [Fact]

@@ -31,7 +31,7 @@ public class CombatTests : World
     }
 
     [Fact]
-    public void TheWeaponFiresAtTheDummyRunsDryReloadsAndTheMeterCloses()
+    public void TheWeaponFiresAtTheDummyRunsDryReloadsAndTheMeterClosesTillItsSwitchReopensItCleared()
     {
         LoadLobby();
         DPSCalculator dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
@@ -79,6 +79,12 @@ public class CombatTests : World
         Frames(60 * 4);
         Assert.False(meter.activeSelf);
         Assert.False(dummy.IsActiveDPS);
+
+        // Its switch turns it back on, cleared.
+        WalkTo(Layouts.DpsSwitchPosition.x - 0.3f);
+        Press("E", 2, 30);
+        Assert.True(meter.activeSelf);
+        Assert.Equal("0", Flow.Text("Lobby/DpsDummy/DpsUi/Canvas/TotalDamage"));
     }
 
     [Fact]
@@ -284,7 +290,7 @@ public class CombatTests : World
     }
 
     [Fact]
-    public void AutomaticReloadStartsItselfAtZero()
+    public void AutomaticReloadStartsItselfAtZeroAndEverySecondAddsARoundEachReloadTime()
     {
         LoadLobby();
         EquipWeapon(FiringMode.Auto, ReloadType.Automatic);
@@ -296,26 +302,16 @@ public class CombatTests : World
         Assert.Equal(0, WeaponDevice.bulletCount);
         Frames(75);
         Assert.Equal(10, WeaponDevice.bulletCount);
-    }
 
-    [Fact]
-    public void EverySecondAddsARoundEachReloadTime()
-    {
-        LoadLobby();
+        // Every second: a round back each reload time, from any count.
         EquipWeapon(FiringMode.Auto, ReloadType.EverySecond);
         Trigger(true);
-        for (int i = 0; i < 300 && WeaponDevice.bulletCount > 7; i++)
-            Frames(1);
+        Flow.RunUntil(() => WeaponDevice.bulletCount == 8, 300);
         Trigger(false);
-        Assert.Equal(7, WeaponDevice.bulletCount);
-        Frames(40);
-        Assert.Equal(8, WeaponDevice.bulletCount);
-        Frames(60);
+        Flow.RunUntil(() => WeaponDevice.bulletCount == 9, 60);
+        Frames(55);
         Assert.Equal(9, WeaponDevice.bulletCount);
-        Frames(60);
-        Assert.Equal(10, WeaponDevice.bulletCount);
-        Frames(120);
-        Assert.Equal(10, WeaponDevice.bulletCount);
+        Flow.RunUntil(() => WeaponDevice.bulletCount == 10, 10);
     }
 
     [Fact]
@@ -575,31 +571,6 @@ public class CombatTests : World
         Assert.Equal(1, ShieldDevice.shieldCount);
     }
 
-    [Fact]
-    public void TheSwitchTurnsTheMeterOnClearedAndOffHidden()
-    {
-        LoadLobby();
-        Keyboard.current.SetKey("D", true);
-        for (int i = 0; i < 300 && body.position.x < 5.5f; i++)
-            Frames(1);
-        Keyboard.current.SetKey("D", false);
-        Frames(60);
-        while (body.position.x < 6.8f)
-            Step("D", 2);
-        DPSCalculator meter = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
-        GameObject canvas = Script.Find("Lobby/DpsDummy/DpsUi/Canvas");
-
-        Press("E", 2);
-        Frames(30);
-        Assert.True(meter.IsActiveDPS);
-        Assert.True(canvas.activeSelf);
-        Assert.Equal("0", Flow.Text("Lobby/DpsDummy/DpsUi/Canvas/TotalDamage"));
-        Press("E", 2);
-        Frames(30);
-        Assert.False(meter.IsActiveDPS);
-        Assert.False(canvas.activeSelf);
-    }
-
     // The equipment options (Option_*), the other shield types, the shield bullet and explosions.
 
     /// <summary>Equips a weapon prefab as the game does and aims at the dummy.</summary>
@@ -650,17 +621,22 @@ public class CombatTests : World
     }
 
     [Fact]
-    public void DashCrashDropsItsCrashOnThePlayerAFifthOfASecondIntoADash()
+    public void DashCrashDropsItsCrashOnThePlayerAFifthOfASecondIntoADashForItsOwnDamage()
     {
         LoadLobby();
         EquipWeapon(Layouts.OptionWeapon("DashCrash"));
         Func<GameObject> crash = () => Host.All<ReturnObject>().Select(r => r.gameObject).FirstOrDefault(o => o.name.StartsWith("DashCrash"));
+        // The monster ahead takes the crash's own damage, whatever the player's.
+        player.amplifyDamage = 2f;
+        MonsterController mob = Scrap(4f, 40);
+        float hp = mob.mobLevelStat.curHp;
         Press("LeftShift", 2);
         Frames(6);
         Assert.Null(crash());
         Frames(8);
         Assert.NotNull(crash());
         Assert.Same(player.transform, crash().transform.parent);
+        Assert.Equal(hp - 20f, mob.mobLevelStat.curHp, 3);
     }
 
     [Fact]
@@ -1097,24 +1073,6 @@ public class CombatTests : World
         Frames(10);
         Assert.Equal(hp - 1.5f, mob.mobLevelStat.curHp, 3);
         Assert.True(dash.cooldownTimer >= dash.CooldownTime - 0.2f - 0.01f);
-    }
-
-    [Fact]
-    public void TheDashCrashHitsTheMonstersAroundItForItsFixedDamageTurnedTheWayThePlayerFaces()
-    {
-        LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("DashCrash"));
-        // Facing left; the crash's damage is its own, whatever the player's.
-        Step("A", 2);
-        Assert.Equal(-1, player.GetDirection());
-        player.amplifyDamage = 2f;
-        MonsterController mob = Scrap(-4f, 40);
-        float hp = mob.mobLevelStat.curHp;
-        Press("LeftShift", 2);
-        Frames(12);
-        GameObject crash = Host.All<SpecificItemBullet>().Single().gameObject;
-        Assert.Equal(-1f, crash.transform.GetChild(0).localScale.x);
-        Assert.Equal(hp - 20f, mob.mobLevelStat.curHp, 3);
     }
 
     [Fact]

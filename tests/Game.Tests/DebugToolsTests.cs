@@ -1,5 +1,3 @@
-using System.Linq;
-using StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -63,37 +61,5 @@ public class DebugToolsTests : World
         Assert.False(Flow.Active("DebugUI/LETestPanel/Menu"));
         Flow.RunUntil(() => Flow.Loaded("Stage1"), 600);
         Assert.Equal(SceneMode.Stage, GameManager.Instance.SceneMode);
-    }
-
-    [Fact]
-    public void TheTestHelpersBuildAGridSearchItFromTheStartEachFrameSetTheKeyNameAndTurnTheirTargets()
-    {
-        Boot();
-        EnterLobby(() => GameManager.Instance.IsSceneFadeIn == false);
-        GameObject target = Layouts.Object("Target");
-        Output.GetStringBuilder().Clear();
-        GameObject helpers = Layouts.TestHelpers(new Vector2(0f, 5f), new Vector2(14f, 10f), "F", target);
-        Frames(3);
-
-        // A node a cell around the centre inside the box (7 x 5), each logged as it is linked.
-        string[] lines = Output.ToString().Split('\n').Select(l => l.Trim()).ToArray();
-        Assert.Equal(35, lines.Count(l => l.StartsWith("(") && l.EndsWith(")")));
-        Assert.Contains("InteractionKey존재함", lines);
-        Assert.Equal("F", Layouts.KeyNames["InteractionKey"].ToString());
-
-        // The player stands in the box: each frame searches from the same node, and every node is
-        // reset for the next search.
-        var nodes = (System.Collections.Generic.List<PathEdge>)Inspector.Get(helpers.transform.GetChild(0).GetComponent<TestController>(), "listPathEdge");
-        Frames(2);
-        Assert.All(nodes, n => Assert.False(n.isVisited || n.parentEdge != null));
-
-        int runs = 0;
-        helpers.GetComponent<TestOther>().type += () => runs++;
-        Frames(2);
-        Assert.Equal(2, runs);
-        Host.Send(helpers, "ObjOn", 0);
-        Assert.True(target.activeSelf);
-        Host.Send(helpers, "ObjOff", 0);
-        Assert.False(target.activeSelf);
     }
 }

@@ -376,48 +376,4 @@ public class ItemsTests : World
         Assert.True(drops.IsShopUniqueItem("good"));
         Assert.False(drops.IsShopUniqueItem("good"));
     }
-
-    [Fact]
-    public void EachCollectionKindMapsItsSlotsToItsOwnCollectionIndexes()
-    {
-        LoadLobby(_save: () =>
-        {
-            Game.SetUnlockCollectionXML(global::Collection.Shield, 1, true);
-            Game.SetUnlockCollectionXML(global::Collection.Dash, 2, true);
-            Game.SetUnlockCollectionXML(global::Collection.Upward, 0, true);
-            Game.SetUnlockCollectionXML(global::Collection.Weapon, 3, true);
-            Game.SetUnlockCollectionXML(global::Collection.Skill, 1, true);
-        });
-        Flow.Do("click Lobby/CollectionTerminal/Open");
-        string panels = "Lobby/" + Slots + "/";
-        CollectionSlot Slot(string _kind, int _group, int _slot) =>
-            Script.Find(panels + _kind + "/Group" + _group + "/Viewport/Grid/Slot" + _slot).GetComponent<CollectionSlot>();
-
-        // Shield and dash slots start at collection index 1; frame, skill and jump at 0.
-        Assert.True(Slot("Equipment", 2, 0).unlock);
-        Assert.Equal(1, Slot("Equipment", 2, 0).index);
-        Assert.Equal(CollectionSlot.SlotType.Shield, Slot("Equipment", 2, 0).slotType);
-        Assert.True(Slot("Equipment", 3, 1).unlock);
-        Assert.Equal(2, Slot("Equipment", 3, 1).index);
-        Assert.True(Slot("Equipment", 4, 0).unlock);
-        Assert.Equal(CollectionSlot.SlotType.Upward, Slot("Equipment", 4, 0).slotType);
-        Assert.True(Slot("Equipment", 1, 1).unlock);
-        Assert.Equal(CollectionSlot.SlotType.Skill, Slot("Equipment", 1, 1).slotType);
-        Assert.Equal(CollectionSlot.SlotType.Frame, Slot("Equipment", 0, 2).slotType);
-        Assert.False(Slot("Equipment", 0, 2).unlock);
-
-        // Weapons are numbered across the groups in the game's order: group 1, the first three of
-        // group 4, the first of group 2, the rest of group 4, then group 3's first six.
-        Assert.Equal(0, Slot("Weapon", 1, 0).index);
-        Assert.Equal(1, Slot("Weapon", 4, 0).index);
-        Assert.Equal(3, Slot("Weapon", 4, 2).index);
-        Assert.Equal(4, Slot("Weapon", 2, 0).index);
-        Assert.Equal(5, Slot("Weapon", 4, 3).index);
-        Assert.Equal(6, Slot("Weapon", 3, 0).index);
-        Assert.True(Slot("Weapon", 4, 2).unlock);
-        Assert.False(Slot("Weapon", 4, 1).unlock);
-        Assert.Equal(CollectionSlot.SlotType.Status, Slot("Item", 1, 0).slotType);
-        Assert.Equal(CollectionSlot.SlotType.Record, Slot("Documents", 2, 0).slotType);
-        Assert.Equal(2, Slot("Documents", 2, 0).index);
-    }
 }

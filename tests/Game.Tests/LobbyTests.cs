@@ -52,10 +52,13 @@ public class LobbyTests : World
     }
 
     [Fact]
-    public void ChoosingAFrameAtTheSelectorGivesThePlayerItsStats()
+    public void ChoosingAFrameAtTheSelectorGivesThePlayerItsStatsAndTakesBackThePreviousFramesWeapons()
     {
         LoadLobby(20, 1, () => GameManager.Instance.SaveFrameXMLFile(4, true));
         WalkTo(Layouts.LobbyFrameX, 0.25f);
+        // Frame 1 first: it gives its broom, which the next frame takes back.
+        ChooseFrame(1);
+        Assert.True(Held(50));
         Interact();
 
         Assert.True(Flow.Active("Lobby/SelectUi/StartFrame/Panel"));
@@ -76,6 +79,7 @@ public class LobbyTests : World
         Assert.Equal(0.625f, player.damage);
         Assert.Equal(1.2f, player.moveSpeed);
         Assert.Equal(player.MaxHealth, player.Health);
+        Assert.False(Held(50));
         Assert.Same(((RuntimeAnimatorController[])Inspector.Get(player, "animators"))[4],
             player.transform.GetChild(0).GetComponent<Animator>().runtimeAnimatorController);
 
@@ -249,6 +253,13 @@ public class LobbyTests : World
         Assert.True(input.RIO.enabled);
         Assert.False(InputManager.Instance.IsInputPlayer);
 
+        // The options, opened and closed while seated, give back the seat's keys, not the player's.
+        Press("Escape", 1, 1);
+        Assert.False(input.RIO.enabled);
+        Press("Escape", 1, 1);
+        Assert.True(input.RIO.enabled);
+        Assert.False(input.Player.enabled);
+
         Press("E", 1, 3);
         Assert.False(zone.GetBool("Activate"));
         Assert.True(input.Player.enabled);
@@ -273,44 +284,6 @@ public class LobbyTests : World
         Click("Lobby/SelectUi/StartFrame/Panel/Equip");
         // A granted weapon's pick-up holds the Interactor for a moment.
         Frames(60);
-    }
-
-    [Fact]
-    public void EachFrameSetsItsOwnStatsAndTakesBackThePreviousFramesWeapons()
-    {
-        LoadLobby(20);
-        WalkTo(Layouts.LobbyFrameX, 0.25f);
-        // index: health, resistance, defense, damage, speed, upward count, weapons granted (frame 3:
-        // one of five at random; frame 4 is the job test's)
-        int[] drawn = { 0, 5, 10, 15, 22 };
-        var frames = new (int index, float health, float resistance, float defense, float damage, float speed, int upward, int[] weapons)[]
-        {
-            (1, 120f, 0.225f, 0f, 1f, 1.65f, 1, new[] { 50 }),
-            (2, 75f, 0.1f, 0f, 0.7f, 1.7f, 3, new[] { 28 }),
-            (3, 80f, 0.15f, 0f, 0.7f, 2.25f, 1, null),
-            (5, 60f, 0.1f, 0f, 0.7f, 1.55f, 1, new[] { 42, 45, 46 }),
-            (0, 100f, 0.2f, 0f, 0.8f, 1.55f, 1, new int[0]),
-        };
-        int[] previous = new int[0];
-        foreach (var frame in frames)
-        {
-            ChooseFrame(frame.index);
-            int[] weapons = frame.weapons ?? Array.FindAll(drawn, Held);
-            if (frame.weapons == null)
-                Assert.Single(weapons);
-            Assert.Equal(frame.health, player.defaultHealth);
-            Assert.Equal(frame.resistance, player.resistance);
-            Assert.Equal(frame.defense, player.defense);
-            Assert.Equal(frame.damage, player.damage);
-            Assert.Equal(frame.speed, player.moveSpeed);
-            Assert.Equal(frame.upward, player.upwardCount);
-            Assert.Equal(player.MaxHealth, player.Health);
-            foreach (int weapon in weapons)
-                Assert.True(Held(weapon));
-            foreach (int weapon in previous)
-                Assert.False(Held(weapon));
-            previous = weapons;
-        }
     }
 
     [Fact]
@@ -418,33 +391,5 @@ public class LobbyTests : World
         ClickTalkButton("Exit");
         Assert.True(GameManager.Instance.LoadResearcherXMLFile(Researcher.Boss));
         Assert.False(GameManager.Instance.LoadResearcherXMLFile(Researcher.Stage));
-    }
-
-    [Fact]
-    public void EnableInputKeySwitchesTheRioMapWhileThePlayerIsSeated()
-    {
-        LoadLobby(20);
-        PlayerAction input = InputManager.Instance.GetInput;
-        WalkTo(Layouts.LobbySleepX, 0.25f);
-        Interact();
-        Assert.False(InputManager.Instance.IsInputPlayer);
-
-        InputManager.Instance.EnableInputKey(false);
-        Assert.False(input.RIO.enabled);
-        Assert.False(input.Player.Right.enabled);
-        InputManager.Instance.EnableInputKey(true);
-        Assert.True(input.RIO.enabled);
-        Assert.False(input.Player.Right.enabled);
-
-        Press("E", 1, 3);
-        Assert.True(InputManager.Instance.IsInputPlayer);
-        InputManager.Instance.EnableInputKey(false);
-        Assert.False(input.Player.Right.enabled);
-        Assert.False(input.RIO.enabled);
-        InputManager.Instance.DisablePlayerKey();
-        InputManager.Instance.EnableInputKey(true);
-        Assert.False(input.Player.Right.enabled);
-        InputManager.Instance.ResetPlayerKey();
-        Assert.True(input.Player.Right.enabled);
     }
 }

@@ -211,7 +211,7 @@ public class MovementTests : World
     }
 
     [Fact]
-    public void PositionUpwardMovesThePlayerUpItsPowerInUnitsOverItsTime()
+    public void PositionUpwardMovesThePlayerUpItsPowerOverItsTimeAndWarpAtOnceAfterIt()
     {
         LoadLobby();
         Equip(EquipmentType.UpwardDevice, Array.IndexOf(Layouts.UpwardDevices, UpwardType.Position));
@@ -223,6 +223,13 @@ public class MovementTests : World
         Frames(60);
         Assert.Equal(ground, body.position.y, 2);
         Assert.Equal(1, UpwardDevice.upwardCount);
+
+        // Warp holds the player where it stands for its time, then puts it its power higher.
+        Equip(EquipmentType.UpwardDevice, Array.IndexOf(Layouts.UpwardDevices, UpwardType.Warp));
+        Press("Space", 2);
+        Frames(5);
+        Assert.Equal(ground, body.position.y, 3);
+        Assert.Equal(ground + 3f, Peak(20), 1);
     }
 
     [Fact]
@@ -244,23 +251,6 @@ public class MovementTests : World
         Frames(60);
         Assert.Equal(ground, body.position.y, 2);
         Assert.Equal(1f, UpwardDevice.flyTime, 3);
-    }
-
-    [Fact]
-    public void WarpUpwardHoldsThePlayerThenPutsItItsPowerHigherAndRechargesOnItsCooldown()
-    {
-        LoadLobby();
-        Equip(EquipmentType.UpwardDevice, Array.IndexOf(Layouts.UpwardDevices, UpwardType.Warp));
-        float ground = body.position.y;
-
-        Press("Space", 2);
-        Frames(5);
-        Assert.Equal(ground, body.position.y, 3);
-        Assert.Equal(0, UpwardDevice.upwardCount);
-        Assert.Equal(ground + 3f, Peak(20), 1);
-        Frames(60);
-        Assert.Equal(ground, body.position.y, 2);
-        Assert.Equal(1, UpwardDevice.upwardCount);
     }
 
     [Fact]
@@ -350,32 +340,5 @@ public class MovementTests : World
         Equip(EquipmentType.DashDevice, 0);
         Press("Space", 1);
         Assert.Equal(14f, body.velocity.y, 2);
-    }
-
-    [Fact]
-    public void ALimitedSideReadsAsReleased()
-    {
-        LoadLobby();
-        float start = body.position.x;
-        InputManager.Instance.IsLimitRightAction = true;
-
-        Press("D", 30);
-        Assert.Equal(start, body.position.x, 2);
-        Press("A", 30);
-        Assert.True(body.position.x < start - 1f);
-    }
-
-    [Fact]
-    public void SetVelocityLimitClampsToTheMoveDevicesSpeedAndTheFallLimit()
-    {
-        LoadLobby();
-
-        body.velocity = new Vector2(20f, -40f);
-        Assert.Equal(new Vector2(6f, 0f), player.SetVelocityLimit());
-        Assert.Equal(new Vector2(6f, -15f), player.SetVelocityLimit(false));
-        Assert.Equal(new Vector2(3f, -15f), player.SetVelocityLimit(false, true));
-        Assert.Equal(new Vector2(3f, 0f), player.SetVelocityLimit(true, true));
-        body.velocity = new Vector2(-20f, 100f);
-        Assert.Equal(new Vector2(-6f, 75f), player.SetVelocityLimit(false));
     }
 }

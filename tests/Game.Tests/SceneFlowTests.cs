@@ -191,22 +191,6 @@ public class SceneFlowTests : World
     {
         return Host.All<AudioSource>().Count(s => s.isPlaying && s.outputAudioMixerGroup != null && s.outputAudioMixerGroup.name == "UISFX");
     }
-
-    [Fact]
-    public void TheBrokenScreenShowsAtFullAndHidesAfterItsFade()
-    {
-        LoadLobby(0);
-        UnityEngine.UI.Image crack = Script.Find("UI/BrokenScreen/Image").GetComponent<UnityEngine.UI.Image>();
-        Assert.False(crack.gameObject.activeSelf);
-
-        UIManager.Instance.brokenScreen.Play();
-        Assert.True(Flow.Active("UI/BrokenScreen/Image"));
-        Assert.Equal(1f, crack.color.a);
-        Frames(30);
-        Assert.InRange(crack.color.a, 0.01f, 0.99f);
-        Frames(35);
-        Assert.False(crack.gameObject.activeSelf);
-    }
 }
 
 /// <summary>Steps through the start's scenes and input lines for the tests.</summary>

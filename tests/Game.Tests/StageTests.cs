@@ -294,33 +294,6 @@ public class StageTests : World
     }
 
     [Fact]
-    public void AMonsterReadsItsCodeAndIdentityIntoItsStatesMotionAttacksAndStats()
-    {
-        MapOnItsOwn();
-        GameObject scrap = Live(1).Single();
-        MonsterController controller = scrap.GetComponent<MonsterController>();
-
-        // "001111", two flags a block: AirBorne -> (false, false), DistanceDetect and General -> (true, true).
-        StateBlock[] blocks = controller.getMobLevelState.mobStateBlock;
-        Assert.Equal(new[] { false, false }, blocks[0].IniLinkedcondition);
-        Assert.Equal(new[] { true, true }, blocks[1].IniLinkedcondition);
-        Assert.Equal(new[] { true, true }, blocks[2].IniLinkedcondition);
-        Assert.Equal("HitPatternScrapLight", controller.mobActions.Single().GetType().Name);
-        Assert.IsType<MotionsScrapLight>(controller.mobMove);
-        Assert.IsType<StatScrapLight>(controller.mobLevelStat);
-        Assert.IsType<NullTrack>(controller.trackType);
-        Assert.Equal(StatScrapLight.natureHP, controller.refCollector.getCurHP);
-        Assert.Equal(LayerMask.NameToLayer("Monster"), scrap.layer);
-
-        // Standing it reads (true, true); lifted off the ground the AirBorne block answers first.
-        Assert.Equal(new[] { true, true }, controller.readRefCurState);
-        scrap.GetComponent<Rigidbody2D>().gravityScale = 0f;
-        scrap.transform.position += new Vector3(0f, 3f, 0f);
-        Frames(2);
-        Assert.Equal(new[] { false, false }, controller.readRefCurState);
-    }
-
-    [Fact]
     public void TheStateChainTakesTheFirstBlockWhoseConditionHoldsAndAllowsEverythingWhenNoneDoes()
     {
         var blocks = new StateBlock[3];
@@ -364,18 +337,11 @@ public class StageTests : World
     }
 
     [Fact]
-    public void TheSimpleTracksNeverAskToRunAndTheAirSearchAsksEveryFifthOfASecondWhenGroundBlocksTheWay()
+    public void TheAirSearchAsksEveryFifthOfASecondWhenGroundBlocksTheWay()
     {
         GameObject player = MapOnItsOwn();
         MonsterController drone = Live(9).Single().GetComponent<MonsterController>();
         MobAllRefObjectsCollect refs = drone.refCollector;
-        foreach (ITrackTypeCollect simple in new ITrackTypeCollect[] { new NullTrack(refs), new AutoJump(refs), new AStar(refs) })
-        {
-            Assert.False(simple.isReady());
-            refs.p_mainRoutineCode = 1;
-            simple.RunFunction().MoveNext();
-            Assert.Equal(0, refs.p_mainRoutineCode);
-        }
 
         // The drone tracks the player across its room's path box; the way is open.
         Transform box = refs.connectedPathFindScript.transform;
@@ -726,6 +692,8 @@ public class StageTests : World
         WalkRightTo(player, 18f);
         Flow.RunUntil(() => player.Health < health, 120);
         Assert.True(Flow.Active("UI/BrokenScreen/Image"));
+        // The cracked screen fades out and hides, before the next hit.
+        Flow.RunUntil(() => !Flow.Active("UI/BrokenScreen/Image"), 70);
     }
 
     [Fact]

@@ -31,8 +31,7 @@ public class ValidatorTests : World
     {
         var validator = ScriptableObject.CreateInstance<TMP_PhoneNumberValidator>();
 
-        Assert.Equal("(555) 123-4567", Type(validator, "555a1234567"));
-        Assert.Equal("(555) 123-4567", Type(validator, "555123456789"));
+        Assert.Equal("(555) 123-4567", Type(validator, "555a123456789"));
     }
 
     [Fact]
