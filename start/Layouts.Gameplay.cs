@@ -29,14 +29,16 @@ public static partial class Layouts
     }
 
     /// <summary>
-    /// Main scene 3: the lobby: ground, a wall to slide on, a one-way platform, and the StageController
-    /// that puts the player at its start point and ends the scene fade.
+    /// Main scene 3: the lobby: ground from x -24 to 20, a wall to slide on, a wall at the ground's left
+    /// end, a one-way platform, and the StageController that puts the player at its start point and
+    /// ends the scene fade.
     /// </summary>
     private static void LobbyScene()
     {
         GameObject lobby = Object("Lobby");
-        Block("Ground", lobby.transform, "Ground", new Vector2(0f, -1f), new Vector2(40f, 2f));
+        Block("Ground", lobby.transform, "Ground", new Vector2(-2f, -1f), new Vector2(44f, 2f));
         Block("Wall", lobby.transform, "Ground", new Vector2(8.5f, 5f), new Vector2(1f, 10f));
+        Block("LeftWall", lobby.transform, "Ground", new Vector2(-24.5f, 5f), new Vector2(1f, 10f));
         Block("Platform", lobby.transform, "PlatformGround", new Vector2(-5f, 1.1f), new Vector2(4f, 0.2f))
             .gameObject.AddComponent<PlatformEffector2D>();
 

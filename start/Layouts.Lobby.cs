@@ -19,8 +19,9 @@ public static partial class Layouts
     public const float LobbySleepX = -14f;
     public const float LobbyRideX = -15.5f;
     public const float LobbyPadX = -17f;
-    public const float LobbyWallX = -18.5f;
     public const float LobbyOtherDoorX = -19.5f;
+    /// <summary>The shutter wall stands between the lobby and the stage entrance (StageEntranceX).</summary>
+    public const float LobbyWallX = -21f;
     /// <summary>The ride's lever stands on the one-way platform (top at y 1.2), over the skill selector.</summary>
     public const float LobbyLeverX = -6.5f;
     public const float LobbyLeverY = 1.7f;
@@ -186,21 +187,22 @@ public static partial class Layouts
     }
 
     /// <summary>
-    /// LobbyDoorController with the shutter wall (a solid block whose Animator turns "IsOpen") and
-    /// its sound.
+    /// LobbyDoorController with the shutter wall: its Animator turns "IsOpen", and the shutter (a
+    /// solid block between the lobby and the stage entrance) stands while it plays "Closed".
     /// </summary>
     private static void LobbyShutterWall(Transform _lobby)
     {
-        BoxCollider2D wall = Block("ShutterWall", _lobby, "Ground", new Vector2(LobbyWallX, 2f), new Vector2(0.5f, 4f));
-        wall.gameObject.SetActive(false);
-        Animator animator = wall.gameObject.AddComponent<Animator>();
+        GameObject wall = Object("ShutterWall", _lobby);
+        Block("Shutter", wall.transform, "Ground", new Vector2(LobbyWallX, 2f), new Vector2(0.5f, 4f));
+        Animator animator = wall.AddComponent<Animator>();
         // The shutter is open unless LobbyDoorController closes it (NPC progress below 2).
         animator.runtimeAnimatorController = new RuntimeAnimatorController()
             .DefaultBool("IsOpen", true)
             .AddState("Closed").AddState("Open")
+            .AddActive("Closed", "Shutter")
             .AddTransition("Closed", "Open", -1f, RuntimeAnimatorController.When("IsOpen", Mode.If))
             .AddTransition("Open", "Closed", -1f, RuntimeAnimatorController.When("IsOpen", Mode.IfNot));
-        wall.gameObject.SetActive(true);
+        wall.SetActive(true);
 
         GameObject controller = Object("LobbyDoor", _lobby);
         controller.AddComponent<LobbyDoorController>()

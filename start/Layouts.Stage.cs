@@ -127,9 +127,9 @@ public static partial class Layouts
         return table;
     }
 
-    /// <summary>Where the lobby's way into stage 0 stands: a step left of the player's start, the
-    /// nearest interactable there.</summary>
-    public const float StageEntranceX = -1.5f;
+    /// <summary>Where the lobby's way into stage 0 stands: behind the shutter wall (LobbyWallX), near
+    /// the ground's left end.</summary>
+    public const float StageEntranceX = -22.5f;
 
     /// <summary>The lobby's way into stage 0: a door the player uses (InteractiveLoadScene).</summary>
     public static void StageEntrance(Transform _parent)

@@ -447,4 +447,20 @@ public class LobbyTests : World
         InputManager.Instance.ResetPlayerKey();
         Assert.True(input.Player.Right.enabled);
     }
+
+    [Fact]
+    public void TheClosedShutterStopsThePlayerAndOpenLetsItOnToTheGroundsLeftEnd()
+    {
+        LoadLobby(20);
+        Key("A", true);
+        Frames(300);
+        Assert.Equal(Layouts.LobbyWallX + 0.5f, body.position.x, 2);
+
+        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 2);
+        Frames(100);
+        Key("A", false);
+        // Against the wall at the ground's left end (x -24).
+        Assert.Equal(-23.75f, body.position.x, 2);
+        Assert.Equal(0.49f, body.position.y, 2);
+    }
 }

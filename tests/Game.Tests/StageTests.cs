@@ -59,13 +59,13 @@ public class StageTests : World
         return Host.All<MonsterController>().Where(m => m.mobIdentity.selectForBreed == _breed).Select(m => m.gameObject).ToList();
     }
 
-    /// <summary>From the title to the lobby (its facility manager already met), then through the
-    /// lobby's stage entrance (walk right to it, E) into stage 0, its fade done.</summary>
+    /// <summary>From the title to the lobby (its facility manager talked to twice, so the shutter is
+    /// open), then through the lobby's stage entrance (walk left to it, E) into stage 0, its fade done.</summary>
     private Player ToStage()
     {
         Boot();
         Flow.ToTitle();
-        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 1);
+        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 2);
         EnterLobby(() => Flow.Loaded("Main3") && GameManager.Instance.IsSceneFadeIn == false);
         Key("A", true);
         Flow.RunUntil(() => player.transform.position.x < Layouts.StageEntranceX + 0.1f, 600);
