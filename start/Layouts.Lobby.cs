@@ -211,17 +211,23 @@ public static partial class Layouts
         controller.SetActive(true);
     }
 
-    /// <summary>LobbySleepZoneController: a bed (its trigger box is the floor it seats the player on).</summary>
+    /// <summary>
+    /// LobbySleepZoneController: a bed (a trigger box to interact with) with a thin one-way floor
+    /// across its middle that it seats the player on.
+    /// </summary>
     private static void LobbySleepZone(Transform _lobby)
     {
         LobbySleepZoneController zone = LobbySpot<LobbySleepZoneController>("SleepZone", _lobby, LobbySleepX, new Vector2(1.2f, 0.4f));
+        BoxCollider2D floor = Block("Floor", zone.transform, "PlayerOnly", zone.transform.position, new Vector2(1.2f, 0.02f));
+        floor.usedByEffector = true;
+        floor.gameObject.AddComponent<PlatformEffector2D>();
         zone.gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
             .AddState("Idle").AddState("Sleep")
             .AddTransition("Idle", "Sleep", -1f, RuntimeAnimatorController.When("Activate", Mode.If))
             .AddTransition("Sleep", "Idle", -1f, RuntimeAnimatorController.When("Activate", Mode.IfNot));
         zone.Set("spriteRenderers", SpotSprites(zone.gameObject))
             .Set("animator", zone.GetComponent<Animator>())
-            .Set("floorCol2D", zone.GetComponent<Collider2D>());
+            .Set("floorCol2D", floor);
         zone.gameObject.SetActive(true);
     }
 

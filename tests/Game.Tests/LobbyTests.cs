@@ -242,6 +242,10 @@ public class LobbyTests : World
         LoadLobby(20);
         WalkTo(Layouts.LobbySleepX, 0.25f);
         Interact();
+        // Its floor holds the seated player.
+        float seat = body.position.y;
+        Frames(60);
+        Assert.Equal(seat, body.position.y, 2);
         PlayerAction input = InputManager.Instance.GetInput;
         Animator zone = Script.Find("Lobby/SleepZone").GetComponent<Animator>();
         Assert.True(zone.GetBool("Activate"));
