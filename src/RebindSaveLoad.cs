@@ -14,6 +14,15 @@ public class RebindSaveLoad : MonoBehaviour
     [SerializeField] private VariablesGroupAsset variablesGroupAsset;
 
     /// <summary>
+    /// Opening the settings screen shows the bound interaction key: the variable asset holds only
+    /// its default until a rebind is saved, and the saved rebinds are loaded at start.
+    /// </summary>
+    void OnEnable()
+    {
+        ChangeKey("InteractionKey", SingletonBehaviour<InputManager>.Instance.GetInteractorKey);
+    }
+
+    /// <summary>
     /// Closing the settings screen persists any rebinds. This is skipped if the manager is already
     /// gone.
     /// </summary>

@@ -55,6 +55,7 @@ public class InputTests : World
         Flow.ToTitle();
         Flow.Do("click Title/Main/Option");
         Flow.Do("click Title/Option/OptionUI/Tabs/Control");
+        Assert.Equal("F 키: 상호작용", Flow.Text(Control + "Hint"));
         Flow.Do("click " + Control + "Reset");
         Assert.Equal("E", Flow.Text(Control + "Interaction/Key"));
         Assert.Equal("E", InputManager.Instance.GetInteractorKey);
