@@ -822,8 +822,8 @@ public static partial class Layouts
         spawner.SetActive(true);
     }
 
-    /// <summary>A shop NPC at x with its goods (indexes into ShopGoods) and restock price.</summary>
-    private static AddressableGoldNPCSpawner ShopNpc(Transform _parent, float _x, int[] _goods)
+    /// <summary>A shop NPC at x with its goods (indexes into ShopGoods), restock price and the gold stands it restocks.</summary>
+    private static AddressableGoldNPCSpawner ShopNpc(Transform _parent, float _x, int[] _goods, AddressableGoldSpawner[] _stands = null)
     {
         GameObject npc = Spot("ShopNpc", _parent, _x, new Vector2(0.6f, 1f));
         var goods = new List<GoldNPCSpawnAsset>();
@@ -844,7 +844,7 @@ public static partial class Layouts
             .Set("tempGoldSpawnAssets", new List<GoldNPCSpawnAsset>())
             .Set("respawnGold", 100)
             .Set("respawnPlusGold", 50)
-            .Set("spawners", new AddressableGoldSpawner[0]);
+            .Set("spawners", _stands ?? new AddressableGoldSpawner[0]);
         npc.SetActive(true);
         return spawner;
     }

@@ -257,11 +257,16 @@ public static partial class Layouts
     public const float HallDeviceX = -5f;
     public const float ShopRoomNpcX = -4f;
     public const float ShopRoomConverterX = 2f;
+    public static readonly float[] ShopRoomStandX = { 4.5f, 7f };
     public const float RewardX = 0f;
     public static readonly float[] LockX = { -8f, -5.5f, -3f, -0.5f, 2f, 4.5f, 7f };
 
     /// <summary>The health the shop room's converter takes for its gold.</summary>
     public const float ConverterHealth = 20f;
+
+    /// <summary>The items (item codes) the shop room's gold stands offer, and their price.</summary>
+    public static readonly int[] StandItems = { 0, 1, 3 };
+    public const int StandGold = 30;
 
     /// <summary>The skill the middle reward room offers while it is locked.</summary>
     public const int RewardSkillIndex = 1;
@@ -400,7 +405,8 @@ public static partial class Layouts
     /// What a special room holds inside: the low reward room an item spawner (AddressableSpawner),
     /// the middle one the skill spawner (AddressableSkillSpawner), both woken by the entrance door
     /// when the player comes in; the high one the locked rewards (the Specific* locks); the shop its
-    /// NPC (whose first talk the entrance door starts) and the health-to-gold converter.
+    /// NPC (whose first talk the entrance door starts), the gold stands it restocks (woken by the
+    /// door too) and the health-to-gold converter.
     /// </summary>
     private static GameObject SpecialRoomParts(GameObject _room, int _index)
     {
@@ -426,7 +432,12 @@ public static partial class Layouts
                 RewardLocks(inside);
                 break;
             case "Shop":
-                door.Set("isShopEnter", true).Set("npcSpawner", ShopNpc(inside, ShopRoomNpcX, StageShopGoods));
+                GameObject stands = Object("GoldStands", inside);
+                var spawners = new AddressableGoldSpawner[ShopRoomStandX.Length];
+                for (int i = 0; i < spawners.Length; i++)
+                    spawners[i] = GoldStand(stands.transform, ShopRoomStandX[i]);
+                door.Set("isShopEnter", true).Set("npcSpawner", ShopNpc(inside, ShopRoomNpcX, StageShopGoods, spawners))
+                    .Set("activateObject", stands);
                 Converter(inside);
                 break;
         }
@@ -515,6 +526,33 @@ public static partial class Layouts
         GameObject unlocked = Object("Unlocked", _lock.transform);
         RewardSpawner("Reward", unlocked.transform, 0f, true);
         _lock.Set(_locked, locked).Set(_unlocked, unlocked);
+    }
+
+    /// <summary>
+    /// AddressableGoldSpawner: a stand showing one of StandItems at random above it with its price
+    /// (StandGold give or take 5, 10 more a scene level past the first); the Interaction key buys it,
+    /// and the shop NPC's restock draws again at a stand not bought from.
+    /// </summary>
+    private static AddressableGoldSpawner GoldStand(Transform _parent, float _x)
+    {
+        GameObject stand = Spot("GoldStand", _parent, _x, new Vector2(0.8f, 1f));
+        GameObject point = Object("SpawnPoint", stand.transform);
+        point.transform.localPosition = new Vector3(0f, 0.8f, 0f);
+        GameObject price = Object("Price", stand.transform);
+        price.transform.localPosition = new Vector3(0f, 1.8f, 0f);
+        var goods = new List<GoldSpawnAsset>();
+        foreach (int code in StandItems)
+            goods.Add(new GoldSpawnAsset { asset = new AssetReference(ItemKey(code)), gold = StandGold, percentage = 1f / StandItems.Length });
+        AddressableGoldSpawner spawner = stand.AddComponent<AddressableGoldSpawner>()
+            .Set("spriteRenderers", SpotSprites(stand))
+            .Set("parentTransform", stand.transform)
+            .Set("spawnPoint", point.transform)
+            .Set("shopFieldGoldUIObject", price.AddComponent<ShopFieldGoldUIObject>().Set("text", price.AddComponent<TextMeshPro>()))
+            .Set("randomGold", 5)
+            .Set("goldToSceneLevel", 10)
+            .Set("goldSpawnAssets", goods);
+        ActivateAll(stand.transform);
+        return spawner;
     }
 
     /// <summary>HealthToGoldConverter: ConverterHealth of health for money (always 2-3 small, sometimes middle or big).</summary>
