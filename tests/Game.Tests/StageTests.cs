@@ -664,6 +664,33 @@ public class StageTests : World
     }
 
     [Fact]
+    public void TheShopRoomsGoldStandSellsItsItemForItsShownPrice()
+    {
+        Player player = ToStage();
+        Transform inside = Enter(player, Doors("ShopDoor").First());
+        TalkThrough();
+        AddressableGoldSpawner stand = Host.All<AddressableGoldSpawner>().First(s => Under(s.transform, inside));
+        int price = int.Parse(Child(stand.transform, "Price").GetComponent<TMPro.TMP_Text>().text);
+        ItemRegistration item = Host.All<ItemRegistration>().Single(i => Math.Abs(i.transform.position.x - stand.transform.position.x) < 0.01f);
+        Collider2D box = item.GetComponent<Collider2D>();
+
+        // Short of the price, E buys nothing; with it, the price is paid and the item can be taken.
+        player.Gold = price - 1;
+        StandAt(player, stand.transform.position);
+        Flow.Press("E");
+        Frames(30);
+        Assert.Equal(price - 1, player.Gold);
+        Assert.False(box.enabled);
+        player.Gold = price;
+        Flow.Press("E");
+        Frames(30);
+        Assert.Equal(0, player.Gold);
+        Assert.True(box.enabled);
+        Flow.Press("E");
+        Flow.RunUntil(() => item == null, 60);
+    }
+
+    [Fact]
     public void TheShopRoomsConverterTakesHealthAndDropsMoney()
     {
         Player player = ToStage();
