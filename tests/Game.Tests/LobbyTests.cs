@@ -246,6 +246,10 @@ public class LobbyTests : World
         LoadLobby(20);
         WalkTo(Layouts.LobbySleepX, 0.25f);
         Interact();
+        // Its floor holds the seated player.
+        float seat = body.position.y;
+        Frames(60);
+        Assert.Equal(seat, body.position.y, 2);
         PlayerAction input = InputManager.Instance.GetInput;
         Animator zone = Script.Find("Lobby/SleepZone").GetComponent<Animator>();
         Assert.True(zone.GetBool("Activate"));
@@ -391,5 +395,21 @@ public class LobbyTests : World
         ClickTalkButton("Exit");
         Assert.True(GameManager.Instance.LoadResearcherXMLFile(Researcher.Boss));
         Assert.False(GameManager.Instance.LoadResearcherXMLFile(Researcher.Stage));
+    }
+
+    [Fact]
+    public void TheClosedShutterStopsThePlayerAndOpenLetsItOnToTheGroundsLeftEnd()
+    {
+        LoadLobby(20);
+        Key("A", true);
+        Frames(300);
+        Assert.Equal(Layouts.LobbyWallX + 0.5f, body.position.x, 2);
+
+        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 2);
+        Frames(100);
+        Key("A", false);
+        // Against the wall at the ground's left end (x -24).
+        Assert.Equal(-23.75f, body.position.x, 2);
+        Assert.Equal(0.49f, body.position.y, 2);
     }
 }

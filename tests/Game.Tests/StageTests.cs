@@ -59,13 +59,13 @@ public class StageTests : World
         return Host.All<MonsterController>().Where(m => m.mobIdentity.selectForBreed == _breed).Select(m => m.gameObject).ToList();
     }
 
-    /// <summary>From the title to the lobby (its facility manager already met), then through the
-    /// lobby's stage entrance (walk right to it, E) into stage 0, its fade done.</summary>
+    /// <summary>From the title to the lobby (its facility manager talked to twice, so the shutter is
+    /// open), then through the lobby's stage entrance (walk left to it, E) into stage 0, its fade done.</summary>
     private Player ToStage()
     {
         Boot();
         Flow.ToTitle();
-        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 1);
+        GameManager.Instance.SaveAIXMLFile(AIType.FacilityManagement, 2);
         EnterLobby(() => Flow.Loaded("Main3") && GameManager.Instance.IsSceneFadeIn == false);
         Key("A", true);
         Flow.RunUntil(() => player.transform.position.x < Layouts.StageEntranceX + 0.1f, 600);
@@ -627,6 +627,33 @@ public class StageTests : World
         Assert.Equal(changers + 1, Host.All<SwitchEquipment>().Count());
         Assert.Empty(Host.All<ShopStatusItemObject>());
         Assert.Empty(Host.All<ShopRandomWeaponObject>());
+    }
+
+    [Fact]
+    public void TheShopRoomsGoldStandSellsItsItemForItsShownPrice()
+    {
+        Player player = ToStage();
+        Transform inside = Enter(player, Doors("ShopDoor").First());
+        TalkThrough();
+        AddressableGoldSpawner stand = Host.All<AddressableGoldSpawner>().First(s => Under(s.transform, inside));
+        int price = int.Parse(Child(stand.transform, "Price").GetComponent<TMPro.TMP_Text>().text);
+        ItemRegistration item = Host.All<ItemRegistration>().Single(i => Math.Abs(i.transform.position.x - stand.transform.position.x) < 0.01f);
+        Collider2D box = item.GetComponent<Collider2D>();
+
+        // Short of the price, E buys nothing; with it, the price is paid and the item can be taken.
+        player.Gold = price - 1;
+        StandAt(player, stand.transform.position);
+        Flow.Press("E");
+        Frames(30);
+        Assert.Equal(price - 1, player.Gold);
+        Assert.False(box.enabled);
+        player.Gold = price;
+        Flow.Press("E");
+        Frames(30);
+        Assert.Equal(0, player.Gold);
+        Assert.True(box.enabled);
+        Flow.Press("E");
+        Flow.RunUntil(() => item == null, 60);
     }
 
     [Fact]
