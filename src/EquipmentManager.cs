@@ -157,7 +157,7 @@ public class EquipmentManager : SingletonBehaviour<EquipmentManager>
 
     void LoadEquipment()
     {
-        Instantiate(0, EquipmentType.WeaponDevice, default(WeaponGrade));
+        Instantiate(0, EquipmentType.WeaponDevice, defaultWeaponGrade);
         Instantiate(0, EquipmentType.UpwardDevice, default(WeaponGrade));
         Instantiate(0, EquipmentType.DashDevice, default(WeaponGrade));
         Instantiate(0, EquipmentType.ShieldDevice, default(WeaponGrade));

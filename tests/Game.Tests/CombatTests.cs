@@ -413,8 +413,7 @@ public class CombatTests : World
     public void TheGradeUpgraderTakesItsGoldPerRollAndSomeRollsRaiseTheGrade()
     {
         LoadLobby();
-        // A weapon that can rise to grade 3, as the drops give.
-        EquipWeapon(FiringMode.Auto, ReloadType.Manual, new WeaponGrade { grade = 0, minGrade = 0, maxGrade = 3 });
+        // The start's weapon can rise to grade 3 (EquipmentManager's default grade).
         player.Gold = 1000;
         Keyboard.current.SetKey("D", true);
         for (int i = 0; i < 300 && body.position.x < 7.6f; i++)
