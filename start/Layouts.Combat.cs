@@ -7,7 +7,7 @@ using UnityEngine.AddressableAssets;
 using UnityEngine.UI;
 
 /// <summary>
-/// Combat: the default weapon and shield prefabs with their bullets, shield bodies and parts, the
+/// Combat: the weapon and shield prefabs with their bullets, shield bodies and parts, the
 /// pooled damage numbers, death effect and dash crash, the player's hit sensor, knockback,
 /// debuffs, armour values and immunity, the crosshair and death UI, and in the lobby the DPS dummy
 /// with its switch, the weapon grade upgrader and two hazards.
@@ -27,27 +27,24 @@ public static partial class Layouts
     #region Weapon
 
     /// <summary>
-    /// The default weapon: the template Weapon (EquipmentManager copies it onto the player's
-    /// weapon device and destroys it) with TypeOfWeapon, Reload, CombatMode, WeaponRotation, the
-    /// crosshair's MouseGUIController, Recoil (each shot kicks the gun 0.1 back and widens the
-    /// spread up to maxAccuracy) and FireEffectController (the muzzle flash for 0.1 s a shot, the
-    /// smoke for 0.3 s after, fading 0.2 s) on the root; under it the aim (turned toward the
-    /// pointer) with the muzzle and its effects, the flip node, the gun (reload animator) and its
-    /// sprite.
+    /// The weapon of that name in WeaponDevices. Each is the default weapon (Auto, Manual): the
+    /// template Weapon (EquipmentManager copies it onto the player's weapon device and destroys it)
+    /// with TypeOfWeapon, Reload, CombatMode, WeaponRotation, the crosshair's MouseGUIController,
+    /// Recoil (each shot kicks the gun 0.1 back and widens the spread up to maxAccuracy) and
+    /// FireEffectController (the muzzle flash for 0.1 s a shot, the smoke for 0.3 s after, fading
+    /// 0.2 s) on the root; under it the aim (turned toward the pointer) with the muzzle and its
+    /// effects, the flip node, the gun (reload animator) and its sprite. A firing mode's name gives
+    /// that mode (ReloadCharging also reloads so; the charging modes fire only the charged shot,
+    /// isLimitAttack, and fill a three-round gauge), a reload type's the automatic weapon with that
+    /// reload; then the explosive weapon, the one with EquipmentOptions, and the one with that Option_*.
     /// </summary>
-    private static GameObject CombatWeaponPrefab()
+    private static GameObject WeaponDevicePrefab(string _name)
     {
-        return WeaponPrefab(FiringMode.Auto, ReloadType.Manual);
-    }
-
-    /// <summary>
-    /// The default weapon with another firing mode and reload type, built in the prefab scene (for
-    /// the catalog: EquipmentManager.Instantiate equips whatever its key holds). The charging
-    /// modes fire only the charged shot (isLimitAttack) and fill a three-round gauge.
-    /// </summary>
-    public static GameObject WeaponVariant(FiringMode _mode, ReloadType _reload)
-    {
-        return InPrefabScene(() => WeaponPrefab(_mode, _reload));
+        if (Enum.TryParse(_name, out FiringMode mode))
+            return WeaponPrefab(mode, mode == FiringMode.ReloadCharging ? ReloadType.ReloadCharging : ReloadType.Manual);
+        if (Enum.TryParse(_name, out ReloadType reload))
+            return WeaponPrefab(FiringMode.Auto, reload);
+        return _name == "Explosive" ? ExplosiveWeaponVariant() : _name == "EquipmentOptions" ? OptionWeaponVariant() : OptionWeapon(_name);
     }
 
     /// <summary>
@@ -56,7 +53,7 @@ public static partial class Layouts
     /// 1 s after the last shot), and Option_DamageByBulletCount (each spent round adds a ninth of
     /// 0.9 to the damage).
     /// </summary>
-    public static GameObject OptionWeaponVariant()
+    private static GameObject OptionWeaponVariant()
     {
         return InPrefabScene(() =>
         {
@@ -254,17 +251,29 @@ public static partial class Layouts
     #region Shield
 
     /// <summary>
-    /// The default shield: the template Shield (copied onto the player's shield device) and
-    /// TypeOfShield. A fixed shield raised in front of the player, two charges, 3 s cooldown.
+    /// The shield of that name in ShieldDevices: the default shield raised in another direction,
+    /// of another type (ShieldVariant) or with one more part (ShieldPartVariant).
     /// </summary>
-    private static GameObject CombatShieldPrefab()
+    private static GameObject ShieldDevicePrefab(string _name)
+    {
+        if (Enum.TryParse(_name, out ShieldDirect direct))
+            return CombatShieldPrefab(direct);
+        return Enum.TryParse(_name, out ShieldType type) ? ShieldVariant(type) : ShieldPartVariant(_name);
+    }
+
+    /// <summary>
+    /// The default shield: the template Shield (copied onto the player's shield device) and
+    /// TypeOfShield. A fixed shield raised in front of the player (or in the given direction), two
+    /// charges, 3 s cooldown.
+    /// </summary>
+    private static GameObject CombatShieldPrefab(ShieldDirect _direct = ShieldDirect.Forward)
     {
         GameObject device = Object("Shield0");
         device.AddComponent<Shield>()
             .Set("shieldPrefab", ShieldBodyPrefab())
             .Set("shieldActivation", true)
             .Set("shieldType", ShieldType.Fixation)
-            .Set("shieldDirect", ShieldDirect.Forward)
+            .Set("shieldDirect", _direct)
             .Set("shieldDistance", 0.6f)
             .Set("healthRatio", 0.5f)
             .Set("shieldRatio", 0f)
@@ -654,7 +663,7 @@ public static partial class Layouts
     /// charging weapon fires normal rounds while it charges, and its charged round is a second
     /// bullet group), SevenStar (two star points beside the muzzle) and SoulFlame.
     /// </summary>
-    public static GameObject OptionWeapon(string _option)
+    private static GameObject OptionWeapon(string _option)
     {
         return InPrefabScene(() =>
         {
@@ -724,7 +733,7 @@ public static partial class Layouts
     /// (hidden 0.3 s later) and its ExplosionGUI the blast's area at the aim while a charge is
     /// held (half the range).
     /// </summary>
-    public static GameObject ExplosiveWeaponVariant()
+    private static GameObject ExplosiveWeaponVariant()
     {
         return InPrefabScene(() =>
         {
@@ -786,7 +795,7 @@ public static partial class Layouts
     /// fall fires a shield bullet upward; MountAddForce throws a shield projectile forward with an
     /// impulse of 5 that sets the shield down where it lands.
     /// </summary>
-    public static GameObject ShieldVariant(ShieldType _type)
+    private static GameObject ShieldVariant(ShieldType _type)
     {
         return InPrefabScene(() =>
         {
@@ -817,7 +826,7 @@ public static partial class Layouts
     /// monsters within 3 for twice the player's damage, then cools down for 1 s); "Magnetic" puts
     /// ShieldMagnetic on the raised shield (every 0.25 s it hits the monsters inside its box).
     /// </summary>
-    public static GameObject ShieldPartVariant(string _part)
+    private static GameObject ShieldPartVariant(string _part)
     {
         return InPrefabScene(() =>
         {

@@ -57,10 +57,10 @@ public static partial class Layouts
         GameObject equipment = Ui("Equipment", menu);
         TestCodeEquipmentSpawner spawner = equipment.AddComponent<TestCodeEquipmentSpawner>();
         spawner
-            .Set("weaponImage", DebugImages(1))
+            .Set("weaponImage", DebugImages(WeaponDevices.Length))
             .Set("jumpImage", DebugImages(UpwardDevices.Length))
-            .Set("dashImage", DebugImages(DashDevices.Length))
-            .Set("shieldImage", DebugImages(1))
+            .Set("dashImage", DebugImages(DashCount))
+            .Set("shieldImage", DebugImages(ShieldDevices.Length))
             .Set("weaponDropDown", DropDown("Weapon", equipment.transform, spawner.Apply_Weapon))
             .Set("jumpDropDown", DropDown("Jump", equipment.transform, spawner.Apply_Jump))
             .Set("dashDropDown", DropDown("Dash", equipment.transform, spawner.Apply_Dash))

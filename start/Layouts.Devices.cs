@@ -14,6 +14,24 @@ public static partial class Layouts
         DashType.Position, DashType.Physics, DashType.Teleport, DashType.IncreaseSpeed, DashType.UpwardCountPlus, DashType.MassChange,
     };
 
+    /// <summary>
+    /// The weapon prefabs, by index in EquipmentManager's list (index 0 is the default): one of each
+    /// firing mode, the other reload types, the explosive one, the one with EquipmentOptions and one
+    /// with each Option_* (WeaponDevicePrefab builds them).
+    /// </summary>
+    public static readonly string[] WeaponDevices =
+    {
+        "Auto", "SemiAuto", "Charging", "FullCharging", "FullChargingAuto", "ReloadCharging", "Automatic", "EverySecond",
+        "Infinity", "Explosive", "EquipmentOptions", "BackStreet", "DashCrash", "Expert", "Overemission",
+        "RangePerChargingGauge", "Recycle", "SevenStar", "SoulFlame",
+    };
+
+    /// <summary>The shield prefabs, by index in EquipmentManager's list (index 0 is the default; ShieldDevicePrefab builds them).</summary>
+    public static readonly string[] ShieldDevices = { "Forward", "Center", "Back", "Mouse", "Mount", "MountAddForce", "RangeAttack", "Magnetic" };
+
+    /// <summary>The dash prefabs: the dash types, then (index DashDevices.Length) the default dash with RangeAttack on its trail.</summary>
+    public static int DashCount => DashDevices.Length + 1;
+
     public static string WeaponKey(int _index) => "Weapon" + _index;
     public static string UpwardKey(int _index) => "Upward" + _index;
     public static string DashKey(int _index) => "Dash" + _index;
@@ -52,12 +70,15 @@ public static partial class Layouts
         devicePrefabsScene = Host.PrefabScene;
         InPrefabScene(() =>
         {
-            Catalog.RegisterPrefab(WeaponKey(0), CombatWeaponPrefab());
+            for (int i = 0; i < WeaponDevices.Length; i++)
+                Catalog.RegisterPrefab(WeaponKey(i), WeaponDevicePrefab(WeaponDevices[i]));
             for (int i = 0; i < UpwardDevices.Length; i++)
                 Catalog.RegisterPrefab(UpwardKey(i), UpwardPrefab(UpwardDevices[i]));
             for (int i = 0; i < DashDevices.Length; i++)
                 Catalog.RegisterPrefab(DashKey(i), DashPrefab(DashDevices[i]));
-            Catalog.RegisterPrefab(ShieldKey(0), CombatShieldPrefab());
+            Catalog.RegisterPrefab(DashKey(DashDevices.Length), RangeDashVariant());
+            for (int i = 0; i < ShieldDevices.Length; i++)
+                Catalog.RegisterPrefab(ShieldKey(i), ShieldDevicePrefab(ShieldDevices[i]));
         });
     }
 
@@ -131,7 +152,7 @@ public static partial class Layouts
     /// trail is out, the path the player dashes along hits each monster on it once for 1.5 times
     /// the player's damage, and each one hit takes a second off the dash's cooldown.
     /// </summary>
-    public static GameObject RangeDashVariant()
+    private static GameObject RangeDashVariant()
     {
         return InPrefabScene(() =>
         {

@@ -103,10 +103,10 @@ public static partial class Layouts
 
     private static void MakeDeviceImages()
     {
-        weaponImages = Images(1);
+        weaponImages = Images(WeaponDevices.Length);
         upwardImages = Images(UpwardDevices.Length);
-        dashImages = Images(DashDevices.Length);
-        shieldImages = Images(1);
+        dashImages = Images(DashCount);
+        shieldImages = Images(ShieldDevices.Length);
     }
 
     /// <summary>
@@ -512,10 +512,10 @@ public static partial class Layouts
             .Set("storyWeaponGradeLevel", GradeLevels(new[] { 0.7f, 0.2f, 0.1f, 0f }, new[] { 0.1f, 0.3f, 0.4f, 0.2f }))
             .Set("infiniteWeaponGradeLevel", GradeLevel(new[] { 0.25f, 0.25f, 0.25f, 0.25f }))
             .Set("itemAssetReference", ItemReferences())
-            .Set("weaponChangerAssetReference", ChangerReferences(EquipmentType.WeaponDevice, 20, 1))
+            .Set("weaponChangerAssetReference", ChangerReferences(EquipmentType.WeaponDevice, 20, WeaponDevices.Length))
             .Set("upwardChangerAssetReference", ChangerReferences(EquipmentType.UpwardDevice, UpwardDevices.Length, UpwardDevices.Length))
-            .Set("dashChangerAssetReference", ChangerReferences(EquipmentType.DashDevice, 13, DashDevices.Length))
-            .Set("shieldChangerAssetReference", ChangerReferences(EquipmentType.ShieldDevice, 14, 1))
+            .Set("dashChangerAssetReference", ChangerReferences(EquipmentType.DashDevice, 13, DashCount))
+            .Set("shieldChangerAssetReference", ChangerReferences(EquipmentType.ShieldDevice, 14, ShieldDevices.Length))
             .Set("inventoryItemEquip", inventory.GetComponent<InventoryItemEquip>())
             .Set("itemTransform", itemsRoot.transform)
             .Set("itemImage", Images(ItemCodeCount));
@@ -578,12 +578,14 @@ public static partial class Layouts
         {
             for (int i = 0; i < ItemCodeCount; i++)
                 Catalog.RegisterPrefab(ItemKey(i), ItemPickup(ItemKey(i), null, i, i == 0 ? PlusHpItem() : i == 1 ? MoveSpeedItem() : DefenseItem()));
-            Catalog.RegisterPrefab(ChangerKey(EquipmentType.WeaponDevice, 0), Changer("WeaponChanger", null, EquipmentType.WeaponDevice, 0));
+            for (int i = 0; i < WeaponDevices.Length; i++)
+                Catalog.RegisterPrefab(ChangerKey(EquipmentType.WeaponDevice, i), Changer("WeaponChanger", null, EquipmentType.WeaponDevice, i));
             for (int i = 0; i < UpwardDevices.Length; i++)
                 Catalog.RegisterPrefab(ChangerKey(EquipmentType.UpwardDevice, i), Changer("UpwardChanger", null, EquipmentType.UpwardDevice, i));
-            for (int i = 0; i < DashDevices.Length; i++)
+            for (int i = 0; i < DashCount; i++)
                 Catalog.RegisterPrefab(ChangerKey(EquipmentType.DashDevice, i), Changer("DashChanger", null, EquipmentType.DashDevice, i));
-            Catalog.RegisterPrefab(ChangerKey(EquipmentType.ShieldDevice, 0), Changer("ShieldChanger", null, EquipmentType.ShieldDevice, 0));
+            for (int i = 0; i < ShieldDevices.Length; i++)
+                Catalog.RegisterPrefab(ChangerKey(EquipmentType.ShieldDevice, i), Changer("ShieldChanger", null, EquipmentType.ShieldDevice, i));
             Catalog.RegisterPrefab("DecomposeDrop", DecomposeDrop());
 
             Catalog.RegisterPrefab(ShopGoods[0].key, UnlockReward<UnlockItemObject>(ShopGoods[0].key, null, "Status", 0).gameObject);

@@ -146,10 +146,10 @@ public static partial class Layouts
         Transform devices = _player.transform;
         EquipmentManager equipment = manager.AddComponent<EquipmentManager>()
             .Set("inventoryEquipmentPage", _page)
-            .Set("weaponAssetReference", References(WeaponKey, 1))
+            .Set("weaponAssetReference", References(WeaponKey, WeaponDevices.Length))
             .Set("upwardAssetReference", References(UpwardKey, UpwardDevices.Length))
-            .Set("dashAssetReference", References(DashKey, DashDevices.Length))
-            .Set("shieldAssetReference", References(ShieldKey, 1))
+            .Set("dashAssetReference", References(DashKey, DashCount))
+            .Set("shieldAssetReference", References(ShieldKey, ShieldDevices.Length))
             .Set("weaponDevice", devices.GetChild(1).GetComponent<Weapon>())
             .Set("moveDevice", devices.GetChild(2).GetComponent<Move>())
             .Set("upwardDevice", devices.GetChild(3).GetComponent<Upward>())

@@ -3,7 +3,6 @@ using System.Linq;
 using StandIn;
 using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
@@ -157,11 +156,10 @@ public class CombatTests : World
 
     private DPSCalculator dummy;
 
-    /// <summary>Equips the default weapon built with another firing mode, reload type or grade.</summary>
-    private void EquipWeapon(FiringMode _mode, ReloadType _reload, WeaponGrade _grade = default)
+    /// <summary>Equips the start's weapon of that name (Layouts.WeaponDevices), with a grade, as the game does, and aims at the dummy.</summary>
+    private void EquipWeapon(string _weapon, WeaponGrade _grade = default)
     {
-        Catalog.RegisterPrefab(Layouts.WeaponKey(0), Layouts.WeaponVariant(_mode, _reload));
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice, _grade);
+        EquipmentManager.Instance.Instantiate(Array.IndexOf(Layouts.WeaponDevices, _weapon), EquipmentType.WeaponDevice, _grade);
         Frames(5);
         dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
         AimAt(Layouts.DpsDummyPosition);
@@ -186,10 +184,21 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void TheUnlockedRiflesChangerHandsOverItsOwnWeapon()
+    {
+        LoadLobby(_save: () => GameManager.Instance.SaveEquipmentXMLFile(UnlockEquipment.Rifle, true));
+        WalkTo(Layouts.LobbyRifleX);
+        Press("E", 2, 10);
+        // The rifle is the drop table's weapon 6: the start's weapon that reloads itself.
+        Assert.Equal(6, EquipmentManager.Instance.GetEquipmentIndex(EquipmentType.WeaponDevice));
+        Assert.Equal(ReloadType.Automatic, WeaponDevice.reloadType);
+    }
+
+    [Fact]
     public void SemiAutoFiresOncePerPressAndTheFirstPressOnlyEntersCombat()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        EquipWeapon("SemiAuto");
         Trigger(true);
         Frames(60);
         Trigger(false);
@@ -210,7 +219,7 @@ public class CombatTests : World
     public void ChargingPaysARoundPerGaugeUnitAndTheReleaseHitsByTheGauge()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.Charging, ReloadType.Manual);
+        EquipWeapon("Charging");
         Image gauge = Script.Find("UI/Mouse/Default/Gauge").GetComponent<Image>();
         Trigger(true);
         Frames(20);
@@ -232,7 +241,7 @@ public class CombatTests : World
     public void FullChargingFiresOnlyAFullGaugeAndALetGoGaugeDrains()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.FullCharging, ReloadType.Manual);
+        EquipWeapon("FullCharging");
         Trigger(true);
         Frames(20);
         Trigger(false);
@@ -255,7 +264,7 @@ public class CombatTests : World
     public void FullChargingAutoFiresWhileTheFullGaugeIsHeld()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.FullChargingAuto, ReloadType.Manual);
+        EquipWeapon("FullChargingAuto");
         Trigger(true);
         Frames(30);
         Assert.Equal(10, WeaponDevice.bulletCount);
@@ -272,7 +281,7 @@ public class CombatTests : World
     public void ReloadChargingLoadsWhileHeldThenFiresTheLoadAtOnce()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.ReloadCharging, ReloadType.ReloadCharging);
+        EquipWeapon("ReloadCharging");
         Assert.Equal(0, WeaponDevice.bulletCount);
         Trigger(true);
         Frames(66);
@@ -287,7 +296,7 @@ public class CombatTests : World
     public void AutomaticReloadStartsItselfAtZero()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.Auto, ReloadType.Automatic);
+        EquipWeapon("Automatic");
         Trigger(true);
         for (int i = 0; i < 300 && !WeaponDevice.isReload; i++)
             Frames(1);
@@ -302,7 +311,7 @@ public class CombatTests : World
     public void EverySecondAddsARoundEachReloadTime()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.Auto, ReloadType.EverySecond);
+        EquipWeapon("EverySecond");
         Trigger(true);
         for (int i = 0; i < 300 && WeaponDevice.bulletCount > 7; i++)
             Frames(1);
@@ -323,7 +332,7 @@ public class CombatTests : World
     {
         LoadLobby();
         Assert.True(Script.Find("UI/HUD/Status/AmmoText").activeSelf);
-        EquipWeapon(FiringMode.Auto, ReloadType.Infinity);
+        EquipWeapon("Infinity");
         Assert.False(Script.Find("UI/HUD/Status/AmmoText").activeSelf);
         Assert.True(Script.Find("UI/HUD/Status/UnReload").GetComponent<Animator>().GetBool("open"));
     }
@@ -332,7 +341,7 @@ public class CombatTests : World
     public void AWeakPointTakesTheCriticalShotAndTheGradeRaisesTheDamage()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual, new WeaponGrade { grade = 2, minGrade = 0, maxGrade = 3 });
+        EquipWeapon("SemiAuto", new WeaponGrade { grade = 2, minGrade = 0, maxGrade = 3 });
         dummy.GetComponent<HitSensor>().isWeakPoint = true;
         Shoot();
         Shoot();
@@ -387,12 +396,7 @@ public class CombatTests : World
     public void OptionsOnTheWeaponStackDamageOnEachShotForTheirHoldTimeAndBySpentRounds()
     {
         LoadLobby();
-        Catalog.RegisterPrefab(Layouts.WeaponKey(0), Layouts.OptionWeaponVariant());
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice);
-        Frames(5);
-        dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
-        AimAt(Layouts.DpsDummyPosition);
-        Frames(5);
+        EquipWeapon("EquipmentOptions");
         Shoot();
         Frames(60);
 
@@ -494,7 +498,7 @@ public class CombatTests : World
         Assert.Equal(top, EquipmentManager.Instance.MoveDevice.MaxSpeed, 3);
         Assert.False(Script.Find("Player/DebuffEffects/SlowDown").activeSelf);
 
-        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        EquipWeapon("SemiAuto");
         debuffs.StartWeakening(-0.5f, 1f);
         Shoot();
         Shoot();
@@ -601,17 +605,6 @@ public class CombatTests : World
 
     // The equipment options (Option_*), the other shield types, the shield bullet and explosions.
 
-    /// <summary>Equips a weapon prefab as the game does and aims at the dummy.</summary>
-    private void EquipWeapon(GameObject _prefab)
-    {
-        Catalog.RegisterPrefab(Layouts.WeaponKey(0), _prefab);
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice);
-        Frames(5);
-        dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
-        AimAt(Layouts.DpsDummyPosition);
-        Frames(5);
-    }
-
     /// <summary>The first press of a semi-automatic weapon only enters combat.</summary>
     private static void EnterCombat()
     {
@@ -627,7 +620,7 @@ public class CombatTests : World
     public void BackStreetSpeedsReloadAndFireForFourSecondsAfterAWeakPointHit()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("BackStreet"));
+        EquipWeapon("BackStreet");
         EnterCombat();
         Shoot();
         Assert.Equal(1f, WeaponDevice.ReloadTime, 3);
@@ -652,7 +645,7 @@ public class CombatTests : World
     public void DashCrashDropsItsCrashOnThePlayerAFifthOfASecondIntoADash()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("DashCrash"));
+        EquipWeapon("DashCrash");
         Func<GameObject> crash = () => Host.All<ReturnObject>().Select(r => r.gameObject).FirstOrDefault(o => o.name.StartsWith("DashCrash"));
         Press("LeftShift", 2);
         Frames(6);
@@ -666,7 +659,7 @@ public class CombatTests : World
     public void ExpertAddsItsStackToEachHitOnAMonsterAndLosesItWhenThePlayerIsHurt()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("Expert"));
+        EquipWeapon("Expert");
         EnterCombat();
         // The dummy is an object: no stack, no bonus.
         Shoot();
@@ -690,7 +683,7 @@ public class CombatTests : World
     public void OveremissionSpeedsAndSwellsEachRoundByTheRoundsStillLoaded()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("Overemission"));
+        EquipWeapon("Overemission");
         EnterCombat();
         Trigger(true);
         for (int i = 0; i < 30 && !Host.All<Bullet>().Any(); i++)
@@ -706,9 +699,7 @@ public class CombatTests : World
         Assert.Equal(0.9f, EquipmentManager.Instance.Ability.Weapon.explosionRange, 3);
 
         // Taking the weapon off takes the whole share back.
-        Catalog.RegisterPrefab(Layouts.WeaponKey(0), Layouts.WeaponVariant(FiringMode.SemiAuto, ReloadType.Manual));
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice);
-        Frames(5);
+        EquipWeapon("SemiAuto");
         Assert.Equal(20f, WeaponDevice.bulletGroup[0].BulletSpeed, 3);
         Assert.Equal(0f, EquipmentManager.Instance.Ability.Weapon.explosionRange, 3);
     }
@@ -717,7 +708,7 @@ public class CombatTests : World
     public void RangePerChargingGaugeWidensAndFeedsTheChargedExplosionByWholeGaugeUnits()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("RangePerChargingGauge"));
+        EquipWeapon("RangePerChargingGauge");
         WeaponAbility ability = EquipmentManager.Instance.Ability.Weapon;
         Trigger(true);
         for (int i = 0; i < 60 && WeaponDevice.Gauge < 1.5f; i++)
@@ -740,7 +731,7 @@ public class CombatTests : World
     public void RecycleCursesWithEachNormalRoundAndTheChargedRoundCashesTheCurse()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("Recycle"));
+        EquipWeapon("Recycle");
         // The gauge is paid in rounds; the other rounds fly as normal rounds while it charges and
         // is held.
         Trigger(true);
@@ -766,7 +757,7 @@ public class CombatTests : World
     public void SevenStarFiresARoundFromEachStarWithEveryShot()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("SevenStar"));
+        EquipWeapon("SevenStar");
         EnterCombat();
         Shoot();
         Assert.Equal(3, DummyHits);
@@ -778,7 +769,7 @@ public class CombatTests : World
     public void SoulFlameMarksTheTargetOnEachHitUpToFortyAndEachMarkAddsAPercent()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("SoulFlame"));
+        EquipWeapon("SoulFlame");
         EnterCombat();
         Shoot();
         Shoot();
@@ -805,10 +796,10 @@ public class CombatTests : World
         Frames(20);
     }
 
-    private void EquipShield(ShieldType _type)
+    /// <summary>Equips the start's shield of that name (Layouts.ShieldDevices) as the game does.</summary>
+    private void EquipShield(string _shield)
     {
-        Catalog.RegisterPrefab(Layouts.ShieldKey(0), Layouts.ShieldVariant(_type));
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.ShieldDevice);
+        EquipmentManager.Instance.Instantiate(Array.IndexOf(Layouts.ShieldDevices, _shield), EquipmentType.ShieldDevice);
         Frames(5);
         dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
     }
@@ -817,7 +808,7 @@ public class CombatTests : World
     public void AnExplosionHitsWhereTheRoundEndsLessFurtherOutAndSparesThePlayersShield()
     {
         LoadLobby();
-        EquipWeapon(Layouts.ExplosiveWeaponVariant());
+        EquipWeapon("Explosive");
         EnterCombat();
         Shoot();
         // The round, then its blast where it struck.
@@ -844,7 +835,7 @@ public class CombatTests : World
     public void AMountedShieldStaysWhereItIsSetSharesItsHitsAndItsFallFiresItsBullet()
     {
         LoadLobby();
-        EquipShield(ShieldType.Mount);
+        EquipShield("Mount");
         player.amplifyDamage = 2f;
         float x = body.position.x;
         RaiseShield();
@@ -876,7 +867,7 @@ public class CombatTests : World
     public void AThrownShieldFliesAheadAndStandsWhereItLands()
     {
         LoadLobby();
-        EquipShield(ShieldType.MountAddForce);
+        EquipShield("MountAddForce");
         float x = body.position.x;
         Mouse.current.SetButton("right", true);
         Frames(2);
@@ -919,7 +910,7 @@ public class CombatTests : World
     public void TheGunKicksBackOnEachShotAndTheSpreadWidensThenNarrows()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        EquipWeapon("SemiAuto");
         WeaponDevice.maxAccuracy = 6f;
         WeaponDevice.accuracyIncrease = 2f;
         WeaponDevice.accuracyHoldTime = 1f;
@@ -962,7 +953,7 @@ public class CombatTests : World
     public void TheMuzzleFlashesOnEachShotAndTheSmokeOutlastsTheShot()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        EquipWeapon("SemiAuto");
         EnterCombat();
         GameObject flash = Part(WeaponDevice.transform, "MuzzleFlash").gameObject;
         GameObject smoke = Part(WeaponDevice.transform, "MuzzleSmoke").gameObject;
@@ -988,7 +979,7 @@ public class CombatTests : World
     public void AnExplosiveShotShowsItsBlastSizedByTheRangeUntilItsTimeRunsOut()
     {
         LoadLobby();
-        EquipWeapon(Layouts.ExplosiveWeaponVariant());
+        EquipWeapon("Explosive");
         EnterCombat();
         GameObject size = Part(WeaponDevice.transform, "ExplosionSize").gameObject;
         Assert.False(size.activeSelf);
@@ -1011,7 +1002,7 @@ public class CombatTests : World
     public void TheChargedBlastsMarkerStandsAtTheAimWhileItChargesSizedByTheRange()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("RangePerChargingGauge"));
+        EquipWeapon("RangePerChargingGauge");
         GameObject marker = Part(WeaponDevice.transform, "ExplosionMarker").gameObject;
         Assert.False(marker.activeSelf);
 
@@ -1036,9 +1027,7 @@ public class CombatTests : World
     public void AHitOnThePlayerWhileTheShieldIsUpBlastsTheMonstersAroundThenCoolsDown()
     {
         LoadLobby();
-        Catalog.RegisterPrefab(Layouts.ShieldKey(0), Layouts.ShieldPartVariant("RangeAttack"));
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.ShieldDevice);
-        Frames(5);
+        EquipShield("RangeAttack");
         HitSensor sensor = player.GetComponent<HitSensor>();
         RaiseShield();
         MonsterController mob = Scrap(2.5f, 3);
@@ -1067,9 +1056,7 @@ public class CombatTests : World
     public void TheMagneticShieldHitsTheMonstersInsideItEveryQuarterSecond()
     {
         LoadLobby();
-        Catalog.RegisterPrefab(Layouts.ShieldKey(0), Layouts.ShieldPartVariant("Magnetic"));
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.ShieldDevice);
-        Frames(5);
+        EquipShield("Magnetic");
         RaiseShield();
         ShieldBody shield = Host.All<ShieldBody>().Single();
         MonsterController mob = MonsterCreatureManager.Spawn(1, shield.transform.position).GetComponent<MonsterController>();
@@ -1085,8 +1072,8 @@ public class CombatTests : World
     public void TheDashTrailHitsEachMonsterOnItsPathOnceAndCutsTheCooldown()
     {
         LoadLobby();
-        Catalog.RegisterPrefab(Layouts.DashKey(0), Layouts.RangeDashVariant());
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.DashDevice);
+        // The start's dash after the dash types: the default one with RangeAttack on its trail.
+        EquipmentManager.Instance.Instantiate(Layouts.DashDevices.Length, EquipmentType.DashDevice);
         Frames(5);
         Dash dash = EquipmentManager.Instance.DashDevice;
         MonsterController mob = Scrap(2f * player.GetDirection());
@@ -1102,7 +1089,7 @@ public class CombatTests : World
     public void TheDashCrashHitsTheMonstersAroundItForItsFixedDamageTurnedTheWayThePlayerFaces()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("DashCrash"));
+        EquipWeapon("DashCrash");
         // Facing left; the crash's damage is its own, whatever the player's.
         Step("A", 2);
         Assert.Equal(-1, player.GetDirection());

@@ -45,7 +45,7 @@ public class DebugToolsTests : World
 
         // The equipment drop-downs hold one option per device and equip the one picked.
         Flow.Do("click DebugUI/LETestPanel/Menu/EquipmentTab");
-        Assert.Equal(Layouts.DashDevices.Length, Script.Find("DebugUI/LETestPanel/Menu/Equipment/Dash").GetComponent<TMPro.TMP_Dropdown>().options.Count);
+        Assert.Equal(Layouts.DashCount, Script.Find("DebugUI/LETestPanel/Menu/Equipment/Dash").GetComponent<TMPro.TMP_Dropdown>().options.Count);
         Flow.Do("set DebugUI/LETestPanel/Menu/Equipment/Jump 2");
         Flow.RunUntil(() => EquipmentManager.Instance.UpwardDevice.upwardType == Layouts.UpwardDevices[2], 30);
 
