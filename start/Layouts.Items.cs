@@ -32,6 +32,9 @@ public static partial class Layouts
     /// <summary>How many item codes (and item images) the game has.</summary>
     public const int ItemCodeCount = 51;
 
+    /// <summary>The item that fills the armour's barrier (frame 1 grants it).</summary>
+    public const int BarrierItemCode = 50;
+
     /// <summary>The shop's goods: catalog key, price, price times the scene level.</summary>
     public static readonly (string key, int gold, bool multiply)[] ShopGoods =
     {
@@ -577,7 +580,7 @@ public static partial class Layouts
         InPrefabScene(() =>
         {
             for (int i = 0; i < ItemCodeCount; i++)
-                Catalog.RegisterPrefab(ItemKey(i), ItemPickup(ItemKey(i), null, i, i == 0 ? PlusHpItem() : i == 1 ? MoveSpeedItem() : DefenseItem()));
+                Catalog.RegisterPrefab(ItemKey(i), ItemPickup(ItemKey(i), null, i, i == 0 ? PlusHpItem() : i == 1 ? MoveSpeedItem() : i == BarrierItemCode ? BarrierItem() : DefenseItem()));
             for (int i = 0; i < WeaponDevices.Length; i++)
                 Catalog.RegisterPrefab(ChangerKey(EquipmentType.WeaponDevice, i), Changer("WeaponChanger", null, EquipmentType.WeaponDevice, i));
             for (int i = 0; i < UpwardDevices.Length; i++)
@@ -607,6 +610,12 @@ public static partial class Layouts
     private static Item PlusHpItem()
     {
         return new Item { activate = Activate.Passive, affect = ItemAffect.PlusHP, floatValue = new[] { 20f }, duplicatePerCount = 1 };
+    }
+
+    /// <summary>The barrier item: passive, each one taken adds 30 to the barrier (DynamicBarrier), which the armour lets decay.</summary>
+    private static Item BarrierItem()
+    {
+        return new Item { activate = Activate.Passive, affect = ItemAffect.DynamicBarrier, floatValue = new[] { 30f }, duplicatePerCount = 1 };
     }
 
     /// <summary>The other items: passive, +1 defense per item held.</summary>

@@ -314,6 +314,18 @@ public class LobbyTests : World
     }
 
     [Fact]
+    public void FrameOnesItemFillsTheBarrier()
+    {
+        LoadLobby(20, 1, () => GameManager.Instance.SaveFrameXMLFile(1, true));
+        WalkTo(Layouts.LobbyFrameX, 0.25f);
+        Assert.Equal(0f, player.Barrier);
+        ChooseFrame(1);
+        Assert.True(Held(Layouts.BarrierItemCode));
+        Assert.Equal(30f, player.Barrier, 3);
+        Assert.Equal("120 / 120 (+30 )", Flow.Text("UI/HUD/Status/HpText"));
+    }
+
+    [Fact]
     public void TheNpcPicksItsScriptBySavedProgressAndARandomOnePastThree()
     {
         LoadLobby(20, 2);
