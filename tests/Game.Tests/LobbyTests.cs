@@ -326,6 +326,24 @@ public class LobbyTests : World
     }
 
     [Fact]
+    public void FrameTwosCountLetsThePositionUpwardRiseAgainInTheAir()
+    {
+        LoadLobby(20, 1, () => GameManager.Instance.SaveFrameXMLFile(2, true));
+        WalkTo(Layouts.LobbyFrameX, 0.25f);
+        ChooseFrame(2);
+        EquipmentManager.Instance.Instantiate(Array.IndexOf(Layouts.UpwardDevices, UpwardType.Position), EquipmentType.UpwardDevice);
+        Frames(5);
+        float ground = body.position.y;
+        Press("Space", 2, 20);
+        float first = body.position.y;
+        Assert.True(first > ground + 2f);
+        // Pressed again in the air, it rises its power again.
+        Press("Space", 2, 20);
+        Assert.True(body.position.y > first + 2f);
+        Assert.Equal(1, EquipmentManager.Instance.UpwardDevice.upwardCount);
+    }
+
+    [Fact]
     public void TheNpcPicksItsScriptBySavedProgressAndARandomOnePastThree()
     {
         LoadLobby(20, 2);
