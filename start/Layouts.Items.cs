@@ -32,6 +32,9 @@ public static partial class Layouts
     /// <summary>How many item codes (and item images) the game has.</summary>
     public const int ItemCodeCount = 51;
 
+    /// <summary>The item that fills the armour's barrier (frame 1 grants it).</summary>
+    public const int BarrierItemCode = 50;
+
     /// <summary>The shop's goods: catalog key, price, price times the scene level.</summary>
     public static readonly (string key, int gold, bool multiply)[] ShopGoods =
     {
@@ -103,10 +106,10 @@ public static partial class Layouts
 
     private static void MakeDeviceImages()
     {
-        weaponImages = Images(1);
+        weaponImages = Images(WeaponDevices.Length);
         upwardImages = Images(UpwardDevices.Length);
-        dashImages = Images(DashDevices.Length);
-        shieldImages = Images(1);
+        dashImages = Images(DashCount);
+        shieldImages = Images(ShieldDevices.Length);
     }
 
     /// <summary>
@@ -512,10 +515,10 @@ public static partial class Layouts
             .Set("storyWeaponGradeLevel", GradeLevels(new[] { 0.7f, 0.2f, 0.1f, 0f }, new[] { 0.1f, 0.3f, 0.4f, 0.2f }))
             .Set("infiniteWeaponGradeLevel", GradeLevel(new[] { 0.25f, 0.25f, 0.25f, 0.25f }))
             .Set("itemAssetReference", ItemReferences())
-            .Set("weaponChangerAssetReference", ChangerReferences(EquipmentType.WeaponDevice, 20, 1))
+            .Set("weaponChangerAssetReference", ChangerReferences(EquipmentType.WeaponDevice, 20, WeaponDevices.Length))
             .Set("upwardChangerAssetReference", ChangerReferences(EquipmentType.UpwardDevice, UpwardDevices.Length, UpwardDevices.Length))
-            .Set("dashChangerAssetReference", ChangerReferences(EquipmentType.DashDevice, 13, DashDevices.Length))
-            .Set("shieldChangerAssetReference", ChangerReferences(EquipmentType.ShieldDevice, 14, 1))
+            .Set("dashChangerAssetReference", ChangerReferences(EquipmentType.DashDevice, 13, DashCount))
+            .Set("shieldChangerAssetReference", ChangerReferences(EquipmentType.ShieldDevice, 14, ShieldDevices.Length))
             .Set("inventoryItemEquip", inventory.GetComponent<InventoryItemEquip>())
             .Set("itemTransform", itemsRoot.transform)
             .Set("itemImage", Images(ItemCodeCount));
@@ -577,13 +580,15 @@ public static partial class Layouts
         InPrefabScene(() =>
         {
             for (int i = 0; i < ItemCodeCount; i++)
-                Catalog.RegisterPrefab(ItemKey(i), ItemPickup(ItemKey(i), null, i, i == 0 ? PlusHpItem() : i == 1 ? MoveSpeedItem() : DefenseItem()));
-            Catalog.RegisterPrefab(ChangerKey(EquipmentType.WeaponDevice, 0), Changer("WeaponChanger", null, EquipmentType.WeaponDevice, 0));
+                Catalog.RegisterPrefab(ItemKey(i), ItemPickup(ItemKey(i), null, i, i == 0 ? PlusHpItem() : i == 1 ? MoveSpeedItem() : i == BarrierItemCode ? BarrierItem() : DefenseItem()));
+            for (int i = 0; i < WeaponDevices.Length; i++)
+                Catalog.RegisterPrefab(ChangerKey(EquipmentType.WeaponDevice, i), Changer("WeaponChanger", null, EquipmentType.WeaponDevice, i));
             for (int i = 0; i < UpwardDevices.Length; i++)
                 Catalog.RegisterPrefab(ChangerKey(EquipmentType.UpwardDevice, i), Changer("UpwardChanger", null, EquipmentType.UpwardDevice, i));
-            for (int i = 0; i < DashDevices.Length; i++)
+            for (int i = 0; i < DashCount; i++)
                 Catalog.RegisterPrefab(ChangerKey(EquipmentType.DashDevice, i), Changer("DashChanger", null, EquipmentType.DashDevice, i));
-            Catalog.RegisterPrefab(ChangerKey(EquipmentType.ShieldDevice, 0), Changer("ShieldChanger", null, EquipmentType.ShieldDevice, 0));
+            for (int i = 0; i < ShieldDevices.Length; i++)
+                Catalog.RegisterPrefab(ChangerKey(EquipmentType.ShieldDevice, i), Changer("ShieldChanger", null, EquipmentType.ShieldDevice, i));
             Catalog.RegisterPrefab("DecomposeDrop", DecomposeDrop());
 
             Catalog.RegisterPrefab(ShopGoods[0].key, UnlockReward<UnlockItemObject>(ShopGoods[0].key, null, "Status", 0).gameObject);
@@ -605,6 +610,12 @@ public static partial class Layouts
     private static Item PlusHpItem()
     {
         return new Item { activate = Activate.Passive, affect = ItemAffect.PlusHP, floatValue = new[] { 20f }, duplicatePerCount = 1 };
+    }
+
+    /// <summary>The barrier item: passive, each one taken adds 30 to the barrier (DynamicBarrier), which the armour lets decay.</summary>
+    private static Item BarrierItem()
+    {
+        return new Item { activate = Activate.Passive, affect = ItemAffect.DynamicBarrier, floatValue = new[] { 30f }, duplicatePerCount = 1 };
     }
 
     /// <summary>The other items: passive, +1 defense per item held.</summary>

@@ -3,7 +3,6 @@ using System.Linq;
 using StandIn;
 using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
@@ -163,11 +162,10 @@ public class CombatTests : World
 
     private DPSCalculator dummy;
 
-    /// <summary>Equips the default weapon built with another firing mode, reload type or grade.</summary>
-    private void EquipWeapon(FiringMode _mode, ReloadType _reload, WeaponGrade _grade = default)
+    /// <summary>Equips the start's weapon of that name (Layouts.WeaponDevices), with a grade, as the game does, and aims at the dummy.</summary>
+    private void EquipWeapon(string _weapon, WeaponGrade _grade = default)
     {
-        Catalog.RegisterPrefab(Layouts.WeaponKey(0), Layouts.WeaponVariant(_mode, _reload));
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice, _grade);
+        EquipmentManager.Instance.Instantiate(Array.IndexOf(Layouts.WeaponDevices, _weapon), EquipmentType.WeaponDevice, _grade);
         Frames(5);
         dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
         AimAt(Layouts.DpsDummyPosition);
@@ -192,10 +190,21 @@ public class CombatTests : World
     }
 
     [Fact]
+    public void TheUnlockedRiflesChangerHandsOverItsOwnWeapon()
+    {
+        LoadLobby(_save: () => GameManager.Instance.SaveEquipmentXMLFile(UnlockEquipment.Rifle, true));
+        WalkTo(Layouts.LobbyRifleX);
+        Press("E", 2, 10);
+        // The rifle is the drop table's weapon 6: the start's weapon that reloads itself.
+        Assert.Equal(6, EquipmentManager.Instance.GetEquipmentIndex(EquipmentType.WeaponDevice));
+        Assert.Equal(ReloadType.Automatic, WeaponDevice.reloadType);
+    }
+
+    [Fact]
     public void SemiAutoFiresOncePerPressAndTheFirstPressOnlyEntersCombat()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        EquipWeapon("SemiAuto");
         Trigger(true);
         Frames(60);
         Trigger(false);
@@ -216,7 +225,7 @@ public class CombatTests : World
     public void ChargingPaysARoundPerGaugeUnitAndTheReleaseHitsByTheGauge()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.Charging, ReloadType.Manual);
+        EquipWeapon("Charging");
         Image gauge = Script.Find("UI/Mouse/Default/Gauge").GetComponent<Image>();
         Trigger(true);
         Frames(20);
@@ -238,7 +247,7 @@ public class CombatTests : World
     public void FullChargingFiresOnlyAFullGaugeAndALetGoGaugeDrains()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.FullCharging, ReloadType.Manual);
+        EquipWeapon("FullCharging");
         Trigger(true);
         Frames(20);
         Trigger(false);
@@ -261,7 +270,7 @@ public class CombatTests : World
     public void FullChargingAutoFiresWhileTheFullGaugeIsHeld()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.FullChargingAuto, ReloadType.Manual);
+        EquipWeapon("FullChargingAuto");
         Trigger(true);
         Frames(30);
         Assert.Equal(10, WeaponDevice.bulletCount);
@@ -278,7 +287,7 @@ public class CombatTests : World
     public void ReloadChargingLoadsWhileHeldThenFiresTheLoadAtOnce()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.ReloadCharging, ReloadType.ReloadCharging);
+        EquipWeapon("ReloadCharging");
         Assert.Equal(0, WeaponDevice.bulletCount);
         Trigger(true);
         Frames(66);
@@ -293,7 +302,7 @@ public class CombatTests : World
     public void AutomaticReloadStartsItselfAtZeroAndEverySecondAddsARoundEachReloadTime()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.Auto, ReloadType.Automatic);
+        EquipWeapon("Automatic");
         Trigger(true);
         for (int i = 0; i < 300 && !WeaponDevice.isReload; i++)
             Frames(1);
@@ -304,7 +313,7 @@ public class CombatTests : World
         Assert.Equal(10, WeaponDevice.bulletCount);
 
         // Every second: a round back each reload time, from any count.
-        EquipWeapon(FiringMode.Auto, ReloadType.EverySecond);
+        EquipWeapon("EverySecond");
         Trigger(true);
         Flow.RunUntil(() => WeaponDevice.bulletCount == 8, 300);
         Trigger(false);
@@ -319,7 +328,7 @@ public class CombatTests : World
     {
         LoadLobby();
         Assert.True(Script.Find("UI/HUD/Status/AmmoText").activeSelf);
-        EquipWeapon(FiringMode.Auto, ReloadType.Infinity);
+        EquipWeapon("Infinity");
         Assert.False(Script.Find("UI/HUD/Status/AmmoText").activeSelf);
         Assert.True(Script.Find("UI/HUD/Status/UnReload").GetComponent<Animator>().GetBool("open"));
     }
@@ -328,7 +337,7 @@ public class CombatTests : World
     public void AWeakPointTakesTheCriticalShotAndTheGradeRaisesTheDamage()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual, new WeaponGrade { grade = 2, minGrade = 0, maxGrade = 3 });
+        EquipWeapon("SemiAuto", new WeaponGrade { grade = 2, minGrade = 0, maxGrade = 3 });
         dummy.GetComponent<HitSensor>().isWeakPoint = true;
         Shoot();
         Shoot();
@@ -383,12 +392,7 @@ public class CombatTests : World
     public void OptionsOnTheWeaponStackDamageOnEachShotForTheirHoldTimeAndBySpentRounds()
     {
         LoadLobby();
-        Catalog.RegisterPrefab(Layouts.WeaponKey(0), Layouts.OptionWeaponVariant());
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice);
-        Frames(5);
-        dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
-        AimAt(Layouts.DpsDummyPosition);
-        Frames(5);
+        EquipWeapon("EquipmentOptions");
         Shoot();
         Frames(60);
 
@@ -409,8 +413,7 @@ public class CombatTests : World
     public void TheGradeUpgraderTakesItsGoldPerRollAndSomeRollsRaiseTheGrade()
     {
         LoadLobby();
-        // A weapon that can rise to grade 3, as the drops give.
-        EquipWeapon(FiringMode.Auto, ReloadType.Manual, new WeaponGrade { grade = 0, minGrade = 0, maxGrade = 3 });
+        // The start's weapon can rise to grade 3 (EquipmentManager's default grade).
         player.Gold = 1000;
         Keyboard.current.SetKey("D", true);
         for (int i = 0; i < 300 && body.position.x < 7.6f; i++)
@@ -491,7 +494,7 @@ public class CombatTests : World
         Assert.Equal(top, EquipmentManager.Instance.MoveDevice.MaxSpeed, 3);
         Assert.False(Script.Find("Player/DebuffEffects/SlowDown").activeSelf);
 
-        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        EquipWeapon("SemiAuto");
         debuffs.StartWeakening(-0.5f, 1f);
         Shoot();
         Shoot();
@@ -573,17 +576,6 @@ public class CombatTests : World
 
     // The equipment options (Option_*), the other shield types, the shield bullet and explosions.
 
-    /// <summary>Equips a weapon prefab as the game does and aims at the dummy.</summary>
-    private void EquipWeapon(GameObject _prefab)
-    {
-        Catalog.RegisterPrefab(Layouts.WeaponKey(0), _prefab);
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice);
-        Frames(5);
-        dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
-        AimAt(Layouts.DpsDummyPosition);
-        Frames(5);
-    }
-
     /// <summary>The first press of a semi-automatic weapon only enters combat.</summary>
     private static void EnterCombat()
     {
@@ -599,7 +591,7 @@ public class CombatTests : World
     public void BackStreetSpeedsReloadAndFireForFourSecondsAfterAWeakPointHit()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("BackStreet"));
+        EquipWeapon("BackStreet");
         EnterCombat();
         Shoot();
         Assert.Equal(1f, WeaponDevice.ReloadTime, 3);
@@ -624,7 +616,7 @@ public class CombatTests : World
     public void DashCrashDropsItsCrashOnThePlayerAFifthOfASecondIntoADashForItsOwnDamage()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("DashCrash"));
+        EquipWeapon("DashCrash");
         Func<GameObject> crash = () => Host.All<ReturnObject>().Select(r => r.gameObject).FirstOrDefault(o => o.name.StartsWith("DashCrash"));
         // The monster ahead takes the crash's own damage, whatever the player's.
         player.amplifyDamage = 2f;
@@ -643,7 +635,7 @@ public class CombatTests : World
     public void ExpertAddsItsStackToEachHitOnAMonsterAndLosesItWhenThePlayerIsHurt()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("Expert"));
+        EquipWeapon("Expert");
         EnterCombat();
         // The dummy is an object: no stack, no bonus.
         Shoot();
@@ -667,7 +659,7 @@ public class CombatTests : World
     public void OveremissionSpeedsAndSwellsEachRoundByTheRoundsStillLoaded()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("Overemission"));
+        EquipWeapon("Overemission");
         EnterCombat();
         Trigger(true);
         for (int i = 0; i < 30 && !Host.All<Bullet>().Any(); i++)
@@ -683,9 +675,7 @@ public class CombatTests : World
         Assert.Equal(0.9f, EquipmentManager.Instance.Ability.Weapon.explosionRange, 3);
 
         // Taking the weapon off takes the whole share back.
-        Catalog.RegisterPrefab(Layouts.WeaponKey(0), Layouts.WeaponVariant(FiringMode.SemiAuto, ReloadType.Manual));
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.WeaponDevice);
-        Frames(5);
+        EquipWeapon("SemiAuto");
         Assert.Equal(20f, WeaponDevice.bulletGroup[0].BulletSpeed, 3);
         Assert.Equal(0f, EquipmentManager.Instance.Ability.Weapon.explosionRange, 3);
     }
@@ -694,7 +684,7 @@ public class CombatTests : World
     public void RangePerChargingGaugeWidensAndFeedsTheChargedExplosionByWholeGaugeUnits()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("RangePerChargingGauge"));
+        EquipWeapon("RangePerChargingGauge");
         WeaponAbility ability = EquipmentManager.Instance.Ability.Weapon;
         Trigger(true);
         for (int i = 0; i < 60 && WeaponDevice.Gauge < 1.5f; i++)
@@ -717,7 +707,7 @@ public class CombatTests : World
     public void RecycleCursesWithEachNormalRoundAndTheChargedRoundCashesTheCurse()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("Recycle"));
+        EquipWeapon("Recycle");
         // The gauge is paid in rounds; the other rounds fly as normal rounds while it charges and
         // is held.
         Trigger(true);
@@ -743,7 +733,7 @@ public class CombatTests : World
     public void SevenStarFiresARoundFromEachStarWithEveryShot()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("SevenStar"));
+        EquipWeapon("SevenStar");
         EnterCombat();
         Shoot();
         Assert.Equal(3, DummyHits);
@@ -755,7 +745,7 @@ public class CombatTests : World
     public void SoulFlameMarksTheTargetOnEachHitUpToFortyAndEachMarkAddsAPercent()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("SoulFlame"));
+        EquipWeapon("SoulFlame");
         EnterCombat();
         Shoot();
         Shoot();
@@ -782,10 +772,10 @@ public class CombatTests : World
         Frames(20);
     }
 
-    private void EquipShield(ShieldType _type)
+    /// <summary>Equips the start's shield of that name (Layouts.ShieldDevices) as the game does.</summary>
+    private void EquipShield(string _shield)
     {
-        Catalog.RegisterPrefab(Layouts.ShieldKey(0), Layouts.ShieldVariant(_type));
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.ShieldDevice);
+        EquipmentManager.Instance.Instantiate(Array.IndexOf(Layouts.ShieldDevices, _shield), EquipmentType.ShieldDevice);
         Frames(5);
         dummy = GameObject.Find("DpsDummy").GetComponent<DPSCalculator>();
     }
@@ -794,7 +784,7 @@ public class CombatTests : World
     public void AnExplosionHitsWhereTheRoundEndsLessFurtherOutAndSparesThePlayersShield()
     {
         LoadLobby();
-        EquipWeapon(Layouts.ExplosiveWeaponVariant());
+        EquipWeapon("Explosive");
         EnterCombat();
         Shoot();
         // The round, then its blast where it struck.
@@ -821,7 +811,7 @@ public class CombatTests : World
     public void AMountedShieldStaysWhereItIsSetSharesItsHitsAndItsFallFiresItsBullet()
     {
         LoadLobby();
-        EquipShield(ShieldType.Mount);
+        EquipShield("Mount");
         player.amplifyDamage = 2f;
         float x = body.position.x;
         RaiseShield();
@@ -853,7 +843,7 @@ public class CombatTests : World
     public void AThrownShieldFliesAheadAndStandsWhereItLands()
     {
         LoadLobby();
-        EquipShield(ShieldType.MountAddForce);
+        EquipShield("MountAddForce");
         float x = body.position.x;
         Mouse.current.SetButton("right", true);
         Frames(2);
@@ -896,7 +886,7 @@ public class CombatTests : World
     public void TheGunKicksBackOnEachShotAndTheSpreadWidensThenNarrows()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        EquipWeapon("SemiAuto");
         WeaponDevice.maxAccuracy = 6f;
         WeaponDevice.accuracyIncrease = 2f;
         WeaponDevice.accuracyHoldTime = 1f;
@@ -939,7 +929,7 @@ public class CombatTests : World
     public void TheMuzzleFlashesOnEachShotAndTheSmokeOutlastsTheShot()
     {
         LoadLobby();
-        EquipWeapon(FiringMode.SemiAuto, ReloadType.Manual);
+        EquipWeapon("SemiAuto");
         EnterCombat();
         GameObject flash = Part(WeaponDevice.transform, "MuzzleFlash").gameObject;
         GameObject smoke = Part(WeaponDevice.transform, "MuzzleSmoke").gameObject;
@@ -965,7 +955,7 @@ public class CombatTests : World
     public void AnExplosiveShotShowsItsBlastSizedByTheRangeUntilItsTimeRunsOut()
     {
         LoadLobby();
-        EquipWeapon(Layouts.ExplosiveWeaponVariant());
+        EquipWeapon("Explosive");
         EnterCombat();
         GameObject size = Part(WeaponDevice.transform, "ExplosionSize").gameObject;
         Assert.False(size.activeSelf);
@@ -988,7 +978,7 @@ public class CombatTests : World
     public void TheChargedBlastsMarkerStandsAtTheAimWhileItChargesSizedByTheRange()
     {
         LoadLobby();
-        EquipWeapon(Layouts.OptionWeapon("RangePerChargingGauge"));
+        EquipWeapon("RangePerChargingGauge");
         GameObject marker = Part(WeaponDevice.transform, "ExplosionMarker").gameObject;
         Assert.False(marker.activeSelf);
 
@@ -1013,9 +1003,7 @@ public class CombatTests : World
     public void AHitOnThePlayerWhileTheShieldIsUpBlastsTheMonstersAroundThenCoolsDown()
     {
         LoadLobby();
-        Catalog.RegisterPrefab(Layouts.ShieldKey(0), Layouts.ShieldPartVariant("RangeAttack"));
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.ShieldDevice);
-        Frames(5);
+        EquipShield("RangeAttack");
         HitSensor sensor = player.GetComponent<HitSensor>();
         RaiseShield();
         MonsterController mob = Scrap(2.5f, 3);
@@ -1044,9 +1032,7 @@ public class CombatTests : World
     public void TheMagneticShieldHitsTheMonstersInsideItEveryQuarterSecond()
     {
         LoadLobby();
-        Catalog.RegisterPrefab(Layouts.ShieldKey(0), Layouts.ShieldPartVariant("Magnetic"));
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.ShieldDevice);
-        Frames(5);
+        EquipShield("Magnetic");
         RaiseShield();
         ShieldBody shield = Host.All<ShieldBody>().Single();
         MonsterController mob = MonsterCreatureManager.Spawn(1, shield.transform.position).GetComponent<MonsterController>();
@@ -1062,8 +1048,8 @@ public class CombatTests : World
     public void TheDashTrailHitsEachMonsterOnItsPathOnceAndCutsTheCooldown()
     {
         LoadLobby();
-        Catalog.RegisterPrefab(Layouts.DashKey(0), Layouts.RangeDashVariant());
-        EquipmentManager.Instance.Instantiate(0, EquipmentType.DashDevice);
+        // The start's dash after the dash types: the default one with RangeAttack on its trail.
+        EquipmentManager.Instance.Instantiate(Layouts.DashDevices.Length, EquipmentType.DashDevice);
         Frames(5);
         Dash dash = EquipmentManager.Instance.DashDevice;
         MonsterController mob = Scrap(2f * player.GetDirection());

@@ -291,6 +291,36 @@ public class LobbyTests : World
     }
 
     [Fact]
+    public void FrameOnesItemFillsTheBarrier()
+    {
+        LoadLobby(20, 1, () => GameManager.Instance.SaveFrameXMLFile(1, true));
+        WalkTo(Layouts.LobbyFrameX, 0.25f);
+        Assert.Equal(0f, player.Barrier);
+        ChooseFrame(1);
+        Assert.True(Held(Layouts.BarrierItemCode));
+        Assert.Equal(30f, player.Barrier, 3);
+        Assert.Equal("120 / 120 (+30 )", Flow.Text("UI/HUD/Status/HpText"));
+    }
+
+    [Fact]
+    public void FrameTwosCountLetsThePositionUpwardRiseAgainInTheAir()
+    {
+        LoadLobby(20, 1, () => GameManager.Instance.SaveFrameXMLFile(2, true));
+        WalkTo(Layouts.LobbyFrameX, 0.25f);
+        ChooseFrame(2);
+        EquipmentManager.Instance.Instantiate(Array.IndexOf(Layouts.UpwardDevices, UpwardType.Position), EquipmentType.UpwardDevice);
+        Frames(5);
+        float ground = body.position.y;
+        Press("Space", 2, 20);
+        float first = body.position.y;
+        Assert.True(first > ground + 2f);
+        // Pressed again in the air, it rises its power again.
+        Press("Space", 2, 20);
+        Assert.True(body.position.y > first + 2f);
+        Assert.Equal(1, EquipmentManager.Instance.UpwardDevice.upwardCount);
+    }
+
+    [Fact]
     public void TheNpcPicksItsScriptBySavedProgressAndARandomOnePastThree()
     {
         LoadLobby(20, 2);
