@@ -204,6 +204,12 @@ public static partial class Layouts
         return boss;
     }
 
+    /// <summary>
+    /// A boss of foot type Stuck is a block of ground (its foot type's layer): its body's box stands
+    /// inside its hit sensor, so the player's shots find the sensor before the ground.
+    /// </summary>
+    private static void BodyInsideSensor(GameObject _boss, Vector2 _size) => _boss.GetComponent<BoxCollider2D>().size = _size;
+
     /// <summary>A blank animator of a boss's part, its parameters stored and read back.</summary>
     private static Animator PartAnimator(string _name, Transform _parent)
     {
@@ -379,9 +385,7 @@ public static partial class Layouts
                 new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(2.5f, 2f), clips,
                 (int)MobHitRelatedPatternType.HitClose);
             part.transform.position = new Vector3(ScrapWallX, 1f + 2f * i, 0f);
-            // A standing part is a block of ground (its foot type's layer): its hit sensor reaches
-            // past its body, so the player's shots find the sensor before the ground.
-            part.GetComponent<BoxCollider2D>().size = new Vector2(1.5f, 2f);
+            BodyInsideSensor(part, new Vector2(1.5f, 2f));
             part.AddComponent<AnimCtrlrScrapPartial>().Set("mobController", part.GetComponent<MonsterController>());
             part.SetActive(true);
         }
@@ -1311,6 +1315,7 @@ public static partial class Layouts
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(4f, 6f), Blank(),
             16100901, 16100902, 16100903);
         body.transform.position = anemone.transform.position;
+        BodyInsideSensor(body, new Vector2(3f, 5f));
         GameObject bodies = Object("Bodies", anemone.transform);
         anemone.AddComponent<AnimCtrlrAnemone>()
             .Set("mobCtrlr", body.GetComponent<MonsterController>())
@@ -1382,6 +1387,7 @@ public static partial class Layouts
             new[] { SituationStateSelected.General, SituationStateSelected.General }, new Vector2(2f, 3f), clips,
             (int)MobHitRelatedPatternType.HitClose, 16101201, 16101202);
         blasphemer.transform.position = new Vector3(-17f, 2f, 0f);
+        BodyInsideSensor(blasphemer, new Vector2(1f, 2f));
         blasphemer.AddComponent<AniCtrlScriptSmallBlasphmr>()
             .Set("mobCtrlr", blasphemer.GetComponent<MonsterController>())
             .Set("objForAttackTp1", Point("Muzzle", blasphemer.transform, new Vector2(0f, 1f)))
