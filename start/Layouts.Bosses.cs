@@ -257,7 +257,7 @@ public static partial class Layouts
                     .Set("rigid", _body).Set("audioContrScript", PunchSound(_handler.transform))));
             Prefab(TableKey<BossProjectileUnitPrefab>("prjcScrapTumorTp1"), TumorHand());
             Prefab(TableKey<BossProjectileUnitPrefab>("prjcScrapTumorTp2"),
-                Projectile<PrjctSmallScrapTumorTp1>("TumorSpit", 0.15f, (_handler, _body) => { }));
+                Projectile<PrjctSmallScrapTumorTp1>("TumorSpit", 0.15f, (_handler, _body) => _body.gravityScale = 1f));
             // The Blasphemer's wreckage (the rain of wreckage, MobAreaRainningWreckage, fires all three
             // from its top edge; their type, hidden from the inspector, is 1 on each: they fall till they
             // meet the ground) and its main shot, the black hole's bullet (its hole shot fires it, code
