@@ -510,9 +510,11 @@ public static partial class Layouts
     private static void LockFaces(MonoBehaviour _lock, string _locked, string _unlocked)
     {
         GameObject locked = Object("Locked", _lock.transform);
+        locked.transform.localPosition = Vector3.zero;
         locked.AddComponent<SpriteRenderer>();
         locked.SetActive(true);
         GameObject unlocked = Object("Unlocked", _lock.transform);
+        unlocked.transform.localPosition = Vector3.zero;
         RewardSpawner("Reward", unlocked.transform, 0f, true);
         _lock.Set(_locked, locked).Set(_unlocked, unlocked);
     }
