@@ -17,12 +17,15 @@ public static partial class Layouts
 
     /// <summary>
     /// The player: its sprite (first child, with the Animator the movement scripts drive), its body and
-    /// the movement components on its root, and the device children that EquipmentManager fills.
+    /// the movement components on its root, and the device children that EquipmentManager fills; its
+    /// parent after a ride (Player.playerParent, "PlayerParent" in the gameplay scene, which stays loaded).
     /// </summary>
     private static Player PlayerObject()
     {
         GameObject player = Object("Player", null, "Player");
         player.layer = Layer("Player");
+        GameObject parent = Object("PlayerParent");
+        parent.SetActive(true);
 
         GameObject sprite = Object("Sprite", player.transform);
         sprite.transform.localPosition = new Vector3(0f, -0.433f, 0f);
@@ -55,7 +58,8 @@ public static partial class Layouts
             .Set("moveSpeed", 1f)
             .Set("amplifyMoveSpeed", 1f)
             .Set("limitFallVelocity", 15f)
-            .Set("upwardCount", 1);
+            .Set("upwardCount", 1)
+            .Set("playerParent", parent.transform);
         player.AddComponent<Gravity>()
             .Set("gravity", 3f)
             .Set("fallMultiplier", 3f)
