@@ -434,9 +434,11 @@ public class BossTests : World
         Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
         Assert.Equal(900f, tumor.mobLevelStat.curHp);
 
-        // Hands come up from the floor and it spits.
+        // Hands come up from the floor and it spits; a spit falls back under its gravity.
         Flow.RunUntil(() => Host.All<PrjctBossScrapTumor>().Any(), 200);
         Flow.RunUntil(() => Host.All<PrjctSmallScrapTumorTp1>().Any(), 900);
+        Rigidbody2D spit = Host.All<PrjctSmallScrapTumorTp1>().First().GetComponent<Rigidbody2D>();
+        Flow.RunUntil(() => spit.velocity.y < 0f, 120);
 
         Sensor(tumor).Hit(10000f);
         Flow.RunUntil(() => GameObject.Find("ExitDoor") != null, 600);
@@ -573,13 +575,19 @@ public class BossTests : World
         Assert.Empty(Host.All<InteractorUnlockItemObject>());
     }
 
+    /// <summary>Loads the lobby, then stage 0, as the game does.</summary>
+    private void LoadStage()
+    {
+        LoadLobby(0);
+        GameManager.Instance.SceneFadeIn(SceneMode.Stage, 0);
+        Flow.RunUntil(() => Flow.Loaded(Layouts.StageKey(0)) && GameManager.Instance.IsSceneFadeIn == false, 600);
+    }
+
     [Fact]
     public void AStagesTeleportNpcTakesThePlayerWhoPaysItsPriceByLevelToTheStagesBoss()
     {
-        LoadLobby(0);
+        LoadStage();
         GameManager.Instance.SceneLevel = 1;
-        GameManager.Instance.SceneFadeIn(SceneMode.Stage, 0);
-        Flow.RunUntil(() => Flow.Loaded(Layouts.StageKey(0)) && GameManager.Instance.IsSceneFadeIn == false, 600);
 
         // Its talk in teleport mode: the last line shows the Teleport button with the price, 20 at
         // level 1, 30 more a level.
@@ -1039,6 +1047,64 @@ public class BossTests : World
         // The rest meet the ground; four seconds on, the next three.
         Flow.RunUntil(() => Host.All<PrjcBlaspWreckage>().Count() == 0, 180);
         Flow.RunUntil(() => Host.All<PrjcBlaspWreckage>().Count() == 3, 240);
+    }
+
+    [Fact]
+    public void TheFinalMapsBossesFallToThePlayersShotsAndItsSkillElevenEndingLoads()
+    {
+        LoadBoss(Layouts.FinalMapIndex);
+        player.transform.GetChild(3).GetComponent<EquipmentSkill>().SelectSkill(11);
+        player.amplifyDamage = 121f;
+
+        // The Small Blasphemer, woken behind its blocks; then the Anemone in its arena, after
+        // which the player is brought back and walks on to the ending.
+        Key("A", true);
+        Flow.RunUntil(() => player.transform.position.x < Layouts.SmallBlasphemerEntryX - 0.5f, 300);
+        Key("A", false);
+        ShootDown(Boss("SmallBlasphemer"));
+        Walk(() => Flow.Active("BossIntro"));
+        Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 900);
+        Press("R", 1, 90);
+        ShootDown(Boss("AnemoneBody"));
+        Flow.RunUntil(() => player.transform.position.x < 100f, 900);
+        Walk(() => Flow.Loaded(Layouts.MainKey(6)));
+    }
+
+    /// <summary>Holds the player's fire at a boss until its health falls and it goes.</summary>
+    private static void ShootDown(MonsterController _boss)
+    {
+        float health = _boss.mobLevelStat.curHp;
+        AimAt(_boss.transform.position);
+        Mouse.current.SetButton("left", true);
+        Flow.RunUntil(() => _boss.mobLevelStat.curHp < health, 60);
+        Flow.RunUntil(() => !_boss.gameObject.activeInHierarchy, 900);
+        Mouse.current.SetButton("left", false);
+    }
+
+    [Fact]
+    public void TheHighRewardRoomsRewardDropsUnderItsLock()
+    {
+        LoadStage();
+        SpecificDamageSpawner locked = Host.All<SpecificDamageSpawner>().Single();
+        locked.GetComponent<HitSensor>().Hit(1000f);
+        // The reward spawns beside its spawner, under the lock's "Unlocked" face.
+        System.Func<ItemRegistration> reward = () => Host.All<ItemRegistration>().SingleOrDefault(i => i.transform.parent.parent == locked.transform);
+        Flow.RunUntil(() => reward() != null, 10);
+        Assert.Equal(locked.transform.position.x, reward().transform.position.x, 2);
+    }
+
+    [Fact]
+    public void APlayerOnAHallsMovingPlatformIsPutBackAndLivesThroughTheBossLoad()
+    {
+        LoadStage();
+        AutomaticMovingObject platform = Host.All<AutomaticMovingObject>().First();
+        Flow.RunUntil(() => platform.transform.localPosition.y < 0.2f, 600);
+        player.transform.position = platform.transform.position + new Vector3(0f, 0.6f, 0f);
+        Flow.RunUntil(() => player.transform.parent == platform.transform, 120);
+        GameManager.Instance.SceneFadeIn(SceneMode.Boss, 0);
+        Flow.RunUntil(() => Flow.Loaded(Layouts.BossKey(0)) && GameManager.Instance.IsSceneFadeIn == false, 600);
+        Assert.Same(player.playerParent, player.transform.parent);
+        Assert.Equal(Layouts.BossArenaStart.x, player.transform.position.x, 2);
     }
 
     private static string Current(Animator _animator)
