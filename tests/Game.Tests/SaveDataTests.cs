@@ -8,8 +8,8 @@ public class SaveDataTests : World
     {
         Boot();
         Frames(2);
-        Assert.True(File.Exists(Path.Combine(DataPath, "SoulDeviceGameData.xml")));
-        Assert.True(File.Exists(Path.Combine(DataPath, "SoulDeviceCollectionData.xml")));
+        Assert.True(File.Exists(SaveDataFileName.FilePath));
+        Assert.True(File.Exists(SaveDataFileName.CollectionFilePath));
         Assert.Contains("파일 생성", Output.ToString());
 
         GameManager.Instance.SaveFrameXMLFile(2, true);
@@ -28,7 +28,7 @@ public class SaveDataTests : World
     {
         Boot();
         Frames(1);
-        string before = File.ReadAllText(Path.Combine(DataPath, "SoulDeviceCollectionData.xml"));
+        string before = File.ReadAllText(SaveDataFileName.CollectionFilePath);
 
         GameManager.Instance.SetUnlockCollectionXML(Collection.Frame, 6, true);
         GameManager.Instance.SetUnlockCollectionXML(Collection.Weapon, 43, true);
@@ -37,6 +37,6 @@ public class SaveDataTests : World
         Assert.False(GameManager.Instance.GetUnlockCollectionXML(Collection.Frame, 6));
         Assert.False(GameManager.Instance.GetUnlockCollectionXML(Collection.Weapon, 43));
         Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Frame, 5) == false);
-        Assert.Equal(before, File.ReadAllText(Path.Combine(DataPath, "SoulDeviceCollectionData.xml")));
+        Assert.Equal(before, File.ReadAllText(SaveDataFileName.CollectionFilePath));
     }
 }
