@@ -83,34 +83,6 @@ public static partial class Layouts
         Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("MonsterNoCollision"), LayerMask.NameToLayer("NonSlideWall"), true);
     }
 
-    /// <summary>
-    /// A new start of the program begins with the monster runtime's static pools and registers empty
-    /// (the game clears them only around its own scene loads); a Boot in the same process empties
-    /// them the same way: every static collection of these classes is cleared, their counters zeroed.
-    /// </summary>
-    private static void FreshMonsterStatics()
-    {
-        Type[] holders =
-        {
-            typeof(MonsterManager), typeof(MonsterCreatureManager), typeof(MonsterEffectManager),
-            typeof(MonsterPrjctManager), typeof(MonsterStiffManager), typeof(UnionFactorRead),
-        };
-        foreach (Type holder in holders)
-        {
-            foreach (FieldInfo field in holder.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (field.IsLiteral || field.IsInitOnly && field.FieldType.IsValueType)
-                    continue;
-                object value = field.GetValue(null);
-                MethodInfo clear = value?.GetType().GetMethod("Clear", Type.EmptyTypes);
-                if (clear != null)
-                    clear.Invoke(value, null);
-                else if (field.FieldType == typeof(int) && field.Name != "maxStiffCount")
-                    field.SetValue(null, 0);
-            }
-        }
-    }
-
     /// <summary>The catalog key of a prefab table's entry.</summary>
     public static string TableKey<T>(string _field) => typeof(T).Name + "/" + _field;
 

@@ -13,7 +13,6 @@ public static partial class Layouts
     /// <summary>Registers the stage scenes ("Stage0".."Stage5") with the catalog, with their rooms and monsters.</summary>
     private static void RegisterStageScenes()
     {
-        FreshMonsterStatics();
         MonsterCollisions();
         RegisterRooms();
         MonsterKinds();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using StandIn;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -19,6 +20,11 @@ public abstract class World : IDisposable
     /// same for the whole run.
     /// </summary>
     protected static readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    static World()
+    {
+        Host.Resetting += FreshMonsterStatics;
+    }
 
     protected World()
     {
@@ -107,6 +113,34 @@ public abstract class World : IDisposable
         Key(key, false);
         Frames(30);
         Assert.InRange(body.position.x, _x - 0.6f, _x + 0.6f);
+    }
+
+    /// <summary>
+    /// A new start of the program begins with the monster runtime's static pools and registers empty
+    /// (the game clears them only around its own scene loads); each Host.Reset of the tests' one process
+    /// empties them the same way: every static collection of these classes is cleared, their counters zeroed.
+    /// </summary>
+    private static void FreshMonsterStatics()
+    {
+        Type[] holders =
+        {
+            typeof(MonsterManager), typeof(MonsterCreatureManager), typeof(MonsterEffectManager),
+            typeof(MonsterPrjctManager), typeof(MonsterStiffManager), typeof(UnionFactorRead),
+        };
+        foreach (Type holder in holders)
+        {
+            foreach (FieldInfo field in holder.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (field.IsLiteral || field.IsInitOnly && field.FieldType.IsValueType)
+                    continue;
+                object value = field.GetValue(null);
+                MethodInfo clear = value?.GetType().GetMethod("Clear", Type.EmptyTypes);
+                if (clear != null)
+                    clear.Invoke(value, null);
+                else if (field.FieldType == typeof(int) && field.Name != "maxStiffCount")
+                    field.SetValue(null, 0);
+            }
+        }
     }
 
     public void Dispose()
