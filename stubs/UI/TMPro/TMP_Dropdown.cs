@@ -1,4 +1,5 @@
-// Stand-in for TMPro.TMP_Dropdown (TextMeshPro package): a list of options and the chosen index; a change raises onValueChanged.
+// Stand-in for TMPro.TMP_Dropdown (TextMeshPro package): a list of options and the chosen index, kept within
+// the options; a change raises onValueChanged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -65,11 +66,12 @@ namespace TMPro
             get { return m_Value; }
             set
             {
-                if (m_Value == value)
+                // As the engine's: kept within the options (none: nothing changes).
+                if (m_Value == value || options.Count == 0)
                     return;
-                m_Value = value;
+                m_Value = Mathf.Clamp(value, 0, options.Count - 1);
                 RefreshShownValue();
-                onValueChanged.Invoke(value);
+                onValueChanged.Invoke(m_Value);
             }
         }
 
