@@ -67,10 +67,14 @@ public class Script
                 Mouse.current.SetButton(parts[2], parts[3] == "down");
                 break;
             case "click":
-                Find(rest).GetComponent<Button>().onClick.Invoke();
+                Button button = Find(rest).GetComponent<Button>();
+                if (Shown(button, line))
+                    button.onClick.Invoke();
                 break;
             case "set":
-                Set(Find(string.Join(" ", parts.Skip(2).Take(parts.Length - 3))), parts[parts.Length - 1]);
+                GameObject target = Find(string.Join(" ", parts.Skip(2).Take(parts.Length - 3)));
+                if (Shown(target.GetComponent<Selectable>(), line))
+                    Set(target, parts[parts.Length - 1]);
                 break;
             case "show":
                 output.WriteLine(Show(rest));
@@ -80,6 +84,18 @@ public class Script
                 break;
         }
         return true;
+    }
+
+    /// <summary>
+    /// Whether a player could reach the control: its object active in the hierarchy, the control enabled
+    /// and interactable. Else prints that it is hidden, and the event does nothing.
+    /// </summary>
+    private bool Shown(Selectable _control, string _line)
+    {
+        if (_control == null || _control.gameObject.activeInHierarchy && _control.enabled && _control.interactable)
+            return true;
+        output.WriteLine(_line + ": hidden (inactive or not interactable), ignored");
+        return false;
     }
 
     private static float Number(string _text)

@@ -88,6 +88,25 @@ public class LobbyTests : World
     }
 
     [Fact]
+    public void TheStartsClickOnALockedFramesHiddenEquipDoesNothing()
+    {
+        LoadLobby(20);
+        WalkTo(Layouts.LobbyFrameX, 0.25f);
+        Interact();
+        for (int i = 0; i < 4; i++)
+        {
+            Click("Lobby/SelectUi/StartFrame/Panel/Right");
+            Frames(30);
+        }
+        Assert.False(Flow.Active("Lobby/SelectUi/StartFrame/Panel/Equip"));
+
+        Flow.Do("click Lobby/SelectUi/StartFrame/Panel/Equip");
+        Assert.Equal(100f, player.defaultHealth);
+        Assert.True(Flow.Active("Lobby/SelectUi/StartFrame/Panel"));
+        Assert.Contains("Panel/Equip: hidden", Output.ToString());
+    }
+
+    [Fact]
     public void ChoosingASkillAtTheSelectorEquipsIt()
     {
         LoadLobby(20, 1, () => GameManager.Instance.SaveSkillXMLFile(0, true));

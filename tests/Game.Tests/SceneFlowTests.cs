@@ -93,6 +93,7 @@ public class SceneFlowTests : World
         Boot();
         Flow.ToTitle();
         Flow.Do("click Title/Main/Option");
+        Flow.Do("click Title/Option/OptionUI/Tabs/Sound");
         Flow.Do("set Title/Option/OptionUI/Sound/Master 0.5");
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("Master"));
         Assert.True(AudioManager.Instance.AudioMixer.GetFloat("Master", out float decibels));
