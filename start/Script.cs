@@ -24,7 +24,7 @@ public class Script
         output = _output;
     }
 
-    /// <summary>Reads events until "end" or the end of the input.</summary>
+    /// <summary>Reads events until "end" or the end of the input, then quits as the engine's player does.</summary>
     public void Run(TextReader input)
     {
         string line;
@@ -33,13 +33,14 @@ public class Script
             try
             {
                 if (Apply(line) == false)
-                    return;
+                    break;
             }
             catch (ArgumentException e)
             {
                 output.WriteLine(line + ": " + e.Message);
             }
         }
+        Host.Exit();
     }
 
     /// <summary>Applies one line; false once the line is "end".</summary>

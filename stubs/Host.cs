@@ -194,6 +194,20 @@ namespace StandIn
             World.CallAll(MessageKind.OnApplicationQuit);
         }
 
+        // The player quitting (the start's end): OnApplicationQuit, unless Application.Quit sent it,
+        // then every object of the loaded scenes is disabled and destroyed.
+        public static void Exit()
+        {
+            if (!QuitRequested)
+            {
+                Quit();
+            }
+            foreach (HostScene s in new List<HostScene>(World.scenes))
+            {
+                World.UnloadScene(s);
+            }
+        }
+
         private static string[] NewLayerNames()
         {
             string[] names = new string[32];
