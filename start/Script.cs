@@ -149,7 +149,7 @@ public class Script
             throw new ArgumentException(_object.name + " has no slider, toggle or drop-down");
     }
 
-    /// <summary>What the object shows: active, position, text, colour, fill, value.</summary>
+    /// <summary>What the object shows: active, position, text, colour, fill, value, sound.</summary>
     public static string Show(string _path)
     {
         GameObject shown = Find(_path);
@@ -181,6 +181,11 @@ public class Script
             text.Append(FormattableString.Invariant($" impulse={impulse.LastImpulseForce:0.###} impulses={impulse.ImpulseCount}"));
         if (shown.TryGetComponent(out Volume volume) && volume.profile != null && volume.profile.TryGet(out Vignette vignette))
             text.Append(FormattableString.Invariant($" vignette={vignette.intensity.value:0.###}"));
+        if (shown.TryGetComponent(out AudioSource source))
+            text.Append(" clip=\"" + (source.clip != null ? source.clip.name : "") + "\" playing=" + source.isPlaying + FormattableString.Invariant($" volume={source.volume:0.###}")
+                + " group=" + (source.outputAudioMixerGroup != null ? source.outputAudioMixerGroup.name : "none"));
+        if (shown.TryGetComponent(out AudioManager audio) && audio.AudioMixer != null)
+            text.Append(" mixer=(" + string.Join(", ", audio.AudioMixer.Exposed.Select(v => v.Key + FormattableString.Invariant($" {v.Value:0.###}"))) + ")");
         GUI.TakeLabels();
         Host.Send(shown, "OnGUI", null);
         foreach (string label in GUI.TakeLabels())

@@ -99,7 +99,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
+        [SerializeField] private float m_Volume = 1f;
         public float pitch = 1f;
         public bool loop;
         public bool mute;
@@ -134,6 +134,13 @@ namespace UnityEngine
                 s_Hooked = true;
                 Host.FrameUpdate += TickAll;
             }
+        }
+
+        // Kept between 0 and 1, as the engine's.
+        public float volume
+        {
+            get => m_Volume;
+            set => m_Volume = Mathf.Clamp01(value);
         }
 
         // True while the clip or a one-shot is still sounding.

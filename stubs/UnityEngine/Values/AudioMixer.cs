@@ -14,6 +14,9 @@ namespace UnityEngine.Audio
             m_Exposed[n] = value;
         }
 
+        // The exposed parameters and their values (what the start's show prints).
+        public IReadOnlyDictionary<string, float> Exposed => m_Exposed;
+
         // False (and nothing stored) for a parameter that is not exposed, as the engine.
         public bool SetFloat(string n, float v)
         {
