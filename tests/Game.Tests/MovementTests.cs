@@ -207,7 +207,8 @@ public class MovementTests : World
         Press("LeftShift", 2);
         Assert.Equal(-1f, ActiveWave().localScale.y);
         Frames(20);
-        Assert.Equal(start + 8f, body.position.x, 1);
+        // It stops at the lobby wall (x 8 to 9), the player's half width short of it.
+        Assert.Equal(7.75f, body.position.x, 2);
     }
 
     [Fact]

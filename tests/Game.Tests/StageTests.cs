@@ -196,6 +196,18 @@ public class StageTests : World
     }
 
     [Fact]
+    public void AMonsterShotDeadDuringItsKnockbackComesOutOfItsPoolWhereItIsSpawned()
+    {
+        WalkRightTo(ToStage(), 31f);
+        ShootAll(Hall(1, 0));
+        Flow.RunUntil(() => MonsterCreatureManager.dictnaryAllQueue[1].Count == 1, 300);
+
+        GameObject scrap = MonsterCreatureManager.Spawn(1, new Vector2(98f, 7f));
+        Frames(5);
+        Assert.InRange(scrap.transform.position.x, 97f, 99f);
+    }
+
+    [Fact]
     public void TheWaveRoomsDoorTakesThePlayerInItsWavesComeForItAndTheGreatDustLeavesTwoCellDusts()
     {
         Player player = ToStage();

@@ -1,6 +1,7 @@
 // Part of the stand-in for the Unity engine's 2D physics: the plain world behind Physics2D and Rigidbody2D.
-// Each physics step moves the bodies by velocity and gravity, stops them at solid colliders and sends the
-// trigger and collision messages for pairs that start, stay or stop touching. No other solver.
+// Each physics step moves the bodies by velocity and gravity (or to their MovePosition point), stops them at
+// solid colliders and sends the trigger and collision messages for pairs that start, stay or stop touching.
+// No other solver.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -183,12 +184,12 @@ namespace UnityEngine
             {
                 v.y = 0f;
             }
+            // A MovePosition goes to its point instead of by the velocity, stopped at solid colliders too.
+            Vector2 move = v * dt;
             if (body.hasPendingMove)
             {
                 body.hasPendingMove = false;
-                body.velocity = v;
-                body.position = body.pendingMove;
-                return;
+                move = body.pendingMove - body.position;
             }
             List<Entry2D> own = new List<Entry2D>();
             foreach (Entry2D e in entries)
@@ -200,7 +201,7 @@ namespace UnityEngine
             }
             for (int axis = 0; axis < 2; axis++)
             {
-                float d = (axis == 0 ? v.x : v.y) * dt;
+                float d = axis == 0 ? move.x : move.y;
                 if (d == 0f)
                 {
                     continue;

@@ -48,11 +48,18 @@ namespace UnityEngine
             }
         }
 
-        // Moves the body to p at the next physics step.
+        // Moves the body towards p at the next physics step, up to the solid colliders in the way.
         public void MovePosition(Vector2 p)
         {
             pendingMove = p;
             hasPendingMove = true;
+        }
+
+        // The body leaves the simulation with its object and comes back with no move: one pending when it
+        // goes, or asked while it is away, is dropped.
+        internal override void LiveChanged(bool live)
+        {
+            hasPendingMove = false;
         }
 
         // Fills contacts with the solid contacts of this body's colliders; returns how many were written.
