@@ -133,12 +133,6 @@ namespace StandIn
         // nothing; Instantiate copies them into the active scene. Not in Scenes.
         public static HostScene PrefabScene => World.prefabScene;
 
-        // The scene an object belongs to (its root's scene); null for a destroyed object.
-        public static HostScene SceneOf(GameObject go)
-        {
-            return go == null ? null : go.scene;
-        }
-
         public static void UnloadScene(HostScene s)
         {
             World.UnloadScene(s);

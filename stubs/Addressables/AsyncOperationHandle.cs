@@ -34,8 +34,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public bool IsDone => Untyped.IsDone;
 
-        public AsyncOperationStatus Status => Untyped.Status;
-
         public bool IsValid()
         {
             return Untyped.IsValid();
@@ -78,11 +76,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         void IEnumerator.Reset()
         {
         }
-
-        public static implicit operator AsyncOperationHandle(AsyncOperationHandle<TObject> handle)
-        {
-            return handle.Untyped;
-        }
     }
 
     public struct AsyncOperationHandle : IEnumerator, IOpHandle
@@ -108,29 +101,9 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public bool IsDone => op != null && op.isDone;
 
-        public AsyncOperationStatus Status => op == null ? AsyncOperationStatus.None : op.status;
-
         public bool IsValid()
         {
             return op != null && op.valid;
-        }
-
-        public event Action<AsyncOperationHandle> Completed
-        {
-            add
-            {
-                if (op != null && value != null)
-                {
-                    op.AddUntypedCompleted(value);
-                }
-            }
-            remove
-            {
-                if (op != null)
-                {
-                    op.untypedCompleted.Remove(value);
-                }
-            }
         }
 
         public object WaitForCompletion()
@@ -166,23 +139,10 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         internal bool isDone;
         internal bool valid = true;
         internal AsyncOperationStatus status = AsyncOperationStatus.None;
-        internal readonly List<Action<AsyncOperationHandle>> untypedCompleted = new List<Action<AsyncOperationHandle>>();
 
         internal abstract object ResultObject { get; }
 
         internal abstract void Complete();
-
-        internal void AddUntypedCompleted(Action<AsyncOperationHandle> handler)
-        {
-            if (isDone)
-            {
-                Raise(() => handler(new AsyncOperationHandle(this)));
-            }
-            else
-            {
-                untypedCompleted.Add(handler);
-            }
-        }
 
         // Runs a handler; an exception in it is logged (as the engine does) unless the host rethrows.
         internal static void Raise(Action call)
@@ -260,11 +220,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
                 Raise(() => handler(Handle));
             }
             completed.Clear();
-            foreach (Action<AsyncOperationHandle> handler in untypedCompleted.ToArray())
-            {
-                Raise(() => handler(new AsyncOperationHandle(this)));
-            }
-            untypedCompleted.Clear();
         }
     }
 

@@ -9,16 +9,12 @@ namespace UnityEngine
     public enum KeyCode
     {
         None,
-        Backspace,
-        Tab,
         Return,
         Escape,
-        Space,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow,
-        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt,
+        Alpha8, Alpha9,
+        A, D, E, Q, S, W,
+        F9,
+        LeftControl, RightControl,
         Mouse0, Mouse1
     }
 

@@ -25,20 +25,10 @@ namespace UnityEngine.Events
             }
         }
 
-        public void RemoveAllListeners()
-        {
-            Listeners.Clear();
-        }
-
         protected void Add(Delegate call)
         {
             if (call != null)
                 Listeners.Add(call);
-        }
-
-        protected void Remove(Delegate call)
-        {
-            Listeners.Remove(call);
         }
 
         // A snapshot, so a listener may add or remove listeners while the event runs.
@@ -56,11 +46,6 @@ namespace UnityEngine.Events
             Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            Remove(call);
-        }
-
         public void Invoke()
         {
             foreach (Delegate call in Snapshot())
@@ -74,11 +59,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            Remove(call);
         }
 
         public void Invoke(T0 arg0)

@@ -6,7 +6,6 @@ namespace UnityEngine.Localization.SmartFormat.PersistentVariables
 {
     public interface IVariable
     {
-        object GetSourceValue();
     }
 
     // A variable that says when its value changes, so the texts that use it can refresh.
@@ -32,11 +31,6 @@ namespace UnityEngine.Localization.SmartFormat.PersistentVariables
                 m_Value = value;
                 ValueChanged?.Invoke(this);
             }
-        }
-
-        public object GetSourceValue()
-        {
-            return m_Value;
         }
 
         public override string ToString()
@@ -86,13 +80,6 @@ namespace UnityEngine.Localization.SmartFormat.PersistentVariables
             return Variables.TryGetValue(key, out value);
         }
 
-        public void Add(string key, IVariable value)
-        {
-            Variables.Add(key, value);
-            Watch(value);
-            Raise(this);
-        }
-
         public bool Remove(string key)
         {
             IVariable old;
@@ -102,11 +89,6 @@ namespace UnityEngine.Localization.SmartFormat.PersistentVariables
             Unwatch(old);
             Raise(this);
             return true;
-        }
-
-        public object GetSourceValue()
-        {
-            return this;
         }
 
         private void Watch(IVariable variable)

@@ -20,11 +20,6 @@ namespace TMPro
             {
             }
 
-            public OptionData(string text)
-            {
-                m_Text = text;
-            }
-
             public string text
             {
                 get { return m_Text; }
@@ -79,26 +74,6 @@ namespace TMPro
         {
             get { return m_OnValueChanged ?? (m_OnValueChanged = new DropdownEvent()); }
             set { m_OnValueChanged = value; }
-        }
-
-        public void AddOptions(List<OptionData> newOptions)
-        {
-            options.AddRange(newOptions);
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<string> newOptions)
-        {
-            foreach (string text in newOptions)
-                options.Add(new OptionData(text));
-            RefreshShownValue();
-        }
-
-        public void ClearOptions()
-        {
-            options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
         }
 
         // Shows the chosen option's text on the caption, or empty text when the index has no option.

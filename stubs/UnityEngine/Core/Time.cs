@@ -24,14 +24,6 @@ namespace UnityEngine
             set { scale = value < 0f ? 0f : value; }
         }
 
-        public static float time => inFixedStep ? (float)World.fixedTime : (float)World.time;
-
-        public static float unscaledTime => (float)World.unscaledTime;
-
-        public static float realtimeSinceStartup => (float)World.unscaledTime;
-
-        public static int frameCount => Host.Frame;
-
         internal static void ResetDefaults()
         {
             scale = 1f;

@@ -6,23 +6,11 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled = true;
         public int sortingOrder;
         public int sortingLayerID;
 
         [SerializeField] private Material m_Material;
         [NonSerialized] private bool m_OwnsMaterial;
-
-        // The material shared with other renderers.
-        public Material sharedMaterial
-        {
-            get => m_Material;
-            set
-            {
-                m_Material = value;
-                m_OwnsMaterial = false;
-            }
-        }
 
         // This renderer's own material: the shared one is copied on first use (as the engine does).
         public Material material
@@ -48,31 +36,17 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
     }
 
     public class LineRenderer : Renderer
     {
         public float startWidth = 1f;
-        public float endWidth = 1f;
         public Color startColor = Color.white;
         public Color endColor = Color.white;
 
         [SerializeField] private Vector3[] m_Positions = { Vector3.zero, new Vector3(0f, 0f, 1f) };
 
-        public int positionCount
-        {
-            get => m_Positions.Length;
-            set
-            {
-                Vector3[] p = m_Positions;
-                Array.Resize(ref p, Math.Max(0, value));
-                m_Positions = p;
-            }
-        }
-
-        // Indices outside 0..positionCount-1 are ignored (the engine only logs them).
+        // Indices past the positions are ignored (the engine only logs them).
         public void SetPosition(int i, Vector3 p)
         {
             if (i >= 0 && i < m_Positions.Length)
