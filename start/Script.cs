@@ -24,7 +24,7 @@ public class Script
         output = _output;
     }
 
-    /// <summary>Reads events until "end" or the end of the input.</summary>
+    /// <summary>Reads events until "end" or the end of the input, then quits as the engine's player does.</summary>
     public void Run(TextReader input)
     {
         string line;
@@ -33,13 +33,14 @@ public class Script
             try
             {
                 if (Apply(line) == false)
-                    return;
+                    break;
             }
             catch (ArgumentException e)
             {
                 output.WriteLine(line + ": " + e.Message);
             }
         }
+        Host.Exit();
     }
 
     /// <summary>Applies one line; false once the line is "end".</summary>
@@ -67,10 +68,14 @@ public class Script
                 Mouse.current.SetButton(parts[2], parts[3] == "down");
                 break;
             case "click":
-                Find(rest).GetComponent<Button>().onClick.Invoke();
+                Button button = Find(rest).GetComponent<Button>();
+                if (Shown(button, line))
+                    button.onClick.Invoke();
                 break;
             case "set":
-                Set(Find(string.Join(" ", parts.Skip(2).Take(parts.Length - 3))), parts[parts.Length - 1]);
+                GameObject target = Find(string.Join(" ", parts.Skip(2).Take(parts.Length - 3)));
+                if (Shown(target.GetComponent<Selectable>(), line))
+                    Set(target, parts[parts.Length - 1]);
                 break;
             case "show":
                 output.WriteLine(Show(rest));
@@ -80,6 +85,18 @@ public class Script
                 break;
         }
         return true;
+    }
+
+    /// <summary>
+    /// Whether a player could reach the control: its object active in the hierarchy, the control enabled
+    /// and interactable. Else prints that it is hidden, and the event does nothing.
+    /// </summary>
+    private bool Shown(Selectable _control, string _line)
+    {
+        if (_control == null || _control.gameObject.activeInHierarchy && _control.enabled && _control.interactable)
+            return true;
+        output.WriteLine(_line + ": hidden (inactive or not interactable), ignored");
+        return false;
     }
 
     private static float Number(string _text)
@@ -132,7 +149,7 @@ public class Script
             throw new ArgumentException(_object.name + " has no slider, toggle or drop-down");
     }
 
-    /// <summary>What the object shows: active, position, text, colour, fill, value.</summary>
+    /// <summary>What the object shows: active, position, text, colour, fill, value, sound.</summary>
     public static string Show(string _path)
     {
         GameObject shown = Find(_path);
@@ -164,6 +181,11 @@ public class Script
             text.Append(FormattableString.Invariant($" impulse={impulse.LastImpulseForce:0.###} impulses={impulse.ImpulseCount}"));
         if (shown.TryGetComponent(out Volume volume) && volume.profile != null && volume.profile.TryGet(out Vignette vignette))
             text.Append(FormattableString.Invariant($" vignette={vignette.intensity.value:0.###}"));
+        if (shown.TryGetComponent(out AudioSource source))
+            text.Append(" clip=\"" + (source.clip != null ? source.clip.name : "") + "\" playing=" + source.isPlaying + FormattableString.Invariant($" volume={source.volume:0.###}")
+                + " group=" + (source.outputAudioMixerGroup != null ? source.outputAudioMixerGroup.name : "none"));
+        if (shown.TryGetComponent(out AudioManager audio) && audio.AudioMixer != null)
+            text.Append(" mixer=(" + string.Join(", ", audio.AudioMixer.Exposed.Select(v => v.Key + FormattableString.Invariant($" {v.Value:0.###}"))) + ")");
         GUI.TakeLabels();
         Host.Send(shown, "OnGUI", null);
         foreach (string label in GUI.TakeLabels())

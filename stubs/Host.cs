@@ -133,12 +133,6 @@ namespace StandIn
         // nothing; Instantiate copies them into the active scene. Not in Scenes.
         public static HostScene PrefabScene => World.prefabScene;
 
-        // The scene an object belongs to (its root's scene); null for a destroyed object.
-        public static HostScene SceneOf(GameObject go)
-        {
-            return go == null ? null : go.scene;
-        }
-
         public static void UnloadScene(HostScene s)
         {
             World.UnloadScene(s);
@@ -192,6 +186,20 @@ namespace StandIn
         {
             QuitRequested = true;
             World.CallAll(MessageKind.OnApplicationQuit);
+        }
+
+        // The player quitting (the start's end): OnApplicationQuit, unless Application.Quit sent it,
+        // then every object of the loaded scenes is disabled and destroyed.
+        public static void Exit()
+        {
+            if (!QuitRequested)
+            {
+                Quit();
+            }
+            foreach (HostScene s in new List<HostScene>(World.scenes))
+            {
+                World.UnloadScene(s);
+            }
         }
 
         private static string[] NewLayerNames()

@@ -1,4 +1,5 @@
-// Stand-in for TMPro.TMP_Dropdown (TextMeshPro package): a list of options and the chosen index; a change raises onValueChanged.
+// Stand-in for TMPro.TMP_Dropdown (TextMeshPro package): a list of options and the chosen index, kept within
+// the options; a change raises onValueChanged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,11 +18,6 @@ namespace TMPro
 
             public OptionData()
             {
-            }
-
-            public OptionData(string text)
-            {
-                m_Text = text;
             }
 
             public string text
@@ -65,11 +61,12 @@ namespace TMPro
             get { return m_Value; }
             set
             {
-                if (m_Value == value)
+                // As the engine's: kept within the options (none: nothing changes).
+                if (m_Value == value || options.Count == 0)
                     return;
-                m_Value = value;
+                m_Value = Mathf.Clamp(value, 0, options.Count - 1);
                 RefreshShownValue();
-                onValueChanged.Invoke(value);
+                onValueChanged.Invoke(m_Value);
             }
         }
 
@@ -77,26 +74,6 @@ namespace TMPro
         {
             get { return m_OnValueChanged ?? (m_OnValueChanged = new DropdownEvent()); }
             set { m_OnValueChanged = value; }
-        }
-
-        public void AddOptions(List<OptionData> newOptions)
-        {
-            options.AddRange(newOptions);
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<string> newOptions)
-        {
-            foreach (string text in newOptions)
-                options.Add(new OptionData(text));
-            RefreshShownValue();
-        }
-
-        public void ClearOptions()
-        {
-            options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
         }
 
         // Shows the chosen option's text on the caption, or empty text when the index has no option.
