@@ -107,30 +107,37 @@ public static partial class Layouts
         return room;
     }
 
-    /// <summary>A floor anchor: child 0 the closed wall (shown), child 1 the opening (hidden).</summary>
+    /// <summary>The box that closes a room's edge on a floor: a floor's height above its anchor.</summary>
+    private static readonly Vector2 EdgeAt = new Vector2(0f, 2.5f), EdgeSize = new Vector2(1f, 5f);
+
+    /// <summary>A floor anchor: child 0 the closed wall (shown, solid over the floor's height), child 1 the opening (hidden).</summary>
     private static Transform Anchor(string _name, Transform _room, float _x, float _y)
     {
         GameObject anchor = Object(_name, _room);
         anchor.transform.localPosition = new Vector3(_x, _y, 0f);
-        GameObject wall = Object("Wall", anchor.transform);
-        wall.AddComponent<SpriteRenderer>();
-        wall.SetActive(true);
+        Ground("Wall", anchor.transform, EdgeAt, EdgeSize).AddComponent<SpriteRenderer>();
         GameObject opening = Object("Opening", anchor.transform);
         opening.AddComponent<SpriteRenderer>();
         anchor.SetActive(true);
         return anchor.transform;
     }
 
-    /// <summary>A blocked door, hidden until a floor anchor on its side is joined; "IsOpen" drives it.</summary>
+    /// <summary>
+    /// A blocked door, hidden until a floor anchor on its side is joined; "IsOpen" drives it: open
+    /// until its room closes it, and closed its "Block" (solid over the floor's height) stands in the way.
+    /// </summary>
     private static Animator BlockedDoor(string _name, Transform _room, float _x, float _y)
     {
         GameObject door = Object(_name, _room);
         door.transform.localPosition = new Vector3(_x, _y + 1.5f, 0f);
         door.AddComponent<SpriteRenderer>();
+        Ground("Block", door.transform, EdgeAt - new Vector2(0f, 1.5f), EdgeSize).SetActive(false);
         Animator animator = door.AddComponent<Animator>();
         animator.runtimeAnimatorController = new RuntimeAnimatorController()
+            .DefaultBool("IsOpen", true)
             .AddState("BlockedDoorOpened", 1f)
             .AddState("BlockedDoorClosed", 1f)
+            .AddActive("BlockedDoorClosed", "Block")
             .AddTransition("BlockedDoorOpened", "BlockedDoorClosed", -1f, When.When("IsOpen", Mode.IfNot))
             .AddTransition("BlockedDoorClosed", "BlockedDoorOpened", -1f, When.When("IsOpen", Mode.If));
         animator.keepAnimatorControllerStateOnDisable = true;
@@ -199,7 +206,7 @@ public static partial class Layouts
 
     /// <summary>
     /// A special room: child 0 holds the entrance door (child 0 of it, moved by MapGenerator onto a
-    /// hall's door socket), child 1 the room itself with its ground and arrival spot; the wave room
+    /// hall's door socket), child 1 the room itself with its ground, its walls and arrival spot; the wave room
     /// also has its wave handler, started when the player comes in through the door.
     /// </summary>
     private static GameObject SpecialRoom(string _name, bool _wave)
@@ -208,6 +215,9 @@ public static partial class Layouts
         GameObject entrance = Object("Entrance", room.transform);
         GameObject inside = Object("Inside", room.transform);
         Ground("Ground", inside.transform, new Vector2(0f, -0.5f), new Vector2(30f, 1f));
+        // Its walls, high enough that its flying monsters stay in too.
+        Ground("LeftWall", inside.transform, new Vector2(-15f, 10f), new Vector2(1f, 20f));
+        Ground("RightWall", inside.transform, new Vector2(15f, 10f), new Vector2(1f, 20f));
         GameObject spot = Object("Arrival", inside.transform);
         spot.transform.localPosition = new Vector3(-12f, 1f, 0f);
         spot.SetActive(true);

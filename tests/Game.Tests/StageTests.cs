@@ -139,11 +139,16 @@ public class StageTests : World
         RoomController hall = Hall(1, 0);
         Animator entryDoor = BlockedDoor(hall, "blockedDoorLeftOne");
         Assert.True(entryDoor.gameObject.activeSelf);
+        // Open until the hall closes it: the player walks through.
+        Assert.True(entryDoor.GetBool("IsOpen"));
+        string State() => new[] { "BlockedDoorClosed", "BlockedDoorOpened" }.Single(s => entryDoor.GetCurrentAnimatorStateInfo(0).IsName(s));
+        Assert.Equal("BlockedDoorOpened", State());
 
         WalkRightTo(player, 31f);
         Assert.False(entryDoor.GetBool("IsOpen"));
         Frames(2);
-        Assert.Equal("BlockedDoorClosed", new[] { "BlockedDoorClosed", "BlockedDoorOpened" }.Single(s => entryDoor.GetCurrentAnimatorStateInfo(0).IsName(s)));
+        Assert.Equal("BlockedDoorClosed", State());
+        Assert.True(Child(entryDoor.transform, "Block").gameObject.activeSelf);
         // The halls after it get their monsters now.
         Assert.Equal(2, MonstersOf(Hall(1, 1)).Count);
 
@@ -153,10 +158,17 @@ public class StageTests : World
         Assert.True(scrap.isPlayerInSight);
         Assert.True(scrap.transform.position.x < scrapStart - 1f);
 
+        // The closed door behind the player stops it.
+        Key("A", true);
+        Frames(300);
+        Key("A", false);
+        Assert.InRange(player.transform.position.x, entryDoor.transform.position.x + 0.5f, entryDoor.transform.position.x + 1f);
+        WalkRightTo(player, entryDoor.transform.position.x + 3f);
         ShootAll(hall);
         Flow.RunUntil(() => hall.mobLocalSpawnManager.gameObject.activeSelf == false, 300);
         Frames(2);
         Assert.True(entryDoor.GetBool("IsOpen"));
+        Assert.False(Child(entryDoor.transform, "Block").gameObject.activeSelf);
     }
 
     [Fact]
@@ -450,6 +462,12 @@ public class StageTests : World
         Assert.Equal(5, Breeds().Count);
         Assert.Equal(1, Breeds().Count(b => b == 6));
         Assert.False(waves.isEnd);
+
+        // Drawn to the player far off on their left, they stop at the room's wall, on its ground.
+        Frames(600);
+        Transform inside = waves.transform.parent;
+        Assert.All(Enumerable.Range(0, waves.transform.childCount).Select(i => waves.transform.GetChild(i).position),
+            p => Assert.True(p.x > inside.position.x - 15f && p.y > inside.position.y, p.ToString()));
     }
 
     // ------------------------------------------------------------------ the rooms' parts

@@ -238,7 +238,20 @@ namespace UnityEngine
 
         public bool GetBool(string n) => GetBool(StringToHash(n));
 
-        public bool GetBool(int id) => m_Bools.TryGetValue(id, out bool v) && v;
+        // A bool not set since the controller came (as in an instantiated copy) reads as its default.
+        public bool GetBool(int id) => m_Bools.TryGetValue(id, out bool v) ? v : m_Controller != null && DefaultBool(id);
+
+        private bool DefaultBool(int id)
+        {
+            foreach (KeyValuePair<string, bool> pair in m_Controller.boolDefaults)
+            {
+                if (StringToHash(pair.Key) == id)
+                {
+                    return pair.Value;
+                }
+            }
+            return false;
+        }
 
         public void SetFloat(string n, float v) => SetFloat(StringToHash(n), v);
 
