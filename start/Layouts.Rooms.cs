@@ -16,44 +16,76 @@ public static partial class Layouts
     /// <summary>Decorations per room layout: more than the rooms of a line and its parent line.</summary>
     public const int RoomDecorations = 6;
 
-    public static string RoomKey(int _index) => "Room" + _index;
+    /// <summary>A stage's hall of a decoration: each stage has its own halls (their spawners' breeds).</summary>
+    public static string RoomKey(int _stage, int _index) => StageKey(_stage) + "Room" + _index;
 
     /// <summary>The special rooms, by their index in MapGenerator.mapSpecialAssetReference.</summary>
     public static readonly string[] SpecialRooms =
         { "BossDoor", "LowReward", "MiddleReward", "HighReward", "Shop", "Lab", "Wave", "SealedDoor" };
 
-    public static string SpecialRoomKey(int _index) => "SpecialRoom" + SpecialRooms[_index];
+    /// <summary>The wave room's index among the special rooms: each stage has its own (its waves' breeds).</summary>
+    public const int WaveRoom = 6;
 
-    /// <summary>What each hall's spawner spawns: breed codes, their shares in percent, and how many.</summary>
-    public const string HallBreeds = "1/9";
+    public static string SpecialRoomKey(int _stage, int _index) =>
+        (_index == WaveRoom ? StageKey(_stage) : "") + "SpecialRoom" + SpecialRooms[_index];
+
+    /// <summary>
+    /// What each stage's halls spawn, by decoration: two breed codes, their shares in percent, and how
+    /// many. With the wave rooms' (WaveBreeds), every kind of the monster tables spawns in some stage:
+    /// the scrap and the drone in stage 0; the scraps, the normal dust, the dust colonies (500 to 503)
+    /// and two robots in stage 1; the robots, turrets and drones in stage 2; the burnt robots, the pots
+    /// and the cinders in stage 3; the statues in stages 4 and 5, with the ghosts in stage 5.
+    /// </summary>
+    public static readonly string[][] HallBreeds =
+    {
+        new[] { "1/9", "1/9", "1/9", "1/9", "1/9", "1/9" },
+        new[] { "2/5", "3/20", "21/25", "7/10", "500/501", "502/503" },
+        new[] { "8/11", "12/19", "28/13", "14/15", "17/27", "30/7" },
+        new[] { "16/26", "18/29", "22/16", "23/26", "24/29", "18/22" },
+        new[] { "31/32", "33/34", "35/36", "37/31", "32/33", "34/35" },
+        new[] { "38/39", "40/42", "43/45", "41/44", "38/41", "39/44" },
+    };
     public const string HallShares = "50/50";
     public const int HallMonsters = 2;
 
-    /// <summary>The wave room's breeds: two fixed waves (2 of "1/9" half and half after 0.5 s, then
-    /// one great dust, 6, after 1.5 s more) and a random wave (2 drawn 70/30 from "1/9" after 1 s).</summary>
-    public const string WaveBreeds = "1/9";
+    /// <summary>Each stage's wave room: two fixed waves (2 of the first breeds half and half after
+    /// 0.5 s, then one of the second after 1.5 s more) and a random wave (2 drawn 70/30 from the
+    /// last breeds after 1 s). Stage 0's second wave is the great dust, 6, which dying leaves two cell dusts.</summary>
+    public static readonly (string first, string second, string random)[] WaveBreeds =
+    {
+        ("1/9", "6", "1/9"),
+        ("2/7", "3", "5/20"),
+        ("11/17", "8", "12/30"),
+        ("16/22", "18", "26/29"),
+        ("31/34", "33", "36/37"),
+        ("41/43", "44", "40/42"),
+    };
 
     private static void RegisterRooms()
     {
         InPrefabScene(() =>
         {
-            for (int i = 0; i < RoomDecorations; i++)
-                Prefab(RoomKey(i), HallParts(Room("Room" + i, i, true), i));
-            Prefab(SpecialRoomKey(0), BossDoor());
-            for (int i = 1; i <= 6; i++)
-                Prefab(SpecialRoomKey(i), SpecialRoomParts(SpecialRoom(SpecialRooms[i], i == 6), i));
+            for (int stage = 0; stage < StageSceneCount; stage++)
+            {
+                for (int i = 0; i < RoomDecorations; i++)
+                    Prefab(RoomKey(stage, i), HallParts(Room("Room" + i, i, HallBreeds[stage][i]), i));
+                Prefab(SpecialRoomKey(stage, WaveRoom), SpecialRoom(SpecialRooms[WaveRoom], WaveBreeds[stage]));
+            }
+            Prefab(SpecialRoomKey(0, 0), BossDoor());
+            for (int i = 1; i < WaveRoom; i++)
+                Prefab(SpecialRoomKey(0, i), SpecialRoomParts(SpecialRoom(SpecialRooms[i], null), i));
             GameObject sealedDoor = Object(SpecialRooms[7]);
             sealedDoor.AddComponent<SpriteRenderer>();
-            Prefab(SpecialRoomKey(7), sealedDoor);
+            Prefab(SpecialRoomKey(0, 7), sealedDoor);
         });
     }
 
     /// <summary>
     /// A hall: its floor anchors (child 0 the wall, child 1 the opening), the four blocked doors, the
-    /// ground, the door socket, the entry trigger that closes the doors, and (when _monsters) the
-    /// enemy group with the spawn manager, a spawner and the path-find box.
+    /// ground, the door socket, the entry trigger that closes the doors, and (given breeds) the
+    /// enemy group with the spawn manager, a spawner of the breeds given and the path-find box.
     /// </summary>
-    public static GameObject Room(string _name, int _decoration, bool _monsters)
+    public static GameObject Room(string _name, int _decoration, string _breeds)
     {
         GameObject room = Object(_name);
         RoomController controller = room.AddComponent<RoomController>();
@@ -76,7 +108,7 @@ public static partial class Layouts
 
         GameObject enemies = Object("Enemy", room.transform);
         controller.enemyObj = enemies;
-        if (_monsters)
+        if (_breeds != null)
         {
             GameObject pathFind = PathFindBox(enemies.transform, new Vector2(4f, 2f), new Vector2(16f, 4f));
             GameObject manager = Object("SpawnManager", enemies.transform);
@@ -88,7 +120,7 @@ public static partial class Layouts
             GameObject spawner = Object("Spawner", type1.transform);
             spawner.transform.localPosition = new Vector3(8f, 1f, 0f);
             MonsterSpawnHandler handler = spawner.AddComponent<MonsterSpawnHandler>();
-            handler.monsterBreedCode = HallBreeds;
+            handler.monsterBreedCode = _breeds;
             handler.monsterCountRatio = HallShares;
             handler.maxMonsterCount = HallMonsters;
             handler.connectedController = pathFind.GetComponent<GraphPathFindObjectController>();
@@ -207,9 +239,9 @@ public static partial class Layouts
     /// <summary>
     /// A special room: child 0 holds the entrance door (child 0 of it, moved by MapGenerator onto a
     /// hall's door socket), child 1 the room itself with its ground, its walls and arrival spot; the wave room
-    /// also has its wave handler, started when the player comes in through the door.
+    /// also has its wave handler (its waves' breeds given), started when the player comes in through the door.
     /// </summary>
-    private static GameObject SpecialRoom(string _name, bool _wave)
+    private static GameObject SpecialRoom(string _name, (string first, string second, string random)? _waves)
     {
         GameObject room = Object(_name);
         GameObject entrance = Object("Entrance", room.transform);
@@ -231,7 +263,7 @@ public static partial class Layouts
             .Set("environmentBGM", new AssetReference());
         entrance.SetActive(true);
 
-        if (_wave)
+        if (_waves != null)
         {
             GameObject pathFind = PathFindBox(inside.transform, new Vector2(4f, 2f), new Vector2(16f, 4f));
             GameObject exit = Object("ExitDoor", inside.transform);
@@ -246,12 +278,12 @@ public static partial class Layouts
             handler.connectedController = pathFind.GetComponent<GraphPathFindObjectController>();
             handler.fixedWaveInform = new[]
             {
-                new strFixedWave { mobFixedBreedCode = WaveBreeds, mobFixedRatioCode = "50/50", fixedSpawnWaitngCode = 0.5f, maxMonsterCount = 2 },
-                new strFixedWave { mobFixedBreedCode = "6", mobFixedRatioCode = "100", fixedSpawnWaitngCode = 1.5f, maxMonsterCount = 1 },
+                new strFixedWave { mobFixedBreedCode = _waves.Value.first, mobFixedRatioCode = "50/50", fixedSpawnWaitngCode = 0.5f, maxMonsterCount = 2 },
+                new strFixedWave { mobFixedBreedCode = _waves.Value.second, mobFixedRatioCode = "100", fixedSpawnWaitngCode = 1.5f, maxMonsterCount = 1 },
             };
             handler.randomedWaveInforms = new[]
             {
-                new strRandomWave { mobBreedCode = WaveBreeds, mobRandomCode = "70/30", SpawnWaitngCode = 1f, maxMonsterCount = 2 },
+                new strRandomWave { mobBreedCode = _waves.Value.random, mobRandomCode = "70/30", SpawnWaitngCode = 1f, maxMonsterCount = 2 },
             };
             handler.m_ExitDoor = exit;
             handler.blackFog = fog.transform;

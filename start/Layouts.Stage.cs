@@ -83,15 +83,15 @@ public static partial class Layouts
             sounds.transform.GetChild(i).gameObject.SetActive(true);
         sounds.SetActive(true);
 
-        GameObject spawnRoom = Room("SpawnRoom", 0, false);
+        GameObject spawnRoom = Room("SpawnRoom", 0, null);
         spawnRoom.SetActive(true);
 
         var rooms = new AssetReference[RoomDecorations];
         for (int i = 0; i < RoomDecorations; i++)
-            rooms[i] = new AssetReference(RoomKey(i));
+            rooms[i] = new AssetReference(RoomKey(_index, i));
         var specials = new AssetReference[SpecialRooms.Length];
         for (int i = 0; i < SpecialRooms.Length; i++)
-            specials[i] = new AssetReference(SpecialRoomKey(i));
+            specials[i] = new AssetReference(SpecialRoomKey(_index, i));
 
         GameObject map = Object("Map");
         MapGenerator generator = map.AddComponent<MapGenerator>()

@@ -10,9 +10,9 @@ public class StageTests : World
 {
     /// <summary>
     /// The map and the monster runtime on their own: the monster managers and UnionFactorsEdit (with
-    /// a bare player body far off) in the bootstrap scene, and stage 5 loaded as its map alone.
+    /// a bare player body far off) in the bootstrap scene, and a stage (0) loaded as its map alone.
     /// </summary>
-    private GameObject MapOnItsOwn()
+    private GameObject MapOnItsOwn(int _stage = 0)
     {
         Boot();
         Flow.ToTitle();
@@ -31,12 +31,12 @@ public class StageTests : World
         factors.playerRigid = player.GetComponent<Rigidbody2D>();
         Layouts.MonsterTables(factors);
         edit.SetActive(true);
-        Catalog.RegisterScene(Layouts.StageKey(5), () => Layouts.StageMap(5));
+        Catalog.RegisterScene(Layouts.StageKey(_stage), () => Layouts.StageMap(_stage));
         // Without the gameplay scene, the rooms' parts that need its player, UI and equipment (the
         // magnetic fields, the shop, the locks) log their errors as they wake; the map goes on.
         Host.RethrowErrors = false;
-        GameManager.Instance.SceneFadeIn(SceneMode.Stage, 5);
-        Flow.RunUntil(() => Flow.Loaded("Stage5") && GameManager.Instance.IsSceneFadeIn == false);
+        GameManager.Instance.SceneFadeIn(SceneMode.Stage, _stage);
+        Flow.RunUntil(() => Flow.Loaded(Layouts.StageKey(_stage)) && GameManager.Instance.IsSceneFadeIn == false);
         Frames(2);
         Host.RethrowErrors = true;
         return player;
@@ -265,7 +265,7 @@ public class StageTests : World
     public void TheMapHasSevenLinesOfTwoOrThreeHallsAndPlacesEachSpecialRoomOnce()
     {
         MapOnItsOwn();
-        List<RoomController> halls = Halls("Stage5");
+        List<RoomController> halls = Halls("Stage0");
 
         Assert.Equal(Enumerable.Range(1, 7), halls.Select(h => h.LineLevel).Distinct().OrderBy(l => l));
         foreach (IGrouping<int, RoomController> line in halls.GroupBy(h => h.LineLevel))
@@ -278,7 +278,7 @@ public class StageTests : World
         foreach (RoomController hall in halls)
             Assert.Equal(0f, (hall.transform.position.x - 30f * hall.FieldLevel) % 1f, 3);
 
-        Transform map = Script.Find("Stage5/Map").transform;
+        Transform map = Script.Find("Stage0/Map").transform;
         var specials = new List<string>();
         for (int i = 0; i < map.childCount; i++)
         {
@@ -298,10 +298,10 @@ public class StageTests : World
         Assert.Equal(specials.Count - 1 + 4, sockets.Count);
         var bossDoors = sockets.Select(s => s.GetChild(0).GetComponent<InteractiveLoadScene>()).Where(d => d != null).ToList();
         Assert.Equal(2, bossDoors.Count);
-        Assert.All(bossDoors, d => Assert.True(d.SceneMode == SceneMode.Boss && d.SceneIndex == 5));
+        Assert.All(bossDoors, d => Assert.True(d.SceneMode == SceneMode.Boss && d.SceneIndex == 0));
         var ends = halls.Where(h => h.LineLevel >= 4 && h.EndOfLine).Select(h => h.doorTransform.GetChild(0).name).ToList();
         Assert.Equal(new[] { "BossDoor", "BossDoor", "SealedDoor", "SealedDoor" }, ends.Select(n => n.Replace("(Clone)", "")).OrderBy(n => n));
-        Assert.Equal(1, Script.Find("Stage5/SpawnRoom/DoorSocket").transform.childCount);
+        Assert.Equal(1, Script.Find("Stage0/SpawnRoom/DoorSocket").transform.childCount);
         Assert.False(GameManager.Instance.IsSceneFadeIn);
     }
 
@@ -443,7 +443,7 @@ public class StageTests : World
     public void TheWaveRoomSpawnsItsFixedWavesByShareAndItsRandomWaveByWeight()
     {
         MapOnItsOwn();
-        MonsterWaveHandler waves = Script.Find("Stage5/Map/Wave(Clone)/Inside/Waves").GetComponent<MonsterWaveHandler>();
+        MonsterWaveHandler waves = Script.Find("Stage0/Map/Wave(Clone)/Inside/Waves").GetComponent<MonsterWaveHandler>();
         waves.gameObject.SetActive(true);
         List<int> Breeds() => Enumerable.Range(0, waves.transform.childCount)
             .Select(i => waves.transform.GetChild(i).GetComponent<MonsterController>().mobIdentity.selectForBreed).OrderBy(b => b).ToList();
@@ -468,6 +468,28 @@ public class StageTests : World
         Transform inside = waves.transform.parent;
         Assert.All(Enumerable.Range(0, waves.transform.childCount).Select(i => waves.transform.GetChild(i).position),
             p => Assert.True(p.x > inside.position.x - 15f && p.y > inside.position.y, p.ToString()));
+    }
+
+    [Fact]
+    public void OverTheSixStagesEveryKindOfTheTablesSpawnsInTheHallsOrTheWaveRooms()
+    {
+        var spawned = new HashSet<int>();
+        for (int stage = 0; stage < Layouts.StageSceneCount; stage++)
+        {
+            MapOnItsOwn(stage);
+            // Each hall's spawners run (as the hall before it closes on the player), each wave room's waves (as its door wakes them).
+            foreach (RoomController hall in Halls(Layouts.StageKey(stage)))
+                hall.mobLocalSpawnManager.RunAllSpawner();
+            Transform map = Script.Find(Layouts.StageKey(stage) + "/Map").transform;
+            foreach (Transform room in Enumerable.Range(0, map.childCount).Select(map.GetChild).Where(r => r.name == "Wave(Clone)"))
+                Child(Child(room, "Inside"), "Waves").gameObject.SetActive(true);
+            Frames(200);
+            spawned.UnionWith(Host.All<MonsterController>().Select(m => m.mobIdentity.selectForBreed));
+        }
+        // The kinds of the tables and the dust colonies: every one.
+        int[] kinds = UnionFactorRead.mobsDictionary.Keys.Where(k => k > 0 && k < 100 || k >= 500).ToArray();
+        Assert.Equal(49, kinds.Length);
+        Assert.Empty(kinds.Except(spawned));
     }
 
     // ------------------------------------------------------------------ the rooms' parts
