@@ -212,26 +212,31 @@ public static partial class Layouts
         GameObject drops = Object("ConsumableSpawner", mob.transform);
         drops.AddComponent<ConsumableSpawner>()
             .Set("isMonster", true)
-            .Set("healthPotionList", Drops("healthPotionList"))
-            .Set("barrierPotionList", Drops("barrierPotionList"))
-            .Set("smallMoneyList", Drops("smallMoneyList", 2, 1f))
-            .Set("middleMoneyList", Drops("middleMoneyList"))
-            .Set("bigMoneyList", Drops("bigMoneyList"));
+            .Set("healthPotionList", Drops("healthPotionList", (0, 0.8f), (1, 0.2f)))
+            .Set("barrierPotionList", Drops("barrierPotionList", (0, 0.9f), (1, 0.1f)))
+            .Set("smallMoneyList", Drops("smallMoneyList", (2, 1f)))
+            .Set("middleMoneyList", Drops("middleMoneyList", (0, 0.8f), (1, 0.2f)))
+            .Set("bigMoneyList", Drops("bigMoneyList", (0, 0.95f), (1, 0.05f)));
         drops.SetActive(true);
         return mob;
     }
 
-    /// <summary>A ConsumableSpawner drop list (its element type is private to it): count, chance (none: empty).</summary>
-    private static object Drops(string _field, int _count = 0, float _percentage = 0f)
+    /// <summary>
+    /// A ConsumableSpawner drop list (its element type is private to it): its entries, a count and its
+    /// chance each (a list of one always drops its count; a first entry of none gives the others a chance).
+    /// </summary>
+    private static object Drops(string _field, params (int count, float percentage)[] _entries)
     {
         Type listType = typeof(ConsumableSpawner).GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType;
         Type entryType = listType.GetGenericArguments()[0];
-        object entry = Activator.CreateInstance(entryType);
-        entryType.GetField("count").SetValue(entry, _count);
-        entryType.GetField("percentage").SetValue(entry, _percentage);
         var list = (IList)Activator.CreateInstance(listType);
-        if (_count > 0)
+        foreach ((int count, float percentage) in _entries)
+        {
+            object entry = Activator.CreateInstance(entryType);
+            entryType.GetField("count").SetValue(entry, count);
+            entryType.GetField("percentage").SetValue(entry, percentage);
             list.Add(entry);
+        }
         return list;
     }
 

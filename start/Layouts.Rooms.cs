@@ -193,7 +193,7 @@ public static partial class Layouts
     }
 
     /// <summary>The box a room's monsters search paths in (its scale is the box), with its grid cell.</summary>
-    private static GameObject PathFindBox(Transform _parent, Vector2 _at, Vector2 _size)
+    public static GameObject PathFindBox(Transform _parent, Vector2 _at, Vector2 _size)
     {
         GameObject box = Object("PathFind", _parent);
         box.transform.localPosition = _at;

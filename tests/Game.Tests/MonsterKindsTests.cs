@@ -160,14 +160,10 @@ public class MonsterKindsTests : World
         return _condition();
     }
 
-    /// <summary>A room's path box around the lobby floor (not woken: its graph is not built).</summary>
+    /// <summary>A room's path box around the lobby floor, as the start builds the rooms' (its graph built: the kinds that wander pick its points).</summary>
     private static GraphPathFindObjectController PathBox(GameObject _player)
     {
-        var box = new GameObject("PathBox");
-        box.SetActive(false);
-        box.transform.position = _player.transform.position + new Vector3(0f, 3f, 0f);
-        box.transform.localScale = new Vector3(30f, 8f, 1f);
-        return box.AddComponent<GraphPathFindObjectController>();
+        return Layouts.PathFindBox(null, _player.transform.position + new Vector3(0f, 3f, 0f), new Vector2(30f, 8f)).GetComponent<GraphPathFindObjectController>();
     }
 
     /// <summary>The game started and the lobby (with its monster managers and tables) loaded; its player.</summary>

@@ -180,7 +180,7 @@ public class StageTests : World
         MonsterController scrap = MonstersOf(hall).Single(m => m.mobIdentity.selectForBreed == 1);
         Animator animator = scrap.GetComponent<Animator>();
         Assert.False(GameManager.Instance.GetUnlockCollectionXML(Collection.Monster, 0));
-        int dropsBefore = Host.All<ConsumableItemObject>().Count();
+        List<ConsumableItemObject> dropsBefore = Host.All<ConsumableItemObject>().ToList();
 
         bool sawDeathClip = false;
         float lowest = scrap.refCollector.getCurHP;
@@ -193,7 +193,7 @@ public class StageTests : World
             lowest = Mathf.Min(lowest, scrap.refCollector.getCurHP);
             if (animator.runtimeAnimatorController != null && animator.GetCurrentAnimatorStateInfo(0).IsName("LightScrapsDeathAnim"))
                 sawDeathClip = true;
-            if (scrap.refCollector.isMobHpZero && Host.All<ConsumableItemObject>().Count() == dropsBefore + 2)
+            if (scrap.refCollector.isMobHpZero && Host.All<ConsumableItemObject>().Count() > dropsBefore.Count)
                 Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Monster, 0));
         }
         UnityEngine.InputSystem.Mouse.current.SetButton("left", false);
@@ -202,9 +202,29 @@ public class StageTests : World
         Assert.True(sawDeathClip);
         Assert.False(scrap.gameObject.activeSelf);
         Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Monster, 0));
-        Assert.Equal(dropsBefore + 2, Host.All<ConsumableItemObject>().Count());
+        // Its drops: its two small moneys and, by its lists' chances, a middle one.
+        Assert.Equal(new[] { "MiddleMoney(Clone)", "SmallMoney(Clone)", "SmallMoney(Clone)" }, Host.All<ConsumableItemObject>().Except(dropsBefore).Select(c => c.transform.parent.name).OrderBy(n => n));
         Assert.Contains(scrap.gameObject, MonsterCreatureManager.dictnaryAllQueue[1]);
         Assert.Equal(UnionFactorRead.INCLUDES_GAMEOB_MOBS, scrap.transform.parent.name);
+    }
+
+    [Fact]
+    public void KilledMonstersDropPotionsAndMoreMoneyByTheirListsChancesBesideTheirSmallMoney()
+    {
+        Player player = ToStage();
+        List<ConsumableItemObject> before = Host.All<ConsumableItemObject>().ToList();
+        for (int i = 0; i < 20; i++)
+        {
+            GameObject scrap = MonsterCreatureManager.Spawn(1, (Vector2)player.transform.position + new Vector2(-6f, 1f));
+            Frames(30);
+            MobLevelStatCollect.MobHurtFunc(scrap, 1000f, 1f);
+            Flow.RunUntil(() => !scrap.activeSelf, 120);
+        }
+        ILookup<string, ConsumableItemObject> drops = Host.All<ConsumableItemObject>().Except(before).ToLookup(c => c.transform.parent.name);
+        Assert.Equal(40, drops["SmallMoney(Clone)"].Count());
+        Assert.NotEmpty(drops["HealthPotion(Clone)"]);
+        Assert.NotEmpty(drops["BarrierPotion(Clone)"]);
+        Assert.NotEmpty(drops["MiddleMoney(Clone)"]);
     }
 
     [Fact]
