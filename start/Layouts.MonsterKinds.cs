@@ -160,8 +160,8 @@ public static partial class Layouts
             Prefab(TableKey<MonsterPrefabs>("turretEncroachedClone"), TurretEncroached());
             for (int i = 1; i <= 4; i++)
                 Prefab(TableKey<ColonyPrefabs>("DustType0" + i), DustColony(499 + i));
-            // The three small scraps that the heavy scrap's third attack raises (MonsterCreatureManager key 100).
-            Prefab(TableKey<MobCreationUnitPrefabs>("ScrapHeavyType_1"), ScrapLight());
+            // The three small scraps that the heavy scrap's third attack raises (MonsterCreatureManager key 100, their breed).
+            Prefab(TableKey<MobCreationUnitPrefabs>("ScrapHeavyType_1"), Unit(ScrapLight(), 100));
             foreach ((string key, Type handler, bool projectile) in Shots)
             {
                 GameObject shot = Shot(key.Substring(key.IndexOf('/') + 1), handler, projectile);

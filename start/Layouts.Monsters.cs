@@ -135,8 +135,9 @@ public static partial class Layouts
             Prefab(TableKey<MonsterPrefabs>("droneGeneralClone"), DroneGeneral());
             Prefab(TableKey<MonsterPrefabs>("dustGreatClone"), DustGreat());
             Prefab(TableKey<MonsterPrefabs>("dustCellClone"), DustCell());
-            // What the great dust leaves behind (MonsterCreatureManager key 101): cell dusts.
-            Prefab(TableKey<MobCreationUnitPrefabs>("DustGreatType_1"), DustCell());
+            // What the great dust leaves behind (MonsterCreatureManager key 101): cell dusts, of that
+            // breed, as the pool takes a monster back under its breed.
+            Prefab(TableKey<MobCreationUnitPrefabs>("DustGreatType_1"), Unit(DustCell(), 101));
             // The great dust's dash box (a child of it) and the blast where its dash lands.
             Prefab(TableKey<MobDamageUnitPrefabs>("dmgObDustGreatTp1"), DamageBox<DamageBoxHandlerGreatDust>("GreatDustDashBox", new Vector2(1.4f, 1.4f)));
             Prefab(TableKey<MobDamageUnitPrefabs>("dmgObDustGreatTp2"), DamageBox<ExplosionBoxHandlerDust>("GreatDustBlast", new Vector2(3f, 1.5f)));
@@ -149,6 +150,13 @@ public static partial class Layouts
             // The bullet-hit burst of the robots, which the drone's missile uses too (code 1102101).
             Prefab(TableKey<MonsterEffectPrefabs>("RobotGeneralTp1"), Effect("BulletHitEffect"));
         });
+    }
+
+    /// <summary>A kind raised by another under a MonsterCreatureManager key of its own, given that key as its breed.</summary>
+    private static GameObject Unit(GameObject _mob, int _key)
+    {
+        _mob.GetComponent<MonsterController>().mobIdentity.selectForBreed = _key;
+        return _mob;
     }
 
     /// <summary>Registers a prefab built in the prefab scene; a prefab is saved active, as the engine does.</summary>

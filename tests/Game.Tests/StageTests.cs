@@ -246,16 +246,20 @@ public class StageTests : World
         Assert.All(Enumerable.Range(0, 5), i => Assert.True(waves.transform.GetChild(i).GetComponent<MonsterController>().isPlayerInSight));
         Flow.RunUntil(() => player.Health < player.MaxHealth, 900);
 
-        // The great dust of the second fixed wave, killed, summons two cell dusts (MonsterCreatureManager, key 101).
+        // The great dust of the second fixed wave, killed, summons two cell dusts (MonsterCreatureManager,
+        // key 101, their breed), which killed go back to that pool.
         GameObject great = Live(6).Single();
         Vector2 at = great.transform.position;
         MobLevelStatCollect.MobHurtFunc(great, 1000f, 1f);
         Frames(1);
-        List<GameObject> cells = Live(4);
+        List<GameObject> cells = Live(101);
         Assert.Equal(2, cells.Count);
         Assert.All(cells, c => Assert.True(Vector2.Distance(at, c.transform.position) < 0.6f));
         Assert.All(cells, c => Assert.True(c.GetComponent<MonsterController>().isPlayerInSight));
         Flow.RunUntil(() => great.activeSelf == false, 120);
+        cells.ForEach(MobLevelStatCollect.RemoveMob);
+        Flow.RunUntil(() => cells.All(c => !c.activeSelf), 300);
+        Assert.Equal(cells, MonsterCreatureManager.dictnaryAllQueue[101]);
     }
 
     [Fact]
