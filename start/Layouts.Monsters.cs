@@ -107,8 +107,9 @@ public static partial class Layouts
             Prefab(TableKey<MonsterPrefabs>("droneGeneralClone"), DroneGeneral());
             Prefab(TableKey<MonsterPrefabs>("dustGreatClone"), DustGreat());
             Prefab(TableKey<MonsterPrefabs>("dustCellClone"), DustCell());
-            // What the great dust leaves behind (MonsterCreatureManager key 101): cell dusts.
-            Prefab(TableKey<MobCreationUnitPrefabs>("DustGreatType_1"), DustCell());
+            // What the great dust leaves behind (MonsterCreatureManager key 101): cell dusts, of that
+            // breed, as the pool takes a monster back under its breed.
+            Prefab(TableKey<MobCreationUnitPrefabs>("DustGreatType_1"), Unit(DustCell(), 101));
             // The great dust's dash box (a child of it) and the blast where its dash lands.
             Prefab(TableKey<MobDamageUnitPrefabs>("dmgObDustGreatTp1"), DamageBox<DamageBoxHandlerGreatDust>("GreatDustDashBox", new Vector2(1.4f, 1.4f)));
             Prefab(TableKey<MobDamageUnitPrefabs>("dmgObDustGreatTp2"), DamageBox<ExplosionBoxHandlerDust>("GreatDustBlast", new Vector2(3f, 1.5f)));
@@ -121,6 +122,13 @@ public static partial class Layouts
             // The bullet-hit burst of the robots, which the drone's missile uses too (code 1102101).
             Prefab(TableKey<MonsterEffectPrefabs>("RobotGeneralTp1"), Effect("BulletHitEffect"));
         });
+    }
+
+    /// <summary>A kind raised by another under a MonsterCreatureManager key of its own, given that key as its breed.</summary>
+    private static GameObject Unit(GameObject _mob, int _key)
+    {
+        _mob.GetComponent<MonsterController>().mobIdentity.selectForBreed = _key;
+        return _mob;
     }
 
     /// <summary>Registers a prefab built in the prefab scene; a prefab is saved active, as the engine does.</summary>
@@ -184,26 +192,31 @@ public static partial class Layouts
         GameObject drops = Object("ConsumableSpawner", mob.transform);
         drops.AddComponent<ConsumableSpawner>()
             .Set("isMonster", true)
-            .Set("healthPotionList", Drops("healthPotionList"))
-            .Set("barrierPotionList", Drops("barrierPotionList"))
-            .Set("smallMoneyList", Drops("smallMoneyList", 2, 1f))
-            .Set("middleMoneyList", Drops("middleMoneyList"))
-            .Set("bigMoneyList", Drops("bigMoneyList"));
+            .Set("healthPotionList", Drops("healthPotionList", (0, 0.8f), (1, 0.2f)))
+            .Set("barrierPotionList", Drops("barrierPotionList", (0, 0.9f), (1, 0.1f)))
+            .Set("smallMoneyList", Drops("smallMoneyList", (2, 1f)))
+            .Set("middleMoneyList", Drops("middleMoneyList", (0, 0.8f), (1, 0.2f)))
+            .Set("bigMoneyList", Drops("bigMoneyList", (0, 0.95f), (1, 0.05f)));
         drops.SetActive(true);
         return mob;
     }
 
-    /// <summary>A ConsumableSpawner drop list (its element type is private to it): count, chance (none: empty).</summary>
-    private static object Drops(string _field, int _count = 0, float _percentage = 0f)
+    /// <summary>
+    /// A ConsumableSpawner drop list (its element type is private to it): its entries, a count and its
+    /// chance each (a list of one always drops its count; a first entry of none gives the others a chance).
+    /// </summary>
+    private static object Drops(string _field, params (int count, float percentage)[] _entries)
     {
         Type listType = typeof(ConsumableSpawner).GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType;
         Type entryType = listType.GetGenericArguments()[0];
-        object entry = Activator.CreateInstance(entryType);
-        entryType.GetField("count").SetValue(entry, _count);
-        entryType.GetField("percentage").SetValue(entry, _percentage);
         var list = (IList)Activator.CreateInstance(listType);
-        if (_count > 0)
+        foreach ((int count, float percentage) in _entries)
+        {
+            object entry = Activator.CreateInstance(entryType);
+            entryType.GetField("count").SetValue(entry, count);
+            entryType.GetField("percentage").SetValue(entry, percentage);
             list.Add(entry);
+        }
         return list;
     }
 

@@ -10,9 +10,9 @@ public class StageTests : World
 {
     /// <summary>
     /// The map and the monster runtime on their own: the monster managers and UnionFactorsEdit (with
-    /// a bare player body far off) in the bootstrap scene, and stage 5 loaded as its map alone.
+    /// a bare player body far off) in the bootstrap scene, and a stage (0) loaded as its map alone.
     /// </summary>
-    private GameObject MapOnItsOwn()
+    private GameObject MapOnItsOwn(int _stage = 0)
     {
         Boot();
         Flow.ToTitle();
@@ -31,12 +31,12 @@ public class StageTests : World
         factors.playerRigid = player.GetComponent<Rigidbody2D>();
         Layouts.MonsterTables(factors);
         edit.SetActive(true);
-        Catalog.RegisterScene(Layouts.StageKey(5), () => Layouts.StageMap(5));
+        Catalog.RegisterScene(Layouts.StageKey(_stage), () => Layouts.StageMap(_stage));
         // Without the gameplay scene, the rooms' parts that need its player, UI and equipment (the
         // magnetic fields, the shop, the locks) log their errors as they wake; the map goes on.
         Host.RethrowErrors = false;
-        GameManager.Instance.SceneFadeIn(SceneMode.Stage, 5);
-        Flow.RunUntil(() => Flow.Loaded("Stage5") && GameManager.Instance.IsSceneFadeIn == false);
+        GameManager.Instance.SceneFadeIn(SceneMode.Stage, _stage);
+        Flow.RunUntil(() => Flow.Loaded(Layouts.StageKey(_stage)) && GameManager.Instance.IsSceneFadeIn == false);
         Frames(2);
         Host.RethrowErrors = true;
         return player;
@@ -139,11 +139,16 @@ public class StageTests : World
         RoomController hall = Hall(1, 0);
         Animator entryDoor = BlockedDoor(hall, "blockedDoorLeftOne");
         Assert.True(entryDoor.gameObject.activeSelf);
+        // Open until the hall closes it: the player walks through.
+        Assert.True(entryDoor.GetBool("IsOpen"));
+        string State() => new[] { "BlockedDoorClosed", "BlockedDoorOpened" }.Single(s => entryDoor.GetCurrentAnimatorStateInfo(0).IsName(s));
+        Assert.Equal("BlockedDoorOpened", State());
 
         WalkRightTo(player, 31f);
         Assert.False(entryDoor.GetBool("IsOpen"));
         Frames(2);
-        Assert.Equal("BlockedDoorClosed", new[] { "BlockedDoorClosed", "BlockedDoorOpened" }.Single(s => entryDoor.GetCurrentAnimatorStateInfo(0).IsName(s)));
+        Assert.Equal("BlockedDoorClosed", State());
+        Assert.True(Child(entryDoor.transform, "Block").gameObject.activeSelf);
         // The halls after it get their monsters now.
         Assert.Equal(2, MonstersOf(Hall(1, 1)).Count);
 
@@ -153,10 +158,17 @@ public class StageTests : World
         Assert.True(scrap.isPlayerInSight);
         Assert.True(scrap.transform.position.x < scrapStart - 1f);
 
+        // The closed door behind the player stops it.
+        Key("A", true);
+        Frames(300);
+        Key("A", false);
+        Assert.InRange(player.transform.position.x, entryDoor.transform.position.x + 0.5f, entryDoor.transform.position.x + 1f);
+        WalkRightTo(player, entryDoor.transform.position.x + 3f);
         ShootAll(hall);
         Flow.RunUntil(() => hall.mobLocalSpawnManager.gameObject.activeSelf == false, 300);
         Frames(2);
         Assert.True(entryDoor.GetBool("IsOpen"));
+        Assert.False(Child(entryDoor.transform, "Block").gameObject.activeSelf);
     }
 
     [Fact]
@@ -168,7 +180,7 @@ public class StageTests : World
         MonsterController scrap = MonstersOf(hall).Single(m => m.mobIdentity.selectForBreed == 1);
         Animator animator = scrap.GetComponent<Animator>();
         Assert.False(GameManager.Instance.GetUnlockCollectionXML(Collection.Monster, 0));
-        int dropsBefore = Host.All<ConsumableItemObject>().Count();
+        List<ConsumableItemObject> dropsBefore = Host.All<ConsumableItemObject>().ToList();
 
         bool sawDeathClip = false;
         float lowest = scrap.refCollector.getCurHP;
@@ -181,7 +193,7 @@ public class StageTests : World
             lowest = Mathf.Min(lowest, scrap.refCollector.getCurHP);
             if (animator.runtimeAnimatorController != null && animator.GetCurrentAnimatorStateInfo(0).IsName("LightScrapsDeathAnim"))
                 sawDeathClip = true;
-            if (scrap.refCollector.isMobHpZero && Host.All<ConsumableItemObject>().Count() == dropsBefore + 2)
+            if (scrap.refCollector.isMobHpZero && Host.All<ConsumableItemObject>().Count() > dropsBefore.Count)
                 Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Monster, 0));
         }
         UnityEngine.InputSystem.Mouse.current.SetButton("left", false);
@@ -190,7 +202,8 @@ public class StageTests : World
         Assert.True(sawDeathClip);
         Assert.False(scrap.gameObject.activeSelf);
         Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Monster, 0));
-        Assert.Equal(dropsBefore + 2, Host.All<ConsumableItemObject>().Count());
+        // Its drops: its two small moneys and, by its lists' chances, a middle one.
+        Assert.Equal(new[] { "MiddleMoney(Clone)", "SmallMoney(Clone)", "SmallMoney(Clone)" }, Host.All<ConsumableItemObject>().Except(dropsBefore).Select(c => c.transform.parent.name).OrderBy(n => n));
         Assert.Contains(scrap.gameObject, MonsterCreatureManager.dictnaryAllQueue[1]);
         Assert.Equal(UnionFactorRead.INCLUDES_GAMEOB_MOBS, scrap.transform.parent.name);
     }
@@ -205,6 +218,25 @@ public class StageTests : World
         GameObject scrap = MonsterCreatureManager.Spawn(1, new Vector2(98f, 7f));
         Frames(5);
         Assert.InRange(scrap.transform.position.x, 97f, 99f);
+    }
+
+    [Fact]
+    public void KilledMonstersDropPotionsAndMoreMoneyByTheirListsChancesBesideTheirSmallMoney()
+    {
+        Player player = ToStage();
+        List<ConsumableItemObject> before = Host.All<ConsumableItemObject>().ToList();
+        for (int i = 0; i < 20; i++)
+        {
+            GameObject scrap = MonsterCreatureManager.Spawn(1, (Vector2)player.transform.position + new Vector2(-6f, 1f));
+            Frames(30);
+            MobLevelStatCollect.MobHurtFunc(scrap, 1000f, 1f);
+            Flow.RunUntil(() => !scrap.activeSelf, 120);
+        }
+        ILookup<string, ConsumableItemObject> drops = Host.All<ConsumableItemObject>().Except(before).ToLookup(c => c.transform.parent.name);
+        Assert.Equal(40, drops["SmallMoney(Clone)"].Count());
+        Assert.NotEmpty(drops["HealthPotion(Clone)"]);
+        Assert.NotEmpty(drops["BarrierPotion(Clone)"]);
+        Assert.NotEmpty(drops["MiddleMoney(Clone)"]);
     }
 
     [Fact]
@@ -226,16 +258,20 @@ public class StageTests : World
         Assert.All(Enumerable.Range(0, 5), i => Assert.True(waves.transform.GetChild(i).GetComponent<MonsterController>().isPlayerInSight));
         Flow.RunUntil(() => player.Health < player.MaxHealth, 900);
 
-        // The great dust of the second fixed wave, killed, summons two cell dusts (MonsterCreatureManager, key 101).
+        // The great dust of the second fixed wave, killed, summons two cell dusts (MonsterCreatureManager,
+        // key 101, their breed), which killed go back to that pool.
         GameObject great = Live(6).Single();
         Vector2 at = great.transform.position;
         MobLevelStatCollect.MobHurtFunc(great, 1000f, 1f);
         Frames(1);
-        List<GameObject> cells = Live(4);
+        List<GameObject> cells = Live(101);
         Assert.Equal(2, cells.Count);
         Assert.All(cells, c => Assert.True(Vector2.Distance(at, c.transform.position) < 0.6f));
         Assert.All(cells, c => Assert.True(c.GetComponent<MonsterController>().isPlayerInSight));
         Flow.RunUntil(() => great.activeSelf == false, 120);
+        cells.ForEach(MobLevelStatCollect.RemoveMob);
+        Flow.RunUntil(() => cells.All(c => !c.activeSelf), 300);
+        Assert.Equal(cells, MonsterCreatureManager.dictnaryAllQueue[101]);
     }
 
     [Fact]
@@ -265,7 +301,7 @@ public class StageTests : World
     public void TheMapHasSevenLinesOfTwoOrThreeHallsAndPlacesEachSpecialRoomOnce()
     {
         MapOnItsOwn();
-        List<RoomController> halls = Halls("Stage5");
+        List<RoomController> halls = Halls("Stage0");
 
         Assert.Equal(Enumerable.Range(1, 7), halls.Select(h => h.LineLevel).Distinct().OrderBy(l => l));
         foreach (IGrouping<int, RoomController> line in halls.GroupBy(h => h.LineLevel))
@@ -278,7 +314,7 @@ public class StageTests : World
         foreach (RoomController hall in halls)
             Assert.Equal(0f, (hall.transform.position.x - 30f * hall.FieldLevel) % 1f, 3);
 
-        Transform map = Script.Find("Stage5/Map").transform;
+        Transform map = Script.Find("Stage0/Map").transform;
         var specials = new List<string>();
         for (int i = 0; i < map.childCount; i++)
         {
@@ -298,10 +334,10 @@ public class StageTests : World
         Assert.Equal(specials.Count - 1 + 4, sockets.Count);
         var bossDoors = sockets.Select(s => s.GetChild(0).GetComponent<InteractiveLoadScene>()).Where(d => d != null).ToList();
         Assert.Equal(2, bossDoors.Count);
-        Assert.All(bossDoors, d => Assert.True(d.SceneMode == SceneMode.Boss && d.SceneIndex == 5));
+        Assert.All(bossDoors, d => Assert.True(d.SceneMode == SceneMode.Boss && d.SceneIndex == 0));
         var ends = halls.Where(h => h.LineLevel >= 4 && h.EndOfLine).Select(h => h.doorTransform.GetChild(0).name).ToList();
         Assert.Equal(new[] { "BossDoor", "BossDoor", "SealedDoor", "SealedDoor" }, ends.Select(n => n.Replace("(Clone)", "")).OrderBy(n => n));
-        Assert.Equal(1, Script.Find("Stage5/SpawnRoom/DoorSocket").transform.childCount);
+        Assert.Equal(1, Script.Find("Stage0/SpawnRoom/DoorSocket").transform.childCount);
         Assert.False(GameManager.Instance.IsSceneFadeIn);
     }
 
@@ -409,7 +445,7 @@ public class StageTests : World
     public void TheWaveRoomSpawnsItsFixedWavesByShareAndItsRandomWaveByWeight()
     {
         MapOnItsOwn();
-        MonsterWaveHandler waves = Script.Find("Stage5/Map/Wave(Clone)/Inside/Waves").GetComponent<MonsterWaveHandler>();
+        MonsterWaveHandler waves = Script.Find("Stage0/Map/Wave(Clone)/Inside/Waves").GetComponent<MonsterWaveHandler>();
         waves.gameObject.SetActive(true);
         List<int> Breeds() => Enumerable.Range(0, waves.transform.childCount)
             .Select(i => waves.transform.GetChild(i).GetComponent<MonsterController>().mobIdentity.selectForBreed).OrderBy(b => b).ToList();
@@ -428,6 +464,34 @@ public class StageTests : World
         Assert.Equal(5, Breeds().Count);
         Assert.Equal(1, Breeds().Count(b => b == 6));
         Assert.False(waves.isEnd);
+
+        // Drawn to the player far off on their left, they stop at the room's wall, on its ground.
+        Frames(600);
+        Transform inside = waves.transform.parent;
+        Assert.All(Enumerable.Range(0, waves.transform.childCount).Select(i => waves.transform.GetChild(i).position),
+            p => Assert.True(p.x > inside.position.x - 15f && p.y > inside.position.y, p.ToString()));
+    }
+
+    [Fact]
+    public void OverTheSixStagesEveryKindOfTheTablesSpawnsInTheHallsOrTheWaveRooms()
+    {
+        var spawned = new HashSet<int>();
+        for (int stage = 0; stage < Layouts.StageSceneCount; stage++)
+        {
+            MapOnItsOwn(stage);
+            // Each hall's spawners run (as the hall before it closes on the player), each wave room's waves (as its door wakes them).
+            foreach (RoomController hall in Halls(Layouts.StageKey(stage)))
+                hall.mobLocalSpawnManager.RunAllSpawner();
+            Transform map = Script.Find(Layouts.StageKey(stage) + "/Map").transform;
+            foreach (Transform room in Enumerable.Range(0, map.childCount).Select(map.GetChild).Where(r => r.name == "Wave(Clone)"))
+                Child(Child(room, "Inside"), "Waves").gameObject.SetActive(true);
+            Frames(200);
+            spawned.UnionWith(Host.All<MonsterController>().Select(m => m.mobIdentity.selectForBreed));
+        }
+        // The kinds of the tables and the dust colonies: every one.
+        int[] kinds = UnionFactorRead.mobsDictionary.Keys.Where(k => k > 0 && k < 100 || k >= 500).ToArray();
+        Assert.Equal(49, kinds.Length);
+        Assert.Empty(kinds.Except(spawned));
     }
 
     // ------------------------------------------------------------------ the rooms' parts
