@@ -61,8 +61,8 @@ public static partial class Layouts
             .Set("upwardCount", 1)
             .Set("playerParent", parent.transform);
         player.AddComponent<Gravity>()
-            .Set("gravity", 3f)
-            .Set("fallMultiplier", 3f)
+            .Set("gravity", 2f)
+            .Set("fallMultiplier", 2.5f)
             .Set("slideGravity", 0.3f);
         player.AddComponent<WallSlide>()
             .Set("layerMask", (LayerMask)Mask("Ground"))

@@ -103,7 +103,7 @@ public class CombatTests : World
         ShieldBody shield = Host.All<ShieldBody>().Single();
         Assert.True(shield.transform.position.x < body.position.x);
 
-        Press("Space", 15);
+        Press("Space", 8);
         Frames(20);
         Assert.Equal(100f, player.Health);
         Assert.Equal("100 / 100", Flow.Text("UI/HUD/Status/HpText"));

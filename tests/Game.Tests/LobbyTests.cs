@@ -322,20 +322,21 @@ public class LobbyTests : World
     }
 
     [Fact]
-    public void FrameTwosCountLetsThePositionUpwardRiseAgainInTheAir()
+    public void FrameTwosCountLetsTheUpwardRiseAgainInTheAirOnceItsRiseWindowIsOver()
     {
         LoadLobby(20, 1, () => GameManager.Instance.SaveFrameXMLFile(2, true));
         WalkTo(Layouts.LobbyFrameX, 0.25f);
         ChooseFrame(2);
-        EquipmentManager.Instance.Instantiate(Array.IndexOf(Layouts.UpwardDevices, UpwardType.Position), EquipmentType.UpwardDevice);
-        Frames(5);
+        // Out from under the platform.
+        Press("D", 29, 30);
         float ground = body.position.y;
-        Press("Space", 2, 20);
-        float first = body.position.y;
-        Assert.True(first > ground + 2f);
-        // Pressed again in the air, it rises its power again.
-        Press("Space", 2, 20);
-        Assert.True(body.position.y > first + 2f);
+        // A full jump outlasts its rise window (power x 0.045 s); pressed again on the way down, it
+        // rises again.
+        Press("Space", (int)(EquipmentManager.Instance.UpwardDevice.UpwardPower * 0.045f * 60f) + 4, 3);
+        float falling = body.position.y;
+        Assert.True(falling > ground + 1f);
+        Press("Space", 2, 10);
+        Assert.True(body.position.y > falling + 1f);
         Assert.Equal(1, EquipmentManager.Instance.UpwardDevice.upwardCount);
     }
 

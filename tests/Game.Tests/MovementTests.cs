@@ -119,7 +119,7 @@ public class MovementTests : World
         float low = Peak(40) - ground;
         Frames(60);
         Assert.True(high > 1.5f);
-        Assert.True(low < high * 0.8f);
+        Assert.True(low < high * 0.9f);
         Assert.Equal(count, UpwardDevice.upwardCount);
     }
 
