@@ -421,30 +421,52 @@ public class BossTests : World
         MonsterController tumor = Boss("ScrapTumor");
         Animator animator = tumor.GetComponent<Animator>();
         Flow.RunUntil(() => Flow.Active("BossUI/Bar"), 200);
-        MonsterController[] Called(int _breed) => Host.All<MonsterController>().Where(m => m.mobIdentity.selectForBreed == _breed).ToArray();
+        MonsterController[] Called(int _breed) => Host.All<MonsterController>().Where(m => m.mobIdentity.selectForBreed == _breed && m.mobLevelStat.curHp > 0f).ToArray();
+
+        // The screams 2 and 3 hang under the scream 1, and a scream waits while its limit of called
+        // monsters is out (six scraps for the 1, seven cell dusts for the 2, three great dusts for the
+        // 3): the player shoots down all it calls but the held ones, till they see the player. The
+        // clip that was playing as they did is returned.
+        string RunTillReleased(MonsterController[] _held)
+        {
+            string clip = Current(animator);
+            for (int i = 0; i < 2400 && !_held.Any(m => m.isPlayerInSight); i++)
+            {
+                foreach (MonsterController called in new[] { 1, 2, 4, 6 }.SelectMany(Called).Except(_held))
+                    Sensor(called).Hit(10000f);
+                clip = Current(animator);
+                Frames(1);
+            }
+            Assert.All(_held, m => Assert.True(m.isPlayerInSight));
+            return clip;
+        }
 
         // Its scream-2 clip (the first shot plays it too): five cell dusts out of mouth 2, blind until
         // the scream 2 itself ends, then all at once on the player.
         Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_SCREAM_TP2, 600);
         Flow.RunUntil(() => Called(4).Length == 5, 120);
+        MonsterController[] five = Called(4);
         Vector3 mouth2 = Script.Find("ScrapTumor/Mouth2").transform.position;
-        Assert.All(Called(4), m => Assert.InRange(Vector3.Distance(mouth2, m.transform.position), 0f, 0.5f));
-        Assert.All(Called(4), m => Assert.False(m.isPlayerInSight));
-        Flow.RunUntil(() => Called(4).Any(m => m.isPlayerInSight), 600);
-        Assert.All(Called(4), m => Assert.True(m.isPlayerInSight));
+        Assert.All(five, m => Assert.InRange(Vector3.Distance(mouth2, m.transform.position), 0f, 0.5f));
+        Assert.All(five, m => Assert.False(m.isPlayerInSight));
+        Assert.Equal(AnimCtrlrScrapTumor.CLIP_SCREAM_TP2, RunTillReleased(five));
 
-        // Its scream-3 clip (the second shot plays it too): a great dust, tracking, and two more
-        // cell dusts; the great dust is held until the scream 3 itself ends, then it sees the player
-        // and moves as usual.
-        Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_SCREAM_TP3, 900);
-        int cells = Called(4).Length;
-        Flow.RunUntil(() => Called(6).Length == 1, 120);
-        MonsterController great = Called(6)[0];
-        Assert.Equal(MobMoveStateGroup.Track, great.refCollector.p_moveState);
-        Assert.Equal(cells + 2, Called(4).Length);
-        Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_IDLE, 120);
+        // Its scream-3 clip (the second shot plays it too): a great dust, tracking, and two more cell
+        // dusts. The scream 3's own clip lets its great dust go as it ends; the shot's holds it past
+        // its end, until the scream 3 itself ends: then it sees the player and moves as usual.
+        MonsterController great = null;
+        for (int i = 0; i < 3 && (great == null || great.isPlayerInSight); i++)
+        {
+            Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_SCREAM_TP3, 900);
+            int cells = Called(4).Length;
+            Flow.RunUntil(() => Called(6).Any(m => !m.isPlayerInSight), 120);
+            great = Called(6).Single(m => !m.isPlayerInSight);
+            Assert.Equal(MobMoveStateGroup.Track, great.refCollector.p_moveState);
+            Assert.Equal(cells + 2, Called(4).Length);
+            Flow.RunUntil(() => Current(animator) == AnimCtrlrScrapTumor.CLIP_IDLE, 120);
+        }
         Assert.False(great.isPlayerInSight);
-        Flow.RunUntil(() => great.isPlayerInSight, 1200);
+        Assert.Equal(AnimCtrlrScrapTumor.CLIP_SCREAM_TP3, RunTillReleased(new[] { great }));
         Assert.Equal(MobMoveStateGroup.General, great.refCollector.p_moveState);
     }
 
