@@ -82,7 +82,7 @@ public static partial class Layouts
 
     /// <summary>
     /// A hall: its floor anchors (child 0 the wall, child 1 the opening), the four blocked doors, the
-    /// ground, the door socket, the entry trigger that closes the doors, and (given breeds) the
+    /// two moving platforms up to a joined floor two (movingPlatformLeft and Right), the ground, the door socket, the entry trigger that closes the doors, and (given breeds) the
     /// enemy group with the spawn manager, a spawner of the breeds given and the path-find box.
     /// </summary>
     public static GameObject Room(string _name, int _decoration, string _breeds)
@@ -97,7 +97,9 @@ public static partial class Layouts
             .Set("blockedDoorLeftOne", BlockedDoor("BlockedDoorLeftOne", room.transform, -15f, 0f))
             .Set("blockedDoorLeftTwo", BlockedDoor("BlockedDoorLeftTwo", room.transform, -15f, 6f))
             .Set("blockedDoorRightOne", BlockedDoor("BlockedDoorRightOne", room.transform, 15f, 0f))
-            .Set("blockedDoorRightTwo", BlockedDoor("BlockedDoorRightTwo", room.transform, 15f, 6f));
+            .Set("blockedDoorRightTwo", BlockedDoor("BlockedDoorRightTwo", room.transform, 15f, 6f))
+            .Set("movingPlatformLeft", MovingPlatform(room.transform, -HallSidePlatformX, false))
+            .Set("movingPlatformRight", MovingPlatform(room.transform, HallSidePlatformX, false));
         Ground("Ground", room.transform, new Vector2(0f, -0.5f), new Vector2(30f, 1f));
         Ground("UpperGround", room.transform, new Vector2(0f, 5.5f), new Vector2(30f, 1f), "PlatformGround");
 
@@ -297,6 +299,7 @@ public static partial class Layouts
 
     /// <summary>Where the parts of the halls and special rooms stand (local x in their room).</summary>
     public const float HallDeviceX = -5f;
+    public const float HallSidePlatformX = 12.5f;
     public const float ShopRoomNpcX = -4f;
     public const float ShopRoomConverterX = 2f;
     public static readonly float[] ShopRoomStandX = { 4.5f, 7f };
@@ -345,7 +348,7 @@ public static partial class Layouts
         fields.SetActive(true);
 
         if (_decoration == 1)
-            MovingPlatform(_room.transform);
+            MovingPlatform(_room.transform, HallDeviceX, true);
         if (_decoration == 2)
             Launcher(_room.transform);
         if (_decoration == 3)
@@ -400,12 +403,13 @@ public static partial class Layouts
 
     /// <summary>
     /// AutomaticMovingObject: a platform (a one-way floor, its top at the object's y, and a trigger
-    /// just above it) going from the ground up to floor two and back.
+    /// just above it) going from the ground up to floor two and back. A hall has one by each edge,
+    /// hidden until RoomController shows it for a floor two joined on that side.
     /// </summary>
-    private static void MovingPlatform(Transform _room)
+    private static GameObject MovingPlatform(Transform _room, float _x, bool _active)
     {
         GameObject platform = Object("MovingPlatform", _room);
-        platform.transform.localPosition = new Vector3(HallDeviceX, 0.1f, 0f);
+        platform.transform.localPosition = new Vector3(_x, 0.1f, 0f);
         BoxCollider2D above = platform.AddComponent<BoxCollider2D>();
         above.size = new Vector2(2f, 0.3f);
         above.offset = new Vector2(0f, 0.15f);
@@ -413,11 +417,12 @@ public static partial class Layouts
         platform.AddComponent<SpriteRenderer>();
         GameObject floor = Ground("Floor", platform.transform, new Vector2(0f, -0.1f), new Vector2(2f, 0.2f), "PlatformGround");
         platform.AddComponent<AutomaticMovingObject>()
-            .Set("waypoints", new[] { new Vector3(HallDeviceX, 0.1f, 0f), new Vector3(HallDeviceX, 6f, 0f) })
+            .Set("waypoints", new[] { new Vector3(_x, 0.1f, 0f), new Vector3(_x, 6f, 0f) })
             .Set("durations", new[] { 1f, 2f })
             .Set("delayTimes", new[] { 2f, 2f })
             .Set("objectCol2D", (Collider2D)floor.GetComponent<BoxCollider2D>());
-        platform.SetActive(true);
+        platform.SetActive(_active);
+        return platform;
     }
 
     /// <summary>InteractorJumpingObject: a launcher on the ground throwing the player along three points up onto floor two.</summary>
