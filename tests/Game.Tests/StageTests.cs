@@ -130,6 +130,8 @@ public class StageTests : World
         Assert.StartsWith("Stage0/Map/" + first + ": active=True position=(30, 0)", Script.Show("Stage0/Map/" + first));
         // The first hall's monsters wait at its spawner.
         Assert.Equal(new[] { 1, 9 }, MonstersOf(Hall(1, 0)).Select(m => m.mobIdentity.selectForBreed).OrderBy(b => b));
+        // A hall whose floor two joins the next one shows the moving platform at that edge.
+        Assert.Contains(Halls("Stage0"), h => new[] { "movingPlatformLeft", "movingPlatformRight" }.Any(f => ((GameObject)Inspector.Get(h, f)).activeSelf));
     }
 
     [Fact]
