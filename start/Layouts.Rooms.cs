@@ -82,8 +82,9 @@ public static partial class Layouts
 
     /// <summary>
     /// A hall: its floor anchors (child 0 the wall, child 1 the opening), the four blocked doors, the
-    /// two moving platforms up to a joined floor two (movingPlatformLeft and Right), the ground, the door socket, the entry trigger that closes the doors, and (given breeds) the
-    /// enemy group with the spawn manager, a spawner of the breeds given and the path-find box.
+    /// two moving platforms up to a joined floor two (movingPlatformLeft and Right), the ground, the
+    /// door socket, the entry trigger that closes the doors, and (given breeds) the enemy group with
+    /// the spawn manager, a spawner of the breeds given and the path-find box.
     /// </summary>
     public static GameObject Room(string _name, int _decoration, string _breeds)
     {
