@@ -77,7 +77,8 @@ public static partial class Layouts
     /// <summary>
     /// The options: screen (resolution, full screen, language), sound (three volume sliders) and
     /// control (a rebind row per action, save and reset) tabs in child 0, hidden until opened. In
-    /// the game it pauses and has a way back to the title; on the title it does neither.
+    /// the game it pauses and has ways back to the title and out of the game; on the title it does
+    /// neither.
     /// </summary>
     private static OptionUIController OptionsPanel(Transform _parent, bool _inGame)
     {
@@ -151,6 +152,7 @@ public static partial class Layouts
                 options.Btn_QuitToMenu();
                 load.LoadMainScene();
             });
+            Clickable("QuitToDesktop", body, options.Btn_QuitToDesktop);
 
             // In the game the tabs and the panel's buttons sound the UIManager's hover sound.
             foreach (Transform parent in new[] { tabs, body })

@@ -24,7 +24,7 @@ public class Script
         output = _output;
     }
 
-    /// <summary>Reads events until "end" or the end of the input, then quits as the engine's player does.</summary>
+    /// <summary>Reads events until "end", the game's own quit or the end of the input, then quits as the engine's player does.</summary>
     public void Run(TextReader input)
     {
         string line;
@@ -32,7 +32,7 @@ public class Script
         {
             try
             {
-                if (Apply(line) == false)
+                if (Apply(line) == false || Host.QuitRequested)
                     break;
             }
             catch (ArgumentException e)

@@ -172,6 +172,22 @@ public class SceneFlowTests : World
     }
 
     [Fact]
+    public void TheGamesQuitButtonQuitsOnceAndTheStartReadsNoLineAfterIt()
+    {
+        LoadLobby(0);
+        Flow.Press("Escape");
+        QuitCounter counter = new GameObject("QuitCounter").AddComponent<QuitCounter>();
+        int frame = Host.Frame;
+        new Script(Host.Out).Run(new System.IO.StringReader(
+            frame + " click UI/Option/OptionUI/QuitToDesktop\n" + (frame + 60) + " show UI/Option/OptionUI\n"));
+
+        Assert.Equal(1, counter.quits);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(frame, Host.Frame);
+        Assert.DoesNotContain("UI/Option/OptionUI:", Output.ToString());
+    }
+
+    [Fact]
     public void TheTitleButtonsAndTheGamesOptionButtonsPlayAUiSoundOnPointerEnter()
     {
         Boot();
@@ -192,6 +208,14 @@ public class SceneFlowTests : World
     {
         return Host.All<AudioSource>().Count(s => s.isPlaying && s.outputAudioMixerGroup != null && s.outputAudioMixerGroup.name == "UISFX");
     }
+}
+
+/// <summary>Counts the quit messages (OnApplicationQuit) it is sent.</summary>
+public class QuitCounter : MonoBehaviour
+{
+    public int quits;
+
+    private void OnApplicationQuit() => quits++;
 }
 
 /// <summary>Steps through the start's scenes and input lines for the tests.</summary>
