@@ -28,6 +28,8 @@ public static partial class Layouts
     public const float LobbyRifleX = 3f;
     public const float LobbyDashSpawnX = 1f;
     public const float LobbyShieldSpawnX = 5f;
+    public const float LobbyShutgunX = -1f;
+    public const float LobbySniperX = -2f;
 
     /// <summary>How many item codes (and item images) the game has.</summary>
     public const int ItemCodeCount = 51;
@@ -795,16 +797,18 @@ public static partial class Layouts
     // ------------------------------------------------------------------ lobby
 
     /// <summary>
-    /// The lobby's part of issue 7 under its root: the StartEquipmentSpawners (rifle, dash, shield:
-    /// each spawns its changer once unlocked in the save file), an upward changer, an item, a
-    /// consumable spawner (a health potion and money), the unlock reward (frame 1), the shop NPC
-    /// and the collection terminal. Runs before the lobby wakes.
+    /// The lobby's part of issue 7 under its root: the StartEquipmentSpawners (rifle, shotgun,
+    /// sniper, dash, shield: each spawns its changer once unlocked in the save file), an upward
+    /// changer, an item, a consumable spawner (a health potion and money), the unlock reward
+    /// (frame 1), the shop NPC and the collection terminal. Runs before the lobby wakes.
     /// </summary>
     public static void LobbyItems(Transform _lobby)
     {
         StartSpawner(_lobby, UnlockEquipment.Rifle, LobbyRifleX);
         StartSpawner(_lobby, UnlockEquipment.Dash, LobbyDashSpawnX);
         StartSpawner(_lobby, UnlockEquipment.Shield, LobbyShieldSpawnX);
+        StartSpawner(_lobby, UnlockEquipment.Shutgun, LobbyShutgunX);
+        StartSpawner(_lobby, UnlockEquipment.Sniper, LobbySniperX);
 
         GameObject changer = Changer("UpwardChanger", _lobby, EquipmentType.UpwardDevice, 2);
         changer.transform.position = new Vector3(LobbyChangerX, 0.3f, 0f);

@@ -190,14 +190,25 @@ public class CombatTests : World
     }
 
     [Fact]
-    public void TheUnlockedRiflesChangerHandsOverItsOwnWeapon()
+    public void TheUnlockedRifleShotgunAndSniperChangersHandOverTheirOwnWeapons()
     {
-        LoadLobby(_save: () => GameManager.Instance.SaveEquipmentXMLFile(UnlockEquipment.Rifle, true));
+        LoadLobby(_save: () =>
+        {
+            foreach (UnlockEquipment unlocked in new[] { UnlockEquipment.Rifle, UnlockEquipment.Shutgun, UnlockEquipment.Sniper })
+                GameManager.Instance.SaveEquipmentXMLFile(unlocked, true);
+        });
         WalkTo(Layouts.LobbyRifleX);
         Press("E", 2, 10);
         // The rifle is the drop table's weapon 6: the start's weapon that reloads itself.
         Assert.Equal(6, EquipmentManager.Instance.GetEquipmentIndex(EquipmentType.WeaponDevice));
         Assert.Equal(ReloadType.Automatic, WeaponDevice.reloadType);
+        // The shotgun's is weapon 13; the sniper's, 19, reaches the last this build has (18).
+        WalkTo(Layouts.LobbyShutgunX);
+        Press("E", 2, 10);
+        Assert.Equal(13, EquipmentManager.Instance.GetEquipmentIndex(EquipmentType.WeaponDevice));
+        WalkTo(Layouts.LobbySniperX);
+        Press("E", 2, 10);
+        Assert.Equal(Layouts.WeaponDevices.Length - 1, EquipmentManager.Instance.GetEquipmentIndex(EquipmentType.WeaponDevice));
     }
 
     [Fact]
