@@ -131,10 +131,11 @@ public static partial class Layouts
             type1.SetActive(true);
             Object("SpawnersType2", enemies.transform).SetActive(true);
 
+            // Inside the doors, over both floors: it catches the player coming in by either floor, from either side.
             GameObject entry = Object("Entry", room.transform);
-            entry.transform.localPosition = new Vector3(-10f, 2f, 0f);
+            entry.transform.localPosition = new Vector3(0f, 4f, 0f);
             BoxCollider2D trigger = entry.AddComponent<BoxCollider2D>();
-            trigger.size = new Vector2(2f, 4f);
+            trigger.size = new Vector2(26f, 8f);
             trigger.isTrigger = true;
             entry.AddComponent<RoomBlockCollision>().Set("roomController", controller);
             entry.SetActive(true);

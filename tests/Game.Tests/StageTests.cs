@@ -103,14 +103,16 @@ public class StageTests : World
         return false;
     }
 
-    /// <summary>Aims at the first monster left in the hall and holds the fire button until none is left.</summary>
+    /// <summary>Aims at the first monster left in the hall and holds the fire button until none is left (R when the rounds run out).</summary>
     private static void ShootAll(RoomController _hall, int _most = 900)
     {
         for (int i = 0; i < _most && MonstersOf(_hall).Count > 0; i++)
         {
             Vector3 at = Camera.main.WorldToScreenPoint(MonstersOf(_hall)[0].transform.position);
             UnityEngine.InputSystem.Mouse.current.SetPosition(new Vector2(at.x, at.y));
-            UnityEngine.InputSystem.Mouse.current.SetButton("left", true);
+            UnityEngine.InputSystem.Mouse.current.SetButton("left", EquipmentManager.Instance.WeaponDevice.bulletCount > 0);
+            if (EquipmentManager.Instance.WeaponDevice.bulletCount == 0)
+                Flow.Press("R");
             Host.RunFrame();
         }
         UnityEngine.InputSystem.Mouse.current.SetButton("left", false);
@@ -174,6 +176,32 @@ public class StageTests : World
     }
 
     [Fact]
+    public void AHallComeIntoOnFloorTwoAwayFromItsLeftEndClosesFillsTheNextAndOpensOnceCleared()
+    {
+        Player player = ToStage();
+        WalkRightTo(player, 31f);
+        RoomController hall = Hall(1, 1), next = Hall(1, 2);
+        Assert.Equal(2, MonstersOf(hall).Count);
+        Assert.Empty(MonstersOf(next));
+        Animator[] doors = new[] { "blockedDoorLeftOne", "blockedDoorLeftTwo", "blockedDoorRightOne", "blockedDoorRightTwo" }
+            .Select(f => BlockedDoor(hall, f)).Where(d => d.gameObject.activeSelf).ToArray();
+
+        // On floor two, then down through it (S + Space), four units left of the hall's middle.
+        StandAt(player, hall.transform.position + new Vector3(-4f, 6.5f, 0f));
+        Key("S", true);
+        Frames(10);
+        Press("Space", 2, 30);
+        Key("S", false);
+        Assert.True(player.transform.position.y < hall.transform.position.y + 1f);
+        Assert.All(doors, d => Assert.False(d.GetBool("IsOpen")));
+        Assert.Equal(2, MonstersOf(next).Count);
+
+        ShootAll(hall);
+        Flow.RunUntil(() => hall.mobLocalSpawnManager.gameObject.activeSelf == false, 300);
+        Assert.All(doors, d => Assert.True(d.GetBool("IsOpen")));
+    }
+
+    [Fact]
     public void AShotMonsterLosesHealthAndAtZeroUnlocksItsEntryDropsMoneyPlaysItsDeathAndGoesBackToItsPool()
     {
         Player player = ToStage();
@@ -204,8 +232,8 @@ public class StageTests : World
         Assert.True(sawDeathClip);
         Assert.False(scrap.gameObject.activeSelf);
         Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Monster, 0));
-        // Its drops: its two small moneys and, by its lists' chances, a middle one.
-        Assert.Equal(new[] { "MiddleMoney(Clone)", "SmallMoney(Clone)", "SmallMoney(Clone)" }, Host.All<ConsumableItemObject>().Except(dropsBefore).Select(c => c.transform.parent.name).OrderBy(n => n));
+        // Its drops: its two small moneys and, by its lists' chances, a big and a middle one and a potion.
+        Assert.Equal(new[] { "BigMoney(Clone)", "HealthPotion(Clone)", "MiddleMoney(Clone)", "SmallMoney(Clone)", "SmallMoney(Clone)" }, Host.All<ConsumableItemObject>().Except(dropsBefore).Select(c => c.transform.parent.name).OrderBy(n => n));
         Assert.Contains(scrap.gameObject, MonsterCreatureManager.dictnaryAllQueue[1]);
         Assert.Equal(UnionFactorRead.INCLUDES_GAMEOB_MOBS, scrap.transform.parent.name);
     }
@@ -590,7 +618,9 @@ public class StageTests : World
         {
             Vector3 at = Camera.main.WorldToScreenPoint(_target.position);
             UnityEngine.InputSystem.Mouse.current.SetPosition(new Vector2(at.x, at.y));
-            UnityEngine.InputSystem.Mouse.current.SetButton("left", true);
+            UnityEngine.InputSystem.Mouse.current.SetButton("left", EquipmentManager.Instance.WeaponDevice.bulletCount > 0);
+            if (EquipmentManager.Instance.WeaponDevice.bulletCount == 0)
+                Flow.Press("R");
             Host.RunFrame();
         }
         UnityEngine.InputSystem.Mouse.current.SetButton("left", false);
