@@ -108,15 +108,21 @@ public class StageTests : World
     {
         for (int i = 0; i < _most && MonstersOf(_hall).Count > 0; i++)
         {
-            Vector3 at = Camera.main.WorldToScreenPoint(MonstersOf(_hall)[0].transform.position);
-            UnityEngine.InputSystem.Mouse.current.SetPosition(new Vector2(at.x, at.y));
-            UnityEngine.InputSystem.Mouse.current.SetButton("left", EquipmentManager.Instance.WeaponDevice.bulletCount > 0);
-            if (EquipmentManager.Instance.WeaponDevice.bulletCount == 0)
-                Flow.Press("R");
-            Host.RunFrame();
+            FireAt(MonstersOf(_hall)[0].transform.position);
         }
         UnityEngine.InputSystem.Mouse.current.SetButton("left", false);
         Assert.Empty(MonstersOf(_hall));
+    }
+
+    /// <summary>One frame of fire at a point (R instead when the rounds have run out).</summary>
+    private static void FireAt(Vector3 _world)
+    {
+        Vector3 at = Camera.main.WorldToScreenPoint(_world);
+        UnityEngine.InputSystem.Mouse.current.SetPosition(new Vector2(at.x, at.y));
+        UnityEngine.InputSystem.Mouse.current.SetButton("left", EquipmentManager.Instance.WeaponDevice.bulletCount > 0);
+        if (EquipmentManager.Instance.WeaponDevice.bulletCount == 0)
+            Flow.Press("R");
+        Host.RunFrame();
     }
 
     [Fact]
@@ -616,12 +622,7 @@ public class StageTests : World
     {
         for (int i = 0; i < 600 && !_until(); i++)
         {
-            Vector3 at = Camera.main.WorldToScreenPoint(_target.position);
-            UnityEngine.InputSystem.Mouse.current.SetPosition(new Vector2(at.x, at.y));
-            UnityEngine.InputSystem.Mouse.current.SetButton("left", EquipmentManager.Instance.WeaponDevice.bulletCount > 0);
-            if (EquipmentManager.Instance.WeaponDevice.bulletCount == 0)
-                Flow.Press("R");
-            Host.RunFrame();
+            FireAt(_target.position);
         }
         UnityEngine.InputSystem.Mouse.current.SetButton("left", false);
         Frames(2);
