@@ -61,7 +61,8 @@ public class AddressableEquipmentDecomposeSpawner : MonoBehaviour
         }
 
 		// Reached when _random falls past the summed weights, e.g. because the total exceeds 1;
-		// the last entry is the fallback. An empty list throws here.
+		// the last entry is the fallback. An empty list spawns nothing.
+		if (spawnAssets.Count == 0) return;
 		Instantiate(spawnAssets[spawnAssets.Count - 1].asset);
 	}
 
