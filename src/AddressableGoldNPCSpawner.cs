@@ -153,8 +153,9 @@ public class AddressableGoldNPCSpawner : MonoBehaviour, IInteractable
         if(returnBools.Contains(true) && SingletonBehaviour<GameManager>.Instance.LoadAIXMLFile(AIType.Shop) > 0)
         {
             talkToNpc.shopRespawnBtn.SetActive(true);
-            // A handler is added on every interaction and never removed, so repeated visits stack
-            // extra RespawnShopItem calls on respawnAction.
+            // The handler is removed before it is added, so repeated visits keep a single
+            // RespawnShopItem call on respawnAction.
+            talkToNpc.respawnAction -= RespawnShopItem;
             talkToNpc.respawnAction += RespawnShopItem;
             talkToNpc.InputCurrentRespawnMoney(respawnGold);
         }
@@ -294,7 +295,7 @@ public class AddressableGoldNPCSpawner : MonoBehaviour, IInteractable
         // Reached only when no interval contained the roll, for example when rounding leaves the
         // weights summing just under 1. The fallback then takes entries from the end of the pool.
         Debug.LogWarning("Spawn Error");
-        for (int i = goldSpawnAssetArray.Count; i < 3; i++)
+        for (int i = goldSpawnAssetArray.Count; i < 3 && tempGoldSpawnAssets.Count > 0; i++)
         {
             GoldNPCSpawnAsset temp = tempGoldSpawnAssets[tempGoldSpawnAssets.Count-1];
 
