@@ -99,7 +99,7 @@ public class AddressableGoldSpawner : MonoBehaviour, IInteractable
 	public bool Interact()
 	{
 		// A pickup whose collider is already on has been bought, so a second purchase is refused.
-		if (player.Gold < gold || spawnObjectCol2D.enabled || spawnObject == null) return false;
+		if (spawnObject == null || player.Gold < gold || spawnObjectCol2D.enabled) return false;
 
 		isBuy = true;
 		player.Gold -= gold;
@@ -131,6 +131,8 @@ public class AddressableGoldSpawner : MonoBehaviour, IInteractable
 
 	private void Spawn()
 	{
+		if (goldSpawnAssets.Count == 0) return;
+
 		SetMultiplyPercentage();
 
 		float _random = Random.Range(0, 1f);
@@ -184,7 +186,7 @@ public class AddressableGoldSpawner : MonoBehaviour, IInteractable
 			_percent += goldSpawnAssets[i].percentage;
 		}
 
-		if (_percent >= 1) return;
+		if (_percent >= 1 || _percent <= 0) return;
 
 		float _mulPercent = 1 / _percent;
 
