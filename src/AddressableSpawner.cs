@@ -33,6 +33,11 @@ public class AddressableSpawner: MonoBehaviour
 
     private void Spawn()
     {
+        if (spawnAssets.Count == 0)
+        {
+            return;
+        }
+
         SetMultiplyPercentage();
         float percentage = Random.Range(0f, 1f);
         float accumPercentage = 0f;
