@@ -291,10 +291,9 @@ public class AnimCtrlrAnemone : MonoBehaviour
     }
     #endregion
     /// <summary>
-    /// These are called from animation events and invoke their delegates directly, with no null
-    /// check.
+    /// These are called from animation events and invoke their delegates only when assigned.
     /// </summary>
-    private void FuncEventRecallTp1() { funcRecallTp1(); } private void FuncEventRecallTp2() { funcRecallTp2(); } private void FuncEventRecallTp3() { funcRecallTp3(); }
+    private void FuncEventRecallTp1() { funcRecallTp1?.Invoke(); } private void FuncEventRecallTp2() { funcRecallTp2?.Invoke(); } private void FuncEventRecallTp3() { funcRecallTp3?.Invoke(); }
     void FuncEventInpectHp()
     {
         #region 체력이 최소액에 도달하면 발동하는 독립 함수
