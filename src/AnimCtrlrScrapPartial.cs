@@ -48,12 +48,17 @@ public class AnimCtrlrScrapPartial : MonoBehaviour
     }
 
     private void TransferFuncsCombined() { funcsTransferToCtrlr[curIndex](); }
-    private void TransferFuncsForEnable()  { mobAnimator.runtimeAnimatorController = runtimeAnimator; }
+    private void TransferFuncsForEnable()
+    {
+        mobAnimator.runtimeAnimatorController = runtimeAnimator;
+        mobController.refCollector.funcsRunUpdate  -= TransferFuncsCombined;
+        mobController.refCollector.funcsRunUpdate  += TransferFuncsCombined;
+    }
 
     private void TransferFuncsForUpdate()
     {
-        // Within 10 units of the player the intro starts once; unsubscribing stops all further
-        // updates from this script.
+        // Within 10 units of the player the intro starts once; unsubscribing stops further
+        // updates from this script until the object is enabled again.
         if(refInforms.getNormToPlayer < 10f )
         {
             mobAnimator.SetBool(PARAMETER_BOOLTYPE_02, true);
