@@ -59,6 +59,11 @@ public class AudioManager : SingletonBehaviour<AudioManager> {
     public override void OnDestroy() {
         base.OnDestroy();
 
+        GameManager gameManager = SingletonBehaviour<GameManager>.Instance;
+        if (gameManager != null) {
+            gameManager.SceneLoadAfter -= LoadBGMAudioClip;
+        }
+
         // Values are copied to a list before the loop. Every clip in the map was loaded through
         // Addressables and is released here, including the BGM clips loaded in the coroutine.
         List<AudioClip> temp = new List<AudioClip>(audioDictionary.Values);
