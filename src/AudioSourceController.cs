@@ -134,6 +134,11 @@ public class AudioSourceController : MonoBehaviour
 
     public void StopAudio()
     {
+        if (isSequence)
+        {
+            sequence.Kill();
+            isSequence = false;
+        }
         AudioManager.Instance?.Stop(GetHashCode());
     }
 
