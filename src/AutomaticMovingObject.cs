@@ -135,20 +135,27 @@ public class AutomaticMovingObject : MonoBehaviour
                         if (SingletonBehaviour<EquipmentManager>.Instance.UpwardDevice.isTryUpward) continue;
                     }
 
-                    // This block runs every frame the player stands on top, so the += lines add
-                    // the handler again each frame. Each ExitObject call removes only one of them.
+                    // This block runs every frame the player stands on top, so each handler is
+                    // removed before it is added to keep a single subscription.
                     player.transform.SetParent(transform);
 
                     GameManager gameManager = SingletonBehaviour<GameManager>.Instance;
+                    gameManager.SceneLoadBefore -= ExitObject;
                     gameManager.SceneLoadBefore += ExitObject;
 
                     if ((SingletonBehaviour<EquipmentManager>.Instance.DashDevice.dashType == DashType.Position) ||
                         (SingletonBehaviour<EquipmentManager>.Instance.DashDevice.dashType == DashType.Teleport))
+                    {
+                        SingletonBehaviour<EquipmentManager>.Instance.Ability.Dash.startDash -= ExitObject;
                         SingletonBehaviour<EquipmentManager>.Instance.Ability.Dash.startDash += ExitObject;
+                    }
 
                     if ((SingletonBehaviour<EquipmentManager>.Instance.UpwardDevice.upwardType == UpwardType.Position) ||
                     (SingletonBehaviour<EquipmentManager>.Instance.UpwardDevice.upwardType == UpwardType.Warp))
+                    {
+                        SingletonBehaviour<EquipmentManager>.Instance.Ability.Upward.startUpward -= ExitObject;
                         SingletonBehaviour<EquipmentManager>.Instance.Ability.Upward.startUpward += ExitObject;
+                    }
                 }
             }
         }
