@@ -95,8 +95,8 @@ public class AwareCollider<T>
         var high = right;
         while (low <= high)
         {
-            // The low < right bound stops the scan from running past the subrange.
-            while (pivot >= arr[low] && low < right) { low++; }
+            // The low <= right bound stops the scan from reading past the subrange.
+            while (low <= right && pivot >= arr[low]) { low++; }
             while (pivot <= arr[high] && high >= left + 1) { high--; }
             if (low <= high) { Swap(arr, low, high); }
         }
