@@ -132,7 +132,7 @@ public class BinaryTree<T>
     }
     /// <summary>
     /// Returns the first child whose action's CheckCondition is true, or the base node itself when
-    /// none pass. The action must implement IMobAttackCollect and every child slot must be filled.
+    /// none pass. The action must implement IMobAttackCollect; empty child slots are skipped.
     /// </summary>
     public static Node<T> GetNodeBaseOnConditon(Node<T> _base, IMobAttackCollect _IAction)
     {
@@ -140,6 +140,10 @@ public class BinaryTree<T>
         {
             for (int i = 0; i < _base.childs.Length; i++)
             {
+                if (_base.childs[i] == null)
+                {
+                    continue;
+                }
                 // _IAction is a by-value parameter, so these assignments never reach the caller.
                 _IAction = _base.childs[i].action as IMobAttackCollect;
                 if (_IAction.CheckCondition() == true)
