@@ -144,10 +144,10 @@ public class BlockBoxScriptBrnGiant :
             // example, 3.47 and 3.41 both give 34.
             if (Mathf.Floor(curAreaTp1 * 10) == Mathf.Floor(originAreaTp1 * 10))
             {
-                // Throws if nothing on the player layer mask overlaps the player's position,
-                // because transform is read from a null result.
-                if (Physics2D.OverlapPoint(UnionFactorRead.player.transform.position,
-                    UnionFactorRead.getLayerMaskInforms.forPlayer).transform
+                // Nothing is hit if nothing on the player layer mask overlaps the player's position.
+                Collider2D hitCol = Physics2D.OverlapPoint(UnionFactorRead.player.transform.position,
+                    UnionFactorRead.getLayerMaskInforms.forPlayer);
+                if (hitCol != null && hitCol.transform
                     .gameObject.TryGetComponent(out HitSensor hitSensor) == true)
                 {
                     if(hitSensor.objectType == ObjectType.Player || hitSensor.objectType ==
