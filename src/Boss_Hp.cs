@@ -13,9 +13,9 @@ public class Boss_Hp : MonoBehaviour, IHitSensor
         // subtracted, and both shrink as _penetrate rises. Example: 100 damage, resistance 0.2,
         // defense 5, penetrate 0.5 gives 90 - 2.5 = 87.5.
         _damage = _damage * (1 - resistance * (1 - _penetrate));
-        _damage = _damage - defense * (1 - _penetrate);
+        _damage = Mathf.Max(0, _damage - defense * (1 - _penetrate));
 
-        // The result is not clamped, so a hit weaker than defense can raise hp.
+        // The result is clamped at zero, so a hit weaker than defense deals no damage.
         hp -= _damage;
 
         return _damage;
