@@ -521,8 +521,8 @@ public class Bullet : MonoBehaviour
 
             if ((i < count) && rayHit2DCenter[i].collider.gameObject.TryGetComponent<HitSensor>(out HitSensor hit))
             {
-                // This is continue rather than return, so wall hits later in the same sweep are
-                // still checked after pierces run out.
+                // A hit that spends the last pierce returns below, so the bullet is not returned
+                // to the pool a second time by a wall later in the same sweep.
                 if (bulletGroup.ThroughEnemyCount < 0)
                     continue;
 
@@ -578,6 +578,9 @@ public class Bullet : MonoBehaviour
                 }
 
                 SetBulletHitEffect(bulletGroup.ThroughEnemyCount, hit.objectType, rayHit2DCenter[i].point);
+
+                if (bulletGroup.ThroughEnemyCount < 0)
+                    return;
             }
 
         }
@@ -703,6 +706,9 @@ public class Bullet : MonoBehaviour
                 }
 
                 SetBulletHitEffect(bulletGroup.ThroughEnemyCount, hit.objectType, rayHit2DCenter[i].point);
+
+                if (bulletGroup.ThroughEnemyCount < 0)
+                    return;
             }
 
             if ((i < countLeft) && rayHit2DLeft[i].collider.gameObject.TryGetComponent<HitSensor>(out HitSensor hitL))
@@ -760,6 +766,9 @@ public class Bullet : MonoBehaviour
                 }
 
                 SetBulletHitEffect(bulletGroup.ThroughEnemyCount, hitL.objectType, rayHit2DLeft[i].point);
+
+                if (bulletGroup.ThroughEnemyCount < 0)
+                    return;
             }
 
             if ((i < countRight) && rayHit2DRight[i].collider.gameObject.TryGetComponent<HitSensor>(out HitSensor hitR))
@@ -819,6 +828,9 @@ public class Bullet : MonoBehaviour
                 }
 
                 SetBulletHitEffect(bulletGroup.ThroughEnemyCount, hitR.objectType, rayHit2DRight[i].point);
+
+                if (bulletGroup.ThroughEnemyCount < 0)
+                    return;
             }
         }
     }
@@ -1068,9 +1080,9 @@ public class Bullet : MonoBehaviour
 
                     // Gravity scales that truncate to 0 place the end point exactly on the launch
                     // line at full range. Bullets with gravity fall back to the last sweep origin.
-                    // Trigger and Collision bullets never set finalPos, so it keeps whatever value
-                    // it had before.
-                    Vector3 pos = 0 == (int)rig.gravityScale ? startPosition + transform.right * GetBulletRange(bulletGroup.bulletRange) : finalPos;
+                    // Trigger and Collision bullets never set finalPos, so they end at their
+                    // current position.
+                    Vector3 pos = 0 == (int)rig.gravityScale ? startPosition + transform.right * GetBulletRange(bulletGroup.bulletRange) : (rayModeDelegate != null ? finalPos : transform.position);
 
                     transform.position = pos;
                                      if (SingletonBehaviour<EquipmentManager>.Instance.WeaponDevice.bulletHitPrefab != null)
