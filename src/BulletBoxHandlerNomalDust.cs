@@ -27,8 +27,8 @@ public class BulletBoxHandlerNomalDust : MonoBehaviour, IMobExternalPrjc
     private void OnEnable()
     {
         speedX = UnityEngine.Random.Range(-1.5f, 1.5f);
-        // The impulse is added on top of whatever velocity is left over from the last use, because
-        // velocity is not reset here.
+        // Velocity left over from the last use is cleared here, so the impulse starts from rest.
+        rigid.velocity = Vector2.zero;
         rigid.AddForce(Vector2.right * speedX, ForceMode2D.Impulse);   // 타원운동 만들기
         transform.position = strBullet.startPoint;
         curDuration = 0;

@@ -84,7 +84,12 @@ public class EnemyBullet : MonoBehaviour
         else if (bulletMode == BulletMode.Explosion) DisableBullet();
         else
         {
-            if (rig != null) rig.AddForce(transform.right * bullet.impulsePower, ForceMode2D.Impulse);
+            // Velocity left over from the last use is cleared, so the impulse starts from rest.
+            if (rig != null)
+            {
+                rig.velocity = Vector2.zero;
+                rig.AddForce(transform.right * bullet.impulsePower, ForceMode2D.Impulse);
+            }
         }
     }
 
