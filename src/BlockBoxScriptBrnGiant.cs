@@ -203,9 +203,8 @@ public class BlockBoxScriptBrnGiant :
         float xSig = Mathf.Sign(_vec.x);
         float ySig = Mathf.Sign(_vec.y);
 
-        return new Vector2(Mathf.Abs(_vec.x), Mathf.Abs(_vec.y)) *
-            (Vector2)(transform.right * xSig * transform.lossyScale.x +
-            transform.up * ySig * transform.lossyScale.y);
+        return (Vector2)(transform.right * Mathf.Abs(_vec.x) * xSig * transform.lossyScale.x +
+            transform.up * Mathf.Abs(_vec.y) * ySig * transform.lossyScale.y);
     }
     private void DeactiveObject()
     {

@@ -54,8 +54,9 @@ public class DamageBoxHandlerRecklessRush : MonoBehaviour
         {
             // OverlapPoint returns null when no player collider covers that point, and the chained
             // call depends on a collider being there.
-            if(Physics2D.OverlapPoint(UnionFactorRead.player.transform.position,
-            (int)UnionFactorRead.getLayerMaskInforms.forPlayer).transform.gameObject.TryGetComponent
+            Collider2D playerCol = Physics2D.OverlapPoint(UnionFactorRead.player.transform.position,
+            (int)UnionFactorRead.getLayerMaskInforms.forPlayer);
+            if(playerCol != null && playerCol.transform.gameObject.TryGetComponent
             (out HitSensor hitSensor))
             {
                 if(hitSensor.objectType == ObjectType.Player)
@@ -112,7 +113,7 @@ public class DamageBoxHandlerRecklessRush : MonoBehaviour
     {
         float sign = Mathf.Sign(_vec.x);
         float sign1 = Mathf.Sign(_vec.y);
-        return new Vector2(Mathf.Abs(_vec.x), Mathf.Abs(_vec.y)) * 
-        (transform.right * sign * transform.lossyScale.x + transform.up * sign1 * transform.lossyScale.y);
+        return (Vector2)(transform.right * Mathf.Abs(_vec.x) * sign * transform.lossyScale.x
+        + transform.up * Mathf.Abs(_vec.y) * sign1 * transform.lossyScale.y);
     }
 }

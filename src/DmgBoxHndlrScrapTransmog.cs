@@ -114,7 +114,7 @@ public class DmgBoxHndlrScrapTransmog : MonoBehaviour
     {
         float sign = Mathf.Sign(_vec.x);
         float sign1 = Mathf.Sign(_vec.y);
-        return new Vector2(Mathf.Abs(_vec.x), Mathf.Abs(_vec.y)) * 
-        (transform.right * sign * transform.lossyScale.x + transform.up * sign1 * transform.lossyScale.y);
+        return (Vector2)(transform.right * Mathf.Abs(_vec.x) * sign * transform.lossyScale.x
+        + transform.up * Mathf.Abs(_vec.y) * sign1 * transform.lossyScale.y);
     }
 }
