@@ -64,12 +64,12 @@ public class DmgBoxHndlrScrapTransmog : MonoBehaviour
                     Vector2 playerDir = UnionFactorRead.getPlayerPosition - (Vector2)transform.position;
                     playerDir = playerDir.normalized;
                     // With y cleared, x is ±1, or 0 only when the player is straight above or
-                    // below. In that case 1/x gives infinity.
+                    // below. In that case 1/x gives infinity, and no knockback is given.
                     playerDir.y = 0;
                     // This boosts the knockback as the horizontal share gets smaller, e.g. a
                     // normalized x of 0.5 gives 5*2=10.
                     float knockBackSpecial = Mathf.Abs(1 / playerDir.x);
-                    hitSensor.KnockBack(playerDir, 5f * knockBackSpecial);
+                    if(playerDir.x != 0) hitSensor.KnockBack(playerDir, 5f * knockBackSpecial);
                 }
             }
         }
