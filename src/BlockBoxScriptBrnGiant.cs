@@ -140,9 +140,8 @@ public class BlockBoxScriptBrnGiant :
             }
             #endregion
 
-            // Both areas are floored to tenths, so small float errors still count as inside. For
-            // example, 3.47 and 3.41 both give 34.
-            if (Mathf.Floor(curAreaTp1 * 10) == Mathf.Floor(originAreaTp1 * 10))
+            // Areas within 0.1 of each other count as inside, which tolerates small float errors.
+            if (Mathf.Abs(curAreaTp1 - originAreaTp1) < 0.1f)
             {
                 // Nothing is hit if nothing on the player layer mask overlaps the player's position.
                 Collider2D hitCol = Physics2D.OverlapPoint(UnionFactorRead.player.transform.position,

@@ -47,9 +47,9 @@ public class DamageBoxHandlerRecklessRush : MonoBehaviour
                 + (Vector2)transform.position, CalcltVec(points[0]) + (Vector2)transform.position);
             }
         }
-        // Both areas are compared after flooring to tenths; outside the polygon the player-based
-        // sum is larger. A sum of 0 means no points, so it never counts as a hit.
-        if(Mathf.Floor(curAreaTp1 * 10) == Mathf.Floor(originAreaTp1 * 10)
+        // Both areas are compared within 0.1; outside the polygon the player-based sum is larger.
+        // A sum of 0 means no points, so it never counts as a hit.
+        if(Mathf.Abs(curAreaTp1 - originAreaTp1) < 0.1f
         && curAreaTp1 > 0)
         {
             // OverlapPoint returns null when no player collider covers that point, and the chained

@@ -49,12 +49,18 @@ public class DmgBoxHndlrScrapTransmog : MonoBehaviour
                 + (Vector2)transform.position, CalcltVec(points[0]) + (Vector2)transform.position);
             }
         }
-        if(Mathf.Floor(curAreaTp1 * 10) == Mathf.Floor(originAreaTp1 * 10) && curAreaTp1 > 0)
+        if(Mathf.Abs(curAreaTp1 - originAreaTp1) < 0.1f && curAreaTp1 > 0)
         {
             Collider2D _col = Physics2D.OverlapPoint(
             UnionFactorRead.player.transform.position,
             (int)UnionFactorRead.getLayerMaskInforms.forPlayer);
-            if(_col == null) return;
+            if(_col == null)
+            {
+                curAreaTp1 = 0;
+                delayTime = 0;
+                originAreaTp1 = 0;
+                return;
+            }
             if(_col.transform.gameObject.TryGetComponent(out HitSensor hitSensor))
             {
                 if(hitSensor.objectType == ObjectType.Player ||

@@ -96,9 +96,9 @@ public class DmgBoxHndlrStatueShelf : MonoBehaviour
                     curAreaTp2 += CalcltAreaStandardPlayer(btmPoints[0], btmPoints[btmPoints.Length - 1]);
                 }
             }
-            // Compares areas truncated to one decimal place, e.g. 4.27 and 4.21 both floor to 42,
-            // which tolerates float error; either outline counts as a hit.
-            if (Mathf.Floor(curAreaTp1 * 10f) == Mathf.Floor(originAreaTp1 * 10f) || Mathf.Floor(curAreaTp2 * 10f) == Mathf.Floor(originAreaTp2 * 10f))
+            // Compares areas that lie within 0.1 of each other, which tolerates float error; either
+            // outline counts as a hit.
+            if (Mathf.Abs(curAreaTp1 - originAreaTp1) < 0.1f || Mathf.Abs(curAreaTp2 - originAreaTp2) < 0.1f)
             {
                 // The cooldown restarts whenever the player is inside, even if no collider is
                 // found below.
@@ -106,6 +106,8 @@ public class DmgBoxHndlrStatueShelf : MonoBehaviour
                 Collider2D collider2D = Physics2D.OverlapPoint((Vector2)UnionFactorRead.player.transform.position, (int)UnionFactorRead.getLayerMaskInforms.forPlayer);
                 if (collider2D == null)
                 {
+                    curAreaTp1 = 0f;
+                    curAreaTp2 = 0f;
                     return;
                 }
                 if (collider2D.transform.gameObject.TryGetComponent<HitSensor>(out var component))
