@@ -568,13 +568,14 @@ public class EnemyBullet : MonoBehaviour
         // Damage drops linearly from startPoint to endPoint, losing reductionRate of the full
         // damage over that span. Example: damage 100, range 10, startPoint 0.2, endPoint 0.8, rate
         // 0.5 gives 50 / 6 ≈ 8.33 per unit, so a hit at 5 units deals 100 - 8.33 * 3 = 75. If
-        // endPoint equals startPoint or range is zero, the divisor is zero.
+        // endPoint equals startPoint or range is zero, the divisor is zero, so the floor past
+        // endPoint is taken from the rate alone.
         float reductrion = (bullet.damage * bullet.reductionRate) / (bullet.bulletRange * (bullet.endPoint - bullet.startPoint));
 
         if (hitDistance >= startPoint && hitDistance < endPoint)
             return bullet.damage - reductrion * (hitDistance - startPoint);
         else if (hitDistance >= endPoint)
-            return bullet.damage - reductrion * (endPoint - startPoint);
+            return bullet.damage - bullet.damage * bullet.reductionRate;
         // Hits closer than startPoint take full damage. Hits past endPoint stay at the floor of
         // damage * (1 - reductionRate).
         return bullet.damage;
