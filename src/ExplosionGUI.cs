@@ -64,11 +64,7 @@ public class ExplosionGUI : MonoBehaviour
     /// </summary>
     private IEnumerator SetObject()
     {
-        weapon.startWeapon += () =>
-        {
-            // Each shot hides the marker; SetObject shows it again while gauge remains.
-            guiObject.SetActive(false);
-        };
+        weapon.startWeapon += HideGUIOnShot;
 
         var customWaitUntil = new CustomWaitUntil();
 
@@ -87,6 +83,18 @@ public class ExplosionGUI : MonoBehaviour
 
             yield return null;
         }
+    }
+
+    private void HideGUIOnShot()
+    {
+        // Each shot hides the marker; SetObject shows it again while gauge remains.
+        guiObject.SetActive(false);
+    }
+
+    private void OnDestroy()
+    {
+        if (weapon != null)
+            weapon.startWeapon -= HideGUIOnShot;
     }
 
     /// <summary>
