@@ -15,6 +15,12 @@ public class ExplosionSizeController : MonoBehaviour
         StartCoroutine(SetSize());
         StartCoroutine(SetObject());
     }
+
+    private void OnDestroy()
+    {
+        if (weapon != null)
+            weapon.startWeapon -= OnStartWeapon;
+    }
     #endregion
 
     #region Inspector
@@ -69,22 +75,7 @@ public class ExplosionSizeController : MonoBehaviour
     {
         // A restart clears isStop, which breaks out of the deactivate wait below so the object
         // stays active.
-        weapon.startWeapon += () =>
-        {
-            // 초기화
-            playTimer = 0f;
-            isStop = false;
-
-            // 활성화
-            if (sizeObj.activeSelf == false)
-                sizeObj.SetActive(true);
-
-            int count = particleSystems.Length;
-
-            for (int i = 0; i < count; ++i)
-                if (particleSystems[i].isPlaying == false)
-                    particleSystems[i].Play();
-        };
+        weapon.startWeapon += OnStartWeapon;
 
         CustomWaitUntil waitUntil = new CustomWaitUntil();
         // The loop resumes each time sizeObj becomes active, whether startWeapon or something else
@@ -132,6 +123,23 @@ public class ExplosionSizeController : MonoBehaviour
 
             yield return null;
         }
+    }
+
+    private void OnStartWeapon()
+    {
+        // 초기화
+        playTimer = 0f;
+        isStop = false;
+
+        // 활성화
+        if (sizeObj.activeSelf == false)
+            sizeObj.SetActive(true);
+
+        int count = particleSystems.Length;
+
+        for (int i = 0; i < count; ++i)
+            if (particleSystems[i].isPlaying == false)
+                particleSystems[i].Play();
     }
 
     float GetExplosionRange()
