@@ -54,8 +54,10 @@ internal class HitBossSPResearcherDrop : MobAttackCollect, IMobAttackCollect
     {
         float minHp = refInforms.getMobStat.minHpPermitted;
 
-        // CheckCondition always returns true and starts an animation as a side effect, so it must
-        // be called only when the attack will really run.
+        // CheckCondition returns true and starts an animation as a side effect once the cooldown is
+        // charged, so it must be called only when the attack will really run.
+        if (curCooltime < MAX_COOLTIME) return false;
+
         if (UnionFactorRead.player.transform.position.x > refInforms.getCurPosition.x)
         {
             runDropType2();
@@ -70,7 +72,7 @@ internal class HitBossSPResearcherDrop : MobAttackCollect, IMobAttackCollect
 
     public bool isReady()
     {
-        // The cooldown is charged but never checked when deciding whether to start.
+        // The cooldown is charged here and checked in CheckCondition.
         if (curCooltime < MAX_COOLTIME) curCooltime += Time.deltaTime;
 
         return false;

@@ -84,6 +84,17 @@ public class BossTests : World
         Assert.Equal(1100f, second.mobLevelStat.curHp);
         Assert.True(GameManager.Instance.GetUnlockCollectionXML(Collection.Boss, 1));
 
+        // Its drop waits its 3.5 s between drops.
+        Animator secondAnimator = second.GetComponent<Animator>();
+        bool Dropping() => Current(secondAnimator) == "ClipAttackType01" || Current(secondAnimator) == "ClipAttackType02";
+        Flow.RunUntil(Dropping, 600);
+        Flow.RunUntil(() => Current(secondAnimator) == "ClipIdle", 300);
+        for (int i = 0; i < 150; i++)
+        {
+            Frames(1);
+            Assert.False(Dropping());
+        }
+
         // Far from it, once its 17 s are up, phase 2 sweeps the floor with its laser too.
         float health = player.Health;
         Flow.RunUntil(() => Flow.Active("Researcher/ResearcherPhase2/Laser"), 1500);
