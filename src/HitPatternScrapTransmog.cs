@@ -125,13 +125,13 @@ class HitPatternScrapTransmog : MobAttackCollect, IMobAttackCollect
         // 1. 충돌체가 플레이어 총알일 것
         // 2. 충돌체의 각도 내 몬스터의 몸체부분이 x축 짧만큼 바라보는 방항일 것
         float dist = Vector2.Distance(refInforms.getCurPosition, _col.transform.position);
-        // Only the landable layer is cast against, so the ray hitting the mob itself means nothing
+        // Only the landable layer is cast against, so no hit (or a hit on the mob itself) means nothing
         // landable lies between shot and mob.
         RaycastHit2D ray = Physics2D.Raycast(_col.transform.position, (refInforms.getCurPosition - (Vector2)_col.transform.position).normalized,
             dist, 1 << getLayerNumberInforms.landable);
 
         if (_col.transform.gameObject.layer == getLayerNumberInforms.bulletForPlayer)
-            if (ray.transform?.gameObject == refInforms.getMobObject)
+            if (ray.collider == null || ray.transform.gameObject == refInforms.getMobObject)
             {
                 CalculationAngle(_col.transform.position, _col.transform.rotation.eulerAngles);
                 return;
