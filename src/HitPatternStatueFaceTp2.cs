@@ -79,7 +79,7 @@ internal class HitPatternStatueFaceTp2 : MobAttackCollect, IMobAttackCollect {
     }
 
     private void DisableBullet(GameObject _bullet) {
-        queueBullet.Enqueue(_bullet);
+        queueBullet?.Enqueue(_bullet);
     }
 
     private void RunDuringDestroy() {
