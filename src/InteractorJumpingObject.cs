@@ -56,7 +56,7 @@ public class InteractorJumpingObject : MonoBehaviour, IInteractable
             wayPoints.SetValue((Vector2)wayPointTransform[i].position, i);
         }
 
-        playerRig2D.DOPath(wayPoints, duration, PathType.CatmullRom, PathMode.Full3D, 10)
+        sequence = DOTween.Sequence().SetUpdate(UpdateType.Late).Append(playerRig2D.DOPath(wayPoints, duration, PathType.CatmullRom, PathMode.Full3D, 10)
         .SetEase(ease).SetUpdate(UpdateType.Late).OnWaypointChange((int action) =>
         {
             if (action == 1)
@@ -68,7 +68,7 @@ public class InteractorJumpingObject : MonoBehaviour, IInteractable
             // Equipment is enabled again only when the path completes; a tween killed before it
             // ends leaves it disabled.
             SingletonBehaviour<EquipmentManager>.Instance.Ability.AllEquipmentEnabled(true);
-        });
+        }));
     }
 
     public bool Interact()
