@@ -612,9 +612,13 @@ public class InventoryEquipmentPage : MonoBehaviour
 
     private void InfoPanel_WeaponFeatureRefresh()
     {
-        // With no weapon the method returns before hiding anything, so feature labels from the
-        // previous refresh stay as they were.
-        if (weaponID == -1) { return; }
+        // With no weapon every feature label is hidden and the method returns.
+        if (weaponID == -1)
+        {
+            for (int i = 0; i < infoPanelWeaponFeature.Length; i++)
+            { infoPanelWeaponFeature[i].gameObject.SetActive(false); }
+            return;
+        }
         
         if (currentSlot == 0)
         {
