@@ -14,6 +14,9 @@ namespace UnityEngine
 
         public static float deltaTime => inFixedStep ? fixedDeltaTime : delta;
 
+        // Scaled seconds since the start, as of this frame.
+        public static float time => (float)World.time;
+
         public static float unscaledDeltaTime => unscaledDelta;
 
         public static float fixedDeltaTime { get; set; } = Host.FrameTime;
