@@ -91,10 +91,11 @@ public partial class MobLevelStatCollect
         // bonus would be zero anyway.
         if (GameManager.Instance.SceneLevel>temp.minLevelForStartingGrow)
         {
-            _mobstat.curHp+=temp.bonusHpPerStage;
-            _mobstat.curArmor+=temp.bonusArmorPerStage;
-            _mobstat.curResistance+=temp.bonusRstPerStage;
-            _mobstat.basicPower+=temp.bonusDmgPerStage;
+            var stagesPastStart = GameManager.Instance.SceneLevel-temp.minLevelForStartingGrow;
+            _mobstat.curHp+=temp.bonusHpPerStage*stagesPastStart;
+            _mobstat.curArmor+=temp.bonusArmorPerStage*stagesPastStart;
+            _mobstat.curResistance+=temp.bonusRstPerStage*stagesPastStart;
+            _mobstat.basicPower+=temp.bonusDmgPerStage*stagesPastStart;
         }
 
             // Per-life counters start over on every initialisation.

@@ -257,6 +257,22 @@ public class StageTests : World
     }
 
     [Fact]
+    public void AMonsterSpawnedOnALaterStageGrowsByEveryStagePastItsKindsStart()
+    {
+        ToStage();
+        GameManager.Instance.SceneLevel = 1;
+        MonsterController first = MonsterCreatureManager.Spawn(1, new Vector2(98f, 7f)).GetComponent<MonsterController>();
+        Frames(5);
+        float health = first.mobLevelStat.curHp;
+
+        // Stage 3 is two stages past the scrap's start (stage 1): two bonuses.
+        GameManager.Instance.SceneLevel = 3;
+        MonsterController third = MonsterCreatureManager.Spawn(1, new Vector2(100f, 7f)).GetComponent<MonsterController>();
+        Frames(5);
+        Assert.Equal(health + 2 * MobGrowStatCollect.GetGrowStats(third.mobLevelStat.mobStatCode).bonusHpPerStage, third.mobLevelStat.curHp);
+    }
+
+    [Fact]
     public void KilledMonstersDropPotionsAndMoreMoneyByTheirListsChancesBesideTheirSmallMoney()
     {
         Player player = ToStage();
