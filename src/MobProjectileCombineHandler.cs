@@ -632,7 +632,10 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
 
             if (limitTimer >= bullet.bulletTime)
             {
-                rig.velocity = Vector2.zero;
+                if (rig != null)
+                {
+                    rig.velocity = Vector2.zero;
+                }
 
                 if (!string.IsNullOrEmpty(bullet.hitEffectPoolingKey))
                 {
