@@ -72,7 +72,7 @@ public class EnemyBulletExplosion : MonoBehaviour
         if (hitDistance >= startPoint && hitDistance < endPoint)
             return explosion.damage - reductrion * (hitDistance - startPoint);
         else if (hitDistance >= endPoint)
-            return explosion.damage - reductrion * (endPoint - startPoint);
+            return explosion.damage - explosion.damage * explosion.reduceRate;
         return explosion.damage;
     }
 }

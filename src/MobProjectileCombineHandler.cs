@@ -659,7 +659,8 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
         // Damage lost per metre over the falloff band. Example: damage 100, reductionRate 0.5,
         // bulletRange 10, startPoint 0.2, endPoint 0.8 gives 50 / 6 ≈ 8.33 per metre, so a hit at
         // 5 m deals 100 - 8.33 * 3 = 75 and anything beyond 8 m deals 50. An endPoint equal to
-        // startPoint or a zero range makes the divisor zero.
+        // startPoint or a zero range makes the divisor zero, so the floor past endRange is taken
+        // from the rate alone.
         float reductionPerMeter = bullet.damage * bullet.reductionRate / ((bullet.bulletRange) * (bullet.endPoint - bullet.startPoint));
 
         // Three bands: full damage before startRange, linear loss inside the band, and a fixed
@@ -670,7 +671,7 @@ public class MobProjectileCombineHandler : MonoBehaviour, IdamageBox
         }
         else if (distance >= endRange)
         {
-            return bullet.damage - (reductionPerMeter * (endRange - startRange));
+            return bullet.damage - (bullet.damage * bullet.reductionRate);
         }
         else
         {

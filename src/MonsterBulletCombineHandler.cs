@@ -376,10 +376,10 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
 
             else if (i < hitCountCenter &&
                      rayHit2DCenter[i].collider.gameObject.TryGetComponent<HitSensor>(out var hit) &&
-                     this.hitCount < bullet.limitHitCount)
+                     this.hitCount < bullet.limitHitCount &&
+                     !targets.Contains(hit.hitObject))
             {
-                // continue skips the left and right checks for this index as well.
-                if (targets.Contains(hit.hitObject)) continue;
+                // An enemy already hit is passed over; the left and right checks still run for this index.
 
                 targets.Add(hit.hitObject);
                 hit.Hit(GetBulletDamage(rayHit2DCenter[i].point), bullet.penetratingPower);
@@ -412,9 +412,9 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
             // The side rays don't check Ground, so only the centre ray stops on walls.
             if (i < hitCountLeft &&
                 rayHit2DLeft[i].collider.gameObject.TryGetComponent<HitSensor>(out var hit1) &&
-                this.hitCount < bullet.limitHitCount)
+                this.hitCount < bullet.limitHitCount &&
+                !targets.Contains(hit1.hitObject))
             {
-                if (targets.Contains(hit1.hitObject)) continue;
 
                 targets.Add(hit1.hitObject);
                 hit1.Hit(GetBulletDamage(rayHit2DLeft[i].point), bullet.penetratingPower);
@@ -645,7 +645,8 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
 
         if (limitTimer >= bullet.bulletTime)
         {
-            rig.velocity = Vector2.zero;
+            if (rig != null)
+                rig.velocity = Vector2.zero;
 
             if (!string.IsNullOrEmpty(bullet.hitEffectPoolingKey))
                 SingletonBehaviour<ObjectPoolManager>.Instance.GetObject(bullet.hitEffectPoolingKey, transform.position);
@@ -667,7 +668,8 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
         float startPoint = bullet.bulletRange * bullet.startPoint;
         float endPoint = bullet.bulletRange * bullet.endPoint;
 
-        // Divides by zero when endPoint equals startPoint or the range is 0.
+        // Divides by zero when endPoint equals startPoint or the range is 0, so the floor past
+        // endPoint is taken from the rate alone.
         float reductionRange = ((bullet.damage * bullet.reductionRate) / (bullet.bulletRange * (bullet.endPoint - bullet.startPoint)));
 
         if (distance >= startPoint && distance < endPoint)
@@ -677,7 +679,7 @@ public class MonsterBulletCombineHandler : MonoBehaviour, IdamageBox
 
         else if (distance >= endPoint)
         {
-            return bullet.damage - (reductionRange * (endPoint - startPoint));
+            return bullet.damage - (bullet.damage * bullet.reductionRate);
         }
 
         else return bullet.damage;
