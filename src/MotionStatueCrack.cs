@@ -168,10 +168,8 @@ public class MotionStatueCrack : MobMoveCollect, IMobMoveCollect
                         if(refInforms.connectedPathFindScript != null)
                         {
                             delayTimeRandomMove = 0;
-                            // The lower bound is 1, so entry 0 is never chosen; a list of one
-                            // entry makes the range empty and Unity returns 1, which is out of
-                            // range.
-                            int pathID = Random.Range(1, refInforms.connectedPathFindScript.allPathBlockList.Count);
+                            // Any entry of the list may be chosen, entry 0 included.
+                            int pathID = Random.Range(0, refInforms.connectedPathFindScript.allPathBlockList.Count);
                             Vector2 saw = refInforms.connectedPathFindScript.allPathBlockList[pathID].pathPoint;
                             refInforms.v_locatedPoint = saw;
                             // With no path script the state stays Random and this case runs again

@@ -107,9 +107,8 @@ public class MotionStatueFace : MobMoveCollect, IMobMoveCollect
                         {
                             delayTimeRandomMove = 0;
 
-                            // The index range starts at 1, so the first path block is never
-                            // chosen.
-                            int randomIndex = Random.Range(1, refInforms.connectedPathFindScript.allPathBlockList.Count);
+                            // Any entry of the list may be chosen, entry 0 included.
+                            int randomIndex = Random.Range(0, refInforms.connectedPathFindScript.allPathBlockList.Count);
                             Vector2 endPoint = refInforms.connectedPathFindScript.allPathBlockList[randomIndex].pathPoint;
                             refInforms.v_locatedPoint = endPoint;
                             refInforms.p_moveState =  MobMoveStateGroup.General;

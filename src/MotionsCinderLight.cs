@@ -120,9 +120,8 @@ public class MotionsCinderLight : MobMoveCollect, IMobMoveCollect
                             break;
 
                         case MobMoveStateGroup.Random:
-                            // Index starts at 1, so block 0 is never picked; a list of one block
-                            // or fewer leaves no valid index.
-                            int mapBlockCount = Random.Range(1, refInforms.connectedPathFindScript.allPathBlockList.Count);
+                            // Any entry of the list may be chosen, entry 0 included.
+                            int mapBlockCount = Random.Range(0, refInforms.connectedPathFindScript.allPathBlockList.Count);
 
                             Vector2 vec = refInforms.connectedPathFindScript.allPathBlockList[mapBlockCount].pathPoint;
 

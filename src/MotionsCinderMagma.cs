@@ -113,9 +113,8 @@ public class MotionsCinderMagma : MobMoveCollect, IMobMoveCollect
                     case MobMoveStateGroup.Random:
 
                         delayTimeRandomMove = 0;
-                        // Index 0 is skipped as in MotionsCinderLight; the reset above restarts
-                        // the 3 s idle wait.
-                        int mapBlockCount = Random.Range(1, refInforms.connectedPathFindScript.allPathBlockList.Count);
+                        // Any entry of the list may be chosen, entry 0 included. The reset above restarts the 3 s idle wait.
+                        int mapBlockCount = Random.Range(0, refInforms.connectedPathFindScript.allPathBlockList.Count);
 
                         Vector2 vec = refInforms.connectedPathFindScript.allPathBlockList[mapBlockCount].pathPoint;
 

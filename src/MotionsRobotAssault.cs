@@ -218,8 +218,8 @@ public class MotionsRobotAssault : MobMoveCollect, IMobMoveCollect
                     if (refInforms.getTrackEnum == MonsterTrackGroup.pathSearchOnFoot)
                     {
                         int allBlockCount = refInforms.connectedPathFindScript.allPathBlockList.Count;
-                        // The integer range excludes Count, so index 0 is never picked.
-                        int randomAcount = UnityEngine.Random.Range(1, allBlockCount);
+                        // Any entry of the list may be chosen, entry 0 included.
+                        int randomAcount = UnityEngine.Random.Range(0, allBlockCount);
 
                         Vector2 resultVvv = refInforms.connectedPathFindScript.allPathBlockList[randomAcount].pathPoint;
 

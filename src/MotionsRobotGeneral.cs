@@ -240,9 +240,8 @@ public class MotionsRobotGeneral : MobMoveCollect, IMobMoveCollect
                         // state stays Random.
                         if (refInforms.getTrackEnum == MonsterTrackGroup.pathSearchOnFoot)
                         {
-                            // The upper bound is exclusive and index 0 is skipped, so the list
-                            // needs at least two entries.
-                            optionChoice = UnityEngine.Random.Range(1, refInforms.connectedPathFindScript.allPathBlockList.Count);
+                            // Any entry of the list may be chosen, entry 0 included.
+                            optionChoice = UnityEngine.Random.Range(0, refInforms.connectedPathFindScript.allPathBlockList.Count);
                             Vector2 changedValue = refInforms.connectedPathFindScript.allPathBlockList[optionChoice].pathPoint;
                             refInforms.v_locatedPoint = changedValue;
                             delayCoolTime = 0;

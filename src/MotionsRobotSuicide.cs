@@ -244,10 +244,8 @@ public class MotionsRobotSuicide : MobMoveCollect, IMobMoveCollect
                         break;
                     case MobMoveStateGroup.Random:
                         int optionChoice;
-                        // Range with an int max excludes the upper bound and starts at 1, so index
-                        // 0 of the path list is never picked; a list with one or no entries gives
-                        // an invalid index.
-                        optionChoice = UnityEngine.Random.Range(1, refInforms.connectedPathFindScript.allPathBlockList.Count);
+                        // Any entry of the list may be chosen, entry 0 included.
+                        optionChoice = UnityEngine.Random.Range(0, refInforms.connectedPathFindScript.allPathBlockList.Count);
                         Vector2 changedValue = refInforms.connectedPathFindScript.allPathBlockList[optionChoice].pathPoint;
                         refInforms.v_locatedPoint = changedValue;
                         refInforms.p_moveState = MobMoveStateGroup.General;

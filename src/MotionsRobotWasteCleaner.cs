@@ -167,10 +167,8 @@ public class MotionsRobotWasteCleaner : MobMoveCollect, IMobMoveCollect
                     //抽风
                     case MobMoveStateGroup.Random:
                         delayTimeRandomMove = 0;
-                        // The index starts at 1, so path node 0 is never picked. A list of 0 or 1
-                        // nodes gives index 1 and throws, except that Range(1, 0) returns 1 and
-                        // also throws. At least two nodes are needed.
-                        int value = UnityEngine.Random.Range(1, refInforms.connectedPathFindScript.allPathBlockList.Count);
+                        // Any entry of the list may be chosen, entry 0 included.
+                        int value = UnityEngine.Random.Range(0, refInforms.connectedPathFindScript.allPathBlockList.Count);
                         
                         //随机取一个路点作为目标
                         Vector2 vec1 = refInforms.connectedPathFindScript.allPathBlockList[value].pathPoint;
