@@ -172,10 +172,9 @@ public class MotionStatueCrack : MobMoveCollect, IMobMoveCollect
                             int pathID = Random.Range(0, refInforms.connectedPathFindScript.allPathBlockList.Count);
                             Vector2 saw = refInforms.connectedPathFindScript.allPathBlockList[pathID].pathPoint;
                             refInforms.v_locatedPoint = saw;
-                            // With no path script the state stays Random and this case runs again
-                            // every frame.
-                            refInforms.p_moveState = MobMoveStateGroup.General;
                         }
+                        // With no path script the state goes back to General as well.
+                        refInforms.p_moveState = MobMoveStateGroup.General;
                     }
                     #endregion
                     break;                    

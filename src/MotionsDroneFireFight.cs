@@ -204,6 +204,10 @@ public class MotionsDroneFireFight : MobMoveCollect, IMobMoveCollect
                         refInforms.v_locatedPoint = refInforms.connectedPathFindScript.listPathEdge[mapBlockCount].pathPoint;
                         refInforms.p_moveState = MobMoveStateGroup.General;
                     }
+                    else
+                    {
+                        refInforms.p_moveState = MobMoveStateGroup.General;
+                    }
 
                     break;
             }
