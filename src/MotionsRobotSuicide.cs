@@ -57,6 +57,13 @@ public class MotionsRobotSuicide : MobMoveCollect, IMobMoveCollect
     {
         CustomWaitUntil.AssighCondition(waitUntilCompareFuncComplete, () =>
         {
+            // Horizontal speed stopped or reversed against the set jump direction means the robot
+            // is blocked on x, so the jump loop is ended.
+            if (refInforms.getMobRigid.velocity.x * normalDir.x <= 0f)
+            {
+                isJumpExit = true;
+                return true;
+            }
             return CompareValueLeftAndRight(compareLeftValue, compareRightValue);
         });
 
