@@ -125,10 +125,10 @@ public class MotionsScrapTransmog : MobMoveCollect,IMobMoveCollect
                         //如果距离大于0.8f，就以速度向目标点补充
                         if (Mathf.Abs(refInforms.getCurTargetPosition.x - refInforms.getCurPosition.x) > distanceBetween)
                         {
-                            // Speed scales with the normalized x of the direction. A target
-                            // straight above gives almost no horizontal speed.
+                            // Speed takes only the sign of the x direction, so a height
+                            // difference does not slow the horizontal chase.
                             refInforms.getMobRigid.velocity =new Vector2
-                                (resultVec.x * dirTarget.x, resultVec.y);
+                                (resultVec.x * Mathf.Sign(dirTarget.x), resultVec.y);
 
                             //行走状态
                             funcSetAnimNumber(1);
