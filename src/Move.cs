@@ -40,7 +40,7 @@ public class Move : MonoBehaviour
             myStat += myStat * SingletonBehaviour<EquipmentManager>.Instance.Ability.Move.base_MoveSpeed;
             // The result is clamped to between 5 percent and 1000 times the scaled base. For
             // example, base 10 with a 0.5 base bonus gives 15, and a -0.9 bonus then gives 1.5.
-            return Mathf.Clamp(myStat + myStat * SingletonBehaviour<EquipmentManager>.Instance.Ability.Move.moveSpeed,
+            return Mathf.Clamp(myStat + myStat * (moveSpeed + SingletonBehaviour<EquipmentManager>.Instance.Ability.Move.moveSpeed),
                                                     defaultMoveSpeed * player.MoveSpeed * 0.05f, defaultMoveSpeed * player.MoveSpeed * 1000f);
         }
     }
@@ -50,7 +50,7 @@ public class Move : MonoBehaviour
         {
             float myStat = defaultMaxSpeed * player.MoveSpeed;
             myStat += myStat * SingletonBehaviour<EquipmentManager>.Instance.Ability.Move.base_MaxSpeed;
-            return Mathf.Clamp(myStat + myStat * SingletonBehaviour<EquipmentManager>.Instance.Ability.Move.maxSpeed,
+            return Mathf.Clamp(myStat + myStat * (maxSpeed + SingletonBehaviour<EquipmentManager>.Instance.Ability.Move.maxSpeed),
                                                     defaultMaxSpeed * player.MoveSpeed * 0.05f, defaultMaxSpeed * player.MoveSpeed * 1000f);
         }
     }
