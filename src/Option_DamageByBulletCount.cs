@@ -60,8 +60,8 @@ public class Option_DamageByBulletCount : MonoBehaviour
             SetAffect(-1 * count);
 
             // Example: 11 bullets gives limit 10, divide 0.1 times ratio, line step 0.03. A
-            // one-bullet magazine makes limit 0 and divide infinite.
-            divide = 1.0f / limitAffectCount;
+            // one-bullet magazine makes limit 0, so divide is set to 0.
+            divide = limitAffectCount == 0 ? 0f : 1.0f / limitAffectCount;
             lineDivide = divide * 0.3f;
             divide *= ratio;
             
