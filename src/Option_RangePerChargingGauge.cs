@@ -33,7 +33,8 @@ public class Option_RangePerChargingGauge : MonoBehaviour
             {
                 // Keeps running while affectCount is positive, so the range returns to zero after
                 // the gauge empties.
-                return SingletonBehaviour<EquipmentManager>.Instance.WeaponDevice.Gauge > 0 || affectCount > 0;
+                return SingletonBehaviour<EquipmentManager>.Instance.WeaponDevice.Gauge > 0 || affectCount > 0
+                    || SingletonBehaviour<EquipmentManager>.Instance.WeaponDevice.bulletGroup[0].explosionDamage != 0;
             });
 
             // Truncates the gauge, so 2.9 counts as 2.

@@ -712,6 +712,14 @@ public class CombatTests : World
         Assert.Equal(40f + 30f, DummyDamage, 3);
         Assert.Equal(0f, ability.explosionRange, 3);
         Assert.Equal(0f, WeaponDevice.bulletGroup[0].explosionDamage, 3);
+
+        // A short press, under one unit: its share of the blast does not stay for the next round.
+        Trigger(true);
+        for (int i = 0; i < 60 && WeaponDevice.Gauge < 0.5f; i++)
+            Frames(1);
+        Trigger(false);
+        Frames(30);
+        Assert.Equal(0f, WeaponDevice.bulletGroup[0].explosionDamage, 3);
     }
 
     [Fact]
