@@ -449,6 +449,7 @@ public class Player : MonoBehaviour, IHitSensor
             /*************************************************************************************************
              * 함수 추가시 굳이 "if (calculatingDamage > 0)" 내부로 추가할 필요 없음. Action을 실행시키면 됨..
             *************************************************************************************************/
+            calculatedDamage = 0;
             damagedAction?.Invoke(fixedDamage);                                     // 데미지 발생시, 호출되는 함수들 실행
         }
 
@@ -458,8 +459,7 @@ public class Player : MonoBehaviour, IHitSensor
             Death();
         }
 
-        // Returns calculatedDamage, which a fully absorbed hit does not update, so it can still
-        // hold the value from an earlier hit.
+        // Returns calculatedDamage, the damage this hit dealt to health (0 when fully absorbed).
         return calculatedDamage;
     }
     #endregion

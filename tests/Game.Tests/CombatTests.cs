@@ -381,6 +381,11 @@ public class CombatTests : World
         player.HitDetection(30f, 1f);
         Assert.Equal(53f, player.Health, 3);
         Assert.Equal("53 / 100", Flow.Text("UI/HUD/Status/HpText"));
+        Frames(40);
+        // A hit that the barrier takes whole deals no damage to health.
+        player.Barrier = 50f;
+        Assert.Equal(0f, player.HitDetection(30f));
+        Assert.Equal(53f, player.Health, 3);
     }
 
     [Fact]
