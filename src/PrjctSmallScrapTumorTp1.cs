@@ -26,9 +26,10 @@ public class PrjctSmallScrapTumorTp1 : MonoBehaviour, IMobExternalPrjc
 
     private void OnEnable()
     {
-        // No velocity reset happens before the impulse, so any velocity left over from a previous
-        // use adds to this one.
+        // Velocity is reset before the impulse, so nothing left over from a previous use adds to
+        // this one.
         transform.position = strBullet.startPoint;
+        rigid.velocity = Vector2.zero;
 
         curDuration = 0f;
 
