@@ -40,7 +40,8 @@ public class ProjectileHandlerEncroachedTurret : MonoBehaviour, IMobExternalPrjc
         computedVector = fromTarget.normalized;
         dir = -computedVector;
         // A single impulse with no per-step velocity set; gravity and drag on the body act
-        // unchecked, and leftover velocity from a past use adds to it.
+        // unchecked; velocity left from a past use is cleared first.
+        rigid.velocity = Vector2.zero;
         rigid.AddForce(dir * strBullet.Speed, ForceMode2D.Impulse);
     }
 
