@@ -34,6 +34,7 @@ public class ProjectileHndlrStatueStrgor : MonoBehaviour ,IMobExternalPrjc
         power = Random.Range(4f , 68f / 10f);
         
         Vector2 dir = new Vector2(x1, y1).normalized;
+        rigid.velocity = Vector2.zero;
         rigid.AddForce( dir * power, ForceMode2D.Impulse);
     }
 
