@@ -52,6 +52,7 @@ public class ProjectileScriptBurnRobotOrd : MonoBehaviour ,IMobExternalPrjc
         dir = -dirForTransform;
         
         // One impulse at launch; after that only physics moves the bullet.
+        rigid.velocity = Vector2.zero;
         rigid.AddForce(dir * strBullet.Speed ,ForceMode2D.Impulse);
     }
 
