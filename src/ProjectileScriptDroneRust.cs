@@ -85,11 +85,11 @@ public class ProjectileScriptDroneRust : MonoBehaviour, IMobExternalPrjc
             // There is no return, so width is still computed for this one frame after release.
             DisableEfc();
         }
-        // Lerp clamps its third argument to 0..1, so smoothwirth reaches maxDuration at 1 second;
-        // if maxDuration is under 1, width goes negative before release. With maxDuration 2 at 0.5
-        // seconds, the value is 1 and the width is 0.07.
-        float smoothwirth = Mathf.Lerp(0, maxDuration, curDuration);
-        lineRenderer.startWidth = maxWirth * (maxDuration - smoothwirth);
+        // Lerp clamps its third argument to 0..1, so smoothwirth reaches 1 at maxDuration and the
+        // width shrinks from maxWirth to zero over the whole duration. With maxDuration 2 at 0.5
+        // seconds, the value is 0.25 and the width is 0.0525.
+        float smoothwirth = Mathf.Lerp(0, 1, curDuration / maxDuration);
+        lineRenderer.startWidth = maxWirth * (1 - smoothwirth);
     }
 
     private void DisableEfc()
