@@ -279,8 +279,8 @@ public class RebindActionUI : MonoBehaviour
             {
                 var findBinding = map.FindAction(binding.action);
 
-                // An empty override path unbinds the other action, and its label then shows blank.
-                findBinding.ApplyBindingOverride(string.Empty);
+                // An empty override path unbinds that binding of the other action, and its label then shows blank.
+                findBinding.ApplyBindingOverride(findBinding.GetBindingIndex(new InputBinding { id = binding.id }), string.Empty);
             }
         }
     }

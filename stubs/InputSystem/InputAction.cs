@@ -63,6 +63,7 @@ namespace UnityEngine.InputSystem
             ParseHold(interactions);
             bindingList.Add(new InputBinding
             {
+                id = Guid.NewGuid(),
                 path = path,
                 interactions = interactions ?? "",
                 groups = groups ?? "",

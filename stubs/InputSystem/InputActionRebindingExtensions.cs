@@ -61,6 +61,22 @@ namespace UnityEngine.InputSystem
             }
         }
 
+        public static void ApplyBindingOverride(this InputAction action, int bindingIndex, string path)
+        {
+            action.SetOverridePath(bindingIndex, path);
+        }
+
+        // The index of the action's binding with the mask's id; -1 if none has it.
+        public static int GetBindingIndex(this InputAction action, InputBinding bindingMask)
+        {
+            for (int i = 0; i < action.bindings.Count; i++)
+            {
+                if (action.bindings[i].id == bindingMask.id)
+                    return i;
+            }
+            return -1;
+        }
+
         public static void RemoveBindingOverride(this InputAction action, int bindingIndex)
         {
             action.SetOverridePath(bindingIndex, null);

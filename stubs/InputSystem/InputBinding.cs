@@ -12,6 +12,7 @@ namespace UnityEngine.InputSystem
             DontIncludeInteractions = 1 << 0
         }
 
+        public Guid id { get; set; }
         public string name { get; set; }
         public string path { get; set; }
         public string overridePath { get; set; }
