@@ -347,7 +347,11 @@ public class ShieldBody : MonoBehaviour, IHitSensor
 
     private void CheckAnimation()
     {
-        if (animator == null) { return; }
+        if (animator == null)
+        {
+            if (isDestroy) { returnObject.Return(); }
+            return;
+        }
 
         if (animator.GetBool("destroy"))
         {
