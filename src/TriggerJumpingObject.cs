@@ -61,7 +61,7 @@ public class TriggerJumpingObject : MonoBehaviour
     void Jump()
     {
         // Upward and dash are locked at launch and unlocked again after callBackTime, by
-        // UpdateCallBack.
+        // UpdateCallBack, or by EndJump if the jump ends sooner.
         SingletonBehaviour<EquipmentManager>.Instance.Ability.Upward.SetUpwardActivation(false);
         SingletonBehaviour<EquipmentManager>.Instance.Ability.Dash.SetDashActivation(false);
         checkLayer.SetPlatform(false);
@@ -103,6 +103,14 @@ public class TriggerJumpingObject : MonoBehaviour
     void EndJump()
     {
         checkLayer.SetPlatform(true);
+
+        if (isCallBack)
+        {
+            isCallBack = false;
+
+            SingletonBehaviour<EquipmentManager>.Instance.Ability.Upward.SetUpwardActivation(true);
+            SingletonBehaviour<EquipmentManager>.Instance.Ability.Dash.SetDashActivation(true);
+        }
 
         SingletonBehaviour<EquipmentManager>.Instance.Ability.Upward.startUpward -= KillJump;
         SingletonBehaviour<EquipmentManager>.Instance.Ability.Dash.startDash -= KillJump;
