@@ -94,7 +94,7 @@ public class TypeOfGear : MonoBehaviour {
         float timer = 0;
 
         while (true) {
-            yield return new WaitUntil(() => { return !gear.isDamaged && !SingletonBehaviour<EquipmentManager>.Instance.MoveDevice.isMove && gear.recoveryActivation; });
+            yield return new WaitUntil(() => { return !SingletonBehaviour<EquipmentManager>.Instance.MoveDevice.isMove && gear.recoveryActivation; });
 
             timer = 0;
 
