@@ -678,11 +678,11 @@ public class TypeOfWeapon : MonoBehaviour
                     {
                         // Even spread divides the full cone (2 × accuracy) into countPerAttack − 1
                         // steps; e.g. accuracy 10 and 5 bullets gives 5° steps at −10, −5, 0, 5,
-                        // 10. With countPerAttack of 1 the divisor is zero.
-                        var value = weapon.accuracy * 2 / (weapon.bulletGroup[bulletCode].countPerAttack - 1);
+                        // 10. With countPerAttack of 1 the single bullet flies straight along the aim.
+                        var value = weapon.bulletGroup[bulletCode].countPerAttack > 1 ? weapon.accuracy * 2 / (weapon.bulletGroup[bulletCode].countPerAttack - 1) : 0;
                         for (int i = 0; i < weapon.bulletGroup[bulletCode].countPerAttack; i++)
                         {
-                            angle[i] = new Vector3(weaponAngle.parent.eulerAngles.x, weaponAngle.parent.eulerAngles.y, weaponAngle.parent.eulerAngles.z + -(weapon.accuracy) + value * i);
+                            angle[i] = new Vector3(weaponAngle.parent.eulerAngles.x, weaponAngle.parent.eulerAngles.y, weaponAngle.parent.eulerAngles.z + (weapon.bulletGroup[bulletCode].countPerAttack > 1 ? -(weapon.accuracy) + value * i : 0));
                         }
                     }
                     else
