@@ -195,9 +195,10 @@ public class WeaponRotation : MonoBehaviour
     public void DisableGun(float _time)
     {
         Sequence sequence = DOTween.Sequence();
+        sequence.SetUpdate(true);
 
         var weapon = transform.GetChild(0).GetChild(0).GetChild(0);
-        // SetUpdate(true) runs these tweens on unscaled time, so the gun still flies off while
+        // SetUpdate(true) on the sequence runs these tweens on unscaled time, so the gun still flies off while
         // time is paused or slowed.
         sequence.Append(weapon.DOLocalMoveY(10f, _time).SetEase(Ease.Linear).SetUpdate(true))
                 .Join(weapon.DOLocalRotate(new Vector3(0f, 0f, 360f), _time, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetUpdate(true))
