@@ -131,7 +131,7 @@ public class mAnimScriptDronePunch : MonoBehaviour
         muzzleObjForAtck.transform.eulerAngles = new Vector3(0, 0, _t * Mathf.Sign(_.y));
         // Particles rotate opposite to the transform's z, and the x sign flips this again for left
         // or right.
-        module.startRotation = _t * Mathf.Sign(_.y) * -Mathf.Sign(_.x);
+        module.startRotation = _t * Mathf.Sign(_.y) * -Mathf.Sign(_.x) * Mathf.Deg2Rad;
         // Activated last, so the effect first shows with its new aim.
         muzzleObjForAtck.SetActive(true);
     }
