@@ -130,9 +130,9 @@ public class mAnimScriptStatueFace : MonoBehaviour
 
     bool StateVarianceDetector()
     {
-        // Scans from the highest index down, so a higher index wins when several are true.
-        // Airborne with velocity.x 0 gives 2, not 0.
-        for (int i = funcsAnimState.Length - 1; i > -1; i--)
+        // Scans from the lowest index up, so a lower index wins when several are true.
+        // Airborne always gives 0.
+        for (int i = 0; i < funcsAnimState.Length; i++)
         {
             if (funcsAnimState[i]())
             {

@@ -132,7 +132,7 @@ public class mAnimScriptStatueFrivo : MonoBehaviour
     /// </summary>
     bool StateVarianceDetector()
     {
-        for (int i = funcsAnimState.Length - 1; i > -1; i--)
+        for (int i = 0; i < funcsAnimState.Length; i++)
         {
             if (funcsAnimState[i]())
             {

@@ -115,7 +115,7 @@ public class mAnimScriptStatueRollor : MonoBehaviour
     }
     bool StateVarianceDetector()
     {
-        for (int i = funcsAnimState.Length - 1; i > -1; i--)
+        for (int i = 0; i < funcsAnimState.Length; i++)
         {
             if (funcsAnimState[i]())
             {
