@@ -64,10 +64,10 @@ public class mEfcHndlrRustCleaner : MonoBehaviour, IMobExternalEfc
             DisableEfc();
         }
 
-        // Lerp clamps its t to 0..1, so the width falls from full only during the first second;
-        // e.g. with a 2 s duration at 0.5 s it is 0.07 * (2 - 1).
-        float curPercent = Mathf.Lerp(0, maxDuration, curDuration);
-        lineRenderer.startWidth = maxWirth * (maxDuration - curPercent);
+        // InverseLerp clamps to 0..1, so the width falls from full to zero over the whole duration;
+        // e.g. with a 2 s duration at 0.5 s it is 0.07 * (1 - 0.25).
+        float curPercent = Mathf.InverseLerp(0, maxDuration, curDuration);
+        lineRenderer.startWidth = maxWirth * (1 - curPercent);
     }
 
     public void InitEfc() { }

@@ -41,6 +41,8 @@ namespace UnityEngine
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
+        public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
+
         public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
 
         // Lerp along the shorter way round, in degrees.
