@@ -11,7 +11,7 @@ using UnityEngine.Localization.Components;
 using UnityEngine.UI;
 
 /// <summary>
-/// Issue 7: equipment, inventory, items, shop, gold, unlock rewards and the collection. The
+/// Equipment, inventory, items, shop, gold, unlock rewards and the collection. The
 /// gameplay UI's inventory, shop, dialogue box, drop-item panel, interaction hints, unlock banner,
 /// pick-up particles and documents (ItemsUi); the player's Interactor, DropTableManager and
 /// ItemUpdate in the gameplay scene (Items); the lobby's changers, item, pick-ups, unlock reward,
@@ -57,7 +57,7 @@ public static partial class Layouts
     // ------------------------------------------------------------------ gameplay UI
 
     /// <summary>
-    /// The UIManager panels of issue 7 under the UI root: Inventory, Shop, Talk, DropItemInfo,
+    /// The UIManager panels of the items under the UI root: Inventory, Shop, Talk, DropItemInfo,
     /// Interaction, UnlockItem, Particle and Documents; each is built inactive and activated at the
     /// end, so it wakes with the UI.
     /// </summary>
@@ -464,7 +464,7 @@ public static partial class Layouts
     // ------------------------------------------------------------------ gameplay scene
 
     /// <summary>
-    /// The gameplay scene's part of issue 7, before the player and EquipmentManager wake: the
+    /// The gameplay scene's part of the items, before the player and EquipmentManager wake: the
     /// player's Interactor and AnimatorController (pick-up and death animations; the player's
     /// controller has their states), DropTableManager with its tables, ItemUpdate, the item/changer/goods
     /// prefabs in the catalog, and EquipmentManager's inventory pages and device images.
@@ -797,7 +797,7 @@ public static partial class Layouts
     // ------------------------------------------------------------------ lobby
 
     /// <summary>
-    /// The lobby's part of issue 7 under its root: the StartEquipmentSpawners (rifle, shotgun,
+    /// The lobby's part of the items under its root: the StartEquipmentSpawners (rifle, shotgun,
     /// sniper, dash, shield: each spawns its changer once unlocked in the save file), an upward
     /// changer, an item, a consumable spawner (a health potion and money), the unlock reward
     /// (frame 1), the shop NPC and the collection terminal. Runs before the lobby wakes.

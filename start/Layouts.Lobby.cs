@@ -29,7 +29,7 @@ public static partial class Layouts
     /// <summary>
     /// The gameplay UI's notices (UIManager.notificationUI) that the shutter wall and the
     /// Interactor's refusals show. Runs before the UI wakes. (The NPC dialogue box and the
-    /// documents, UIManager.talkToNpc and ingameDocuments, are issue 7's: ItemsUi.)
+    /// documents, UIManager.talkToNpc and ingameDocuments, are built with the items: ItemsUi.)
     /// </summary>
     public static void LobbyUi(Transform _ui, UIManager _manager)
     {

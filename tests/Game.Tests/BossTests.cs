@@ -5,7 +5,7 @@ using UnityEngine.InputSystem;
 using Xunit;
 
 /// <summary>
-/// Issue 10: the boss scenes loaded as the game loads them (from the lobby, through GameManager),
+/// The boss scenes loaded as the game loads them (from the lobby, through GameManager),
 /// each boss's intro, a pattern, its death and rewards; then the rules they rest on.
 /// </summary>
 public class BossTests : World

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 6: the weapon fires and reloads, the shield blocks, the player is hurt and dies, the DPS
+/// The weapon fires and reloads, the shield blocks, the player is hurt and dies, the DPS
 /// dummy measures, in the lobby loaded as the game loads it; then the rules they rest on.
 /// </summary>
 public class CombatTests : World

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 11, part 2: the debug tools of the gameplay scene, driven by the start's input lines.
+/// The debug tools of the gameplay scene, driven by the start's input lines.
 /// </summary>
 public class DebugToolsTests : World
 {

@@ -6,7 +6,7 @@ using UnityEngine.Rendering.Universal;
 using Xunit;
 
 /// <summary>
-/// Issue 11, part 1: the camera and screen effects of the gameplay scene, with the lobby and a stage
+/// The camera and screen effects of the gameplay scene, with the lobby and a stage
 /// loaded as the game loads them.
 /// </summary>
 public class EffectsTests : World

@@ -8,7 +8,7 @@ using UnityEngine.Localization.Components;
 using Xunit;
 
 /// <summary>
-/// Issue 7: the inventory, the equipment changer, the item on the ground, the pick-ups, the shop,
+/// The inventory, the equipment changer, the item on the ground, the pick-ups, the shop,
 /// the unlock reward and the collection in the lobby, loaded with the gameplay scene as the game
 /// loads them; then the rules those jobs rest on.
 /// </summary>

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 8: the lobby's frame and skill choice, the facility NPC's dialogue and the shutter it
+/// The lobby's frame and skill choice, the facility NPC's dialogue and the shutter it
 /// opens, the sign and the record, the door pair, the ridden platform, the jumping pad and the
 /// sleep zone, reached by walking and the Interaction key in the lobby loaded as the game loads it.
 /// </summary>

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 10, job 1: every monster kind built so far spawns as the game spawns it (by breed, through
+/// Every monster kind built so far spawns as the game spawns it (by breed, through
 /// MonsterCreatureManager from UnionFactorRead's table), initialises its classes, runs its first routine,
 /// with the player in its reach turns to it, chooses an attack and ends it, and, killed, dies back into its pool.
 /// One failing kind does not hide the others: all are listed.

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 5: the player walks, sits, jumps, slides on and jumps off walls, drops through one-way
+/// The player walks, sits, jumps, slides on and jumps off walls, drops through one-way
 /// platforms and dashes, in the lobby loaded with the gameplay scene as the game loads them.
 /// </summary>
 public class MovementTests : World
