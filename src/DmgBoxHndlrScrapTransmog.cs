@@ -54,14 +54,7 @@ public class DmgBoxHndlrScrapTransmog : MonoBehaviour
             Collider2D _col = Physics2D.OverlapPoint(
             UnionFactorRead.player.transform.position,
             (int)UnionFactorRead.getLayerMaskInforms.forPlayer);
-            if(_col == null)
-            {
-                curAreaTp1 = 0;
-                delayTime = 0;
-                originAreaTp1 = 0;
-                return;
-            }
-            if(_col.transform.gameObject.TryGetComponent(out HitSensor hitSensor))
+            if(_col != null && _col.transform.gameObject.TryGetComponent(out HitSensor hitSensor))
             {
                 if(hitSensor.objectType == ObjectType.Player ||
                 hitSensor.objectType == ObjectType.Shield)

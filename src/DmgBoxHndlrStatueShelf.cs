@@ -104,13 +104,7 @@ public class DmgBoxHndlrStatueShelf : MonoBehaviour
                 // found below.
                 attckCycle = 0f;
                 Collider2D collider2D = Physics2D.OverlapPoint((Vector2)UnionFactorRead.player.transform.position, (int)UnionFactorRead.getLayerMaskInforms.forPlayer);
-                if (collider2D == null)
-                {
-                    curAreaTp1 = 0f;
-                    curAreaTp2 = 0f;
-                    return;
-                }
-                if (collider2D.transform.gameObject.TryGetComponent<HitSensor>(out var component))
+                if (collider2D != null && collider2D.transform.gameObject.TryGetComponent<HitSensor>(out var component))
                 {
                     _ = UnionFactorRead.player.transform.position;
                     _ = base.transform.position;
