@@ -72,11 +72,9 @@ public class ItemUpdate : MonoBehaviour
                 // the time since its previous update.
                 if ((i + 1) % 30 == 0)
                 {
-                    delayDeltaTime += Time.deltaTime;
                     yield return null;
                 }
             }
-            delayDeltaTime = 0f;
             yield return null;
         }
     }
