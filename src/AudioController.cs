@@ -60,6 +60,10 @@ public class AudioController : MonoBehaviour
         if (stopOnDisable)
         {
             StopAudio();
+            // The countdown stops with the sound, so a re-enable starts both again.
+            if (isSequence)
+                sequence.Kill();
+            isSequence = false;
         }
     }
 

@@ -53,6 +53,10 @@ public class AudioSourceController : MonoBehaviour
         if (stopOnDisable)
         {
             StopAudio();
+            // The countdown stops with the sound, so a re-enable starts both again.
+            if (isSequence)
+                sequence.Kill();
+            isSequence = false;
         }
     }
 
