@@ -175,7 +175,11 @@ public class InputManager : SingletonBehaviour<InputManager>
         if(_value)
         {
             if (_value && isInputPlayer)
+            {
                 input.Player.Enable();
+                // IgnorePlatform stays off with the map, as in Awake and ResetPlayerKey.
+                input.Player.IgnorePlatform.Disable();
+            }
             else
                 input.RIO.Enable();
         }
