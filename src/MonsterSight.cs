@@ -35,12 +35,12 @@ public class MonsterSight : MonoBehaviour
     {
         get
         {
-            // dirview mirrors the eye offset on x when the monster faces the other way; y is left
-            // unmirrored.
+            // The eye offset, turned by the body's rotation; dirview mirrors it on x when the monster
+            // faces the other way, and y is left unmirrored.
             eyesPositionDynamic.x = this.transform.position.x + (Mathf.Cos((this.transform.rotation.eulerAngles.z
-                * dirview + eyesPositionAngle) * Mathf.Deg2Rad) * dirview * eyesPositionDistance + eyesPosition.x);
+                * dirview + eyesPositionAngle) * Mathf.Deg2Rad) * dirview * eyesPositionDistance);
             eyesPositionDynamic.y = this.transform.position.y + (Mathf.Sin((this.transform.rotation.eulerAngles.z 
-                * dirview + eyesPositionAngle) * Mathf.Deg2Rad) * eyesPositionDistance + eyesPosition.y);
+                * dirview + eyesPositionAngle) * Mathf.Deg2Rad) * eyesPositionDistance);
             return eyesPositionDynamic;
         }
     }
@@ -52,6 +52,7 @@ public class MonsterSight : MonoBehaviour
     {
         mobController = transform.GetComponent<MonsterController>();
         mobController.refCollector.ConnectSight(this);
+        InitialSetSightScript();
     }
     private void OnDestroy()
     {
@@ -83,9 +84,8 @@ public class MonsterSight : MonoBehaviour
 
     public void InitialSetSightScript()
     {
-        // Vector2.Angle is unsigned (0 to 180), so an eye offset below the horizontal gives the
-        // same angle as one above it.
-        eyesPositionAngle = Vector2.Angle(eyesPosition, Vector2.right);
+        // The signed angle keeps an eye offset below the horizontal below it.
+        eyesPositionAngle = Vector2.SignedAngle(Vector2.right, eyesPosition);
         eyesPositionDistance = Vector2.Distance(Vector2.zero, eyesPosition);
     }
 
@@ -172,6 +172,7 @@ public class MonsterSight : MonoBehaviour
     public void MonsterSightOutResourceClear()
     {
         int saveOutSightIndex = -1;
+        detectedCol = Physics2D.OverlapCircleAll(sightStartingPoint, sightRange, layer);
             if (detectedCol != null)
             {
                 for (int i = 0; i < detectedCol.Length; i++)

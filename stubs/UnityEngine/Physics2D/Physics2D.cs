@@ -69,6 +69,11 @@ namespace UnityEngine
             return found.Count > 0 ? found[0] : null;
         }
 
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
+        {
+            return Overlap(point, radius, radius, true, layerMask).ToArray();
+        }
+
         public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask)
         {
             return Fill(Overlap(point, radius, radius, true, layerMask), results);

@@ -72,6 +72,12 @@ namespace UnityEngine
             return (float)Math.Acos(c) * Mathf.Rad2Deg;
         }
 
+        // The angle from a to b, positive counter-clockwise (-180..180).
+        public static float SignedAngle(Vector2 a, Vector2 b)
+        {
+            return a.x * b.y - a.y * b.x < 0f ? -Angle(a, b) : Angle(a, b);
+        }
+
         public static Vector2 ClampMagnitude(Vector2 v, float m)
         {
             float sq = v.sqrMagnitude;
