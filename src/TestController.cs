@@ -471,8 +471,8 @@ public class TestController : MonoBehaviour
         }
     }
     /// <summary>
-    /// Searches from listPathEdge[30], a fixed index into the list sorted farthest-first; the grid
-    /// must hold at least 31 nodes or the indexer throws.
+    /// Searches from listPathEdge[30], a fixed index into the list sorted farthest-first; a grid of
+    /// fewer nodes starts from its last one, the one nearest the centre.
     /// </summary>
     void Update()
     {
@@ -489,7 +489,7 @@ public class TestController : MonoBehaviour
         if(resultSearch != null)
         {
             // 근처에 닿을 수 있는 격자모양 길에서 출발해 타겟까지 경로 설정
-            StartBFSForPathEdge(listPathEdge[30], resultSearch, searchQue, 1);
+            StartBFSForPathEdge(listPathEdge[Mathf.Min(30, listPathEdge.Count - 1)], resultSearch, searchQue, 1);
             
             // 부모에서부터 경로 설정해서 storeQue에 저장
             TraceParentEdge(resultSearch, storeQue);
